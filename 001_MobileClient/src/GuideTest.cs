@@ -1,0 +1,8 @@
+using UnityEngine;
+using CnControls;
+/// <summary>
+/// Empty component; it adds no behaviour to the object it sits on.
+/// </summary>
+public class GuideTest : MonoBehaviour {
+
+}
