@@ -1,0 +1,72 @@
+// Stand-in for the Unity engine (not rebuilt): the Android bridge (AndroidJavaClass/Object, AndroidJavaRunnable); on this desktop player there is no Android, so calls do nothing and return default values.
+using System;
+
+namespace UnityEngine
+{
+    public delegate void AndroidJavaRunnable();
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            ClassName = className;
+        }
+
+        internal string ClassName { get; private set; }
+
+        public void Call(string methodName, params object[] args)
+        {
+        }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            return default(T);
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            return default(T);
+        }
+
+        public T Get<T>(string fieldName)
+        {
+            return default(T);
+        }
+
+        public void Set<T>(string fieldName, T val)
+        {
+        }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            return default(T);
+        }
+
+        public void SetStatic<T>(string fieldName, T val)
+        {
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+            : base(className)
+        {
+        }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public AndroidJavaProxy(string javaInterface)
+        {
+        }
+    }
+}

@@ -1,0 +1,168 @@
+// Stand-in for the Unity engine (not rebuilt): Application (a desktop player with no Android; LoadLevel through the host's scene registry), Screen and SystemInfo.
+using System;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static RuntimePlatform platform { get { return RuntimePlatform.OSXPlayer; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isLoadingLevel { get { return false; } }
+        public static string version { get { return "1.0"; } }
+        public static string unityVersion { get { return "4.6.0"; } }
+        public static int targetFrameRate { get; set; }
+        public static bool runInBackground { get; set; }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.Chinese; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
+        public static string dataPath { get { return Engine.DataPath; } }
+        public static string streamingAssetsPath { get { return System.IO.Path.Combine(Engine.DataPath, "StreamingAssets"); } }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Engine.PlayerPrefsPath));
+                return dir;
+            }
+        }
+
+        public static string temporaryCachePath { get { return System.IO.Path.GetTempPath(); } }
+
+        public static string loadedLevelName { get { return Engine.LoadedLevel ?? ""; } }
+        public static int loadedLevel { get { return Engine.SceneIndex(Engine.LoadedLevel); } }
+        public static int levelCount { get { return Engine.SceneCount; } }
+
+        // As in Unity, the load is carried out at the end of the current frame.
+        public static void LoadLevel(string name)
+        {
+            Engine.RequestLevel(name);
+        }
+
+        public static void LoadLevel(int index)
+        {
+            LoadLevel(Engine.SceneName(index));
+        }
+
+        public static AsyncOperation LoadLevelAsync(string levelName)
+        {
+            return Engine.RequestLevelAsync(levelName);
+        }
+
+        public static AsyncOperation LoadLevelAsync(int index)
+        {
+            return LoadLevelAsync(Engine.SceneName(index));
+        }
+
+        public static void Quit()
+        {
+            Engine.QuitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL " + url);
+        }
+
+        public static void ExternalCall(string functionName, params object[] args)
+        {
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        OSXWebPlayer = 3,
+        OSXDashboardPlayer = 4,
+        WindowsWebPlayer = 5,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public enum SystemLanguage
+    {
+        Chinese = 6,
+        English = 10,
+        Unknown = 42
+    }
+
+    public static class Screen
+    {
+        static int s_Width = 960;
+        static int s_Height = 640;
+
+        public static int width { get { return s_Width; } }
+        public static int height { get { return s_Height; } }
+        public static bool fullScreen { get; set; }
+        public static float dpi { get { return 160f; } }
+        public static int sleepTimeout { get; set; }
+        public static ScreenOrientation orientation { get; set; }
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; }
+        public static bool autorotateToLandscapeRight { get; set; }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            if (width > 0) s_Width = width;
+            if (height > 0) s_Height = height;
+            fullScreen = fullscreen;
+        }
+    }
+
+    public enum ScreenOrientation
+    {
+        Unknown = 0,
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5,
+        Landscape = 3
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public static class SystemInfo
+    {
+        static string s_DeviceId;
+
+        public static string deviceModel { get { return "Desktop"; } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+        public static int systemMemorySize { get { return 2048; } }
+        public static int processorCount { get { return Environment.ProcessorCount; } }
+        public static string graphicsDeviceName { get { return "None"; } }
+
+        // One identifier per machine, kept for the process.
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                if (s_DeviceId == null)
+                {
+                    byte[] hash = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+                    s_DeviceId = BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
+                }
+                return s_DeviceId;
+            }
+        }
+    }
+}

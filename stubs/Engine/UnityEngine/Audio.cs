@@ -1,0 +1,73 @@
+// Stand-in for the Unity engine (not rebuilt): AudioSource, AudioClip and AudioListener as plain state; no sound is played.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        bool m_Playing;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float time { get; set; }
+        public bool isPlaying { get { return m_Playing && clip != null && isActiveAndEnabled; } }
+
+        public void Play()
+        {
+            m_Playing = true;
+            time = 0f;
+        }
+
+        public void Play(ulong delay)
+        {
+            Play();
+        }
+
+        public void PlayDelayed(float delay)
+        {
+            Play();
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+        }
+
+        public void Pause()
+        {
+            m_Playing = false;
+        }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+        }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+        }
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+        {
+        }
+    }
+
+    public sealed class AudioClip : Object
+    {
+        public float length { get { return 0f; } }
+        public int samples { get { return 0; } }
+        public int channels { get { return 1; } }
+        public int frequency { get { return 44100; } }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}

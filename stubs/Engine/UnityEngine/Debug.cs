@@ -1,0 +1,95 @@
+// Stand-in for the Unity engine (not rebuilt): Debug logging to the console.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return true; } }
+
+        static void Write(string kind, object message, Object context)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            Engine.Log.WriteLine(kind == null ? text : kind + text);
+        }
+
+        public static void Log(object message)
+        {
+            Write(null, message, null);
+        }
+
+        public static void Log(object message, Object context)
+        {
+            Write(null, message, context);
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write("Warning: ", message, null);
+        }
+
+        public static void LogWarning(object message, Object context)
+        {
+            Write("Warning: ", message, context);
+        }
+
+        public static void LogError(object message)
+        {
+            Write("Error: ", message, null);
+        }
+
+        public static void LogError(object message, Object context)
+        {
+            Write("Error: ", message, context);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Write("Exception: ", exception, null);
+        }
+
+        public static void LogException(Exception exception, Object context)
+        {
+            Write("Exception: ", exception, context);
+        }
+
+        public static void LogFormat(string format, params object[] args)
+        {
+            Write(null, string.Format(format, args), null);
+        }
+
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            Write("Warning: ", string.Format(format, args), null);
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            Write("Error: ", string.Format(format, args), null);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end)
+        {
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color)
+        {
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+        {
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir)
+        {
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
+        {
+        }
+
+        public static void Break()
+        {
+        }
+    }
+}
