@@ -1,0 +1,77 @@
+// Stand-in for the UniWebView web view plugin (not served by any registry): UniWebView, a web view with no browser behind it.
+using UnityEngine;
+
+// There is no browser here: Load takes the address as the current page and Show/Hide set whether the
+// view is shown, but no page is ever fetched, so OnLoadComplete, OnReceivedMessage and the other
+// events are never raised.
+public class UniWebView : MonoBehaviour
+{
+    public delegate void LoadCompleteDelegate(UniWebView webView, bool success, string errorMessage);
+    public delegate void ReceivedMessageDelegate(UniWebView webView, UniWebViewMessage message);
+    public delegate void EvalJavaScriptFinishedDelegate(UniWebView webView, string result);
+    public delegate bool WebViewShouldCloseDelegate(UniWebView webView);
+
+    public event LoadCompleteDelegate OnLoadComplete;
+    public event ReceivedMessageDelegate OnReceivedMessage;
+    public event EvalJavaScriptFinishedDelegate OnEvalJavaScriptFinished;
+    public event WebViewShouldCloseDelegate OnWebViewShouldClose;
+
+    public string url;
+    public bool loadOnStart;
+    public bool autoShowWhenLoadComplete;
+    public bool backButtonEnable = true;
+    public bool bouncesEnable;
+    public bool zoomEnable;
+    public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
+
+    private string mCurrentUrl = string.Empty;
+    private bool mShown;
+    private bool mToolBarShown;
+    private bool mShowSpinnerWhenLoading = true;
+
+    public string currentUrl
+    {
+        get { return mCurrentUrl; }
+    }
+
+    void Start()
+    {
+        if (loadOnStart)
+            Load();
+    }
+
+    public void Load()
+    {
+        mCurrentUrl = url ?? string.Empty;
+    }
+
+    public void Show()
+    {
+        mShown = true;
+    }
+
+    public void Hide()
+    {
+        mShown = false;
+    }
+
+    public void ShowToolBar(bool animate)
+    {
+        mToolBarShown = true;
+    }
+
+    public void HideToolBar(bool animate)
+    {
+        mToolBarShown = false;
+    }
+
+    public void SetShowSpinnerWhenLoading(bool show)
+    {
+        mShowSpinnerWhenLoading = show;
+    }
+
+    // No browser keeps cookies, so there are none to remove.
+    public void CleanCookie(string key)
+    {
+    }
+}
