@@ -4,6 +4,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         bool m_Playing;
+        bool m_Paused;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -33,11 +34,19 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
+            m_Paused = false;
         }
 
         public void Pause()
         {
+            m_Paused = m_Playing;
             m_Playing = false;
+        }
+
+        public void UnPause()
+        {
+            if (m_Paused) m_Playing = true;
+            m_Paused = false;
         }
 
         public void PlayOneShot(AudioClip clip)

@@ -12,7 +12,7 @@ namespace UnityEngine
         internal bool m_DontDestroyOnLoad;
         internal bool m_Registered;
         string m_Tag = "Untagged";
-        Transform m_Transform;
+        internal Transform m_Transform;
 
         public GameObject()
             : this("New Game Object")
@@ -68,11 +68,11 @@ namespace UnityEngine
             }
         }
 
-        // Unity 3's flag: reading it tells activeInHierarchy, setting it sets the object and all its children.
+        // Unity 3's flag, as Unity 4 keeps it: reading it tells activeInHierarchy, setting it is SetActive.
         public bool active
         {
             get { return activeInHierarchy; }
-            set { SetActiveRecursively(value); }
+            set { SetActive(value); }
         }
 
         public void SetActiveRecursively(bool state)

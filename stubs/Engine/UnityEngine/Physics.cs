@@ -213,6 +213,16 @@ namespace UnityEngine
             return new RaycastHit[0];
         }
 
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
+        {
+            return new RaycastHit[0];
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
+        {
+            return new RaycastHit[0];
+        }
+
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
         {
             return new RaycastHit[0];

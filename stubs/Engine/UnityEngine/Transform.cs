@@ -292,6 +292,12 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
+        // Unity 3's call: the angle is in radians, around an axis in local space.
+        public void RotateAroundLocal(Vector3 axis, float angle)
+        {
+            m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
+        }
+
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -302,6 +308,11 @@ namespace UnityEngine
         public void LookAt(Transform target)
         {
             if (target != null) LookAt(target.position);
+        }
+
+        public void LookAt(Transform target, Vector3 worldUp)
+        {
+            if (target != null) LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)
