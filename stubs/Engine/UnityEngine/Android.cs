@@ -32,9 +32,17 @@ namespace UnityEngine
             return default(T);
         }
 
+        // A field holding a Java object (such as the player's "currentActivity") answers with an inert object.
+        static T Field<T>(string fieldName)
+        {
+            if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+                return (T)(object)new AndroidJavaObject(fieldName);
+            return default(T);
+        }
+
         public T Get<T>(string fieldName)
         {
-            return default(T);
+            return Field<T>(fieldName);
         }
 
         public void Set<T>(string fieldName, T val)
@@ -43,7 +51,7 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
-            return default(T);
+            return Field<T>(fieldName);
         }
 
         public void SetStatic<T>(string fieldName, T val)

@@ -39,11 +39,11 @@ namespace UnityEngine
         void Init(string name, bool asset)
         {
             this.name = name;
-            m_IsAsset = asset;
+            m_IsAsset = asset || Engine.BuildingAsset;
             m_Transform = new Transform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
-            if (!asset) Engine.Register(this);
+            if (!m_IsAsset) Engine.Register(this);
         }
 
         public Transform transform { get { return m_Transform; } }

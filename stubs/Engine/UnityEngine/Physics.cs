@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not rebuilt): colliders, Rigidbody and Physics queries; there is no physics simulation, so rays hit nothing and no collision is raised.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -264,18 +265,23 @@ namespace UnityEngine
             return m;
         }
 
-        static readonly string[] s_Builtin = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // Unity's built-in layers; any other name the game asks for gets the next free user layer (8-31),
+        // as the project's layer settings would have given it.
+        static readonly List<string> s_Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 
         public static int NameToLayer(string layerName)
         {
-            for (int i = 0; i < s_Builtin.Length; i++)
-                if (s_Builtin[i].Length > 0 && s_Builtin[i] == layerName) return i;
-            return -1;
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            int i = s_Layers.IndexOf(layerName);
+            if (i >= 0) return i;
+            if (s_Layers.Count >= 32) return -1;
+            s_Layers.Add(layerName);
+            return s_Layers.Count - 1;
         }
 
         public static string LayerToName(int layer)
         {
-            return layer >= 0 && layer < s_Builtin.Length ? s_Builtin[layer] : "";
+            return layer >= 0 && layer < s_Layers.Count ? s_Layers[layer] : "";
         }
 
         public static int GetMask(params string[] layerNames)

@@ -9,6 +9,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Action<GameObject>> s_Prefabs = new Dictionary<string, Action<GameObject>>();
         static readonly string[] s_TextExtensions = { ".xml", ".txt", ".bytes", ".json" };
 
         public static Object Load(string path)
@@ -65,11 +66,24 @@ namespace UnityEngine
             s_Cache.Clear();
         }
 
+        internal static void RegisterPrefab(string path, Action<GameObject> build)
+        {
+            s_Prefabs[path] = build;
+            s_Cache.Clear();
+        }
+
         static Object Make(string path, Type type)
         {
             string name = Path.GetFileName(path);
             if (type == typeof(TextAsset))
                 return ReadText(path);
+            Action<GameObject> build;
+            if ((type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && s_Prefabs.TryGetValue(path, out build))
+            {
+                GameObject prefab = Engine.BuildAsset(name, build);
+                if (type == typeof(Object) || type == typeof(GameObject)) return prefab;
+                return prefab.GetComponent(type);
+            }
             if (type == typeof(Object) || type == typeof(GameObject))
             {
                 // A text file the game ships is what an untyped load finds first; otherwise a blank prefab.
