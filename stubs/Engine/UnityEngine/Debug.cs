@@ -5,12 +5,15 @@ namespace UnityEngine
 {
     public static class Debug
     {
+        static readonly object s_Lock = new object();
+
         public static bool isDebugBuild { get { return true; } }
 
         static void Write(string kind, object message, Object context)
         {
             string text = message == null ? "Null" : message.ToString();
-            Engine.Log.WriteLine(kind == null ? text : kind + text);
+            lock (s_Lock)
+                Engine.Log.WriteLine(kind == null ? text : kind + text);
         }
 
         public static void Log(object message)

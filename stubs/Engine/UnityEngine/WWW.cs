@@ -10,41 +10,49 @@ namespace UnityEngine
     public sealed class WWW : IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient();
-        readonly Task<HttpResponseMessage> m_Request;
+        Task<HttpResponseMessage> m_Request;
         byte[] m_Bytes;
         string m_Error;
         bool m_Finished;
         Texture2D m_Texture;
 
         public WWW(string url)
-            : this(url, null, null)
         {
+            Send(url, null, null, null);
         }
 
         public WWW(string url, WWWForm form)
-            : this(url, form == null ? null : form.data, form == null ? null : form.headers)
         {
-            if (form != null) m_ContentType = form.ContentType;
+            Send(url, form == null ? null : form.data, form == null ? null : form.headers, form == null ? null : form.ContentType);
         }
 
         public WWW(string url, byte[] postData)
-            : this(url, postData, null)
         {
+            Send(url, postData, null, null);
         }
-
-        string m_ContentType = "application/x-www-form-urlencoded";
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
+            Send(url, postData, headers, null);
+        }
+
+        // GET, or POST when there is data; a file:// address is read from the disk at once.
+        void Send(string url, byte[] postData, Dictionary<string, string> headers, string contentType)
+        {
             this.url = url;
-            HttpRequestMessage req;
             try
             {
-                req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                {
+                    m_Bytes = System.IO.File.ReadAllBytes(new Uri(url).LocalPath);
+                    m_Finished = true;
+                    return;
+                }
+                HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
                 if (postData != null)
                 {
                     req.Content = new ByteArrayContent(postData);
-                    req.Content.Headers.TryAddWithoutValidation("Content-Type", m_ContentType);
+                    req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? "application/x-www-form-urlencoded");
                 }
                 if (headers != null)
                     foreach (KeyValuePair<string, string> h in headers)
