@@ -22,5 +22,17 @@ namespace DataFormat
 		Log				= 8,	//log采集包 埋点包
 		IpQry			= 9,	//ip查询
 		IpAck			= 10,	//ip返回
+		/// <summary>
+		/// The request code names the same two signals several ways: each "with a reply" name is
+		/// NormalWithReturn and each "no reply" name is Normal.
+		/// </summary>
+		Request						= NormalWithReturn,
+		ClientCall					= Normal,
+		QuestWithAnswer				= NormalWithReturn,
+		QuestNoAnswer				= Normal,
+		RequestAndRequiredReturn	= NormalWithReturn,
+		RequestAndDiscardReturn		= Normal,
+		NeedAck						= NormalWithReturn,
+		NoReturnRequest				= Normal,
 	}
 }

@@ -52,7 +52,7 @@ namespace DataFormat
         /// Negative counts are refused and a zero count forces field names off. Existing records
         /// are cleared, so call this before AddRecord.
         /// </summary>
-        public bool InitTable(int _fieldCount, bool _hasFieldName)
+        public bool InitTable(int _fieldCount, bool _hasFieldName = false)
         {
             if( _fieldCount < 0 )
             {
@@ -118,7 +118,7 @@ namespace DataFormat
         /// Null or wrong-length records are refused, which keeps every stored record exactly
         /// FieldCount long.
         /// </summary>
-        public bool AddRecord(string[] _record)
+        public bool AddRecord(params string[] _record)
         {
             if (_record == null || _record.Length != mFieldCount)
             {
