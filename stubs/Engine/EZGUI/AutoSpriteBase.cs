@@ -16,19 +16,6 @@ public class AutoSpriteBase : SpriteRoot
             PlayAnim(index);
     }
 
-    public void DoAnim(string name)
-    {
-        for (int i = 0; i < textureAnimations.Length; i++)
-        {
-            if (textureAnimations[i] != null && textureAnimations[i].name == name)
-            {
-                DoAnim(i);
-                return;
-            }
-        }
-        Debug.LogWarning("The animation \"" + name + "\" could not be found on " + this.name + ".");
-    }
-
     // Starts the animation at this index from its first frame.
     public void PlayAnim(int index)
     {

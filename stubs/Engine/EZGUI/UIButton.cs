@@ -1,8 +1,8 @@
 // Stand-in for the EZGUI UI library (not served by any registry): UIButton, a button that calls its script on a tap.
 using UnityEngine;
 
-// Input reaches the button through OnInput (the host delivers a tap there): the input delegate set
-// with SetInputDelegate gets every event, and on a tap the method named methodToInvoke is invoked on
+// A tap (the host delivers one with Tap) goes to the input delegate set with SetInputDelegate, as a
+// TAP event that hit the button's collider, and invokes the method named methodToInvoke on
 // scriptWithMethodToInvoke, as wired in the scene.
 public class UIButton : AutoSpriteBase
 {
@@ -10,13 +10,14 @@ public class UIButton : AutoSpriteBase
     public IUIContainer container;
     public MonoBehaviour scriptWithMethodToInvoke;
     public string methodToInvoke = string.Empty;
-    public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
-    public float delay;
 
     protected EZInputDelegate inputDelegate;
 
+    // The button is hit through its collider, so one is added if it has none; its label belongs to it.
     public virtual void Start()
     {
+        if (collider == null)
+            gameObject.AddComponent<BoxCollider>();
         if (spriteText != null)
             spriteText.Parent = this;
     }
@@ -26,11 +27,17 @@ public class UIButton : AutoSpriteBase
         inputDelegate = del;
     }
 
-    public void OnInput(ref POINTER_INFO ptr)
+    public void Tap()
     {
+        POINTER_INFO ptr = new POINTER_INFO();
+        ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
+        RaycastHit hit = new RaycastHit();
+        hit.collider = collider;
+        hit.point = transform.position;
+        ptr.hitInfo = hit;
         if (inputDelegate != null)
             inputDelegate(ref ptr);
-        if (ptr.evt == whenToInvoke && scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
-            scriptWithMethodToInvoke.Invoke(methodToInvoke, delay);
+        if (scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
+            scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
     }
 }

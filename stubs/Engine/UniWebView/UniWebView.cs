@@ -26,8 +26,6 @@ public class UniWebView : MonoBehaviour
 
     private string mCurrentUrl = string.Empty;
     private bool mShown;
-    private bool mToolBarShown;
-    private bool mShowSpinnerWhenLoading = true;
 
     public string currentUrl
     {
@@ -55,19 +53,17 @@ public class UniWebView : MonoBehaviour
         mShown = false;
     }
 
+    // The tool bar and the loading spinner belong to the browser window, which is not here.
     public void ShowToolBar(bool animate)
     {
-        mToolBarShown = true;
     }
 
     public void HideToolBar(bool animate)
     {
-        mToolBarShown = false;
     }
 
     public void SetShowSpinnerWhenLoading(bool show)
     {
-        mShowSpinnerWhenLoading = show;
     }
 
     // No browser keeps cookies, so there are none to remove.
