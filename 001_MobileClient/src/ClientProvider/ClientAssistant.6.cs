@@ -28,7 +28,7 @@ namespace ClientProvider
                 // FuncId tells the receiver which request this table is. The error table built in
                 // the catch block sets the same FunctionType, so a handler can match a failure to
                 // the request that caused it.
-                requestTable.FuncId = (uint)FunctionType.GoodLuckMultiplyTenWithFish;
+                requestTable.FuncId = (int)FunctionType.GoodLuckMultiplyTenWithFish;
                 // With NoReturnRequest the server sends no result back. A caller that passes false
                 // must not wait for a reply to this request.
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
@@ -53,7 +53,7 @@ namespace ClientProvider
                 // The failure table always has exactly one column, whatever the request's own
                 // column count was.
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckMultiplyTenWithFish;
+                requestTable.FuncId = (int)FunctionType.GoodLuckMultiplyTenWithFish;
                 // BadRequest is the signal that tells CallbackEntry consumers this table was made
                 // on the client and never came from the server.
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
@@ -87,7 +87,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckWithCoin;
+                requestTable.FuncId = (int)FunctionType.GoodLuckWithCoin;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -102,7 +102,7 @@ namespace ClientProvider
                 Logger("GoodLuckWithCoin_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckWithCoin;
+                requestTable.FuncId = (int)FunctionType.GoodLuckWithCoin;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GoodLuckWithCoin_Exception:" + ex.Message);
@@ -125,7 +125,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckWithJade;
+                requestTable.FuncId = (int)FunctionType.GoodLuckWithJade;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -140,7 +140,7 @@ namespace ClientProvider
                 Logger("GoodLuckWithJade_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckWithJade;
+                requestTable.FuncId = (int)FunctionType.GoodLuckWithJade;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GoodLuckWithJade_Exception:" + ex.Message);
@@ -163,7 +163,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckMultiplyTenWithJade;
+                requestTable.FuncId = (int)FunctionType.GoodLuckMultiplyTenWithJade;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -178,7 +178,7 @@ namespace ClientProvider
                 Logger("GoodLuckMultiplyTenWithJade_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckMultiplyTenWithJade;
+                requestTable.FuncId = (int)FunctionType.GoodLuckMultiplyTenWithJade;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GoodLuckMultiplyTenWithJade_Exception:" + ex.Message);
@@ -201,7 +201,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetExchangableItemList;
+                requestTable.FuncId = (int)FunctionType.GetExchangableItemList;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -216,7 +216,7 @@ namespace ClientProvider
                 Logger("GetExchangableItemList_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetExchangableItemList;
+                requestTable.FuncId = (int)FunctionType.GetExchangableItemList;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetExchangableItemList_Exception:" + ex.Message);
@@ -244,7 +244,7 @@ namespace ClientProvider
                 // material type and the item id, in that order. The receiver reads these values by
                 // position.
                 requestTable.InitTable(3, false);
-                requestTable.FuncId = (uint)FunctionType.ExchangeItemByFish;
+                requestTable.FuncId = (int)FunctionType.ExchangeItemByFish;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -261,7 +261,7 @@ namespace ClientProvider
                 Logger("ExchangeItemByFish_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.ExchangeItemByFish;
+                requestTable.FuncId = (int)FunctionType.ExchangeItemByFish;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("ExchangeItemByFish_Exception:" + ex.Message);
@@ -286,7 +286,7 @@ namespace ClientProvider
                 DataFormat.Table requestTable = new DataFormat.Table();
                 // There are two columns: the request id, then the fish type byte.
                 requestTable.InitTable(2, false);
-                requestTable.FuncId = (uint)FunctionType.BuyFish;
+                requestTable.FuncId = (int)FunctionType.BuyFish;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -302,7 +302,7 @@ namespace ClientProvider
                 Logger("BuyFish_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.BuyFish;
+                requestTable.FuncId = (int)FunctionType.BuyFish;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("BuyFish_Exception:" + ex.Message);
@@ -326,7 +326,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetBuyJadeBonus;
+                requestTable.FuncId = (int)FunctionType.GetBuyJadeBonus;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -341,7 +341,7 @@ namespace ClientProvider
                 Logger("GetBuyJadeBonus_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetBuyJadeBonus;
+                requestTable.FuncId = (int)FunctionType.GetBuyJadeBonus;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetBuyJadeBonus_Exception:" + ex.Message);
@@ -364,7 +364,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.TakeBuyJadeBonus;
+                requestTable.FuncId = (int)FunctionType.TakeBuyJadeBonus;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -379,7 +379,7 @@ namespace ClientProvider
                 Logger("TakeBuyJadeBonus_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.TakeBuyJadeBonus;
+                requestTable.FuncId = (int)FunctionType.TakeBuyJadeBonus;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("TakeBuyJadeBonus_Exception:" + ex.Message);
@@ -402,7 +402,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetGoodLuckStatus;
+                requestTable.FuncId = (int)FunctionType.GetGoodLuckStatus;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -417,7 +417,7 @@ namespace ClientProvider
                 Logger("GetGoodLuckStatus_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetGoodLuckStatus;
+                requestTable.FuncId = (int)FunctionType.GetGoodLuckStatus;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetGoodLuckStatus_Exception:" + ex.Message);
@@ -444,7 +444,7 @@ namespace ClientProvider
                 // There are three columns: the request id, then the currency type, then the box
                 // id. _type and _sysType are bytes, so each is sent as text from "0" to "255".
                 requestTable.InitTable(3, false);
-                requestTable.FuncId = (uint)FunctionType.BuyShopPackageByCash;
+                requestTable.FuncId = (int)FunctionType.BuyShopPackageByCash;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -461,7 +461,7 @@ namespace ClientProvider
                 Logger("BuyShopPackageByCash_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.BuyShopPackageByCash;
+                requestTable.FuncId = (int)FunctionType.BuyShopPackageByCash;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("BuyShopPackageByCash_Exception:" + ex.Message);
@@ -484,7 +484,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetEnergyInfo;
+                requestTable.FuncId = (int)FunctionType.GetEnergyInfo;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -499,7 +499,7 @@ namespace ClientProvider
                 Logger("GetEnergyInfo_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetEnergyInfo;
+                requestTable.FuncId = (int)FunctionType.GetEnergyInfo;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetEnergyInfo_Exception:" + ex.Message);
@@ -526,7 +526,7 @@ namespace ClientProvider
                 requestTable.InitTable(3, false);
                 // The check-only variant differs only in this FunctionType value. Its record
                 // layout must change together with BuyShopPackageByCash.
-                requestTable.FuncId = (uint)FunctionType.BuyShopPackageByCash_ForCheckOnly;
+                requestTable.FuncId = (int)FunctionType.BuyShopPackageByCash_ForCheckOnly;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -543,7 +543,7 @@ namespace ClientProvider
                 Logger("BuyShopPackageByCash_ForCheckOnly_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.BuyShopPackageByCash_ForCheckOnly;
+                requestTable.FuncId = (int)FunctionType.BuyShopPackageByCash_ForCheckOnly;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("BuyShopPackageByCash_ForCheckOnly_Exception:" + ex.Message);
@@ -566,7 +566,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankRewardTable;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankRewardTable;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -581,7 +581,7 @@ namespace ClientProvider
                 Logger("GetDomainRankRewardTable:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankRewardTable;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankRewardTable;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetDomainRankRewardTable:" + ex.Message);
@@ -604,7 +604,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankRewardInfo;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankRewardInfo;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -619,7 +619,7 @@ namespace ClientProvider
                 Logger("GetDomainRankRewardTable:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankRewardInfo;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankRewardInfo;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetDomainRankRewardTable:" + ex.Message);
@@ -642,7 +642,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankReward;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankReward;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -657,7 +657,7 @@ namespace ClientProvider
                 Logger("GetDomainRankRewardTable:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankReward;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankReward;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetDomainRankRewardTable:" + ex.Message);
@@ -680,7 +680,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetJadePvpInfo;
+                requestTable.FuncId = (int)FunctionType.GetJadePvpInfo;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -695,7 +695,7 @@ namespace ClientProvider
                 Logger("GetJadePvpInfo:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetJadePvpInfo;
+                requestTable.FuncId = (int)FunctionType.GetJadePvpInfo;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetDomainRankRewardTable:" + ex.Message);
@@ -719,7 +719,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetMarsInfo;
+                requestTable.FuncId = (int)FunctionType.GetMarsInfo;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -734,7 +734,7 @@ namespace ClientProvider
                 Logger("GetMarsInfo:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetMarsInfo;
+                requestTable.FuncId = (int)FunctionType.GetMarsInfo;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetMarsInfo:" + ex.Message);
@@ -758,7 +758,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetSurplusMaterial;
+                requestTable.FuncId = (int)FunctionType.GetSurplusMaterial;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -773,7 +773,7 @@ namespace ClientProvider
                 Logger("GetSurplusMaterial_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetSurplusMaterial;
+                requestTable.FuncId = (int)FunctionType.GetSurplusMaterial;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetSurplusMaterial_Exception:" + ex.Message);
@@ -800,7 +800,7 @@ namespace ClientProvider
                 // There are three columns: request id, material item id, exchange count. All three
                 // are uint values, so none of them is ever sent as a negative number.
                 requestTable.InitTable(3, false);
-                requestTable.FuncId = (uint)FunctionType.ExchangeFishByMaterial;
+                requestTable.FuncId = (int)FunctionType.ExchangeFishByMaterial;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -817,7 +817,7 @@ namespace ClientProvider
                 Logger("ExchangeFishByMaterial_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.ExchangeFishByMaterial;
+                requestTable.FuncId = (int)FunctionType.ExchangeFishByMaterial;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("ExchangeFishByMaterial_Exception:" + ex.Message);
@@ -840,7 +840,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankCurrentRewardInfo;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankCurrentRewardInfo;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -855,7 +855,7 @@ namespace ClientProvider
                 Logger("GetDomainRankCurrentRewardInfo:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetDomainRankCurrentRewardInfo;
+                requestTable.FuncId = (int)FunctionType.GetDomainRankCurrentRewardInfo;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetDomainRankCurrentRewardInfo:" + ex.Message);
@@ -994,7 +994,7 @@ namespace ClientProvider
                 // values are read by position, so inserting, removing or reordering one shifts
                 // every field that follows it.
                 requestTable.InitTable(113, false);
-                requestTable.FuncId = (uint)FunctionType.FinishGame5;
+                requestTable.FuncId = (int)FunctionType.FinishGame5;
                 // The statistics report follows the same reply rule as the other requests. With
                 // false, the server sends no result for this run.
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
@@ -1126,7 +1126,7 @@ namespace ClientProvider
                 Logger("FinishGame5_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.FinishGame5;
+                requestTable.FuncId = (int)FunctionType.FinishGame5;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("FinishGame5_Exception:" + ex.Message);
@@ -1150,7 +1150,7 @@ namespace ClientProvider
                 // There are two columns: the request id, then the room. _room is an int, so a
                 // negative room is sent as text with a leading minus sign.
                 requestTable.InitTable(2, false);
-                requestTable.FuncId = (uint)FunctionType.GetRealPvpWaitingInfo;
+                requestTable.FuncId = (int)FunctionType.GetRealPvpWaitingInfo;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1168,7 +1168,7 @@ namespace ClientProvider
                 Logger("GetRealPvpWaitingInfo_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetRealPvpWaitingInfo;
+                requestTable.FuncId = (int)FunctionType.GetRealPvpWaitingInfo;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetRealPvpWaitingInfo_Exception:" + ex.Message);
@@ -1193,7 +1193,7 @@ namespace ClientProvider
                 // The request carries only the request id and no room. It asks about every level
                 // at once, unlike GetRealPvpWaitingInfo.
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetAllRealPvpWaitingInfo;
+                requestTable.FuncId = (int)FunctionType.GetAllRealPvpWaitingInfo;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1208,9 +1208,7 @@ namespace ClientProvider
                 Logger("GetAllRealPvpWaitingInfo_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                // UInt32 is the same type as uint, so this FuncId is set the same way as in the
-                // other methods.
-                requestTable.FuncId = (UInt32)FunctionType.GetAllRealPvpWaitingInfo;
+                requestTable.FuncId = (int)FunctionType.GetAllRealPvpWaitingInfo;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetAllRealPvpWaitingInfo_Exception:" + ex.Message);
@@ -1236,7 +1234,7 @@ namespace ClientProvider
                 // There are two columns: the request id, then the room where the mismatch was
                 // seen.
                 requestTable.InitTable(2, false);
-                requestTable.FuncId = (uint)FunctionType.RealPvpErrorToServer;
+                requestTable.FuncId = (int)FunctionType.RealPvpErrorToServer;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1252,7 +1250,7 @@ namespace ClientProvider
                 Logger("RealPvpErrorToServer_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.RealPvpErrorToServer;
+                requestTable.FuncId = (int)FunctionType.RealPvpErrorToServer;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("RealPvpErrorToServer_Exception:" + ex.Message);
@@ -1276,7 +1274,7 @@ namespace ClientProvider
                 DataFormat.Table requestTable = new DataFormat.Table();
                 // There are two columns: the request id, then the room whose result is wanted.
                 requestTable.InitTable(2, false);
-                requestTable.FuncId = (uint)FunctionType.GetRealPvpResult;
+                requestTable.FuncId = (int)FunctionType.GetRealPvpResult;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1292,7 +1290,7 @@ namespace ClientProvider
                 Logger("GetRealPvpWaitingInfo_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetRealPvpResult;
+                requestTable.FuncId = (int)FunctionType.GetRealPvpResult;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetRealPvpWaitingInfo_Exception:" + ex.Message);
@@ -1315,8 +1313,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                // The double cast gives the same value as a single cast to uint.
-                requestTable.FuncId = (uint)(uint)FunctionType.GoodLuckWithFish5Info;
+                requestTable.FuncId = (int)FunctionType.GoodLuckWithFish5Info;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1331,7 +1328,7 @@ namespace ClientProvider
                 Logger("GoodLuckWithFish5Info_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (UInt32)FunctionType.GoodLuckWithFish5Info;
+                requestTable.FuncId = (int)FunctionType.GoodLuckWithFish5Info;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GoodLuckWithFish5_Exception:" + ex.Message);
@@ -1356,7 +1353,7 @@ namespace ClientProvider
                 // There is one column, the request id. The method name differs from the region
                 // title, but FuncId is what the receiver uses.
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckMultiplyFiveWithFish;
+                requestTable.FuncId = (int)FunctionType.GoodLuckMultiplyFiveWithFish;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1371,7 +1368,7 @@ namespace ClientProvider
                 Logger("GoodLuckMultiplyFiveWithFish_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GoodLuckMultiplyFiveWithFish;
+                requestTable.FuncId = (int)FunctionType.GoodLuckMultiplyFiveWithFish;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GoodLuckMultiplyFiveWithFish_Exception:" + ex.Message);
@@ -1394,7 +1391,7 @@ namespace ClientProvider
             {
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, false);
-                requestTable.FuncId = (uint)FunctionType.GetFameAndTitle;
+                requestTable.FuncId = (int)FunctionType.GetFameAndTitle;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1409,7 +1406,7 @@ namespace ClientProvider
                 Logger("GetFameAndTitle:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.GetFameAndTitle;
+                requestTable.FuncId = (int)FunctionType.GetFameAndTitle;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("GetFameAndTitle:" + ex.Message);
@@ -1435,7 +1432,7 @@ namespace ClientProvider
                 // There are two columns: the request id, then the dragon index. The index is a
                 // uint sent as decimal text, and no range check is made here.
                 requestTable.InitTable(2, false);
-                requestTable.FuncId = (uint)FunctionType.EvolveDragon;
+                requestTable.FuncId = (int)FunctionType.EvolveDragon;
                 requestTable.Signal = isReturnRequired ? DataFormat.DataSignal.Request : DataFormat.DataSignal.NoReturnRequest;
 
                 //record1
@@ -1453,7 +1450,7 @@ namespace ClientProvider
                 Logger("EvolveDragon_Exception:" + ex.Message);
                 DataFormat.Table requestTable = new DataFormat.Table();
                 requestTable.InitTable(1, true);
-                requestTable.FuncId = (uint)FunctionType.EvolveDragon;
+                requestTable.FuncId = (int)FunctionType.EvolveDragon;
                 requestTable.Signal = DataFormat.DataSignal.BadRequest;
                 requestTable.SetFieldName(0, "error_info");
                 requestTable.AddRecord("EvolveDragon_Exception:" + ex.Message);

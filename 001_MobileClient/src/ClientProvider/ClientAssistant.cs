@@ -73,6 +73,7 @@ namespace ClientProvider
         public event OnConnectStatusChanged ConnectStatusChangedEvent;
         public event StopSever StopSeverEvent;
         public event LoggerDelegate LoggerEvent;
+        private LoggerDelegate nx { get { return LoggerEvent; } }    //Logger()所用的日志回调
         #endregion
 
         #region 构造函数
