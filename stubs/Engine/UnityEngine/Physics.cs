@@ -11,15 +11,27 @@ namespace UnityEngine
         public PhysicMaterial material { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
+        // The collider's box in world space, axis-aligned.
         public Bounds bounds
         {
-            get { return new Bounds(transform.position, transform.lossyScale); }
+            get
+            {
+                Vector3 center, size;
+                LocalBox(out center, out size);
+                return Physics.WorldBox(transform, center, size);
+            }
+        }
+
+        // The collider's shape as a box in its own space.
+        internal virtual void LocalBox(out Vector3 center, out Vector3 size)
+        {
+            center = Vector3.zero;
+            size = Vector3.one;
         }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Physics.Hit(this, ray, distance, out hitInfo);
         }
     }
 
@@ -27,12 +39,24 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = size;
+        }
     }
 
     public class SphereCollider : Collider
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = Vector3.one * (radius * 2f);
+        }
     }
 
     public class CapsuleCollider : Collider
@@ -41,6 +65,13 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = Vector3.one * (radius * 2f);
+            s[direction] = Mathf.Max(height, radius * 2f);
+        }
     }
 
     public class MeshCollider : Collider
@@ -144,89 +175,157 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
+        // Rays are tested against the boxes of the enabled colliders on active objects (no physics
+        // engine here: every shape counts as its box). The nearest hit wins.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(ray, Mathf.Infinity, DefaultRaycastLayers, out hitInfo);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(ray, distance, DefaultRaycastLayers, out hitInfo);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(ray, distance, layerMask, out hitInfo);
         }
 
         public static bool Raycast(Ray ray, float distance)
         {
-            return false;
+            RaycastHit hit;
+            return Cast(ray, distance, DefaultRaycastLayers, out hit);
         }
 
         public static bool Raycast(Ray ray, float distance, int layerMask)
         {
-            return false;
+            RaycastHit hit;
+            return Cast(ray, distance, layerMask, out hit);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction)
         {
-            return false;
+            return Raycast(new Ray(origin, direction), Mathf.Infinity);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
         {
-            return false;
+            return Raycast(new Ray(origin, direction), distance);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask)
         {
-            return false;
+            return Raycast(new Ray(origin, direction), distance, layerMask);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(new Ray(origin, direction), distance, DefaultRaycastLayers, out hitInfo);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(new Ray(origin, direction), distance, layerMask, out hitInfo);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray)
         {
-            return new RaycastHit[0];
+            return All(ray, Mathf.Infinity, DefaultRaycastLayers);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float distance)
         {
-            return new RaycastHit[0];
+            return All(ray, distance, DefaultRaycastLayers);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
         {
-            return new RaycastHit[0];
+            return All(ray, distance, layerMask);
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
         {
-            return new RaycastHit[0];
+            return All(new Ray(origin, direction), Mathf.Infinity, DefaultRaycastLayers);
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
         {
-            return new RaycastHit[0];
+            return All(new Ray(origin, direction), distance, DefaultRaycastLayers);
         }
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
         {
-            return new RaycastHit[0];
+            return All(new Ray(origin, direction), distance, layerMask);
+        }
+
+        static bool Cast(Ray ray, float distance, int layerMask, out RaycastHit hitInfo)
+        {
+            RaycastHit[] hits = All(ray, distance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+            return hits.Length > 0;
+        }
+
+        static RaycastHit[] All(Ray ray, float distance, int layerMask)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (Object o in Engine.FindObjects(typeof(Collider)))
+            {
+                Collider c = (Collider)o;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                RaycastHit hit;
+                if (Hit(c, ray, distance, out hit)) hits.Add(hit);
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+
+        // Slab test of the ray against the collider's world box.
+        internal static bool Hit(Collider c, Ray ray, float distance, out RaycastHit hit)
+        {
+            hit = new RaycastHit();
+            Bounds b = c.bounds;
+            Vector3 lo = b.min, hi = b.max, o = ray.origin, d = ray.direction;
+            float tmin = 0f, tmax = distance;
+            int axis = -1;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < 1E-08f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
+                    continue;
+                }
+                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+                if (t1 > t2)
+                {
+                    float t = t1;
+                    t1 = t2;
+                    t2 = t;
+                }
+                if (t1 > tmin)
+                {
+                    tmin = t1;
+                    axis = i;
+                }
+                if (t2 < tmax) tmax = t2;
+                if (tmin > tmax) return false;
+            }
+            Vector3 normal = Vector3.zero;
+            if (axis >= 0) normal[axis] = d[axis] > 0f ? -1f : 1f;
+            hit.collider = c;
+            hit.distance = tmin;
+            hit.point = ray.GetPoint(tmin);
+            hit.normal = normal;
+            return true;
+        }
+
+        internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 s = Vector3.Scale(size, t.lossyScale) * 0.5f;
+            Quaternion r = t.rotation;
+            Vector3 ax = r * new Vector3(s.x, 0f, 0f), ay = r * new Vector3(0f, s.y, 0f), az = r * new Vector3(0f, 0f, s.z);
+            Vector3 ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
+            return new Bounds(t.TransformPoint(center), ext * 2f);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
