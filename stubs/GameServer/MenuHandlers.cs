@@ -1,0 +1,837 @@
+// Stand-in for the game server (not rebuilt): the requests of the run and the menu jobs (settings, shop, characters, dragons, friends, messages).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DataFormat;
+
+namespace GameServer
+{
+    public partial class RequestHandlers
+    {
+        /// <summary>Jade -> coins per tier (1-6), the same table the client shows (CSGlobalData jade2Coin).</summary>
+        public static readonly int[,] JadeToCoin = { { 50, 5000 }, { 100, 11000 }, { 200, 23000 }, { 500, 60000 }, { 1500, 188000 }, { 3000, 388000 } };
+
+        /// <summary>Ninja unlock price by NinjaName: currency (2 coin, 1 jade, 0 not for sale) and amount, as the client's NinjaProperty lists them.</summary>
+        public static readonly int[,] NinjaPrice = { { 2, 0 }, { 2, 8000 }, { 2, 30000 }, { 1, 980 }, { 2, 128888 }, { 1, 1580 }, { 2, 880000 }, { 0, 0 }, { 0, 0 } };
+
+        public const int FillEnergyJade = 20;
+        public const int EnergyCap = 99;
+        public const int DragonFeedsPerDay = 3;
+        /// <summary>The game's MsgType numbers.</summary>
+        public const int EnergyMessage = 4;
+        public const int AddFriendConfirmMessage = 11;
+
+        private static readonly Random sRandom = new Random();
+
+        private void AddMenuHandlers()
+        {
+            Add(22, SetNickname);
+            Add(8, HintWhenEnergyFull);
+            Add(42, SetRejectEnergyStatus);
+            Add(15, AddCoinByJade);
+            Add(62, FillEnergy4Running);
+            Add(102, StartGame2);
+            Add(90, FinishGame4);
+            Add(17, SelectNinja);
+            Add(89, UnlockNinja);
+            Add(19, SelectDragon);
+            Add(76, GetDragonFeedInfo);
+            Add(5, AddFriendWithID);
+            Add(6, DelFriend);
+            Add(46, ConfirmToMakeFriend);
+            Add(47, CancelToMakeFriend);
+            Add(7, GiveEnergy);
+            Add(10, ExecMessage);
+            Add(11, ExecAllMessages);
+            Add(21, GetEverydayTaskInfo);
+            Add(54, TakeEverydayTaskReward);
+            Add(69, GetAssetCardInfo);
+            Add(108, SelectWeapon);
+            Add(16, GetBankInfo);
+            Add(50, GetTitleMissionInfo);
+            Add(51, InitTitleMission);
+            Add(52, UnlockTitleMission);
+            Add(53, PassTitleMission);
+            Add(57, OpenMiracleEgg);
+            Add(122, GetEnergyInfo);
+        }
+
+        /// <summary>[id, nickname] -> ["0", nickname]; an empty name is refused.</summary>
+        private static Table SetNickname(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            string name = ctx.Cell(1).Trim();
+            if (p == null || name.Length == 0)
+            {
+                return ctx.Fail(p == null ? "no such player" : "empty nickname");
+            }
+            p.NickName = name;
+            p.NickNameChanges++;
+            return ctx.Ok("0", p.NickName);
+        }
+
+        /// <summary>[id, hint (0/1)] -> ["0"].</summary>
+        private static Table HintWhenEnergyFull(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            p.EnergyFullHint = ctx.Int(1) > 0;
+            return ctx.Ok("0");
+        }
+
+        /// <summary>[id, reject (0/1)] -> ["0"].</summary>
+        private static Table SetRejectEnergyStatus(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            p.RejectEnergy = ctx.Int(1) > 0;
+            return ctx.Ok("0");
+        }
+
+        /// <summary>
+        /// [id, tier 1-6] -> [result, jade, coins]: 0 exchanged (the first exchange at tiers 1 and
+        /// 2 gives double coins), -1 no such tier, -2 not enough jade.
+        /// </summary>
+        private static Table AddCoinByJade(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int tier = ctx.Int(1) - 1;
+            string result;
+            if (tier < 0 || tier >= JadeToCoin.GetLength(0))
+            {
+                result = "-1";
+            }
+            else if (p.Jade < (ulong)JadeToCoin[tier, 0])
+            {
+                result = "-2";
+            }
+            else
+            {
+                int coins = JadeToCoin[tier, 1];
+                if (tier < p.CoinChangeUsed.Length && !p.CoinChangeUsed[tier])
+                {
+                    p.CoinChangeUsed[tier] = true;
+                    coins *= 2;
+                }
+                p.Jade -= (ulong)JadeToCoin[tier, 0];
+                p.Coins += (ulong)coins;
+                result = "0";
+            }
+            return ctx.Ok(result, p.Jade.ToString(), p.Coins.ToString());
+        }
+
+        /// <summary>
+        /// [id] -> [result, energy, seconds since recovery began, jade, coins]: 0 filled (a full
+        /// set of energy for FillEnergyJade jade), -1 energy already at the cap, -2 not enough jade.
+        /// </summary>
+        private static Table FillEnergy4Running(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            p.SettleEnergy(ctx.Now);
+            string result;
+            if (p.Energy >= EnergyCap)
+            {
+                result = "-1";
+            }
+            else if (p.Jade < FillEnergyJade)
+            {
+                result = "-2";
+            }
+            else
+            {
+                p.Jade -= FillEnergyJade;
+                p.Energy = Math.Min(EnergyCap, p.Energy + PlayerState.MaxEnergy);
+                result = "0";
+            }
+            return ctx.Ok(result, p.Energy.ToString(), EnergySeconds(p, ctx.Now), p.Jade.ToString(), p.Coins.ToString());
+        }
+
+        private static string EnergySeconds(PlayerState p, DateTime now)
+        {
+            return ((long)(now - p.EnergyRecoveryStart).TotalSeconds).ToString();
+        }
+
+        /// <summary>
+        /// [id, udid, use energy, weapon item, bonus item, mode, purgatory] -> on success [0, run
+        /// token, energy, seconds since recovery began, jade, coins, fame, title, server time, skip
+        /// (0)]; [-5, energy, seconds] when a run needs energy and none is left.
+        /// </summary>
+        private static Table StartGame2(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            p.SettleEnergy(ctx.Now);
+            if (ctx.Int(2) == 1)
+            {
+                if (p.Energy <= 0)
+                {
+                    return ctx.Ok("-5", p.Energy.ToString(), EnergySeconds(p, ctx.Now));
+                }
+                // At or above the maximum SettleEnergy has just restarted the recovery clock.
+                p.Energy--;
+            }
+            lock (sRandom)
+            {
+                p.GameToken = (uint)sRandom.Next(1, int.MaxValue);
+            }
+            return ctx.Ok("0", p.GameToken.ToString(), p.Energy.ToString(), EnergySeconds(p, ctx.Now), p.Jade.ToString(),
+                p.Coins.ToString(), p.Fame.ToString(), p.Title.ToString(), Reply.Time(ctx.Now), "0");
+        }
+
+        /// <summary>
+        /// [id, udid, token, task amount, score, coins, distance, ...] -> [result, best score, jade,
+        /// coins, feathers, iron hammers, fame, title, the daily mission (index, missions a day,
+        /// type, current, target, status, emergency time, fame, reward type, reward, accepted),
+        /// timed gift (0)]. Result 0 books the run's coins and score; -100 when the token is not
+        /// the one StartGame2 gave out.
+        /// </summary>
+        private static Table FinishGame4(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            string result = "-100";
+            uint token;
+            if (uint.TryParse(ctx.Cell(2), out token) && token != 0 && token == p.GameToken)
+            {
+                p.GameToken = 0;
+                p.RunsPlayed++;
+                uint score, coins, distance;
+                uint.TryParse(ctx.Cell(4), out score);
+                uint.TryParse(ctx.Cell(5), out coins);
+                uint.TryParse(ctx.Cell(6), out distance);
+                p.Coins += coins;
+                p.BestScore = Math.Max(p.BestScore, score);
+                p.TotalBestScore = Math.Max(p.TotalBestScore, score);
+                NewDailyDay(p, ctx.Now);
+                p.DailyDistance += distance;
+                result = "0";
+            }
+            List<string> c = new List<string>
+            {
+                result, p.BestScore.ToString(), p.Jade.ToString(), p.Coins.ToString(), p.ItemAmount(106).ToString(),
+                p.ItemAmount(201).ToString(), p.Fame.ToString(), p.Title.ToString()
+            };
+            c.AddRange(DailyMission(p, ctx.Now));
+            c.Add("0");
+            return ctx.Ok(c.ToArray());
+        }
+
+        public const int DailyRewardCoins = 500;
+
+        private static void NewDailyDay(PlayerState p, DateTime now)
+        {
+            if (p.DailyDay != now.Date)
+            {
+                p.DailyDay = now.Date;
+                p.DailyDistance = 0;
+                p.DailyRewardTaken = false;
+            }
+        }
+
+        /// <summary>
+        /// The eleven daily-mission columns DailyUnit.ResetMissionDataFromServer takes: index,
+        /// missions a day (5), type (0 = distance), current, target, status (1 = reached), emergency
+        /// time, fame, reward type (2 = coins), reward, accepted.
+        /// </summary>
+        private static string[] DailyMission(PlayerState p, DateTime now)
+        {
+            NewDailyDay(p, now);
+            return new[]
+            {
+                p.DailyMissionIndex.ToString(), "5", "0", p.DailyDistance.ToString(), p.DailyTarget.ToString(),
+                Reply.Flag(p.DailyDistance >= p.DailyTarget), "0", "0", "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
+            };
+        }
+
+        /// <summary>[id] -> today's daily mission (the eleven columns of DailyMission).</summary>
+        private static Table GetEverydayTaskInfo(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            return p == null ? ctx.Fail("no such player") : ctx.Ok(DailyMission(p, ctx.Now));
+        }
+
+        /// <summary>
+        /// [id] -> [result, fame, title, jade, coins, feathers, iron hammers, the daily mission
+        /// (eleven columns), silver keys]: 0 pays the reward, -1 the mission is not reached yet,
+        /// -2 the reward was taken today.
+        /// </summary>
+        private static Table TakeEverydayTaskReward(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            NewDailyDay(p, ctx.Now);
+            string result;
+            if (p.DailyRewardTaken)
+            {
+                result = "-2";
+            }
+            else if (p.DailyDistance < p.DailyTarget)
+            {
+                result = "-1";
+            }
+            else
+            {
+                p.DailyRewardTaken = true;
+                p.Coins += DailyRewardCoins;
+                result = "0";
+            }
+            List<string> c = new List<string>
+            {
+                result, p.Fame.ToString(), p.Title.ToString(), p.Jade.ToString(), p.Coins.ToString(),
+                p.ItemAmount(106).ToString(), p.ItemAmount(201).ToString()
+            };
+            c.AddRange(DailyMission(p, ctx.Now));
+            c.Add(p.ItemAmount(108).ToString());
+            return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>
+        /// [id] -> [month card days, its daily jade, week card days, its daily jade, week card limit,
+        /// now]: cards are bought with real money, which stays unpaid here, so none is held.
+        /// </summary>
+        private static Table GetAssetCardInfo(RequestContext ctx)
+        {
+            if (ctx.Player == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            string now = ((long)(ctx.Now.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalSeconds).ToString();
+            return ctx.Ok("0", "0", "0", "0", now, now);
+        }
+
+        /// <summary>
+        /// [id, ninja] -> [result, ninja in use]: 0 when the ninja is owned, -1 (and the old choice)
+        /// when it is locked.
+        /// </summary>
+        private static Table SelectNinja(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int ninja = ctx.Int(1);
+            bool owned = ninja >= 0 && ninja < PlayerState.NinjaSlots && p.Ninjas[ninja].Level > 0;
+            if (owned)
+            {
+                p.NinjaInUse = ninja;
+            }
+            return ctx.Ok(owned ? "0" : "-1", p.NinjaInUse.ToString());
+        }
+
+        /// <summary>
+        /// [id, ninja] -> [result, jade, coins, weapon instance, weapon id, skills, star, exp]: 0
+        /// bought (the ninja comes with the default weapon, id 501), -1 already owned or not for
+        /// sale, -2 not enough coins or jade.
+        /// </summary>
+        private static Table UnlockNinja(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int ninja = ctx.Int(1);
+            string result;
+            WeaponState weapon = null;
+            if (ninja < 0 || ninja >= NinjaPrice.GetLength(0) || p.Ninjas[ninja].Level > 0 || NinjaPrice[ninja, 0] == 0)
+            {
+                result = "-1";
+            }
+            else if ((NinjaPrice[ninja, 0] == 2 ? p.Coins : p.Jade) < (ulong)NinjaPrice[ninja, 1])
+            {
+                result = "-2";
+            }
+            else
+            {
+                if (NinjaPrice[ninja, 0] == 2)
+                {
+                    p.Coins -= (ulong)NinjaPrice[ninja, 1];
+                }
+                else
+                {
+                    p.Jade -= (ulong)NinjaPrice[ninja, 1];
+                }
+                weapon = new WeaponState { InstId = p.NextWeaponInstId(), EquipRole = ninja, WeaponId = 501, Level = 1 };
+                p.Weapons.Add(weapon);
+                p.Ninjas[ninja].Level = 1;
+                p.Ninjas[ninja].WeaponInstId = weapon.InstId;
+                p.NinjaInUse = ninja;
+                result = "0";
+            }
+            return ctx.Ok(result, p.Jade.ToString(), p.Coins.ToString(),
+                weapon != null ? weapon.InstId.ToString() : "0", weapon != null ? weapon.WeaponId.ToString() : "0",
+                "0", "1", weapon != null ? weapon.Exp.ToString() : "0");
+        }
+
+        /// <summary>[id] -> the four title exam tags, or no row before the client has set them.</summary>
+        private static Table GetTitleMissionInfo(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            return p.TitleMissions == null ? ctx.Rows(4, new string[0][]) : TitleMissionTags(ctx, p);
+        }
+
+        private static Table TitleMissionTags(RequestContext ctx, PlayerState p)
+        {
+            return ctx.Ok(p.TitleMissions.Select(t => t.ToString()).ToArray());
+        }
+
+        /// <summary>[id, tag 0-3] -> the four tags as set (a tag is 0 or an odd "given" value).</summary>
+        private static Table InitTitleMission(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            byte[] tags = new byte[4];
+            for (int i = 0; i < 4; i++)
+            {
+                int tag = ctx.Int(1 + i);
+                tags[i] = (byte)(tag > 0 && tag < 256 && tag % 2 == 1 ? tag : 0);
+            }
+            p.TitleMissions = tags;
+            return TitleMissionTags(ctx, p);
+        }
+
+        /// <summary>[id, tag 0-3] -> the four tags: each still locked exam takes the new odd tag; given and passed ones stay.</summary>
+        private static Table UnlockTitleMission(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            if (p.TitleMissions == null)
+            {
+                p.TitleMissions = new byte[4];
+            }
+            for (int i = 0; i < 4; i++)
+            {
+                int tag = ctx.Int(1 + i);
+                if (p.TitleMissions[i] == 0 && tag > 0 && tag < 256 && tag % 2 == 1)
+                {
+                    p.TitleMissions[i] = (byte)tag;
+                }
+            }
+            return TitleMissionTags(ctx, p);
+        }
+
+        /// <summary>
+        /// [id, exam (1-4, or the exam's tutorial index + 1, 7-10)] -> [result, fame, title, iron
+        /// hammers, fish]: 0 marks the given exam passed (its tag becomes even), -1 the exam is not
+        /// given, -2 it was passed already.
+        /// </summary>
+        private static Table PassTitleMission(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int exam = ctx.Int(1);
+            int slot = exam >= 7 && exam <= 10 ? exam - 7 : exam - 1;
+            string result;
+            if (p.TitleMissions == null || slot < 0 || slot >= 4 || p.TitleMissions[slot] == 0)
+            {
+                result = "-1";
+            }
+            else if (p.TitleMissions[slot] % 2 == 0)
+            {
+                result = "-2";
+            }
+            else
+            {
+                p.TitleMissions[slot]++;
+                result = "0";
+            }
+            return ctx.Ok(result, p.Fame.ToString(), p.Title.ToString(), p.ItemAmount(201).ToString(), p.Fish.ToString());
+        }
+
+        /// <summary>Coins for the n-th treasure box of the day (the client's buyOpenItemCost).</summary>
+        public static readonly int[] EggPrice = { 0, 100, 300, 500 };
+
+        /// <summary>The box prizes: the client's MiracleType and the item it books (1 = jade).</summary>
+        private static readonly int[,] EggPrizes = { { 0, 101 }, { 1, 102 }, { 2, 105 }, { 3, 104 }, { 4, 103 }, { 10, 1 }, { 11, 106 }, { 13, 201 }, { 15, 107 } };
+
+        internal static int EggPriceIndex(PlayerState p, DateTime now)
+        {
+            if (p.EggDay != now.Date)
+            {
+                p.EggDay = now.Date;
+                p.EggsOpened = 0;
+            }
+            return Math.Min(p.EggsOpened, EggPrice.Length - 1);
+        }
+
+        /// <summary>
+        /// [id] -> [result, next price index, coins, prize type, amount of that prize now held]: 0
+        /// opens today's next box for its price (the first is free) and books one of the prize;
+        /// -2 when the coins do not reach the price.
+        /// </summary>
+        private static Table OpenMiracleEgg(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int price = EggPrice[EggPriceIndex(p, ctx.Now)];
+            if (p.Coins < (ulong)price)
+            {
+                return ctx.Ok("-2", EggPriceIndex(p, ctx.Now).ToString(), p.Coins.ToString(), "0", "0");
+            }
+            p.Coins -= (ulong)price;
+            p.EggsOpened++;
+            int prize;
+            lock (sRandom)
+            {
+                prize = sRandom.Next(EggPrizes.GetLength(0));
+            }
+            int item = EggPrizes[prize, 1];
+            Give(p, item, 1);
+            string held = item == 1 ? p.Jade.ToString() : p.ItemAmount(item).ToString();
+            return ctx.Ok("0", EggPriceIndex(p, ctx.Now).ToString(), p.Coins.ToString(), EggPrizes[prize, 0].ToString(), held);
+        }
+
+        /// <summary>[id] -> [coins, jade, jade bought with money, purchase reward tag (0)].</summary>
+        private static Table GetBankInfo(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            return p == null ? ctx.Fail("no such player") : ctx.Ok(p.Coins.ToString(), p.Jade.ToString(), p.PaidJade.ToString(), "0");
+        }
+
+        /// <summary>[id] -> [energy, seconds since recovery began].</summary>
+        private static Table GetEnergyInfo(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            p.SettleEnergy(ctx.Now);
+            return ctx.Ok(p.Energy.ToString(), EnergySeconds(p, ctx.Now));
+        }
+
+        /// <summary>The holder value of a weapon no ninja holds.</summary>
+        public const int NoHolder = 127;
+
+        /// <summary>
+        /// [id, ninja, weapon it holds, weapon to hold] -> [result, new weapon, its holder, id,
+        /// level, exp, old weapon, its holder, id, level, exp]: the ninja takes the new weapon and
+        /// its old one goes to the new weapon's former holder (or to none, 127). -1 when the ninja
+        /// is not owned or the new weapon is not the player's.
+        /// </summary>
+        private static Table SelectWeapon(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int ninja = ctx.Int(1);
+            WeaponState to = p.FindWeapon(ctx.ULong(3));
+            if (ninja < 0 || ninja >= PlayerState.NinjaSlots || p.Ninjas[ninja].Level <= 0 || to == null)
+            {
+                return ctx.Ok("-1", "0", "-1", "0", "0", "0", "0", "-1", "0", "0", "0");
+            }
+            WeaponState from = p.FindWeapon(p.Ninjas[ninja].WeaponInstId);
+            int formerHolder = to.EquipRole;
+            to.EquipRole = ninja;
+            p.Ninjas[ninja].WeaponInstId = to.InstId;
+            if (from != null && from != to)
+            {
+                from.EquipRole = formerHolder >= 0 && formerHolder < PlayerState.NinjaSlots && formerHolder != ninja ? formerHolder : NoHolder;
+                if (from.EquipRole != NoHolder)
+                {
+                    p.Ninjas[from.EquipRole].WeaponInstId = from.InstId;
+                }
+            }
+            else if (formerHolder >= 0 && formerHolder < PlayerState.NinjaSlots && formerHolder != ninja)
+            {
+                p.Ninjas[formerHolder].WeaponInstId = 0;
+            }
+            WeaponState other = from ?? to;
+            return ctx.Ok("0", to.InstId.ToString(), to.EquipRole.ToString(), to.WeaponId.ToString(), to.Level.ToString(), to.Exp.ToString(),
+                other.InstId.ToString(), other.EquipRole.ToString(), other.WeaponId.ToString(), other.Level.ToString(), other.Exp.ToString());
+        }
+
+        /// <summary>
+        /// [id, dragon (zero-based)] -> [result, dragon in use, the five dragons' levels]: 0 when the
+        /// dragon is owned, -2 (and the old choice) when it is locked.
+        /// </summary>
+        private static Table SelectDragon(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int dragon = ctx.Int(1);
+            bool owned = dragon >= 0 && dragon < PlayerState.DragonSlots && p.Dragons[dragon].Level > 0;
+            if (owned)
+            {
+                p.DragonInUse = dragon;
+            }
+            List<string> c = new List<string> { owned ? "0" : "-2", p.DragonInUse.ToString() };
+            c.AddRange(p.Dragons.Select(d => d.Level.ToString()));
+            return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>
+        /// [id] -> three columns per dragon: times fed today, seconds since the last feed, feeds a
+        /// day.
+        /// </summary>
+        private static Table GetDragonFeedInfo(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            List<string> c = new List<string>();
+            foreach (DragonState d in p.Dragons)
+            {
+                if (d.FedAt.Date != ctx.Now.Date)
+                {
+                    d.FeedCount = 0;
+                }
+                c.Add(d.FeedCount.ToString());
+                c.Add(((long)(ctx.Now - d.FedAt).TotalSeconds).ToString());
+                c.Add(DragonFeedsPerDay.ToString());
+            }
+            return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>
+        /// [id, friend id] -> [result]: 0 asked (the other player gets an add-friend message to
+        /// confirm with ConfirmToMakeFriend), -1 no such player, -3 already a friend, -5 oneself.
+        /// </summary>
+        private static Table AddFriendWithID(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            uint fid;
+            PlayerState f = uint.TryParse(ctx.Cell(1), out fid) ? ctx.Players.Get(fid) : null;
+            string result;
+            if (f == null)
+            {
+                result = "-1";
+            }
+            else if (f == p)
+            {
+                result = "-5";
+            }
+            else if (p.Friends.Contains(f.Id))
+            {
+                result = "-3";
+            }
+            else
+            {
+                f.Messages.RemoveAll(m => m.Type == AddFriendConfirmMessage && m.SenderId == p.Id);
+                AddMessage(f, AddFriendConfirmMessage, p.Id, p.NickName, ctx.Now);
+                result = "0";
+            }
+            return ctx.Ok(result);
+        }
+
+        /// <summary>A week-long message from sender to p.</summary>
+        private static void AddMessage(PlayerState p, int type, uint sender, string content, DateTime now)
+        {
+            uint msgId = p.Messages.Count == 0 ? 1 : p.Messages.Max(m => m.MsgId) + 1;
+            p.Messages.Add(new MessageState
+            {
+                MsgId = msgId, Type = type, SenderId = sender, BeginValid = now, EndValid = now.AddDays(7), Content = content, Total = 1
+            });
+        }
+
+        /// <summary>
+        /// [id, friend id] -> [result]: 0 when that player's add-friend message was there (both
+        /// become friends), -1 when it was not.
+        /// </summary>
+        private static Table ConfirmToMakeFriend(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            uint fid;
+            uint.TryParse(ctx.Cell(1), out fid);
+            PlayerState f = ctx.Players.Get(fid);
+            if (f == null || p.Messages.RemoveAll(m => m.Type == AddFriendConfirmMessage && m.SenderId == fid) == 0)
+            {
+                return ctx.Ok("-1");
+            }
+            if (!p.Friends.Contains(fid))
+            {
+                p.Friends.Add(fid);
+            }
+            if (!f.Friends.Contains(p.Id))
+            {
+                f.Friends.Add(p.Id);
+            }
+            return ctx.Ok("0");
+        }
+
+        /// <summary>[id, friend id] -> [result]: 0 when that player's add-friend message was dropped, -1 when there was none.</summary>
+        private static Table CancelToMakeFriend(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            uint fid;
+            uint.TryParse(ctx.Cell(1), out fid);
+            return ctx.Ok(p.Messages.RemoveAll(m => m.Type == AddFriendConfirmMessage && m.SenderId == fid) > 0 ? "0" : "-1");
+        }
+
+        /// <summary>[id, friend id] -> [result]: 0 removed (on both sides), -1 not a friend.</summary>
+        private static Table DelFriend(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            uint fid;
+            uint.TryParse(ctx.Cell(1), out fid);
+            bool removed = p.Friends.Remove(fid);
+            PlayerState f = ctx.Players.Get(fid);
+            if (f != null)
+            {
+                f.Friends.Remove(p.Id);
+            }
+            return ctx.Ok(removed ? "0" : "-1");
+        }
+
+        /// <summary>
+        /// [id, friend id] -> [result, next time energy may be given]: 0 given (the friend gets an
+        /// energy message), -1 not a friend, -2 already given today, -3 the friend rejects energy.
+        /// </summary>
+        private static Table GiveEnergy(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            uint fid;
+            uint.TryParse(ctx.Cell(1), out fid);
+            PlayerState f = p.Friends.Contains(fid) ? ctx.Players.Get(fid) : null;
+            DateTime given;
+            string result;
+            if (f == null)
+            {
+                result = "-1";
+            }
+            else if (p.EnergyGivenAt.TryGetValue(fid, out given) && given.AddDays(1) > ctx.Now)
+            {
+                result = "-2";
+            }
+            else if (f.RejectEnergy)
+            {
+                result = "-3";
+            }
+            else
+            {
+                p.EnergyGivenAt[fid] = ctx.Now;
+                AddMessage(f, EnergyMessage, p.Id, p.NickName, ctx.Now);
+                result = "0";
+            }
+            DateTime next = p.EnergyGivenAt.TryGetValue(fid, out given) ? given.AddDays(1) : ctx.Now;
+            return ctx.Ok(result, Reply.Time(next));
+        }
+
+        /// <summary>
+        /// [id, message type, begin, end, gift code] -> takes the message with that type and
+        /// validity: an energy message gives one energy, [0, 1, energy, seconds since recovery
+        /// began]; another kind is just removed, [0, 0, coins, 0]. A single column [-1] when there is
+        /// no such message, [-2] when energy is at the cap.
+        /// </summary>
+        private static Table ExecMessage(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int type = ctx.Int(1);
+            MessageState m = p.Messages.Find(x => x.Type == type && Reply.Time(x.BeginValid) == ctx.Cell(2)
+                && Reply.Time(x.EndValid) == ctx.Cell(3) && x.EndValid >= ctx.Now);
+            if (m == null)
+            {
+                return ctx.Ok("-1");
+            }
+            if (type != EnergyMessage)
+            {
+                p.Messages.Remove(m);
+                return ctx.Ok("0", "0", p.Coins.ToString(), "0");
+            }
+            p.SettleEnergy(ctx.Now);
+            if (p.Energy >= EnergyCap)
+            {
+                return ctx.Ok("-2");
+            }
+            p.Energy++;
+            p.Messages.Remove(m);
+            return ctx.Ok("0", "1", p.Energy.ToString(), EnergySeconds(p, ctx.Now));
+        }
+
+        /// <summary>
+        /// [id] -> [energy, seconds since recovery began] after taking every energy message (one
+        /// energy each, up to the cap); the other messages stay.
+        /// </summary>
+        private static Table ExecAllMessages(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            p.SettleEnergy(ctx.Now);
+            List<MessageState> energy = p.Messages.FindAll(m => m.Type == EnergyMessage && m.EndValid >= ctx.Now);
+            foreach (MessageState m in energy)
+            {
+                if (p.Energy >= EnergyCap)
+                {
+                    break;
+                }
+                p.Energy++;
+                p.Messages.Remove(m);
+            }
+            return ctx.Ok(p.Energy.ToString(), EnergySeconds(p, ctx.Now));
+        }
+    }
+}

@@ -1,0 +1,219 @@
+// Stand-in for the game server (not rebuilt): the small in-memory state kept per player.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class NinjaState
+    {
+        /// <summary>0 means locked.</summary>
+        public int Level;
+        public ulong WeaponInstId;
+        public int Skin;
+    }
+
+    public class DragonState
+    {
+        /// <summary>0 means locked.</summary>
+        public int Level;
+        public int FeedCount;
+        /// <summary>When the dragon was last fed (feeding state goes to the client as seconds since).</summary>
+        public DateTime FedAt;
+    }
+
+    public class WeaponState
+    {
+        public ulong InstId;
+        /// <summary>Index of the ninja holding it.</summary>
+        public int EquipRole;
+        public int WeaponId;
+        public int Level;
+        public int Exp;
+    }
+
+    public class MessageState
+    {
+        public uint MsgId;
+        public int Type;
+        public uint SenderId;
+        public DateTime BeginValid;
+        public DateTime EndValid;
+        public string Content;
+        /// <summary>0 means no gift.</summary>
+        public uint GiftId;
+        public int GiftLooking;
+        public uint Total;
+        public uint Current;
+    }
+
+    /// <summary>
+    /// A server-wide activity; each player's progress on it is kept in PlayerState.
+    /// </summary>
+    public class ActivityState
+    {
+        public uint Id;
+        public DateTime EndValid;
+        public string Title = string.Empty;
+        public string Content = string.Empty;
+        public int GiftLooking;
+        /// <summary>The game's ActivityType number.</summary>
+        public int Type;
+        public int TotalAmount;
+        public int Priority;
+        /// <summary>Item number (TreasureName) given on completion; 0 = none.</summary>
+        public int GiftId;
+        public int GiftAmount;
+    }
+
+    /// <summary>
+    /// One player's account and holdings. All access goes through PlayerStore's lock.
+    /// </summary>
+    public class PlayerState
+    {
+        public const int NinjaSlots = 10;
+        public const int DragonSlots = 5;
+        public const int MaxEnergy = 5;
+        public const int EnergyRecoveryMinutes = 10;
+
+        public uint Id;
+        public int SnType;
+        public string SnId;
+        public string DeviceId;
+        public string NickName = string.Empty;
+        public ulong Coins = 1000;
+        public ulong Jade = 20;
+        public ulong Fish;
+        /// <summary>Jade bought with real money (only a test's MarkPaid adds to it).</summary>
+        public ulong PaidJade;
+        public ulong Cups;
+        public int Energy = MaxEnergy;
+        /// <summary>When energy recovery last started.</summary>
+        public DateTime EnergyRecoveryStart = DateTime.Now;
+        public uint Fame;
+        public int Title;
+        public uint TotalBestScore;
+        public uint LastWeekScore;
+        public uint BestScore;
+        public int NinjaInUse;
+        /// <summary>Zero-based dragon index.</summary>
+        public int DragonInUse;
+        public NinjaState[] Ninjas = new NinjaState[NinjaSlots];
+        public DragonState[] Dragons = new DragonState[DragonSlots];
+        public List<WeaponState> Weapons = new List<WeaponState>();
+        /// <summary>Item amounts by the game's TreasureName number.</summary>
+        public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
+        public List<uint> Friends = new List<uint>();
+        /// <summary>When this player last gave energy to each friend.</summary>
+        public Dictionary<uint, DateTime> EnergyGivenAt = new Dictionary<uint, DateTime>();
+        public List<MessageState> Messages = new List<MessageState>();
+        public Dictionary<uint, int> ActivityProgress = new Dictionary<uint, int>();
+        public HashSet<uint> ActivityRewarded = new HashSet<uint>();
+        public SortedSet<int> PassedTutorials = new SortedSet<int>();
+        /// <summary>Tutorials open to play but not passed yet; a new player has the first one.</summary>
+        public SortedSet<int> UnlockedTutorials = new SortedSet<int> { 0 };
+        public bool UpgradeBenefitTaken;
+        public bool[] CoinChangeUsed = new bool[2];
+        public int PvpCount = 20;
+        public string DeviceModel = string.Empty;
+        public DateTime ActivatedAt = DateTime.MinValue;
+        public bool RejectEnergy;
+        public bool EnergyFullHint;
+        public int NickNameChanges;
+        public List<DateTime> Logins = new List<DateTime>();
+        public DateTime LastLoginReward = DateTime.MinValue;
+        public int LoginRewardCount;
+
+        /// <summary>The token of the run in progress (StartGame2), 0 when none.</summary>
+        public uint GameToken;
+        public int RunsPlayed;
+        /// <summary>Today's daily mission: a distance to run.</summary>
+        public int DailyMissionIndex = 1;
+        public uint DailyDistance;
+        public uint DailyTarget = 1000;
+        public DateTime DailyDay = DateTime.Today;
+        public bool DailyRewardTaken;
+        /// <summary>Title exam tags (0 locked, odd given but not passed, even passed); null until the client sets them.</summary>
+        public byte[] TitleMissions;
+        /// <summary>Treasure boxes opened today (the price rises with each).</summary>
+        public int EggsOpened;
+        public DateTime EggDay = DateTime.Today;
+
+        /// <summary>A frozen account is refused at PlayerLogin with these two strings.</summary>
+        public bool IsFrozen;
+        public string UnfreezeTime = string.Empty;
+        public string FreezeReason = string.Empty;
+
+        public PlayerState()
+        {
+            for (int i = 0; i < NinjaSlots; i++)
+            {
+                Ninjas[i] = new NinjaState();
+            }
+            for (int i = 0; i < DragonSlots; i++)
+            {
+                Dragons[i] = new DragonState { FedAt = DateTime.Now };
+            }
+            // A new player owns the first ninja with the default weapon (id 501) in its hand.
+            Ninjas[0].Level = 1;
+            WeaponState first = new WeaponState { InstId = 1, EquipRole = 0, WeaponId = 501, Level = 1 };
+            Weapons.Add(first);
+            Ninjas[0].WeaponInstId = first.InstId;
+        }
+
+        /// <summary>
+        /// Energy after the recovery since EnergyRecoveryStart (one point per EnergyRecoveryMinutes).
+        /// </summary>
+        public int CurrentEnergy(DateTime now)
+        {
+            if (Energy >= MaxEnergy)
+            {
+                return Energy;
+            }
+            int recovered = (int)((now - EnergyRecoveryStart).TotalMinutes / EnergyRecoveryMinutes);
+            return Math.Min(MaxEnergy, Energy + recovered);
+        }
+
+        /// <summary>
+        /// Folds recovered energy into Energy, keeping the part of a period already elapsed.
+        /// </summary>
+        public void SettleEnergy(DateTime now)
+        {
+            int current = CurrentEnergy(now);
+            if (current >= MaxEnergy)
+            {
+                Energy = current;
+                EnergyRecoveryStart = now;
+                return;
+            }
+            int recovered = current - Energy;
+            EnergyRecoveryStart = EnergyRecoveryStart.AddMinutes(recovered * EnergyRecoveryMinutes);
+            Energy = current;
+        }
+
+        public int ItemAmount(int item)
+        {
+            int amount;
+            return Items.TryGetValue(item, out amount) ? amount : 0;
+        }
+
+        public void AddItem(int item, int amount)
+        {
+            Items[item] = ItemAmount(item) + amount;
+        }
+
+        public WeaponState FindWeapon(ulong instId)
+        {
+            return Weapons.Find(w => w.InstId == instId);
+        }
+
+        public ulong NextWeaponInstId()
+        {
+            ulong max = 0;
+            foreach (WeaponState w in Weapons)
+            {
+                max = Math.Max(max, w.InstId);
+            }
+            return max + 1;
+        }
+    }
+}
