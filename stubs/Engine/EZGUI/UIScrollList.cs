@@ -2,13 +2,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The items are the list's active children, laid out top down with itemSpacing between them; the
-// scroll position (0 = top, 1 = bottom) shifts them by the part that does not fit in viewableArea.
+// The items are the labels of the list's active children (the game reads them as SpriteText), laid
+// out top down one line (characterSize) each with itemSpacing between them; the scroll position
+// (0 = top, 1 = bottom) shifts them by the part that does not fit in viewableArea.
 public class UIScrollList : MonoBehaviour
 {
     public Vector2 viewableArea;
     public float itemSpacing;
-    public List<Component> mItems = new List<Component>();
+    public List<SpriteText> mItems = new List<SpriteText>();
 
     private float mScrollPos;
 
@@ -23,8 +24,11 @@ public class UIScrollList : MonoBehaviour
         mItems.Clear();
         foreach (Transform child in transform)
         {
-            if (child.gameObject.activeSelf)
-                mItems.Add(child);
+            if (!child.gameObject.activeSelf)
+                continue;
+            SpriteText item = child.GetComponent<SpriteText>();
+            if (item != null)
+                mItems.Add(item);
         }
         PositionItems();
     }
@@ -33,7 +37,7 @@ public class UIScrollList : MonoBehaviour
     {
         float content = 0f;
         for (int i = 0; i < mItems.Count; i++)
-            content += ItemHeight(mItems[i]) + (i > 0 ? itemSpacing : 0f);
+            content += (mItems[i] == null ? 0f : mItems[i].characterSize) + (i > 0 ? itemSpacing : 0f);
         float offset = mScrollPos * Mathf.Max(0f, content - viewableArea.y);
 
         float y = viewableArea.y * 0.5f - offset;
@@ -41,18 +45,10 @@ public class UIScrollList : MonoBehaviour
         {
             if (mItems[i] == null)
                 continue;
-            float h = ItemHeight(mItems[i]);
+            float h = mItems[i].characterSize;
             Transform t = mItems[i].transform;
             t.localPosition = new Vector3(t.localPosition.x, y - h * 0.5f, t.localPosition.z);
             y -= h + itemSpacing;
         }
-    }
-
-    private static float ItemHeight(Component item)
-    {
-        if (item == null)
-            return 0f;
-        SpriteRoot sprite = item.GetComponent<SpriteRoot>();
-        return sprite == null ? 0f : sprite.height;
     }
 }
