@@ -301,7 +301,7 @@ namespace ClientProvider
         /// <summary>
         /// 服务器伙伴功能编号-付费续关务
         /// </summary>
-        public void PayContinueFee(uint _id, byte _ctnPoint, byte _ctnType, uint _zeroCtnId, bool  isReturnRequired = true)
+        public void PayContinueFee(uint _id, byte _ctnPoint, byte _ctnType, uint _zeroCtnId = 0, bool  isReturnRequired = true)
         {
             try
             {
