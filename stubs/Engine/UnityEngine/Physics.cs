@@ -330,7 +330,84 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return new Collider[0];
+            Bounds ball = new Bounds(position, Vector3.one * (radius * 2f));
+            List<Collider> found = new List<Collider>();
+            foreach (Object o in Engine.FindObjects(typeof(Collider)))
+            {
+                Collider c = (Collider)o;
+                if (c.enabled && c.bounds.Intersects(ball)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+
+        // Trigger events as Unity sends them: for two overlapping colliders of which at least one is a
+        // trigger and at least one moves with a Rigidbody, OnTriggerEnter when they start to overlap,
+        // OnTriggerStay while they do and OnTriggerExit when they part (boxes stand for every shape).
+        static Dictionary<long, KeyValuePair<Collider, Collider>> s_Touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+
+        internal static void StepTriggers()
+        {
+            List<Collider> all = new List<Collider>();
+            foreach (Object o in Engine.FindObjects(typeof(Collider)))
+            {
+                Collider c = (Collider)o;
+                if (c.enabled) all.Add(c);
+            }
+            int n = all.Count;
+            Bounds[] boxes = new Bounds[n];
+            Rigidbody[] bodies = new Rigidbody[n];
+            for (int i = 0; i < n; i++)
+            {
+                boxes[i] = all[i].bounds;
+                bodies[i] = all[i].attachedRigidbody;
+            }
+            Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+            List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
+            List<KeyValuePair<Collider, Collider>> stayed = new List<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < n; i++)
+                for (int j = i + 1; j < n; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if (bodies[i] == null && bodies[j] == null) continue;
+                    if (bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
+                    if (IgnoredLayers(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (!boxes[i].Intersects(boxes[j])) continue;
+                    int ia = a.GetInstanceID(), ib = b.GetInstanceID();
+                    long key = ia < ib ? ((long)ia << 32) | (uint)ib : ((long)ib << 32) | (uint)ia;
+                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
+                    now[key] = pair;
+                    if (s_Touching.ContainsKey(key)) stayed.Add(pair);
+                    else entered.Add(pair);
+                }
+            List<KeyValuePair<Collider, Collider>> exited = new List<KeyValuePair<Collider, Collider>>();
+            foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> kv in s_Touching)
+                if (!now.ContainsKey(kv.Key)) exited.Add(kv.Value);
+            s_Touching = now;
+            foreach (KeyValuePair<Collider, Collider> p in entered) Tell(p, "OnTriggerEnter");
+            foreach (KeyValuePair<Collider, Collider> p in stayed) Tell(p, "OnTriggerStay");
+            foreach (KeyValuePair<Collider, Collider> p in exited) Tell(p, "OnTriggerExit");
+        }
+
+        static void Tell(KeyValuePair<Collider, Collider> pair, string message)
+        {
+            Collider a = pair.Key, b = pair.Value;
+            if (a == null || b == null) return;
+            Engine.SendTrigger(a, message, b);
+            if (a == null || b == null) return;
+            Engine.SendTrigger(b, message, a);
+        }
+
+        internal static void ClearTriggers()
+        {
+            s_Touching.Clear();
+        }
+
+        static readonly HashSet<int> s_IgnoredLayerPairs = new HashSet<int>();
+
+        static bool IgnoredLayers(int a, int b)
+        {
+            return s_IgnoredLayerPairs.Contains(Math.Min(a, b) * 32 + Math.Max(a, b));
         }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2)
@@ -339,6 +416,14 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
+            int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+            if (ignore) s_IgnoredLayerPairs.Add(key);
+            else s_IgnoredLayerPairs.Remove(key);
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            IgnoreLayerCollision(layer1, layer2, true);
         }
     }
 

@@ -12,7 +12,8 @@ namespace UnityEngine
         static int s_FrameCount;
         static float s_FixedDeltaTime = 0.02f;
 
-        public static float deltaTime { get { return s_DeltaTime; } }
+        public static float deltaTime { get { return InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
+        internal static bool InFixedStep { get; set; }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
         public static float smoothDeltaTime { get { return s_DeltaTime; } }
         public static float time { get { return s_Time; } }
