@@ -14,8 +14,11 @@ namespace JsonFx.Json
 {
     // Writes an object graph as JSON: dictionaries as objects, other collections as arrays, enums by
     // name, and any other object as an object of its public instance fields and readable properties.
+    // A graph that refers back to itself, or nests deeper than MaxDepth, cannot be written.
     public class JsonWriter
     {
+        private const int MaxDepth = 25;
+
         private readonly Utf8JsonWriter mWriter;
         private readonly List<object> mPath = new List<object>();
 
@@ -81,7 +84,9 @@ namespace JsonFx.Json
                 return;
             }
 
-            if (mPath.Contains(value))
+            if (mPath.Count >= MaxDepth)
+                throw new SerializationException("The object graph nests deeper than " + MaxDepth + " at " + type.FullName);
+            if (!type.IsValueType && mPath.Exists(o => ReferenceEquals(o, value)))
                 throw new SerializationException("Cycle in the object graph at " + type.FullName);
             mPath.Add(value);
             try
