@@ -137,6 +137,9 @@ namespace GameServer
         /// <summary>Treasure boxes opened today (the price rises with each).</summary>
         public int EggsOpened;
         public DateTime EggDay = DateTime.Today;
+        /// <summary>Fish exchanges made today, by item.</summary>
+        public Dictionary<int, int> ExchangesToday = new Dictionary<int, int>();
+        public DateTime ExchangeDay = DateTime.Today;
 
         /// <summary>A frozen account is refused at PlayerLogin with these two strings.</summary>
         public bool IsFrozen;

@@ -132,6 +132,7 @@ namespace GameServer
             AddStartHandlers();
             AddMenuHandlers();
             AddSignInHandlers();
+            AddLotteryHandlers();
         }
 
         public void Add(int funcId, RequestHandler handler)
