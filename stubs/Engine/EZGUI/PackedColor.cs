@@ -1,4 +1,4 @@
-// Stand-in for the EZGUI-side colour fade of a PackedSprite (not served by any registry): PackedColor, the sprite counterpart of the game's SpriteTextColor.
+// Stand-in for PackedColor (in no registry and not in the sources): the colour fade of a PackedSprite, counterpart of the game's SpriteTextColor.
 using UnityEngine;
 
 // Fades the PackedSprite on its object to a colour over a time, then removes itself. A fade already
