@@ -36,6 +36,7 @@ namespace GameServer
             Add(89, UnlockNinja);
             Add(19, SelectDragon);
             Add(76, GetDragonFeedInfo);
+            Add(20, UnlockDragon);
             Add(5, AddFriendWithID);
             Add(6, DelFriend);
             Add(46, ConfirmToMakeFriend);
@@ -603,6 +604,42 @@ namespace GameServer
             List<string> c = new List<string> { owned ? "0" : "-2", p.DragonInUse.ToString() };
             c.AddRange(p.Dragons.Select(d => d.Level.ToString()));
             return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>
+        /// Dragon unlock price by zero-based dragon: what is paid (0 nothing, 1 jade, 2 coins, 106
+        /// feathers, 4 fish) and how much, as the client's DragonProperty lists them.
+        /// </summary>
+        public static readonly int[,] DragonPrice = { { 0, 0 }, { 2, 30000 }, { 1, 300 }, { 106, 100 }, { 4, 888 } };
+
+        /// <summary>
+        /// [id, dragon (zero-based)] -> [0, dragon, its level, then jade and coins for dragons 1-2,
+        /// feathers for 3, fish for 4] once bought; [-1] when it is owned already, free, or the
+        /// price is not reached.
+        /// </summary>
+        private static Table UnlockDragon(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int dragon = ctx.Int(1);
+            if (dragon <= 0 || dragon >= PlayerState.DragonSlots || p.Dragons[dragon].Level > 0)
+            {
+                return ctx.Ok("-1");
+            }
+            int currency = DragonPrice[dragon, 0];
+            int price = DragonPrice[dragon, 1];
+            ulong held = currency == 1 ? p.Jade : currency == 2 ? p.Coins : currency == 4 ? p.Fish : (ulong)Math.Max(0, p.ItemAmount(currency));
+            if (held < (ulong)price)
+            {
+                return ctx.Ok("-1");
+            }
+            Give(p, currency, -price);
+            p.Dragons[dragon].Level = 1;
+            string left = currency == 106 ? p.ItemAmount(106).ToString() : currency == 4 ? p.Fish.ToString() : p.Jade.ToString();
+            return ctx.Ok("0", dragon.ToString(), "1", left, p.Coins.ToString());
         }
 
         /// <summary>

@@ -156,8 +156,10 @@ namespace GameServer
             {
                 Dragons[i] = new DragonState { FedAt = DateTime.Now };
             }
-            // A new player owns the first ninja with the default weapon (id 501) in its hand.
+            // A new player owns the first ninja with the default weapon (id 501) in its hand, and the
+            // first dragon, which costs nothing.
             Ninjas[0].Level = 1;
+            Dragons[0].Level = 1;
             WeaponState first = new WeaponState { InstId = 1, EquipRole = 0, WeaponId = 501, Level = 1 };
             Weapons.Add(first);
             Ninjas[0].WeaponInstId = first.InstId;

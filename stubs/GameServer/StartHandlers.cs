@@ -279,17 +279,17 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Adds an item the way the game books it: jade and coins in the bank, fish and the rest
-        /// as items.
+        /// Adds (or, with a negative amount, takes) an item the way the game books it: jade and
+        /// coins in the bank, fame, fish, the rest as items. Callers check a take is covered.
         /// </summary>
         internal static void Give(PlayerState p, int item, int amount)
         {
             switch (item)
             {
-                case 1: p.Jade += (ulong)amount; break;
-                case 2: p.Coins += (ulong)amount; break;
-                case 3: p.Fame += (uint)amount; break;
-                case 4: p.Fish += (ulong)amount; break;
+                case 1: p.Jade = (ulong)((long)p.Jade + amount); break;
+                case 2: p.Coins = (ulong)((long)p.Coins + amount); break;
+                case 3: p.Fame = (uint)((long)p.Fame + amount); break;
+                case 4: p.Fish = (ulong)((long)p.Fish + amount); break;
                 default: p.AddItem(item, amount); break;
             }
         }
