@@ -37,6 +37,15 @@ namespace GameServer
             Add(19, SelectDragon);
             Add(76, GetDragonFeedInfo);
             Add(20, UnlockDragon);
+            Add(94, GetShopPackage);
+            Add(23, GetCompetitorInfo);
+            Add(45, GetStrangerToContinue);
+            Add(48, RefreshAddFriendBonus);
+            Add(13, UnlockTutorial);
+            Add(31, ExecSystemActivity);
+            Add(95, BuyShopPackageByJade);
+            Add(121, BuyShopPackageByCash);
+            Add(119, TakeBuyJadeBonus);
             Add(5, AddFriendWithID);
             Add(6, DelFriend);
             Add(46, ConfirmToMakeFriend);
@@ -539,6 +548,126 @@ namespace GameServer
             }
             p.SettleEnergy(ctx.Now);
             return ctx.Ok(p.Energy.ToString(), EnergySeconds(p, ctx.Now));
+        }
+
+        /// <summary>
+        /// [id] -> [state, seconds until it opens]: this stand-in runs no ranked competition, so it
+        /// is closed (2) until the week turns (GetCompetitionStatus).
+        /// </summary>
+        private static Table GetCompetitorInfo(RequestContext ctx)
+        {
+            if (ctx.Player == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int daysToMonday = ((int)DayOfWeek.Monday - (int)ctx.Now.DayOfWeek + 7) % 7;
+            DateTime nextWeek = ctx.Now.Date.AddDays(daysToMonday == 0 ? 7 : daysToMonday);
+            return ctx.Ok("2", ((long)(nextWeek - ctx.Now).TotalSeconds).ToString());
+        }
+
+        /// <summary>
+        /// [id] -> up to five other players who are not friends, one row each: id, nickname, ninja,
+        /// ninja level, weapon id, weapon level, dragon (zero-based), skin.
+        /// </summary>
+        private static Table GetStrangerToContinue(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            List<string[]> rows = new List<string[]>();
+            foreach (PlayerState s in ctx.Players.All())
+            {
+                if (s == p || p.Friends.Contains(s.Id) || rows.Count >= 5)
+                {
+                    continue;
+                }
+                NinjaState n = s.Ninjas[s.NinjaInUse];
+                WeaponState w = s.FindWeapon(n.WeaponInstId);
+                rows.Add(new[]
+                {
+                    s.Id.ToString(), s.NickName, s.NinjaInUse.ToString(), n.Level.ToString(), w != null ? w.WeaponId.ToString() : "501",
+                    w != null ? w.Level.ToString() : "1", s.DragonInUse.ToString(), n.Skin.ToString()
+                });
+            }
+            return ctx.Rows(8, rows);
+        }
+
+        /// <summary>[id] -> [number of friends] (the friend bonus counts them).</summary>
+        private static Table RefreshAddFriendBonus(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            return p == null ? ctx.Fail("no such player") : ctx.Ok(p.Friends.Count.ToString());
+        }
+
+        /// <summary>[id, tutorial] -> [result]: 0 opens one of the six tutorials, -1 for another index.</summary>
+        private static Table UnlockTutorial(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int index = ctx.Int(1);
+            if (index < 0 || index >= 6)
+            {
+                return ctx.Ok("-1");
+            }
+            p.UnlockedTutorials.Add(index);
+            return ctx.Ok("0");
+        }
+
+        /// <summary>[id, activity, amount] -> [result, progress]: adds to the player's progress on a running activity; -1 for an unknown one.</summary>
+        private static Table ExecSystemActivity(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            uint activity;
+            uint.TryParse(ctx.Cell(1), out activity);
+            if (!ctx.Server.Activities.Exists(a => a.Id == activity && a.EndValid >= ctx.Now))
+            {
+                return ctx.Ok("-1", "0");
+            }
+            int current;
+            p.ActivityProgress.TryGetValue(activity, out current);
+            p.ActivityProgress[activity] = current + Math.Max(0, ctx.Int(2));
+            return ctx.Ok("0", p.ActivityProgress[activity].ToString());
+        }
+
+        /// <summary>
+        /// [id] -> one row of 15 columns per limited-time package on sale; this stand-in puts none
+        /// on sale, so no rows.
+        /// </summary>
+        private static Table GetShopPackage(RequestContext ctx)
+        {
+            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Rows(15, new string[0][]);
+        }
+
+        /// <summary>[id, package, system] -> [-1 (no such package on sale), jade, coins].</summary>
+        private static Table BuyShopPackageByJade(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            return p == null ? ctx.Fail("no such player") : ctx.Ok("-1", p.Jade.ToString(), p.Coins.ToString());
+        }
+
+        /// <summary>[id, package, system] -> [-1 (no such package on sale), no order, no pay key].</summary>
+        private static Table BuyShopPackageByCash(RequestContext ctx)
+        {
+            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Ok("-1", "0", string.Empty);
+        }
+
+        /// <summary>
+        /// [id] -> [-3 (no purchase reward reached), jade bought with money, reward tag (0)]: the
+        /// rewards follow real-money purchases, which stay unpaid here.
+        /// </summary>
+        private static Table TakeBuyJadeBonus(RequestContext ctx)
+        {
+            PlayerState p = ctx.Player;
+            return p == null ? ctx.Fail("no such player") : ctx.Ok("-3", p.PaidJade.ToString(), "0");
         }
 
         /// <summary>The holder value of a weapon no ninja holds.</summary>
