@@ -55,7 +55,7 @@ public class BanWeaponIcon : MonoBehaviour
 	/// Materials are routed to ReadMaterial. For weapons, flagState 1 and 2 both show the selection
 	/// frame, 3 shows the shield, and any other value leaves both overlays as they were.
 	/// </summary>
-	public void Read (BanWeapon banWeapon, bool showExp, bool selected, int info, bool mainIcon, int role, bool showProperty, bool single = false)
+	public void Read (BanWeapon banWeapon, bool showExp, bool selected, int info, bool mainIcon, int role, bool showProperty = false, bool single = false)
 	{
 		tempWeaponID = -1;
 		if (!BanTools.IsMaterial (banWeapon.weaponID)) {

@@ -1,9 +1,4 @@
 using UnityEngine;
-using JadeFrameWork.Plugin;
-using JadeFrameWork.Asset;
-using JadeFrameWork.Runtime;
-using JadeFrameWork.Tools;
-using JadeFrameWork.UI;
 using SmoothMoves;
 public class BattleWinReward : MonoBehaviour
 {

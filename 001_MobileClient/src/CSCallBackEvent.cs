@@ -1,10 +1,5 @@
 using UnityEngine;
 using ClientProvider;
-using ClientProvider.RealTime2;
-using Friend;
-using PvpService.ServiceProcess.Processor;
-using NinjaData.FSM;
-using NinjaData.Models;
 
 public class CSCallBackEvent : MonoBehaviour {
 

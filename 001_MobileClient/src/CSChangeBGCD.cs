@@ -1,6 +1,5 @@
 using UnityEngine;
 using ClientProvider;
-using ClientProvider.RealTime2;
 
 public class CSChangeBGCD : MonoBehaviour {
 

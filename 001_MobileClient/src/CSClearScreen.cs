@@ -119,7 +119,7 @@ public class CSClearScreen : MonoBehaviour
                         // XiaoShimei at skill level index 2 or more for the current skin.
                         if (isWaterCircle 
                             && PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.XiaoShimei 
-                            && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 2)
+                            && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 2)
                         {
                             CSNinja.singleNinja.EnemyTurnToEnergy(collider.transform.position, 3, false, true);
                         }

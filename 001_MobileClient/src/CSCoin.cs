@@ -109,7 +109,7 @@ public class CSCoin : MonoBehaviour
 
         if(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.XiaoShimei
             && coinValue == 1 
-            && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 1)
+            && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 1)
         {
             isXiaoShiMeiChangeSilverCoin = true;
         }

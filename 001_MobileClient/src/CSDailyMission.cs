@@ -118,7 +118,7 @@ public class CSDailyMission : MonoBehaviour
                     // Reloads only when more missions remain today, only while in the menu, and
                     // only once, because the flag is cleared below and only reset in Start.
                     // Without the flag the reload would be queued again every 20 frames.
-                    if (dailyMission.MissionIndex < dailyMission.MaxDailyNum && isUpdateEmergencyFromServer && PublicHolder.Instance.GlobalData.theGameState == CSGlobalData.GameState.Menu)
+                    if (dailyMission.MissionIndex < dailyMission.MaxDailyNum && isUpdateEmergencyFromServer && PublicHolder.Instance.GlobalData.theGameState == GameState.Menu)
                     {
                         // Makes FinalShowMissionAndActivity open the mission tab instead of the
                         // activity tab after the reload.

@@ -190,7 +190,7 @@ public class CSDragonControl : MonoBehaviour
     void Update()
     {
         // All input and motion runs only on the menu and while this screen is shown.
-        if ((int)PublicHolder.Instance.GlobalData.theGameState == (int)CSGlobalData.GameState.Menu)
+        if ((int)PublicHolder.Instance.GlobalData.theGameState == (int)GameState.Menu)
         {
             if (isShowingSelf)
             {

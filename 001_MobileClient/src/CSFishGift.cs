@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
-using ClientProvider.Common;
 using MobileClient;
 using DataFormat;
-using Stage.Generated;
-using ConfigData;
 using ClientProvider;
 using UnityEngine.UI;
 

@@ -232,6 +232,19 @@ public partial class CSGlobalData : MonoBehaviour
     }
     #endregion
     #region Logger
+    /// <summary>
+    /// Debug-level log: written through Debug.Log only while LOGGER_DEBUG is on (test builds),
+    /// with the caller's stack appended when isShowStack is set.
+    /// </summary>
+    public void Logger(string _log, bool isShowStack = false)
+    {
+        if (!LOGGER_DEBUG)
+            return;
+        if (isShowStack)
+            Debug.Log(_log + "\n" + Environment.StackTrace);
+        else
+            Debug.Log(_log);
+    }
     #endregion
 
     #region Operations For Device, Net....
@@ -561,7 +574,7 @@ public partial class CSGlobalData : MonoBehaviour
         {
             PublicHolder.Instance.NetworkCallback.Callback_CheckAccount_Event -= OnCheckSnAccount;
             PublicHolder.Instance.NetworkCallback.Callback_CheckAccount_Event += OnCheckSnAccount;
-            client.CheckAccount((ushort)mySnType, mySnId, true);
+            client.CheckAccount((byte)mySnType, mySnId, true);
         }
         else
         {
@@ -612,7 +625,7 @@ public partial class CSGlobalData : MonoBehaviour
         myId = 0;
         PublicHolder.Instance.NetworkCallback.Callback_PlayerLogin_Event -= OnPlayerLogin;
         PublicHolder.Instance.NetworkCallback.Callback_PlayerLogin_Event += OnPlayerLogin;
-        client.PlayerLogin((ushort)mySnType, mySnId, DeviceInfo, true);
+        client.PlayerLogin((byte)mySnType, mySnId, DeviceInfo, true);
     }
 
     private void OnCheckGuestAccount(bool isSuccess, Table tab)
@@ -652,7 +665,7 @@ public partial class CSGlobalData : MonoBehaviour
         {
             PublicHolder.Instance.NetworkCallback.Callback_SwitchAccount_Event -= OnSwitchAccount;
             PublicHolder.Instance.NetworkCallback.Callback_SwitchAccount_Event += OnSwitchAccount;
-            client.SwitchAccount(DeviceInfo, (ushort)mySnType, mySnId, true);
+            client.SwitchAccount(DeviceInfo, (byte)mySnType, mySnId, true);
         }
         else
             PlayerLoginEntry();

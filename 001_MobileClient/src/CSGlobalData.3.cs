@@ -941,5 +941,281 @@ public partial class CSGlobalData : MonoBehaviour
         }
         OnSyncMaterial(true);
     }
+
+    private void OnSyncMaterial(bool isSuccess)
+    {
+        CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+        PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnSyncMaterial;
+        if (isSuccess)
+        {
+            PublicHolder.Instance.NetworkCallback.Callback_GetGameItemList_Event -= MaterialAnswer;
+            PublicHolder.Instance.NetworkCallback.Callback_GetGameItemList_Event += MaterialAnswer;
+            CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
+            client.GetGameItemList(myId, true);
+        }
+        else
+        {
+            Logger(" before sync material failed ..", true);
+        }
+    }
+
+    /// <summary>
+    /// Each row is one material: column 0 the TreasureName value, column 1 the amount held. It is
+    /// the last step of the loading chain, which then raises the begin-load event so the game
+    /// scene can be loaded.
+    /// </summary>
+    private void MaterialAnswer(bool isSuccess, Table tab)
+    {
+        PublicHolder.Instance.NetworkCallback.Callback_GetGameItemList_Event -= MaterialAnswer;
+        if (!mIsSystemLoading)
+        {
+            CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+        }
+        if (isSuccess && tab != null)
+        {
+            for (int i = 0; i < tab.Value.Count; i++)
+            {
+                if (tab.Value[i].Length < 2) continue;
+                Treasure.Reset(tab.Value[i][0], tab.Value[i][1]);
+            }
+        }
+        else
+        {
+            Logger("Get Game Item List Fail", true);
+        }
+        if (mIsSystemLoading)
+        {
+            OnBeginLoad();
+        }
+    }
+    #endregion
+
+    #region 登录奖励
+    /// <summary>
+    /// The login record row holds the seven-day reward: claimed count, stage, today, then a type
+    /// and amount for each of the seven days. A reply without that row means no reward today.
+    /// The chain goes on with the system activities.
+    /// </summary>
+    private void OnGetLoginReward(bool isSuccess, Table tab)
+    {
+        PublicHolder.Instance.NetworkCallback.Callback_GetLoginRecord_Event -= OnGetLoginReward;
+        if (!mIsSystemLoading)
+        {
+            CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+        }
+        DailyRewardSingleton.HasDailyReward = false;
+        if (isSuccess && tab != null && tab.Value.Count > 0 && tab.Value[0].Length >= 17)
+        {
+            string[] row = tab.Value[0];
+            byte _count = 0;
+            byte _stage = 0;
+            uint _today = 0;
+            if (byte.TryParse(row[0], out _count) && byte.TryParse(row[1], out _stage) && uint.TryParse(row[2], out _today))
+            {
+                int[] _types = new int[7];
+                uint[] _amounts = new uint[7];
+                for (int i = 0; i < 7; i++)
+                {
+                    if (!int.TryParse(row[3 + 2 * i], out _types[i])) _types[i] = 0;
+                    if (!uint.TryParse(row[4 + 2 * i], out _amounts[i])) _amounts[i] = 0;
+                }
+                DailyRewardSingleton.LoadNormalDailyReward(_count, _stage, _today,
+                    _types[0], _amounts[0], _types[1], _amounts[1], _types[2], _amounts[2], _types[3], _amounts[3],
+                    _types[4], _amounts[4], _types[5], _amounts[5], _types[6], _amounts[6]);
+            }
+        }
+        if (mIsSystemLoading)
+        {
+            PublicHolder.Instance.NetworkCallback.Callback_ReadSystemActivity_Event -= OnReadSystemActivity;
+            PublicHolder.Instance.NetworkCallback.Callback_ReadSystemActivity_Event += OnReadSystemActivity;
+            client.ReadSystemActivity(myId, 0, true);
+        }
+        else if (IsNewSystemLoading)
+        {
+            ReadSystemActivity();
+        }
+    }
+    #endregion
+
+    #region 排行奖励
+    /// <summary>
+    /// A one-column reply carries only the player's rank (1-based); a wider one carries the
+    /// reward board, row 0 being the player. The competition times are read next.
+    /// </summary>
+    private void OnReadCompetitionReward(bool isSuccess, Table tab)
+    {
+        PublicHolder.Instance.NetworkCallback.Callback_ReadCompetitionReward_Event -= OnReadCompetitionReward;
+        if (!mIsSystemLoading)
+        {
+            CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+        }
+        if (isSuccess && tab != null && tab.Value.Count > 0)
+        {
+            AllCompetitionsRewards.Clear();
+            if (tab.FieldCount <= 1)
+            {
+                int _iCurRank = iMaxRankListCount;
+                if (int.TryParse(tab.Value[0][0], out _iCurRank)) _iCurRank--;
+                else _iCurRank = iMaxRankListCount;
+                mCurRank = _iCurRank ^ myintSecretor;
+                isShowRankRewardWithoutBoard = true;
+            }
+            else
+            {
+                for (int i = 0; i < tab.Value.Count; i++)
+                {
+                    string[] row = tab.Value[i];
+                    uint _userId;
+                    if (row.Length < 15 || !uint.TryParse(row[0], out _userId)) continue;
+                    string _userName = (i == 0) ? myNickName : row[1].Trim();
+                    if (string.IsNullOrEmpty(_userName)) _userName = "Player";
+                    uint _fame = 0;
+                    if (i == 0) _fame = Title.Fame;
+                    else if (!uint.TryParse(row[2], out _fame)) _fame = 0;
+                    uint _bestContinueWinTimes = 0;
+                    if (!uint.TryParse(row[3], out _bestContinueWinTimes)) _bestContinueWinTimes = 0;
+                    NinjaName _ninjaName = NinjaName.XiaoHei;
+                    int _ninjaIndex = -1;
+                    if (int.TryParse(row[4], out _ninjaIndex) && _ninjaIndex >= 0 && _ninjaIndex < NinjaKind) _ninjaName = (NinjaName)_ninjaIndex;
+                    byte _ninjaSkinIndex = 0;
+                    if (!byte.TryParse(row[5], out _ninjaSkinIndex)) _ninjaSkinIndex = 0;
+                    if (_ninjaSkinIndex <= 0) _ninjaName = NinjaName.XiaoHei;
+                    int _weaponID = weaponTemp_Default.id;
+                    int _weaponIndex = -1;
+                    if (int.TryParse(row[6], out _weaponIndex) && IsWeaponIDCorrect(_weaponIndex)) _weaponID = _weaponIndex;
+                    int _weaponSkinID = 0;
+                    if (!int.TryParse(row[7], out _weaponSkinID)) _weaponSkinID = 0;
+                    if (_weaponSkinID <= 0) _weaponID = weaponTemp_Default.id;
+                    DragonName _dragonName = DragonName.Nothing;
+                    int _dragonIndex = 0;
+                    if (!int.TryParse(row[8], out _dragonIndex)) _dragonIndex = 0;
+                    if (_dragonIndex >= 0 && _dragonIndex < DragonKind - 1) _dragonName = (DragonName)(_dragonIndex + 1);
+                    byte _dragonSkinIndex = 0;
+                    if (!byte.TryParse(row[9], out _dragonSkinIndex)) _dragonSkinIndex = 0;
+                    if (_dragonSkinIndex <= 0) _dragonName = DragonName.Nothing;
+                    else _dragonSkinIndex--;
+                    byte _iPool = 0;
+                    if (!byte.TryParse(row[10], out _iPool)) _iPool = 0;
+                    byte _level = 0;
+                    if (!byte.TryParse(row[13], out _level)) _level = 0;
+                    byte _vipLevel = 0;
+                    if (!byte.TryParse(row[14], out _vipLevel)) _vipLevel = 0;
+                    AllCompetitionsRewards.AddCompetitionProperty(_userId, _userName, 0, _bestContinueWinTimes, _ninjaName,
+                        _ninjaSkinIndex, _weaponID, _weaponSkinID, _fame, (TitleName)_iPool, _dragonName, _dragonSkinIndex, _level, _vipLevel);
+                }
+                AllCompetitionsRewards.ResetAllRank(true);
+                isShowRankRewardWithBoard = true;
+            }
+        }
+        GetCompetitionStatusFromServer();
+        // After a new day's reload the pop-ups of the new day follow.
+        if (IsNewSystemLoading && CSNinja.singleNinja != null)
+        {
+            CSNinja.singleNinja.NewLoadingPopUp();
+        }
+    }
+    #endregion
+
+    #region 续命的陌生人
+    public void GetContinueNinjaFromServer()
+    {
+        if (client.HeartBeat() == false)
+        {
+            PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnGetContinueNinjaFromServer;
+            PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent += OnGetContinueNinjaFromServer;
+            EnableServer(false);
+            return;
+        }
+        OnGetContinueNinjaFromServer(true);
+    }
+
+    private void OnGetContinueNinjaFromServer(bool isSuccess)
+    {
+        PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnGetContinueNinjaFromServer;
+        if (isSuccess)
+        {
+            PublicHolder.Instance.NetworkCallback.Callback_GetStrangerToContinue_Event -= OnGetStrangerToContinue;
+            PublicHolder.Instance.NetworkCallback.Callback_GetStrangerToContinue_Event += OnGetStrangerToContinue;
+            client.GetStrangerToContinue(myId, true);
+        }
+    }
+
+    /// <summary>
+    /// Each row is one stranger: id, name, ninja, ninja level, weapon id, weapon level, dragon
+    /// index (0-based), skin. The player, bad ids and strangers already listed are skipped, and
+    /// the list stops at iContinueNinjaNum.
+    /// </summary>
+    private void OnGetStrangerToContinue(bool isSuccess, Table tab)
+    {
+        PublicHolder.Instance.NetworkCallback.Callback_GetStrangerToContinue_Event -= OnGetStrangerToContinue;
+        if (!isSuccess || tab == null)
+        {
+            Logger("Get Stranger To Continue Fail", true);
+            return;
+        }
+        for (int i = 0; i < tab.Value.Count && mListOfContinueNinja.Count < iContinueNinjaNum; i++)
+        {
+            string[] row = tab.Value[i];
+            uint _id;
+            if (row.Length < 8 || !uint.TryParse(row[0], out _id) || _id == myId) continue;
+            if (mListOfContinueNinja.Exists(obj => obj.Id == _id)) continue;
+            int _ninja = 0;
+            if (!int.TryParse(row[2], out _ninja) || _ninja < 0 || _ninja >= NinjaKind) _ninja = 0;
+            byte _ninjaLv = 0;
+            if (!byte.TryParse(row[3], out _ninjaLv)) _ninjaLv = 0;
+            int _weaponID = weaponTemp_Default.id;
+            if (!int.TryParse(row[4], out _weaponID) || !IsWeaponIDCorrect(_weaponID)) _weaponID = weaponTemp_Default.id;
+            int _weaponLv = 0;
+            if (!int.TryParse(row[5], out _weaponLv)) _weaponLv = 0;
+            int _dragon = 0;
+            if (!int.TryParse(row[6], out _dragon) || _dragon < 0 || _dragon >= DragonKind - 1) _dragon = 0;
+            byte _skin = 0;
+            if (!byte.TryParse(row[7], out _skin)) _skin = 0;
+            ContinueNinjaProperty cnp = new ContinueNinjaProperty(_id, row[1].Trim(), (NinjaName)_ninja, _ninjaLv, _weaponID, _weaponLv, (DragonName)(_dragon + 1));
+            cnp.SkinIndex = _skin;
+            mListOfContinueNinja.Add(cnp);
+        }
+    }
+    #endregion
+
+    #region 好友加成
+    /// <summary>
+    /// Asks the server for the friend bonus again; its reply holds the new total in column 0.
+    /// </summary>
+    public void RefreshAddFriendReward()
+    {
+        if (client.HeartBeat() == false)
+        {
+            PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnRefreshAddFriendReward;
+            PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent += OnRefreshAddFriendReward;
+            EnableServer(false);
+            return;
+        }
+        OnRefreshAddFriendReward(true);
+    }
+
+    private void OnRefreshAddFriendReward(bool isSuccess)
+    {
+        PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnRefreshAddFriendReward;
+        if (isSuccess)
+        {
+            PublicHolder.Instance.NetworkCallback.Callback_RefreshAddFriendBonus_Event -= OnRefreshAddFriendBonus;
+            PublicHolder.Instance.NetworkCallback.Callback_RefreshAddFriendBonus_Event += OnRefreshAddFriendBonus;
+            client.RefreshAddFriendBonus(myId, true);
+        }
+    }
+
+    private void OnRefreshAddFriendBonus(bool isSuccess, Table tab)
+    {
+        PublicHolder.Instance.NetworkCallback.Callback_RefreshAddFriendBonus_Event -= OnRefreshAddFriendBonus;
+        if (isSuccess && tab != null && tab.Value.Count > 0)
+        {
+            int _total = 0;
+            if (int.TryParse(tab.Value[0][0], out _total))
+            {
+                iTotalFriendAdd = _total;
+            }
+        }
+    }
     #endregion
 }

@@ -815,7 +815,7 @@ public partial class CSGlobalData  : MonoBehaviour
         { 
             return np.GetUnlockSkinTreasue(_skinIndex); 
         } 
-        public string GetSkillDescribeOnMenu(int _skinIndex, bool isDetail, bool isAllDes) 
+        public string GetSkillDescribeOnMenu(int _skinIndex, bool isDetail, bool isAllDes = false) 
         { 
             return np.GetSkillDescribeOnMenu(_skinIndex,isDetail,isAllDes); 
         } 

@@ -4,18 +4,11 @@ using System.Collections;
 using System.Collections.Generic;
 using JsonFx.Json;
 using JsonFx.Serialization;
-using GarnoRex.Utility;
-using GuildData = CSGlobalData.Guild;
-using GuildActivityData = CSGlobalData.GuildActivity_Client;
-using BanquetData = CSGlobalData.Banquet;
-using BanquetInstance = CSGlobalData.BanquetInstance_Client;
-using BanquetProperty = CSGlobalData.BanquetProperty_Client;
 
 public partial class CSGlobalData : MonoBehaviour
 {
     public partial class BankSystem
     {
-        public delegate void NotifyMe();
 
         /// <summary>
         /// isOnChange false lets a batch of resets set jade without firing OnChange for each one.
@@ -731,6 +724,13 @@ public partial class CSGlobalData : MonoBehaviour
 
             return -_left.thisWeekHighScore.CompareTo(_right.thisWeekHighScore);//按历史上的最高分比较
         }
+    }
+
+    // How a friend was added (FriendProperty.AddMethod); ChannelYixin.cs tests 1 for friends synced from the network.
+    public enum FriendAddMethod
+    {
+        SocialNetwork = 1,
+        Invitation = 2
     }
 
     public class FriendProperty : CharacterProperty

@@ -116,7 +116,7 @@ public partial class CSGlobalData : MonoBehaviour {
             type = (DMType)_idx;
         }
         //  更新当前数量   全局游戏过程中任务积累					            
-        public void AddCurAmount(DMType _dt, uint _amount) {
+        public void AddCurAmount(DMType _dt, uint _amount = 1) {
             // This writes the shared per-type array in GlobalData, not this unit. The array is
             // indexed by the enum value, so it needs one slot per DMType.
             PublicHolder.Instance.GlobalData.SingleDailyAmout[(int)_dt] += _amount;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MobileClient;
 using GameProto;
-using FantuanWeapon.Library;
 
 [ExecuteInEditMode]
 public partial class CSGlobalData : MonoBehaviour
@@ -20,6 +19,29 @@ public partial class CSGlobalData : MonoBehaviour
 	public event Action EventReadSystemActivity; 
 	public event EventOnReadMessage OnReadMsg; 
 	public event Action MsgReadyEvent;
+
+	// The login chain raises the events above under these names.
+	BeginLoad onStartLoading { get { return BeginLoadEvent; } }
+	LoadingStatus onLoadingStatusChange { get { return LoadingStatusEvent; } }
+	Action onFailToConnectServer { get { return NotNetEvent; } }
+	Action onNotExistGuestSnAccount { get { return CoverYixinAccount; } }
+	Action onConfirmTransferCallback { get { return TransferGuestPropertyEvent; } }
+	OnFronzenAccount onPlayerAccountFrozen { get { return FrozenAccountEvent; } }
+	Action CoverActCallBack { get { return EventReadSystemActivity; } }
+	Action CoverMsgCallBack { get { return MsgReadyEvent; } }
+	/// <summary>
+	/// Raised when fame or title progress changes.
+	/// </summary>
+	public Action fh { get { return OnTitleLevelChange; } }
+
+	/// <summary>
+	/// Title thresholds for title privileges.
+	/// </summary>
+	public static class TheGodOfWar
+	{
+		// From this title on, opening items costs 20% less.
+		public const TitleName BENV_S = TitleName.ChaoRen;
+	}
 
 	#region Fields
 
@@ -498,7 +520,6 @@ public partial class CSGlobalData : MonoBehaviour
 
 	#region CharacterProperty and CharacterList
 	public int iMaxRankListCount = 29;
-	public List<CharacterProperty> ListAllCharacter = new List<CharacterProperty>();
 	#endregion
 
 	#region DragonList
@@ -656,6 +677,13 @@ public partial class CSGlobalData : MonoBehaviour
 	#region Continue Ninja
 	private List<ContinueNinjaProperty> mListOfContinueNinja;
 	public int iContinueNinjaNum;
+	/// <summary>
+	/// Strangers fetched from the server to continue a run with, after the local friends.
+	/// </summary>
+	public List<ContinueNinjaProperty> ListOfContinueNinja
+	{
+		get { return mListOfContinueNinja; }
+	}
 	#endregion
 
 	#region Server Notice
@@ -672,6 +700,10 @@ public partial class CSGlobalData : MonoBehaviour
 	// 时限礼包
 	private TimeLimitGift mLimitGift;
 	public CSTimerLimitGift_Data AllTimerGift;
+	public TimeLimitGift LimitGift
+	{
+		get { return mLimitGift; }
+	}
 	#endregion
 
 	#region new Gift of Purchased Jade

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using SimpleJsonDotNet;
 using SmoothMoves;
 using JsonFx.Json;
 using Utils;

@@ -39,7 +39,7 @@ public class CSIceBullet : MonoBehaviour {
 			if(collider.transform.position.x < CSNinja.singleNinja.csEnemy.TrFixTarget.position.x)
 			{
 				if(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.XiaoShimei
-					&& PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 2)
+					&& (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 2)
 				{
 					TrNinja.GetComponent<CSNinja>().EnemyTurnToEnergy(collider.transform.position , 3 , false , true) ;
 				}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using TITLE_KIND = TitleName;
 public class CSLimitGift : MonoBehaviour {
     public CSReuseablePicture[] ItemAnima;
     public SpriteText[] ItemNum;

@@ -970,7 +970,7 @@ public class CSLottery : MonoBehaviour
         }        
 		// The price check uses ItemExchangeCost, which is set only in InitRandomExchangeItems and
 		// not refreshed after an exchange.
-		if (PublicHolder.Instance.GlobalData.Bank.Fishs < ItemExchangeCost[0])
+		if (PublicHolder.Instance.GlobalData.Bank.Fishs < (ulong)ItemExchangeCost[0])
         {
 			CSBtnManager.singleBtnManager.ShowBuyCoin(3);
         }
@@ -990,7 +990,7 @@ public class CSLottery : MonoBehaviour
             TheNinjaWarError.GetComponent<CsNinjaWarError>().ShowErrorMessage(5);
             return;
         }
-		if (PublicHolder.Instance.GlobalData.Bank.Fishs < ItemExchangeCost[1])
+		if (PublicHolder.Instance.GlobalData.Bank.Fishs < (ulong)ItemExchangeCost[1])
         {
 			CSBtnManager.singleBtnManager.ShowBuyCoin(3);
         }
@@ -1010,7 +1010,7 @@ public class CSLottery : MonoBehaviour
             TheNinjaWarError.GetComponent<CsNinjaWarError>().ShowErrorMessage(5);
             return;
         }
-		if (PublicHolder.Instance.GlobalData.Bank.Fishs < ItemExchangeCost[2])
+		if (PublicHolder.Instance.GlobalData.Bank.Fishs < (ulong)ItemExchangeCost[2])
         {
 			CSBtnManager.singleBtnManager.ShowBuyCoin(3);
         }
@@ -1030,7 +1030,7 @@ public class CSLottery : MonoBehaviour
             TheNinjaWarError.GetComponent<CsNinjaWarError>().ShowErrorMessage(5);
             return;
         }
-		if (PublicHolder.Instance.GlobalData.Bank.Fishs < ItemExchangeCost[3])
+		if (PublicHolder.Instance.GlobalData.Bank.Fishs < (ulong)ItemExchangeCost[3])
         {
 			CSBtnManager.singleBtnManager.ShowBuyCoin(3);
         }
@@ -1050,7 +1050,7 @@ public class CSLottery : MonoBehaviour
             TheNinjaWarError.GetComponent<CsNinjaWarError>().ShowErrorMessage(5);
             return;
         }
-		if (PublicHolder.Instance.GlobalData.Bank.Fishs < ItemExchangeCost[4])
+		if (PublicHolder.Instance.GlobalData.Bank.Fishs < (ulong)ItemExchangeCost[4])
         {
 			CSBtnManager.singleBtnManager.ShowBuyCoin(3);
         }
@@ -1070,7 +1070,7 @@ public class CSLottery : MonoBehaviour
             TheNinjaWarError.GetComponent<CsNinjaWarError>().ShowErrorMessage(5);
             return;
         }
-		if (PublicHolder.Instance.GlobalData.Bank.Fishs < ItemExchangeCost[5])
+		if (PublicHolder.Instance.GlobalData.Bank.Fishs < (ulong)ItemExchangeCost[5])
         {
 			CSBtnManager.singleBtnManager.ShowBuyCoin(3);
         }

@@ -211,6 +211,30 @@ public partial class CSNinja : MonoBehaviour
     }
 
     /// <summary>
+    /// Skip intro: after landing, the ninja runs off the right of the screen.
+    /// </summary>
+    private void MoveOutScreen()
+    {
+        isMoveOut = true;
+        isDisableNinjaAction = true;
+        iTween.MoveTo(gameObject, iTween.Hash("x", Camera.mainCamera.transform.position.x + 400f, "time", 1.4f, "easetype", iTween.EaseType.linear));
+    }
+
+    /// <summary>
+    /// Skip intro over: the run starts again past the skipped part, which also uses up the skip
+    /// item (see InitialGameData).
+    /// </summary>
+    private void MoveOutScreenFinish()
+    {
+        isMoveOut = false;
+        isSkipFinish = true;
+        iTween.Stop(gameObject);
+        theBlack.SetActive(true);
+        theBlack.renderer.material.color = new Color(0, 0, 0, 1);
+        PlayTheGame();
+    }
+
+    /// <summary>
     /// Turning the object on and straight off again runs its activation once, and it stays hidden
     /// afterwards.
     /// </summary>

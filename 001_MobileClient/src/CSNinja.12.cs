@@ -1,5 +1,3 @@
-using ProtocolBuffer;
-using Code;
 using DataFormat;
 using System;
 using System.Collections.Generic;
@@ -259,7 +257,7 @@ public partial class CSNinja : MonoBehaviour
         if (!((UnityEngine.Object)this.csFollowDragon != (UnityEngine.Object)null))
             return;
         this.csFollowDragon.disableFollow();
-        this.csFollowDragon = (CSFollowDragon)null;
+        this.csFollowDragon = (FollowDragon)null;
     }
 
     /// <summary>
@@ -269,7 +267,7 @@ public partial class CSNinja : MonoBehaviour
     {
         this.isDisableNinjaAction = false;
         this.isNinjaShowAfterDie = false;
-        this.isOpenRush = false;
+        isOpenRush = false;
         this.isRushPrepare = false;
         this.isRushForward = false;
         this.isRushBackward = false;
@@ -289,7 +287,7 @@ public partial class CSNinja : MonoBehaviour
         this.is180Degree = false;
         this.isRotate = false;
         this.isShowNinja = false;
-        this.isChangingBG = false;
+        isChangingBG = false;
         this.isDragonNinjaDown = false;
         this.isDragonToNinja = false;
         this.isDragonBGMoveDown = false;
@@ -334,7 +332,7 @@ public partial class CSNinja : MonoBehaviour
             this.CoinTotal += 1f;
             this.csTutorialHint.UpdateCurruntCoin();
         }
-        else if (this.isChangingBG)
+        else if (isChangingBG)
         {
             // While the background is changing, coins are worth 0.08 of their value instead of
             // 0.25.
@@ -352,7 +350,7 @@ public partial class CSNinja : MonoBehaviour
         // time with weapon 589. In every other case no charge is given at all.
         if (PublicHolder.Instance.GlobalData.isPauseCollectSkill)
         {
-            if (!this.singleNinja.inWeaponTime || PublicHolder.Instance.GlobalData.ninjaInUse.Weapon.weaponID != 589)
+            if (!singleNinja.inWeaponTime || PublicHolder.Instance.GlobalData.ninjaInUse.Weapon.weaponID != 589)
                 return;
             PublicHolder.Instance.GlobalData.extraCurSkill += 5f * (1f + this.flEnergyAdd);
         }

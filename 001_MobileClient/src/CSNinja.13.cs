@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using DataFormat;
 using JsonFx.Json;
-using Util.LoggerHelper;
+using Util;
 using SmoothMoves;
 public partial class CSNinja : MonoBehaviour
 {
@@ -773,7 +773,7 @@ public partial class CSNinja : MonoBehaviour
     if (PublicHolder.Instance.GlobalData != null && 
       PublicHolder.Instance.GlobalData.client != null)
     {
-      PublicHolder.Instance.GlobalData.client.SetLogLogout (PublicHolder.Instance.GlobalData.myId);
+      PublicHolder.Instance.GlobalData.client.SetLogLogout (PublicHolder.Instance.GlobalData.myId, 0, 0, 0, false);
     }
     
     Util.LoggerHelper.Release ();

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-using Xft;
 using DataFormat;
-using LORVEVIK.Bag;
 
 
 public partial class CSNinja : MonoBehaviour

@@ -1,10 +1,8 @@
 using System.Diagnostics;
 using System;
 using UnityEngine;
-using DataFormat.BinaryExtensions;
 using SmoothMoves;
 using Random = UnityEngine.Random;
-using ProcessHandlers;
 using DataFormat;
 
 public partial class CSNinja : MonoBehaviour

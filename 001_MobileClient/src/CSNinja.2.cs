@@ -900,6 +900,13 @@ public partial class CSNinja : MonoBehaviour
 
 	//new weapon
 
+	// Step numbers of CSWeaponGuide.ShowNewWeaponGuideWithStep: the dragon tip after menu 2 and the last step at the run's start.
+	public enum NewWeaponGuideIndex
+	{
+		DragonDefenceAttack = 10,
+		Ending = 12
+	}
+
 	public void ShowNewWeaponGuide(Transform _Trans, int _step)
 	{
 		// Nothing happens until GenerateNewWeaponGuide has created the guide.

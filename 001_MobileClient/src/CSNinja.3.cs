@@ -4,7 +4,6 @@ using UnityEngine;
 using SmoothMoves;
 using GameProto;
 using DataFormat;
-using Kit.GameUtility;
 using ClientProvider;
 
 public partial class CSNinja : MonoBehaviour

@@ -766,6 +766,167 @@ public partial class CSNinja : MonoBehaviour
         }
     }
     
+    // The cloud-top scene shown between two scenes, and which (scene, jiazi) pair of which
+    // iSceneIdx the run is on.
+    GameObject ObjCurSkyScene;
+    int[] iSceneIdxInUse;
+    int iScenePair;
+
+    /// <summary>
+    /// Readies the mount in use to carry the ninja: picks its transporter, dresses it in its
+    /// texture ("_up" once evolved, as on the dragon screen), shows it and hangs it under the
+    /// ninja. The Update moves it from where it is to v3DragonPos, just under the ninja.
+    /// </summary>
+    private void AdjustDragon()
+    {
+        SelectDragon();
+        DestroyDragonTexture();
+        string strTex = "dragon" + iDragonIndex.ToString();
+        if (PublicHolder.Instance.GlobalData.DragonList[iDragonIndex + 1].isEvolve)
+        {
+            strTex += "_up";
+        }
+        picDragon = Resources.Load(strTex, typeof(Texture2D));
+        if (picDragon != null)
+        {
+            thePic = (Texture2D)Instantiate(picDragon);
+            TrDragon.renderer.material.mainTexture = thePic;
+        }
+        TrDragon.gameObject.SetActive(true);
+        TrDragon.parent = myTrans;
+        v3DragonPos = new Vector3(0f, -20f, 1f);
+        DragonAnim.animation.Play("fly");
+    }
+
+    /// <summary>
+    /// Releases the mount's texture copy and its loaded source.
+    /// </summary>
+    private void DestroyDragonTexture()
+    {
+        if (thePic != null)
+        {
+            Destroy(thePic);
+            thePic = null;
+        }
+        if (picDragon != null)
+        {
+            Resources.UnloadAsset(picDragon);
+            picDragon = null;
+        }
+    }
+
+    /// <summary>
+    /// Ends a ride: the mount flies off (Update parks it once it is out of sight) and the ninja
+    /// jumps off and falls back onto the track, where the landing restores control.
+    /// </summary>
+    private void DragonOut()
+    {
+        isDragonOut = true;
+        isDisableNinjaAction = true;
+        speed = 0f;
+        isSceneJump = true;
+        if (!isDying)
+        {
+            NinjaAnim.animation.Play("jump");
+        }
+    }
+
+    /// <summary>
+    /// Starts the cloud ride up into the sky.
+    /// </summary>
+    private void PlayCloudMoveAnim()
+    {
+        CSOnEnable cloudShow = ObjCloud.GetComponent<CSOnEnable>();
+        if (cloudShow != null)
+        {
+            cloudShow.Show();
+        }
+        else
+        {
+            ObjCloud.SetActive(true);
+        }
+        ObjCloud.GetComponent<CSCloudControl>().CloundMove();
+    }
+
+    /// <summary>
+    /// Once the ninja is in the air, whatever is left of the old scene's enemies goes.
+    /// </summary>
+    private void ClearScreenWhenFlyToSky()
+    {
+        ClearWhenOver(true);
+    }
+
+    /// <summary>
+    /// Hides the scene being left while the ride goes up.
+    /// </summary>
+    public void DisableCurScene()
+    {
+        if (ObjCurInnerScene != null)
+            ObjCurInnerScene.SetActive(false);
+        if (ObjCurOuterScene != null)
+            ObjCurOuterScene.SetActive(false);
+        GameBG.SetActive(false);
+    }
+
+    /// <summary>
+    /// Shows a cloud-top scene under the camera for the ride between scenes.
+    /// </summary>
+    public void ShowDragonSky()
+    {
+        intSceneChoice = 3;
+        if (ObjCurSkyScene != null)
+            Destroy(ObjCurSkyScene);
+        if (SkyScene.Length > 0)
+        {
+            ObjCurSkyScene = (GameObject)Instantiate(SkyScene[iScenePair % SkyScene.Length]);
+            ObjCurSkyScene.transform.parent = Camera.mainCamera.transform;
+            ObjCurSkyScene.transform.localPosition = Vector3.zero;
+        }
+    }
+
+    /// <summary>
+    /// Builds the next scene of the run before landing. iSceneIdx holds (scene, jiazi) pairs,
+    /// one per scene; the run's first pair is used at the start, so each change moves on one pair
+    /// and wraps after the last. A scene outside the scene arrays falls back to 0, as at the start.
+    /// </summary>
+    public void PrepareForNewScene()
+    {
+        if (ObjCurSkyScene != null)
+            Destroy(ObjCurSkyScene);
+        // A new run parses a new iSceneIdx, which restarts the count.
+        if (iSceneIdxInUse != iSceneIdx)
+        {
+            iSceneIdxInUse = iSceneIdx;
+            iScenePair = 0;
+        }
+        iScenePair++;
+        if (iScenePair * 2 >= iSceneIdx.Length)
+            iScenePair = 0;
+        int idx = (iScenePair * 2 < iSceneIdx.Length) ? iSceneIdx[iScenePair * 2] : 0;
+        if (idx < 0 || idx >= OuterScene.Length)
+            idx = 0;
+        GameBG.SetActive(true);
+        InitScene(idx);
+        if (iScenePair * 2 + 1 < iSceneIdx.Length && iSceneIdx[iScenePair * 2 + 1] != 0)
+            InitGameBG(idx, true);
+        PublicHolder.Instance.GlobalData.isFireFly = (idx == 0);
+        intSceneChoice = 2;
+        // The track comes back up from where the take-off sank it.
+        TrLinesContainer.position = new Vector3(TrLinesContainer.position.x, 0f, TrLinesContainer.position.z);
+        TrLineChasePoint.position = new Vector3(TrLineChasePoint.position.x, TrLinesContainer.position.y, TrLineChasePoint.position.z);
+    }
+
+    /// <summary>
+    /// The ninja, still riding, comes down from above into the new scene; Update lowers it and
+    /// slides the view, then sends the mount off.
+    /// </summary>
+    public void NinjaShowOnNewScene()
+    {
+        myTrans.position = new Vector3(myTrans.position.x, 200f, myTrans.position.z);
+        csCamera.offsetX = 400f;
+        isShowOnNewScene = true;
+    }
+
     private void NewSceneCountDown()
     {
         if (theHornCD == null)

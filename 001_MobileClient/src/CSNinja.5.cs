@@ -22,7 +22,7 @@ public partial class CSNinja : MonoBehaviour
 		}
 		// The delayed death fires only after SIGUIRUNTIME has passed, when not boosting, and when
 		// the dragon is not attached to the runner. colliderPre is cleared so it fires once.
-		if (this.siguiDying && !this.isOnBoosting && Time.time - this.siguiDieTime >= CSNinja.SIGUIRUNTIME && this.colliderPre != null && this.TrDragon.parent != this.myTrans)
+		if (this.siguiDying && !this.isOnBoosting && Time.time - this.siguiDieTime >= this.SIGUIRUNTIME && this.colliderPre != null && this.TrDragon.parent != this.myTrans)
 		{
 			this.doSiguiDie();
 			this.colliderPre = null;
@@ -36,7 +36,7 @@ public partial class CSNinja : MonoBehaviour
 		// or chase line in one big jump. For example, with minDeltaTime at 0.05 a 0.2 s hitch
 		// advances everything by only 0.05 s. Every motion below uses this value, never
 		// Time.deltaTime directly.
-		this.adjustDeltaTime = Mathf.Min(Time.deltaTime, this.minDeltaTime);
+		adjustDeltaTime = Mathf.Min(Time.deltaTime, this.minDeltaTime);
 		// The reward board flag is consumed once; both variants may show in the same frame.
 		if (this.isReadCompetitionReward)
 		{
@@ -62,7 +62,7 @@ public partial class CSNinja : MonoBehaviour
 					this.isShowNinja = true;
 					PublicHolder.Instance.GlobalData.dragonHandler.HandleDragon(PublicHolder.Instance.GlobalData.ninjaInUse.DragonName);
 					this.fDragonScoreAdd = PublicHolder.Instance.GlobalData.dragonHandler.DragonScoreAdd(true);
-					if (this.isOpenRush)
+					if (isOpenRush)
 					{
 						if (this.isSkipFinish || this.iskip == 0)
 						{
@@ -97,7 +97,7 @@ public partial class CSNinja : MonoBehaviour
 									}
 								}
 								this.fDragonFlyDistance = (float)(PublicHolder.Instance.GlobalData.dragonHandler.FlyDistance + num);
-								this.isOpenRush = true;
+								isOpenRush = true;
 								this.isRushPrepare = false;
 								this.isRushForward = false;
 								this.isRushBackward = false;
@@ -126,20 +126,20 @@ public partial class CSNinja : MonoBehaviour
 				PublicHolder.Instance.GlobalData.isGameWillStart = true;
 			}
 			// During the entrance the runner drifts forward at 10 × flmoveFactor units per second.
-			this.myTrans.position += new Vector3(10f * this.adjustDeltaTime * this.flmoveFactor, 0f, 0f);
+			this.myTrans.position += new Vector3(10f * adjustDeltaTime * this.flmoveFactor, 0f, 0f);
 			if (this.isShowNinja)
 			{
 				if (!this.isSkipFinish && this.iskip == 1)
 				{
 					if (this.csCamera.offsetX > this.flXoffsetOnScreen)
 					{
-						this.csCamera.offsetX -= 600f * this.adjustDeltaTime;
+						this.csCamera.offsetX -= 600f * adjustDeltaTime;
 					}
 					else
 					{
 						this.csCamera.offsetX = this.flXoffsetOnScreen;
 					}
-					this.myTrans.Translate(Vector3.up * -300f * this.adjustDeltaTime, Space.World);
+					this.myTrans.Translate(Vector3.up * -300f * adjustDeltaTime, Space.World);
 					// Landing is detected 0.5 below the upper track and then snapped to it
 					// exactly. Later checks compare y with flUpYvalue by equality, so the snap is
 					// required.
@@ -162,21 +162,21 @@ public partial class CSNinja : MonoBehaviour
 					// these exact values above.
 					if (this.csCamera.offsetX == this.flXoffsetOnScreen && this.myTrans.position.y == this.flUpYvalue)
 					{
-						this.myTrans.Translate(Vector3.left * -200f * this.adjustDeltaTime, Space.World);
+						this.myTrans.Translate(Vector3.left * -200f * adjustDeltaTime, Space.World);
 					}
 				}
 				else
 				{
 					if (this.csCamera.offsetX > this.flXoffsetOnScreen)
 					{
-						this.csCamera.offsetX -= 600f * this.adjustDeltaTime;
+						this.csCamera.offsetX -= 600f * adjustDeltaTime;
 					}
 					else
 					{
 						this.csCamera.offsetX = this.flXoffsetOnScreen;
 					}
-					this.myTrans.Translate(Vector3.up * -300f * this.adjustDeltaTime, Space.World);
-					if (this.isOpenRush)
+					this.myTrans.Translate(Vector3.up * -300f * adjustDeltaTime, Space.World);
+					if (isOpenRush)
 					{
 						// While riding the dragon at the start, the runner is held at a height of
 						// 80 or more.
@@ -188,7 +188,7 @@ public partial class CSNinja : MonoBehaviour
 						// is placed exactly.
 						if ((this.TrDragon.localPosition - this.v3DragonPos).magnitude > 50f)
 						{
-							this.TrDragon.localPosition += (this.v3DragonPos - this.TrDragon.localPosition).normalized * 2000f * this.adjustDeltaTime;
+							this.TrDragon.localPosition += (this.v3DragonPos - this.TrDragon.localPosition).normalized * 2000f * adjustDeltaTime;
 						}
 						else
 						{
@@ -233,7 +233,7 @@ public partial class CSNinja : MonoBehaviour
 									this.AddGetAmount(DictionarySkillTime.Boost);
 									this.AddSkillAmount(DictionarySkillTime.Boost);
 									this.ResetBaifaGodSkill();
-									this.initBaifaGodSkill(CSNinja.BaifaGodSkillTime, false, false);
+									this.initBaifaGodSkill(this.BaifaGodSkillTime, false, false);
 								}
 							}
 						}
@@ -263,7 +263,7 @@ public partial class CSNinja : MonoBehaviour
 			// switched off.
 			if (this.fRadius < 1000f)
 			{
-				this.fRadius += this.adjustDeltaTime * 780f;
+				this.fRadius += adjustDeltaTime * 780f;
 			}
 			else
 			{
@@ -280,7 +280,7 @@ public partial class CSNinja : MonoBehaviour
 			if (this.fRadius > 0f)
 			{
 				// The grey circle closes fast, at 5000 units per second, and clamps at 0.
-				this.fRadius -= this.adjustDeltaTime * 5000f;
+				this.fRadius -= adjustDeltaTime * 5000f;
 			}
 			else
 			{
@@ -294,7 +294,7 @@ public partial class CSNinja : MonoBehaviour
 		if (this.isNormalChangeToColor)
 		{
 			// The grey factor fades at 2 per second, so a full fade from 1 takes 0.5 s.
-			this.fGreyFactor -= this.adjustDeltaTime * 2f;
+			this.fGreyFactor -= adjustDeltaTime * 2f;
 			if (this.fGreyFactor <= 0f)
 			{
 				this.fGreyFactor = 0f;
@@ -304,10 +304,10 @@ public partial class CSNinja : MonoBehaviour
 		}
 		if (PublicHolder.Instance.GlobalData.theGameState == GameState.Gaming)
 		{
-			this.gameTime += this.adjustDeltaTime;
+			this.gameTime += adjustDeltaTime;
 			if (this.isUnattackable.Value)
 			{
-				this.flUnattackTime -= this.adjustDeltaTime;
+				this.flUnattackTime -= adjustDeltaTime;
 				// When invulnerability ends, the head and face are returned to their normal
 				// scales.
 				if (this.flUnattackTime <= 0f)
@@ -345,16 +345,16 @@ public partial class CSNinja : MonoBehaviour
 			}
 			// Coins are attracted under a magnet, a boost, thunder, the rush, Baifa's skill, or
 			// the monkey's cloud flight (third jump).
-			if (PublicHolder.Instance.GlobalData.isAutoGetCoin || this.isOnBoosting || this.isThundering || this.isOpenRush || this.isBaifaGodSkill || (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.monkey && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= NinjaSkillType.FirstSkill && this.jumpCount.Value >= 3))
+			if (PublicHolder.Instance.GlobalData.isAutoGetCoin || this.isOnBoosting || this.isThundering || isOpenRush || this.isBaifaGodSkill || (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.monkey && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= NinjaSkillType.FirstSkill && this.jumpCount.Value >= 3))
 			{
 				if (PublicHolder.Instance.GlobalData.isAutoGetCoin && this.isGetMagnet)
 				{
-					this.AddSkillTime(DictionarySkillTime.Magnet, this.adjustDeltaTime);
+					this.AddSkillTime(DictionarySkillTime.Magnet, adjustDeltaTime);
 				}
 				this.AbsortCoin();
 				if (PublicHolder.Instance.GlobalData.isAutoGetCoin)
 				{
-					this.flHaveAutoCoinTime -= this.adjustDeltaTime;
+					this.flHaveAutoCoinTime -= adjustDeltaTime;
 					// The expiry warning fires once, when less than 2 s of magnet remain.
 					if (this.flHaveAutoCoinTime < 2f && !this.isCoinFollowWarning)
 					{
@@ -402,11 +402,11 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (this.ParLine.emissionRate < 50f)
 					{
-						this.ParLine.emissionRate += this.adjustDeltaTime * 50f;
+						this.ParLine.emissionRate += adjustDeltaTime * 50f;
 					}
 					if (PublicHolder.Instance.GlobalData.flmoveRate < 5f)
 					{
-						PublicHolder.Instance.GlobalData.flmoveRate += this.adjustDeltaTime * 30f;
+						PublicHolder.Instance.GlobalData.flmoveRate += adjustDeltaTime * 30f;
 					}
 					else
 					{
@@ -414,7 +414,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					if (this.flmoveFactor < 8f)
 					{
-						this.flmoveFactor += 30f * this.adjustDeltaTime;
+						this.flmoveFactor += 30f * adjustDeltaTime;
 					}
 					else
 					{
@@ -424,7 +424,7 @@ public partial class CSNinja : MonoBehaviour
 					// runs after that.
 					if (Camera.mainCamera.orthographicSize > 90f)
 					{
-						Camera.mainCamera.orthographicSize -= this.adjustDeltaTime * 30f;
+						Camera.mainCamera.orthographicSize -= adjustDeltaTime * 30f;
 					}
 					else
 					{
@@ -437,13 +437,13 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (!this.isBoostWeapon)
 					{
-						this.AddSkillTime(DictionarySkillTime.Boost, this.adjustDeltaTime);
+						this.AddSkillTime(DictionarySkillTime.Boost, adjustDeltaTime);
 					}
 					else
 					{
-						this.AddSkillTime(DictionarySkillTime.HeiFengJian, this.adjustDeltaTime);
+						this.AddSkillTime(DictionarySkillTime.HeiFengJian, adjustDeltaTime);
 					}
-					this.flHaveBoostTime -= this.adjustDeltaTime;
+					this.flHaveBoostTime -= adjustDeltaTime;
 					if (this.flHaveBoostTime <= 0f)
 					{
 						this.isBoosting = false;
@@ -461,11 +461,11 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (this.ParLine.emissionRate > 0f)
 					{
-						this.ParLine.emissionRate -= this.adjustDeltaTime * 50f;
+						this.ParLine.emissionRate -= adjustDeltaTime * 50f;
 					}
 					if (this.flmoveFactor > 2f)
 					{
-						this.flmoveFactor -= 30f * this.adjustDeltaTime;
+						this.flmoveFactor -= 30f * adjustDeltaTime;
 					}
 					else
 					{
@@ -473,7 +473,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					if (PublicHolder.Instance.GlobalData.flmoveRate > this.flPreMoveRate)
 					{
-						PublicHolder.Instance.GlobalData.flmoveRate -= this.adjustDeltaTime * 30f;
+						PublicHolder.Instance.GlobalData.flmoveRate -= adjustDeltaTime * 30f;
 					}
 					else
 					{
@@ -481,7 +481,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					if (Camera.mainCamera.orthographicSize < 120f)
 					{
-						Camera.mainCamera.orthographicSize += this.adjustDeltaTime * 30f;
+						Camera.mainCamera.orthographicSize += adjustDeltaTime * 30f;
 					}
 					else
 					{
@@ -518,9 +518,9 @@ public partial class CSNinja : MonoBehaviour
 				}
 			}
 			this.DealBaifaSkill();
-			if (this.isOpenRush)
+			if (isOpenRush)
 			{
-				this.AddSkillTime(DictionarySkillTime.OpenRush, this.adjustDeltaTime);
+				this.AddSkillTime(DictionarySkillTime.OpenRush, adjustDeltaTime);
 				if (this.isRushInputCtl)
 				{
 					// Walks the enemy lists backwards because DestroySelf may remove entries. Only
@@ -569,7 +569,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (PublicHolder.Instance.GlobalData.flmoveRate < 5f)
 					{
-						PublicHolder.Instance.GlobalData.flmoveRate += 60f * this.adjustDeltaTime;
+						PublicHolder.Instance.GlobalData.flmoveRate += 60f * adjustDeltaTime;
 					}
 					else
 					{
@@ -577,7 +577,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					if (this.flmoveFactor < 8f)
 					{
-						this.flmoveFactor += 30f * this.adjustDeltaTime;
+						this.flmoveFactor += 30f * adjustDeltaTime;
 					}
 					else
 					{
@@ -586,7 +586,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					if (this.ParLine.emissionRate < 50f)
 					{
-						this.ParLine.emissionRate += this.adjustDeltaTime * 50f;
+						this.ParLine.emissionRate += adjustDeltaTime * 50f;
 					}
 				}
 				if (this.isRushForward)
@@ -595,7 +595,7 @@ public partial class CSNinja : MonoBehaviour
 					{
 						// The camera offset shrinks in proportion to itself, giving an ease-out
 						// approach. Once it is at or below 20 the backward phase begins.
-						this.csCamera.offsetX -= this.csCamera.offsetX * 10f * this.adjustDeltaTime;
+						this.csCamera.offsetX -= this.csCamera.offsetX * 10f * adjustDeltaTime;
 					}
 					else
 					{
@@ -607,7 +607,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (this.csCamera.offsetX < this.flXoffsetOnScreen)
 					{
-						this.csCamera.offsetX += this.adjustDeltaTime * 100f;
+						this.csCamera.offsetX += adjustDeltaTime * 100f;
 					}
 					else
 					{
@@ -620,7 +620,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					// The rider bobs around fRushNinjaPos at one full cycle per second (2π per
 					// second) with an amplitude of 5 units.
-					this.fRushAngle += this.adjustDeltaTime * Mathf.PI * 2f;
+					this.fRushAngle += adjustDeltaTime * Mathf.PI * 2f;
 					this.myTrans.position = new Vector3(this.myTrans.position.x, (float)this.fRushNinjaPos + Mathf.Sin(this.fRushAngle) * 5f, this.myTrans.position.z);
 				}
 				// The rush lasts until the total distance passes fDragonFlyDistance. Player
@@ -636,11 +636,11 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (this.ParLine.emissionRate > 0f)
 					{
-						this.ParLine.emissionRate -= this.adjustDeltaTime * 50f;
+						this.ParLine.emissionRate -= adjustDeltaTime * 50f;
 					}
 					if (this.flmoveFactor > 2f)
 					{
-						this.flmoveFactor -= 30f * this.adjustDeltaTime;
+						this.flmoveFactor -= 30f * adjustDeltaTime;
 					}
 					else
 					{
@@ -651,7 +651,7 @@ public partial class CSNinja : MonoBehaviour
 					// hold.
 					if (PublicHolder.Instance.GlobalData.flmoveRate > this.flPreMoveRate)
 					{
-						PublicHolder.Instance.GlobalData.flmoveRate -= 30f * this.adjustDeltaTime;
+						PublicHolder.Instance.GlobalData.flmoveRate -= 30f * adjustDeltaTime;
 					}
 					else
 					{
@@ -673,7 +673,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (this.csCamera.offsetX < 180f)
 					{
-						this.csCamera.offsetX += 400f * this.adjustDeltaTime;
+						this.csCamera.offsetX += 400f * adjustDeltaTime;
 					}
 					else
 					{
@@ -685,7 +685,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					if (this.csCamera.offsetX > this.flXoffsetOnScreen)
 					{
-						this.csCamera.offsetX -= 40f * this.adjustDeltaTime;
+						this.csCamera.offsetX -= 40f * adjustDeltaTime;
 					}
 					else
 					{
@@ -705,7 +705,7 @@ public partial class CSNinja : MonoBehaviour
 						{
 							num2 = 20f;
 						}
-						this.TrLineChasePoint.position += new Vector3(num2 * this.adjustDeltaTime, 0f, 0f);
+						this.TrLineChasePoint.position += new Vector3(num2 * adjustDeltaTime, 0f, 0f);
 					}
 					else
 					{
@@ -715,7 +715,7 @@ public partial class CSNinja : MonoBehaviour
 				}
 				else
 				{
-					this.flCurChaseTime -= this.adjustDeltaTime;
+					this.flCurChaseTime -= adjustDeltaTime;
 					if (this.flCurChaseTime > 0f)
 					{
 						if (this.fFixChaseTime <= 4f)
@@ -748,7 +748,7 @@ public partial class CSNinja : MonoBehaviour
 					{
 						num3 = 50f;
 					}
-					this.TrLineChasePoint.position += new Vector3(num3 * this.adjustDeltaTime * 2f, 0f, 0f);
+					this.TrLineChasePoint.position += new Vector3(num3 * adjustDeltaTime * 2f, 0f, 0f);
 				}
 				// The fall-over ends once the runner drops below -400. Outside real-time versus
 				// matches this offers a continue; in a match it finishes the match instead.
@@ -769,7 +769,7 @@ public partial class CSNinja : MonoBehaviour
 			{
 				if (this.TrLineChasePoint.position.x > this.TrLineNotSeen.position.x)
 				{
-					this.TrLineChasePoint.position -= new Vector3(150f * this.adjustDeltaTime, 0f, 0f);
+					this.TrLineChasePoint.position -= new Vector3(150f * adjustDeltaTime, 0f, 0f);
 				}
 				else
 				{
@@ -785,12 +785,12 @@ public partial class CSNinja : MonoBehaviour
 			{
 				this.SmokeShow(this.p_smokefoot, Quaternion.Euler(0f, 0f, 180f), -62f);
 			}
-			this.myTrans.position += new Vector3(50f * this.adjustDeltaTime * this.flmoveFactor, 0f, 0f);
+			this.myTrans.position += new Vector3(50f * adjustDeltaTime * this.flmoveFactor, 0f, 0f);
 			// Distance gained this frame grows with the runner's own speed factor and shrinks by
 			// whatever part of 100 the global move rate does not cover. For example, flmoveFactor
 			// 2 gives 100; if flmoveRate × flBaseMoveRate is also 100, the bracket is 100, and 100
 			// × 0.05 = 5 distance per second.
-			this.fDisAdd = this.adjustDeltaTime * (this.flmoveFactor * 50f - (100f - PublicHolder.Instance.GlobalData.flmoveRate * PublicHolder.Instance.GlobalData.flBaseMoveRate)) * 0.05f;
+			this.fDisAdd = adjustDeltaTime * (this.flmoveFactor * 50f - (100f - PublicHolder.Instance.GlobalData.flmoveRate * PublicHolder.Instance.GlobalData.flBaseMoveRate)) * 0.05f;
 			this.flDistance += this.fDisAdd;
 			// Score is 40 points per unit of distance, so the 5 distance per second above gives
 			// 200 points per second.
@@ -833,7 +833,7 @@ public partial class CSNinja : MonoBehaviour
 			}
 			// Touch mode: a tap on the right half jumps and a tap on the left half flips. Only the
 			// first new touch each frame is handled, because of the break.
-			if (Input.touchCount > 0 && !this.isDisableNinjaAction && !PublicHolder.Instance.GlobalData.isBtnClick && !this.isDying && PublicHolder.Instance.GlobalData.iOperationMode == 0 && !this.isTutorialNotControl)
+			if (Input.touchCount > 0 && !this.isDisableNinjaAction && !PublicHolder.Instance.GlobalData.isBtnClick && !this.isDying && PublicHolder.Instance.GlobalData.iOperationMode == 0 && !isTutorialNotControl)
 			{
 				for (int n = 0; n < Input.touchCount; n++)
 				{
@@ -857,7 +857,7 @@ public partial class CSNinja : MonoBehaviour
 						{
 							if (this.prePos.x > (float)(Screen.width / 2))
 							{
-								if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !this.isFreeMove)
+								if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !isFreeMove)
 								{
 									if (this.iFingerTag != 1)
 									{
@@ -873,7 +873,7 @@ public partial class CSNinja : MonoBehaviour
 							}
 							else
 							{
-								if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !this.isFreeMove)
+								if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !isFreeMove)
 								{
 									if (this.iFingerTag != 2)
 									{
@@ -1013,7 +1013,7 @@ public partial class CSNinja : MonoBehaviour
 			}
 			if (PublicHolder.Instance.GlobalData.iOperationMode == 1)
 			{
-				if (Input.GetMouseButtonDown(0) && !this.isDisableNinjaAction && !PublicHolder.Instance.GlobalData.isBtnClick && !this.isDying && !this.isTutorialNotControl)
+				if (Input.GetMouseButtonDown(0) && !this.isDisableNinjaAction && !PublicHolder.Instance.GlobalData.isBtnClick && !this.isDying && !isTutorialNotControl)
 				{
 					this.prePos = Input.mousePosition;
 					if (!this.isTouchForBlade)
@@ -1038,7 +1038,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					this.isTouchForBlade = false;
 				}
-				if (Input.GetMouseButton(0) && !this.isDisableNinjaAction && !this.isThundering && !PublicHolder.Instance.GlobalData.isBtnClick && !this.isDying && !this.isTutorialNotControl)
+				if (Input.GetMouseButton(0) && !this.isDisableNinjaAction && !this.isThundering && !PublicHolder.Instance.GlobalData.isBtnClick && !this.isDying && !isTutorialNotControl)
 				{
 					this.upPos = Input.mousePosition;
 					this.movePos = this.upPos - this.prePos;
@@ -1046,7 +1046,7 @@ public partial class CSNinja : MonoBehaviour
 					// isScreenAction blocks repeats until release.
 					if (this.movePos.y >= 10f && !this.isScreenAction)
 					{
-						if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !this.isFreeMove)
+						if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !isFreeMove)
 						{
 							if (this.iFingerTag != 1)
 							{
@@ -1118,7 +1118,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					else if (this.movePos.y <= -10f && !this.isScreenAction)
 					{
-						if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !this.isFreeMove)
+						if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.Tutorial && !isFreeMove)
 						{
 							if (this.iFingerTag != 2)
 							{
@@ -1175,7 +1175,7 @@ public partial class CSNinja : MonoBehaviour
 			if (this.isDragonNinjaDown)
 			{
 				this.speed = iTween.FloatUpdate(this.speed, -30f, 8f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 2f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 2f, Space.World);
 			}
 			if (this.isDragonToNinja)
 			{
@@ -1183,7 +1183,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					this.myTrans.localEulerAngles = Vector3.zero;
 					this.NinjaAnim.animation.Play("fall");
-					this.TrDragon.localPosition += (this.v3DragonPos - this.TrDragon.localPosition).normalized * 1500f * this.adjustDeltaTime;
+					this.TrDragon.localPosition += (this.v3DragonPos - this.TrDragon.localPosition).normalized * 1500f * adjustDeltaTime;
 				}
 				else
 				{
@@ -1215,7 +1215,7 @@ public partial class CSNinja : MonoBehaviour
 				{
 					// The line container sinks at 150 units per second down to -150. The chase
 					// point follows it in y.
-					this.TrLinesContainer.position += new Vector3(0f, this.adjustDeltaTime * -150f, 0f);
+					this.TrLinesContainer.position += new Vector3(0f, adjustDeltaTime * -150f, 0f);
 					this.TrLineChasePoint.position = new Vector3(this.TrLineChasePoint.position.x, this.TrLinesContainer.position.y, this.TrLineChasePoint.position.z);
 				}
 				else
@@ -1227,7 +1227,7 @@ public partial class CSNinja : MonoBehaviour
 			{
 				if (this.csCamera.offsetX > -60f)
 				{
-					this.csCamera.offsetX -= this.adjustDeltaTime * 200f;
+					this.csCamera.offsetX -= adjustDeltaTime * 200f;
 				}
 				else
 				{
@@ -1236,14 +1236,14 @@ public partial class CSNinja : MonoBehaviour
 				}
 				if (this.myTrans.position.y < 70f)
 				{
-					this.myTrans.position += new Vector3(0f, this.adjustDeltaTime * this.flDragonNinjaPos, 0f);
+					this.myTrans.position += new Vector3(0f, adjustDeltaTime * this.flDragonNinjaPos, 0f);
 				}
 			}
 			if (this.isDragonNinjaToPos2)
 			{
 				if (this.csCamera.offsetX < this.flXoffsetOnScreen)
 				{
-					this.csCamera.offsetX += this.adjustDeltaTime * 100f;
+					this.csCamera.offsetX += adjustDeltaTime * 100f;
 				}
 				else
 				{
@@ -1252,18 +1252,18 @@ public partial class CSNinja : MonoBehaviour
 				}
 				if (this.myTrans.position.y > 30f)
 				{
-					this.myTrans.position -= new Vector3(0f, this.adjustDeltaTime * 20f, 0f);
+					this.myTrans.position -= new Vector3(0f, adjustDeltaTime * 20f, 0f);
 				}
 			}
 			if (this.isShowOnNewScene)
 			{
 				if (this.myTrans.position.y > 80f)
 				{
-					this.myTrans.position -= new Vector3(0f, 80f * this.adjustDeltaTime, 0f);
+					this.myTrans.position -= new Vector3(0f, 80f * adjustDeltaTime, 0f);
 				}
 				if (this.csCamera.offsetX > 120f)
 				{
-					this.csCamera.offsetX -= 200f * this.adjustDeltaTime;
+					this.csCamera.offsetX -= 200f * adjustDeltaTime;
 				}
 				else
 				{
@@ -1276,7 +1276,7 @@ public partial class CSNinja : MonoBehaviour
 				if (this.myTrans.position.y < 100f)
 				{
 					this.speed = iTween.FloatUpdate(this.speed, 35f, 20f);
-					this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 10f, Space.World);
+					this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 10f, Space.World);
 				}
 				else
 				{
@@ -1294,19 +1294,19 @@ public partial class CSNinja : MonoBehaviour
 			if (this.isSceneDown)
 			{
 				this.speed = iTween.FloatUpdate(this.speed, -30f, 8f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 10f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 10f, Space.World);
 				if (this.myTrans.position.y < this.flUpYvalue - 0.5f)
 				{
 					// Enemy initialisation restarts on landing unless the dragon rush is still
 					// running.
-					if (!this.isOpenRush && (this.intSceneChoice >= 2 || PublicHolder.Instance.GlobalData.theGameMode == GameMode.Battle))
+					if (!isOpenRush && (intSceneChoice >= 2 || PublicHolder.Instance.GlobalData.theGameMode == GameMode.Battle))
 					{
 						this.StartIniting();
 					}
-					if (this.isOpenRush)
+					if (isOpenRush)
 					{
 						this.ClearScreen(false, false);
-						this.isOpenRush = false;
+						isOpenRush = false;
 						// Pairs with the bonus added at the start of the dragon run.
 						this.Add_Other -= this.fDragonScoreAdd;
 					}
@@ -1325,17 +1325,17 @@ public partial class CSNinja : MonoBehaviour
 			{
 				if (this.csCamera.offsetX < this.flXoffsetOnScreen)
 				{
-					this.csCamera.offsetX += 80f * this.adjustDeltaTime;
+					this.csCamera.offsetX += 80f * adjustDeltaTime;
 				}
 				else
 				{
 					this.isScenePlace = false;
 					this.csCamera.offsetX = this.flXoffsetOnScreen;
 					this.isDisableNinjaAction = false;
-					this.isChangingBG = false;
+					isChangingBG = false;
 					this.isLineToNotSeenPos = true;
 					this.prePosX = this.myTrans.position.x;
-					if (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.Baifa && this.intSceneChoice == 1)
+					if (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.Baifa && intSceneChoice == 1)
 					{
 						if (PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) == NinjaSkillType.SecondSkill)
 						{
@@ -1348,7 +1348,7 @@ public partial class CSNinja : MonoBehaviour
 							this.AddGetAmount(DictionarySkillTime.Boost);
 							this.AddSkillAmount(DictionarySkillTime.Boost);
 							this.ResetBaifaGodSkill();
-							this.initBaifaGodSkill(CSNinja.BaifaGodSkillTime, false, false);
+							this.initBaifaGodSkill(this.BaifaGodSkillTime, false, false);
 						}
 					}
 				}
@@ -1359,7 +1359,7 @@ public partial class CSNinja : MonoBehaviour
 				// parked and hidden.
 				if (this.TrDragon.transform.localPosition.y < 200f)
 				{
-					this.TrDragon.localPosition += new Vector3(300f * this.adjustDeltaTime, 200f * this.adjustDeltaTime, 0f);
+					this.TrDragon.localPosition += new Vector3(300f * adjustDeltaTime, 200f * adjustDeltaTime, 0f);
 				}
 				else
 				{
@@ -1374,7 +1374,7 @@ public partial class CSNinja : MonoBehaviour
 			if (this.isRotate)
 			{
 				this.TrailRender.localPosition = new Vector3(20f, 0f, 2f);
-				this.myTrans.Rotate(Vector3.back * 3600f * this.adjustDeltaTime, Space.World);
+				this.myTrans.Rotate(Vector3.back * 3600f * adjustDeltaTime, Space.World);
 				this.NinjaColider.height = 5f;
 			}
 			else
@@ -1388,7 +1388,7 @@ public partial class CSNinja : MonoBehaviour
 					this.speed = iTween.FloatUpdate(this.speed, 35f, 20f);
 					if (this.jumpCount.Value == 1)
 					{
-						this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 12f, Space.World);
+						this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 12f, Space.World);
 						if (this.myTrans.position.y > 47f)
 						{
 							this.myTrans.position = new Vector3(this.myTrans.position.x, 47f, this.myTrans.position.z);
@@ -1396,7 +1396,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					else if (this.jumpCount.Value == 2)
 					{
-						this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 6f, Space.World);
+						this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 6f, Space.World);
 						if (this.myTrans.position.y > 108f)
 						{
 							this.myTrans.position = new Vector3(this.myTrans.position.x, 108f, this.myTrans.position.z);
@@ -1404,7 +1404,7 @@ public partial class CSNinja : MonoBehaviour
 					}
 					else
 					{
-						this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 6f, Space.World);
+						this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 6f, Space.World);
 						if (this.myTrans.position.y > 172f)
 						{
 							this.myTrans.position = new Vector3(this.myTrans.position.x, 172f, this.myTrans.position.z);
@@ -1428,7 +1428,7 @@ public partial class CSNinja : MonoBehaviour
 				this.TrailRender.localPosition = new Vector3(0f, 0f, 2f);
 				this.myTrans.localEulerAngles = new Vector3(0f, 0f, 0f);
 				this.speed = iTween.FloatUpdate(this.speed, -30f, 8f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 10f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 10f, Space.World);
 				// On landing, jumpCount resets so the jump chain can start again. Control returns
 				// if the runner was revived.
 				if (this.myTrans.position.y < this.flUpYvalue - 0.5f)
@@ -1455,7 +1455,7 @@ public partial class CSNinja : MonoBehaviour
 				this.ChangeHeadZDeath(true);
 				this.myTrans.localEulerAngles = new Vector3(0f, 0f, 0f);
 				this.speed = iTween.FloatUpdate(this.speed, -30f, 8f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 0.7f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 0.7f, Space.World);
 				if (this.myTrans.position.y < this.flUpYvalue - 0.5f)
 				{
 					CSAudioControl.singleAudio.PlayAu_land();
@@ -1472,7 +1472,7 @@ public partial class CSNinja : MonoBehaviour
 			{
 				this.speed = iTween.FloatUpdate(this.speed, 35f, 20f);
 				this.myTrans.localEulerAngles = new Vector3(180f, 0f, 0f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 10f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 10f, Space.World);
 				// Falling to the lower track is inverted (rotated 180°), so it ends when y rises
 				// past the lower track.
 				if (this.myTrans.position.y > this.flDownYvalue + 0.5f)
@@ -1488,7 +1488,7 @@ public partial class CSNinja : MonoBehaviour
 			if (this.is180Degree)
 			{
 				this.speed = iTween.FloatUpdate(this.speed, -32f, 12f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 8f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 8f, Space.World);
 				if (this.myTrans.position.y < this.flDownYvalue)
 				{
 					this.jumpCount.Value = 0;
@@ -1501,7 +1501,7 @@ public partial class CSNinja : MonoBehaviour
 			if (this.is0Degree)
 			{
 				this.speed = iTween.FloatUpdate(this.speed, 30f, 12f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 8f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 8f, Space.World);
 				if (this.myTrans.position.y > this.flUpYvalue)
 				{
 					this.jumpCount.Value = 0;
@@ -1514,7 +1514,7 @@ public partial class CSNinja : MonoBehaviour
 			if (this.isSkyToOtherSide)
 			{
 				this.speed = iTween.FloatUpdate(this.speed, -30f, 12f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 20f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 20f, Space.World);
 				if (this.myTrans.position.y < this.flDownYvalue)
 				{
 					this.jumpCount.Value = 0;
@@ -1527,7 +1527,7 @@ public partial class CSNinja : MonoBehaviour
 			if (this.isSkyToNormal)
 			{
 				this.speed = iTween.FloatUpdate(this.speed, -30f, 12f);
-				this.myTrans.Translate(Vector3.up * this.speed * this.adjustDeltaTime * 20f, Space.World);
+				this.myTrans.Translate(Vector3.up * this.speed * adjustDeltaTime * 20f, Space.World);
 				if (this.myTrans.position.y < this.flUpYvalue)
 				{
 					this.jumpCount.Value = 0;
@@ -1543,11 +1543,11 @@ public partial class CSNinja : MonoBehaviour
 		{
 			if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.RealTimePVP)
 			{
-				this.singleNinja.SkipDisable(true);
+				singleNinja.SkipDisable(true);
 			}
 			else
 			{
-				this.singleNinja.SkipDisable(false);
+				singleNinja.SkipDisable(false);
 			}
 			this.m_fCanThinkTime = Time.time + 0.1f;
 		}

@@ -53,7 +53,7 @@ public partial class CSNinja : MonoBehaviour {
 		// animation 0.3 s after that.
 		Invoke("PlayMonkeyCloud",0.15f);
 		
-		if(PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=3){
+		if((int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=3){
 			CheckZhenYuanMonkey();
 		}
 	}
@@ -71,7 +71,7 @@ public partial class CSNinja : MonoBehaviour {
 
 		}
 		if(PublicHolder.Instance.GlobalData.theGameState==GameState.Gaming
-		   && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2
+		   && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2
 		   && monkeyLight!=null){
 			monkeyLight.enabled=true;
 			// theCloudTrail is never null here, because the block above creates it when it is
@@ -311,7 +311,7 @@ public partial class CSNinja : MonoBehaviour {
 
 		TheBaiFaAttack = (GameObject)Instantiate (ObjBaiFaAttack);
 		TheBaiFaAttack.GetComponent<CSBaiFaAttack> ().NinjaAnim = NinjaAnim;
-		ChangeNinjaDress("ninjabandage6");
+		ChangeNinjaDress("ninjabandage6",0);
 		ClearScreen();
 	}
 	public void CheckBaifaOnMenu(){
@@ -389,7 +389,7 @@ public partial class CSNinja : MonoBehaviour {
 				AddSkillAmount(DictionarySkillTime.LongHaoBi);
 				//good ninja special for ninja yaoji dragon level1 skill
 				if(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Yaoji
-				   && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=1){
+				   && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=1){
 					CheckGoldDragonLv();
 				}else{
 					CheckDragonLv();
@@ -410,7 +410,7 @@ public partial class CSNinja : MonoBehaviour {
 			case SwordName.HeiFengJian:
 				AddSkillAmount(DictionarySkillTime.HeiFengJian);
 				if(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Baifa
-				   && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=3){
+				   && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=3){
 					ResetBaifaGodSkill();
 					initBaifaGodSkill(BaifaGodSkillTime,true,false);
 				}else{
@@ -627,13 +627,13 @@ public partial class CSNinja : MonoBehaviour {
 		// inWeaponTime is set.
 		if(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Yaoji
 		   || (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.monkey
-	    && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2)){
+	    && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2)){
 			return inWeaponTime;
 		}
 
 	
 		if((PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Sigui)
-		   && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2){
+		   && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2){
 			return inWeaponTime;	
 		}
 
@@ -653,7 +653,7 @@ public partial class CSNinja : MonoBehaviour {
 	public bool isSiguiThirdSkill(){
 		if(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Sigui
 		   && isFireSkill()
-		   && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2)
+		   && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=2)
 			return true;
 		return false;
 	}
@@ -700,7 +700,7 @@ public partial class CSNinja : MonoBehaviour {
 
 	bool isSiguiRush(){
 		if(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Sigui
-		   && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>2
+		   && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>2
 		   && !siguiDying){
 			AddGetAmount(DictionarySkillTime.Boost);
 			AddSkillAmount(DictionarySkillTime.Boost);

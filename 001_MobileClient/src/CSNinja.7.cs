@@ -15,7 +15,7 @@ public partial class CSNinja : MonoBehaviour
 	{
 		if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.RealTimePVP)
 		{
-			if ((bool)pvpBlood)
+			if (pvpBlood != null)
 			{
 				pvpBlood.HandleBlood(0.08f);
 			}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Script;
 using System;
 using DataFormat;
 using ClientProvider;

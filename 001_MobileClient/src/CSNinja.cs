@@ -5,7 +5,7 @@ using MySecret;
 using JsonFx.Json;
 
 //主角ninja的属性和行为
-public class CSNinja : MonoBehaviour
+public partial class CSNinja : MonoBehaviour
 {//ninja类
     public GameObject theBG;
     public GameObject theBlack;

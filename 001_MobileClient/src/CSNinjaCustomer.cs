@@ -1,7 +1,5 @@
 using UnityEngine;
 using SmoothMoves;
-using BestHTTP;
-using DataFormat.BinaryExtensions;
 
 public class CSNinjaCustomer : MonoBehaviour
 {

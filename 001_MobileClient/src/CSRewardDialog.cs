@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MobileClient;
 using System;
 using DataFormat;
-using DataAccess;
 
 /// <summary>
 /// CSRewardDialog 的目的是显示奖励

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CSDataMgr;
 
 /// <summary>
 /// Skill gauge whose fill level is flCurSkillOut / intBaseSkill, passed to the shader as _Rate.
@@ -44,7 +43,7 @@ public class CSSkillOutUpgarde : MonoBehaviour
     {
         if (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.JueYing)//PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex 为0方示为绝影
         {
-            if (PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex
+            if ((int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex
                 (PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex) >= 2)       //小于2方为绝影100大于等于为绝影契约
                 return true;
         }

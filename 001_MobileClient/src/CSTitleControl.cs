@@ -7,7 +7,7 @@ public class CSTitleControl : MonoBehaviour {
     public PackedSprite PSTitle;
     public Sprite pic;
 
-    public void ShowTitle(TitleName iTitle, byte _specialTag, bool isShowSpecial=true)
+    public void ShowTitle(TitleName iTitle, byte _specialTag = 0, bool isShowSpecial=true)
     {
         curImage = gameObject.GetComponent<Image>();
 

@@ -33,7 +33,7 @@ public class CSTrail_Head : MonoBehaviour {
 
                     // With Yaoji and skill level at least 1, each hit also gives coins and a snake
                     // hit, before the enemy destroys itself.
-                    if (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Yaoji && PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=1)
+                    if (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName==NinjaName.Yaoji && (int)PublicHolder.Instance.GlobalData.ninjaInUse.GetSkillLevelIndex(PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex)>=1)
                     {
                         CSNinja.singleNinja.CoinSupplySkill(1);
                         collider.gameObject.SendMessage("AttackBySnake",SendMessageOptions.DontRequireReceiver);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DataMgr;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using JsonFx.Json;
-using CrossMMBilling;
-using CrossMMBillingStructs;
 
 /// <summary>
 /// Yixin channel variant that also registers SMS short-code products with the native SDK. Native

@@ -152,7 +152,11 @@ public enum NinjaSkillType
 	FirstSkill = 0,
 	SecondSkill = 1,
 	ThirdSkill = 2,
-	ForthSkill =3
+	ForthSkill =3,
+	UpgradeType3 = ThirdSkill,
+	CirleScroll = ThirdSkill,
+	JetBaifa = ThirdSkill,
+	JetShimei = ThirdSkill
 }
 
 /// <summary>
@@ -248,7 +252,11 @@ public enum TitleName
 	JinRen=14,
 	JinRenZhen=15,
 	TianRen=16,
-	TianRenZhen=17
+	TianRenZhen=17,
+	// LevelD and LevelC follow MissionLevels (D=0, C=1): the titles of the first two title exams.
+	LevelD=XiaRen,
+	LevelC=ZhongRen,
+	PearlTree=XiaRen
 }
 
 
@@ -324,7 +332,8 @@ public enum TutorialState
 {
 	Locked=0,
 	NotPassed=1,
-	Passed=2
+	Passed=2,
+	None=Locked
 }
 
 /// <summary>
@@ -357,7 +366,17 @@ public enum GameState
 	GameWillStart,
 	Gaming,
 	GameWillOver,
-	GameOver
+	GameOver,
+	// Names the enemy and coin files use in their leave-the-run check, which CSCiWei.cs writes as == 0.
+	Died = GameMenu,
+	GameInit = GameMenu,
+	Initializing = GameMenu,
+	Lobby = GameMenu,
+	MainMenu = GameMenu,
+	MenuIndex = GameMenu,
+	Over = GameMenu,
+	Stop = GameMenu,
+	Menu = GameMenu
 	
 }
 
@@ -895,6 +914,8 @@ public enum PlayGameMode
     Classicality			= 0,//经典模式
     Speed					= 1,//速度模式
     Purgatory				= 2,//炼狱模式
+    Classic					= Classicality,
+    Normal					= Classicality,
 }
 #endregion
 
@@ -906,7 +927,10 @@ public enum OSTYPE
 {
     COMMON_OS = 0,
     IOS_OS,
-    ANDROID_OS
+    ANDROID_OS,
+    // The gift source kinds GiftData.ostype holds (CSLimitGift.cs), numbered after the OS kinds.
+    TIMER_GIFT,
+    PRESTIGE_GIFT
 }
 #endregion
 
@@ -925,18 +949,6 @@ public struct ProbabilityTable
     public int[] returnNum;
 }
 
-public struct RankRewardInfoItem
-{
-	public string itemName;
-	public int itemVale;
-}
-
-public struct RankRewardTableInfo
-{
-	public string rankStart;
-	public string rankEnd;
-	public RankRewardInfoItem[] item;
-}
 public struct RankCurrentRewardInfo
 {
 	/// <summary>

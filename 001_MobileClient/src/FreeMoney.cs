@@ -1,7 +1,3 @@
-using JadeFrameWork.Asset;
-using JadeFrameWork.Launch;
-using JadeFrameWork.Runtime;
-using JadeFrameWork.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using JsonFx;

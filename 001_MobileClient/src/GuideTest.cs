@@ -1,5 +1,4 @@
 using UnityEngine;
-using CnControls;
 /// <summary>
 /// Empty component; it adds no behaviour to the object it sits on.
 /// </summary>

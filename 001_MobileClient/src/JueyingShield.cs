@@ -1,5 +1,4 @@
 using UnityEngine;
-using CSDataMgr;
 
 public class JueyingShield : MonoBehaviour
 {

@@ -1,10 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JadeFrameWork.Plugin;
-using JadeFrameWork.Asset;
-using JadeFrameWork.Runtime;
-using JadeFrameWork.Tools;
-using JadeFrameWork.UI;
 
 /// <summary>
 /// Event schedule from the server: server time, open flag, start and end for the morning and late

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using ClientProvider;
-using BaseDataProvider;
 using MobileClient;
 using DataFormat;
 using helper;

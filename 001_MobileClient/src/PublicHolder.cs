@@ -10,6 +10,16 @@ public class PublicHolder : MonoBehaviour
 {
     public static PublicHolder Instance = null;
 
+    /// <summary>
+    /// Account kinds sent as snType (GlobalData.mySnType). 0 is a guest on this device and 1 and 2
+    /// are accounts checked for a guest account first; the UC channel's accounts follow.
+    /// </summary>
+    public enum SnType : byte
+    {
+        UC = 3,
+        UCBT = 4,
+    }
+
     public CSGlobalData GlobalData;
 
     public CSWordsInNinja WordsInNinja;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using LitJson;
-using Mono.Xml;
 using DataFormat;
 using System;
 using MobileClient;
@@ -9,11 +8,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 
-public delegate void OnEventPayNativeCallback(CCChannelPayStatus payStatus, string descrp);
-public delegate void OnLoginProgressCallBack(CCChannelLoginStatus loginStatus, string descrp);
-public delegate void OnCaptureScreenEvent(CaptureScreenRequestType captureType);
-public delegate void OnCompleteSendChannelMessage(string desInGameGuyId, int code, string describ);
-public delegate void OnLogoutOver();
 
 
 public class PublishChannelHandler : MonoBehaviour

@@ -1,10 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using JadeFrameWork.Plugin;
-using JadeFrameWork.Asset;
-using JadeFrameWork.Runtime;
-using JadeFrameWork.Tools;
-using JadeFrameWork.UI;
 
 public struct RankRewardTableInfo {
 

@@ -6,6 +6,13 @@ namespace MobileClient
     using System.IO;
     using System.Xml;
 
+    public class WeaponExp
+    {
+        public byte Level;
+        public uint Exp;
+        public uint ExpSUM;
+    }
+
     /// <summary>
     /// Holds weapon level experience rows both in file order and by Level; both views share the
     /// same record objects.

@@ -1,4 +1,3 @@
-// Stand-in for PackedColor (in no registry and not in the sources): the colour fade of a PackedSprite, counterpart of the game's SpriteTextColor.
 using UnityEngine;
 
 // Fades the PackedSprite on its object to a colour over a time, then removes itself. A fade already
