@@ -140,6 +140,8 @@ namespace GameServer
         /// <summary>Fish exchanges made today, by item.</summary>
         public Dictionary<int, int> ExchangesToday = new Dictionary<int, int>();
         public DateTime ExchangeDay = DateTime.Today;
+        /// <summary>The ninja-wars domain names, from the widest to the narrowest.</summary>
+        public string[] DomainNames = { string.Empty, string.Empty, string.Empty, string.Empty };
 
         /// <summary>A frozen account is refused at PlayerLogin with these two strings.</summary>
         public bool IsFrozen;

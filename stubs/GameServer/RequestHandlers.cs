@@ -133,6 +133,7 @@ namespace GameServer
             AddMenuHandlers();
             AddSignInHandlers();
             AddLotteryHandlers();
+            AddNinjaWarsHandlers();
         }
 
         public void Add(int funcId, RequestHandler handler)
