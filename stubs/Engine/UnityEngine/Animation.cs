@@ -4,9 +4,48 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // States advance with the frames (Engine.Tick): a state whose wrap mode is Once (or Default) stops
+    // when its clip's length has passed, Loop and PingPong play on, ClampForever holds the last frame.
+    // With no art the clips are empty unless the host gives them a length (AddClip).
     public sealed class Animation : Behaviour, IEnumerable
     {
+        static readonly List<Animation> s_All = new List<Animation>();
         readonly List<AnimationState> m_States = new List<AnimationState>();
+        readonly List<AnimationState> m_Queue = new List<AnimationState>();
+
+        public Animation()
+        {
+            s_All.Add(this);
+        }
+
+        internal static void StepAll(float dt)
+        {
+            s_All.RemoveAll(a => a.m_Destroyed);
+            foreach (Animation a in s_All.ToArray())
+                if (a.m_GameObject != null && a.enabled && a.gameObject.activeInHierarchy) a.Step(dt);
+        }
+
+        void Step(float dt)
+        {
+            bool wasPlaying = isPlaying;
+            foreach (AnimationState st in m_States)
+            {
+                if (!st.enabled) continue;
+                st.time += dt * st.speed;
+                WrapMode mode = st.wrapMode == WrapMode.Default ? wrapMode : st.wrapMode;
+                if ((mode == WrapMode.Once || mode == WrapMode.Default) && st.time >= st.length)
+                {
+                    st.enabled = false;
+                    st.time = 0f;
+                }
+            }
+            if (wasPlaying && !isPlaying && m_Queue.Count > 0)
+            {
+                AnimationState next = m_Queue[0];
+                m_Queue.RemoveAt(0);
+                Play(next.name);
+            }
+        }
 
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
@@ -96,6 +135,7 @@ namespace UnityEngine
         {
             AnimationState st = State(animation);
             if (!isPlaying || queue == QueueMode.PlayNow) Play(animation);
+            else m_Queue.Add(st);
             return st;
         }
 
@@ -106,6 +146,7 @@ namespace UnityEngine
 
         public void Stop()
         {
+            m_Queue.Clear();
             foreach (AnimationState s in m_States)
             {
                 s.enabled = false;
@@ -149,7 +190,9 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            State(newName).clip = clip;
+            AnimationState st = State(newName);
+            st.clip = clip;
+            if (clip != null && clip.wrapMode != WrapMode.Default) st.wrapMode = clip.wrapMode;
         }
 
         public void RemoveClip(string clipName)

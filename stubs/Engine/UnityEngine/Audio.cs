@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         bool m_Playing;
         bool m_Paused;
+        float m_StartTime;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -13,11 +14,16 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
-        public bool isPlaying { get { return m_Playing && clip != null && isActiveAndEnabled; } }
+        // Playing until the clip's length has passed (a looping clip plays until stopped).
+        public bool isPlaying
+        {
+            get { return m_Playing && clip != null && isActiveAndEnabled && (loop || UnityEngine.Time.time - m_StartTime < clip.length); }
+        }
 
         public void Play()
         {
             m_Playing = true;
+            m_StartTime = UnityEngine.Time.time;
             time = 0f;
         }
 
@@ -68,7 +74,7 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public float length { get { return 0f; } }
+        public float length { get; set; }
         public int samples { get { return 0; } }
         public int channels { get { return 1; } }
         public int frequency { get { return 44100; } }
