@@ -45,7 +45,7 @@ namespace GameServer
         /// </summary>
         private static Table Draw(RequestContext ctx, int draws, int price)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -78,11 +78,11 @@ namespace GameServer
         }
 
         /// <summary>Books a prize and gives its four columns: item, amount, weapon instance, held now.</summary>
-        private static string[] Prize(PlayerState p, int item, int amount)
+        private static string[] Prize(PlayerRecord p, int item, int amount)
         {
             if (item > 500 && item < 1000)
             {
-                WeaponState w = new WeaponState { InstId = p.NextWeaponInstId(), EquipRole = NoHolder, WeaponId = item, Level = 1 };
+                WeaponRecord w = new WeaponRecord { InstId = p.NextWeaponInstId(), EquipRole = NoHolder, WeaponId = item, Level = 1 };
                 p.Weapons.Add(w);
                 return new[] { item.ToString(), "1", w.InstId.ToString(), "1" };
             }
@@ -102,7 +102,7 @@ namespace GameServer
             return ctx.Ok("0", FiveDrawWeapon.ToString(), start.ToString(), (start + 86400).ToString(), now.ToString());
         }
 
-        private static int ExchangesLeft(PlayerState p, int slot, DateTime now)
+        private static int ExchangesLeft(PlayerRecord p, int slot, DateTime now)
         {
             if (p.ExchangeDay != now.Date)
             {
@@ -114,7 +114,7 @@ namespace GameServer
             return ExchangeItems[slot, 2] - used;
         }
 
-        private static IEnumerable<string> ExchangeList(PlayerState p, DateTime now)
+        private static IEnumerable<string> ExchangeList(PlayerRecord p, DateTime now)
         {
             for (int i = 0; i < ExchangeItems.GetLength(0); i++)
             {
@@ -127,7 +127,7 @@ namespace GameServer
         /// <summary>[id] -> ["0", then item, fish each, exchanges left today for each of the six items].</summary>
         private static Table GetExchangableItemList(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -144,7 +144,7 @@ namespace GameServer
         /// </summary>
         private static Table ExchangeItemByFish(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -191,7 +191,7 @@ namespace GameServer
         /// </summary>
         private static Table BuyFish(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");

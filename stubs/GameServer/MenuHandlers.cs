@@ -69,7 +69,7 @@ namespace GameServer
         /// <summary>[id, nickname] -> ["0", nickname]; an empty name is refused.</summary>
         private static Table SetNickname(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             string name = ctx.Cell(1).Trim();
             if (p == null || name.Length == 0)
             {
@@ -83,7 +83,7 @@ namespace GameServer
         /// <summary>[id, hint (0/1)] -> ["0"].</summary>
         private static Table HintWhenEnergyFull(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -95,7 +95,7 @@ namespace GameServer
         /// <summary>[id, reject (0/1)] -> ["0"].</summary>
         private static Table SetRejectEnergyStatus(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -110,7 +110,7 @@ namespace GameServer
         /// </summary>
         private static Table AddCoinByJade(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -146,7 +146,7 @@ namespace GameServer
         /// </summary>
         private static Table FillEnergy4Running(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -164,13 +164,13 @@ namespace GameServer
             else
             {
                 p.Jade -= FillEnergyJade;
-                p.Energy = Math.Min(EnergyCap, p.Energy + PlayerState.MaxEnergy);
+                p.Energy = Math.Min(EnergyCap, p.Energy + PlayerRecord.MaxEnergy);
                 result = "0";
             }
             return ctx.Ok(result, p.Energy.ToString(), EnergySeconds(p, ctx.Now), p.Jade.ToString(), p.Coins.ToString());
         }
 
-        private static string EnergySeconds(PlayerState p, DateTime now)
+        private static string EnergySeconds(PlayerRecord p, DateTime now)
         {
             return ((long)(now - p.EnergyRecoveryStart).TotalSeconds).ToString();
         }
@@ -182,7 +182,7 @@ namespace GameServer
         /// </summary>
         private static Table StartGame2(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -214,7 +214,7 @@ namespace GameServer
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -248,7 +248,7 @@ namespace GameServer
 
         public const int DailyRewardCoins = 500;
 
-        private static void NewDailyDay(PlayerState p, DateTime now)
+        private static void NewDailyDay(PlayerRecord p, DateTime now)
         {
             if (p.DailyDay != now.Date)
             {
@@ -263,7 +263,7 @@ namespace GameServer
         /// missions a day (5), type (0 = distance), current, target, status (1 = reached), emergency
         /// time, fame, reward type (2 = coins), reward, accepted.
         /// </summary>
-        private static string[] DailyMission(PlayerState p, DateTime now)
+        private static string[] DailyMission(PlayerRecord p, DateTime now)
         {
             NewDailyDay(p, now);
             return new[]
@@ -276,7 +276,7 @@ namespace GameServer
         /// <summary>[id] -> today's daily mission (the eleven columns of DailyMission).</summary>
         private static Table GetEverydayTaskInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             return p == null ? ctx.Fail("no such player") : ctx.Ok(DailyMission(p, ctx.Now));
         }
 
@@ -287,7 +287,7 @@ namespace GameServer
         /// </summary>
         private static Table TakeEverydayTaskReward(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -338,13 +338,13 @@ namespace GameServer
         /// </summary>
         private static Table SelectNinja(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             int ninja = ctx.Int(1);
-            bool owned = ninja >= 0 && ninja < PlayerState.NinjaSlots && p.Ninjas[ninja].Level > 0;
+            bool owned = ninja >= 0 && ninja < PlayerRecord.NinjaSlots && p.Ninjas[ninja].Level > 0;
             if (owned)
             {
                 p.NinjaInUse = ninja;
@@ -359,14 +359,14 @@ namespace GameServer
         /// </summary>
         private static Table UnlockNinja(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             int ninja = ctx.Int(1);
             string result;
-            WeaponState weapon = null;
+            WeaponRecord weapon = null;
             if (ninja < 0 || ninja >= NinjaPrice.GetLength(0) || p.Ninjas[ninja].Level > 0 || NinjaPrice[ninja, 0] == 0)
             {
                 result = "-1";
@@ -385,7 +385,7 @@ namespace GameServer
                 {
                     p.Jade -= (ulong)NinjaPrice[ninja, 1];
                 }
-                weapon = new WeaponState { InstId = p.NextWeaponInstId(), EquipRole = ninja, WeaponId = 501, Level = 1 };
+                weapon = new WeaponRecord { InstId = p.NextWeaponInstId(), EquipRole = ninja, WeaponId = 501, Level = 1 };
                 p.Weapons.Add(weapon);
                 p.Ninjas[ninja].Level = 1;
                 p.Ninjas[ninja].WeaponInstId = weapon.InstId;
@@ -400,7 +400,7 @@ namespace GameServer
         /// <summary>[id] -> the four title exam tags, or no row before the client has set them.</summary>
         private static Table GetTitleMissionInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -408,7 +408,7 @@ namespace GameServer
             return p.TitleMissions == null ? ctx.Rows(4, new string[0][]) : TitleMissionTags(ctx, p);
         }
 
-        private static Table TitleMissionTags(RequestContext ctx, PlayerState p)
+        private static Table TitleMissionTags(RequestContext ctx, PlayerRecord p)
         {
             return ctx.Ok(p.TitleMissions.Select(t => t.ToString()).ToArray());
         }
@@ -416,7 +416,7 @@ namespace GameServer
         /// <summary>[id, tag 0-3] -> the four tags as set (a tag is 0 or an odd "given" value).</summary>
         private static Table InitTitleMission(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -434,7 +434,7 @@ namespace GameServer
         /// <summary>[id, tag 0-3] -> the four tags: each still locked exam takes the new odd tag; given and passed ones stay.</summary>
         private static Table UnlockTitleMission(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -461,7 +461,7 @@ namespace GameServer
         /// </summary>
         private static Table PassTitleMission(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -491,7 +491,7 @@ namespace GameServer
         /// <summary>The box prizes: the client's MiracleType and the item it books (1 = jade).</summary>
         private static readonly int[,] EggPrizes = { { 0, 101 }, { 1, 102 }, { 2, 105 }, { 3, 104 }, { 4, 103 }, { 10, 1 }, { 11, 106 }, { 13, 201 }, { 15, 107 } };
 
-        internal static int EggPriceIndex(PlayerState p, DateTime now)
+        internal static int EggPriceIndex(PlayerRecord p, DateTime now)
         {
             if (p.EggDay != now.Date)
             {
@@ -508,7 +508,7 @@ namespace GameServer
         /// </summary>
         private static Table OpenMiracleEgg(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -534,14 +534,14 @@ namespace GameServer
         /// <summary>[id] -> [coins, jade, jade bought with money, purchase reward tag (0)].</summary>
         private static Table GetBankInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             return p == null ? ctx.Fail("no such player") : ctx.Ok(p.Coins.ToString(), p.Jade.ToString(), p.PaidJade.ToString(), "0");
         }
 
         /// <summary>[id] -> [energy, seconds since recovery began].</summary>
         private static Table GetEnergyInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -571,20 +571,20 @@ namespace GameServer
         /// </summary>
         private static Table GetStrangerToContinue(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             List<string[]> rows = new List<string[]>();
-            foreach (PlayerState s in ctx.Players.All())
+            foreach (PlayerRecord s in ctx.Players.All())
             {
                 if (s == p || p.Friends.Contains(s.Id) || rows.Count >= 5)
                 {
                     continue;
                 }
-                NinjaState n = s.Ninjas[s.NinjaInUse];
-                WeaponState w = s.FindWeapon(n.WeaponInstId);
+                NinjaRecord n = s.Ninjas[s.NinjaInUse];
+                WeaponRecord w = s.FindWeapon(n.WeaponInstId);
                 rows.Add(new[]
                 {
                     s.Id.ToString(), s.NickName, s.NinjaInUse.ToString(), n.Level.ToString(), w != null ? w.WeaponId.ToString() : "501",
@@ -597,14 +597,14 @@ namespace GameServer
         /// <summary>[id] -> [number of friends] (the friend bonus counts them).</summary>
         private static Table RefreshAddFriendBonus(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             return p == null ? ctx.Fail("no such player") : ctx.Ok(p.Friends.Count.ToString());
         }
 
         /// <summary>[id, tutorial] -> [result]: 0 opens one of the six tutorials, -1 for another index.</summary>
         private static Table UnlockTutorial(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -621,7 +621,7 @@ namespace GameServer
         /// <summary>[id, activity, amount] -> [result, progress]: adds to the player's progress on a running activity; -1 for an unknown one.</summary>
         private static Table ExecSystemActivity(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -650,7 +650,7 @@ namespace GameServer
         /// <summary>[id, package, system] -> [-1 (no such package on sale), jade, coins].</summary>
         private static Table BuyShopPackageByJade(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             return p == null ? ctx.Fail("no such player") : ctx.Ok("-1", p.Jade.ToString(), p.Coins.ToString());
         }
 
@@ -666,7 +666,7 @@ namespace GameServer
         /// </summary>
         private static Table TakeBuyJadeBonus(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             return p == null ? ctx.Fail("no such player") : ctx.Ok("-3", p.PaidJade.ToString(), "0");
         }
 
@@ -681,34 +681,34 @@ namespace GameServer
         /// </summary>
         private static Table SelectWeapon(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             int ninja = ctx.Int(1);
-            WeaponState to = p.FindWeapon(ctx.ULong(3));
-            if (ninja < 0 || ninja >= PlayerState.NinjaSlots || p.Ninjas[ninja].Level <= 0 || to == null)
+            WeaponRecord to = p.FindWeapon(ctx.ULong(3));
+            if (ninja < 0 || ninja >= PlayerRecord.NinjaSlots || p.Ninjas[ninja].Level <= 0 || to == null)
             {
                 return ctx.Ok("-1", "0", "-1", "0", "0", "0", "0", "-1", "0", "0", "0");
             }
-            WeaponState from = p.FindWeapon(p.Ninjas[ninja].WeaponInstId);
+            WeaponRecord from = p.FindWeapon(p.Ninjas[ninja].WeaponInstId);
             int formerHolder = to.EquipRole;
             to.EquipRole = ninja;
             p.Ninjas[ninja].WeaponInstId = to.InstId;
             if (from != null && from != to)
             {
-                from.EquipRole = formerHolder >= 0 && formerHolder < PlayerState.NinjaSlots && formerHolder != ninja ? formerHolder : NoHolder;
+                from.EquipRole = formerHolder >= 0 && formerHolder < PlayerRecord.NinjaSlots && formerHolder != ninja ? formerHolder : NoHolder;
                 if (from.EquipRole != NoHolder)
                 {
                     p.Ninjas[from.EquipRole].WeaponInstId = from.InstId;
                 }
             }
-            else if (formerHolder >= 0 && formerHolder < PlayerState.NinjaSlots && formerHolder != ninja)
+            else if (formerHolder >= 0 && formerHolder < PlayerRecord.NinjaSlots && formerHolder != ninja)
             {
                 p.Ninjas[formerHolder].WeaponInstId = 0;
             }
-            WeaponState other = from ?? to;
+            WeaponRecord other = from ?? to;
             return ctx.Ok("0", to.InstId.ToString(), to.EquipRole.ToString(), to.WeaponId.ToString(), to.Level.ToString(), to.Exp.ToString(),
                 other.InstId.ToString(), other.EquipRole.ToString(), other.WeaponId.ToString(), other.Level.ToString(), other.Exp.ToString());
         }
@@ -719,13 +719,13 @@ namespace GameServer
         /// </summary>
         private static Table SelectDragon(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             int dragon = ctx.Int(1);
-            bool owned = dragon >= 0 && dragon < PlayerState.DragonSlots && p.Dragons[dragon].Level > 0;
+            bool owned = dragon >= 0 && dragon < PlayerRecord.DragonSlots && p.Dragons[dragon].Level > 0;
             if (owned)
             {
                 p.DragonInUse = dragon;
@@ -748,13 +748,13 @@ namespace GameServer
         /// </summary>
         private static Table UnlockDragon(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             int dragon = ctx.Int(1);
-            if (dragon <= 0 || dragon >= PlayerState.DragonSlots || p.Dragons[dragon].Level > 0)
+            if (dragon <= 0 || dragon >= PlayerRecord.DragonSlots || p.Dragons[dragon].Level > 0)
             {
                 return ctx.Ok("-1");
             }
@@ -777,13 +777,13 @@ namespace GameServer
         /// </summary>
         private static Table GetDragonFeedInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             List<string> c = new List<string>();
-            foreach (DragonState d in p.Dragons)
+            foreach (DragonRecord d in p.Dragons)
             {
                 if (d.FedAt.Date != ctx.Now.Date)
                 {
@@ -802,13 +802,13 @@ namespace GameServer
         /// </summary>
         private static Table AddFriendWithID(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             uint fid;
-            PlayerState f = uint.TryParse(ctx.Cell(1), out fid) ? ctx.Players.Get(fid) : null;
+            PlayerRecord f = uint.TryParse(ctx.Cell(1), out fid) ? ctx.Players.Get(fid) : null;
             string result;
             if (f == null)
             {
@@ -832,10 +832,10 @@ namespace GameServer
         }
 
         /// <summary>A week-long message from sender to p.</summary>
-        private static void AddMessage(PlayerState p, int type, uint sender, string content, DateTime now)
+        private static void AddMessage(PlayerRecord p, int type, uint sender, string content, DateTime now)
         {
             uint msgId = p.Messages.Count == 0 ? 1 : p.Messages.Max(m => m.MsgId) + 1;
-            p.Messages.Add(new MessageState
+            p.Messages.Add(new MessageRecord
             {
                 MsgId = msgId, Type = type, SenderId = sender, BeginValid = now, EndValid = now.AddDays(7), Content = content, Total = 1
             });
@@ -847,14 +847,14 @@ namespace GameServer
         /// </summary>
         private static Table ConfirmToMakeFriend(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             uint fid;
             uint.TryParse(ctx.Cell(1), out fid);
-            PlayerState f = ctx.Players.Get(fid);
+            PlayerRecord f = ctx.Players.Get(fid);
             if (f == null || p.Messages.RemoveAll(m => m.Type == AddFriendConfirmMessage && m.SenderId == fid) == 0)
             {
                 return ctx.Ok("-1");
@@ -873,7 +873,7 @@ namespace GameServer
         /// <summary>[id, friend id] -> [result]: 0 when that player's add-friend message was dropped, -1 when there was none.</summary>
         private static Table CancelToMakeFriend(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -886,7 +886,7 @@ namespace GameServer
         /// <summary>[id, friend id] -> [result]: 0 removed (on both sides), -1 not a friend.</summary>
         private static Table DelFriend(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -894,7 +894,7 @@ namespace GameServer
             uint fid;
             uint.TryParse(ctx.Cell(1), out fid);
             bool removed = p.Friends.Remove(fid);
-            PlayerState f = ctx.Players.Get(fid);
+            PlayerRecord f = ctx.Players.Get(fid);
             if (f != null)
             {
                 f.Friends.Remove(p.Id);
@@ -908,14 +908,14 @@ namespace GameServer
         /// </summary>
         private static Table GiveEnergy(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             uint fid;
             uint.TryParse(ctx.Cell(1), out fid);
-            PlayerState f = p.Friends.Contains(fid) ? ctx.Players.Get(fid) : null;
+            PlayerRecord f = p.Friends.Contains(fid) ? ctx.Players.Get(fid) : null;
             DateTime given;
             string result;
             if (f == null)
@@ -948,13 +948,13 @@ namespace GameServer
         /// </summary>
         private static Table ExecMessage(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             int type = ctx.Int(1);
-            MessageState m = p.Messages.Find(x => x.Type == type && Reply.Time(x.BeginValid) == ctx.Cell(2)
+            MessageRecord m = p.Messages.Find(x => x.Type == type && Reply.Time(x.BeginValid) == ctx.Cell(2)
                 && Reply.Time(x.EndValid) == ctx.Cell(3) && x.EndValid >= ctx.Now);
             if (m == null)
             {
@@ -981,14 +981,14 @@ namespace GameServer
         /// </summary>
         private static Table ExecAllMessages(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             p.SettleEnergy(ctx.Now);
-            List<MessageState> energy = p.Messages.FindAll(m => m.Type == EnergyMessage && m.EndValid >= ctx.Now);
-            foreach (MessageState m in energy)
+            List<MessageRecord> energy = p.Messages.FindAll(m => m.Type == EnergyMessage && m.EndValid >= ctx.Now);
+            foreach (MessageRecord m in energy)
             {
                 if (p.Energy >= EnergyCap)
                 {

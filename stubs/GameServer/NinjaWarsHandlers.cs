@@ -43,7 +43,7 @@ namespace GameServer
         /// <summary>[id] -> the player's four domain names (empty until set).</summary>
         private static Table GetPlayerDomainInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             return p == null ? ctx.Fail("no such player") : ctx.Ok((string[])p.DomainNames.Clone());
         }
 
@@ -53,7 +53,7 @@ namespace GameServer
         /// </summary>
         private static Table SetPlayerDomainInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -76,7 +76,7 @@ namespace GameServer
         /// </summary>
         private static Table GetPlayerDomainRankList(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -84,10 +84,10 @@ namespace GameServer
             int level = Math.Max(0, Math.Min(3, ctx.Int(1)));
             string domain = p.DomainNames[level];
             List<string[]> rows = new List<string[]>();
-            foreach (PlayerState s in ctx.Players.All().Where(s => s.DomainNames[level] == domain).OrderByDescending(s => s.Cups))
+            foreach (PlayerRecord s in ctx.Players.All().Where(s => s.DomainNames[level] == domain).OrderByDescending(s => s.Cups))
             {
-                NinjaState n = s.Ninjas[s.NinjaInUse];
-                WeaponState w = s.FindWeapon(n.WeaponInstId);
+                NinjaRecord n = s.Ninjas[s.NinjaInUse];
+                WeaponRecord w = s.FindWeapon(n.WeaponInstId);
                 rows.Add(new[]
                 {
                     s.Id.ToString(), s.Cups.ToString(), s.NickName, s.NinjaInUse.ToString(), n.Level.ToString(),
@@ -106,10 +106,10 @@ namespace GameServer
         private static Table GetBestPlayers(RequestContext ctx)
         {
             List<string[]> rows = new List<string[]>();
-            foreach (PlayerState s in ctx.Players.All().OrderByDescending(s => s.Cups).Take(10))
+            foreach (PlayerRecord s in ctx.Players.All().OrderByDescending(s => s.Cups).Take(10))
             {
-                NinjaState n = s.Ninjas[s.NinjaInUse];
-                WeaponState w = s.FindWeapon(n.WeaponInstId);
+                NinjaRecord n = s.Ninjas[s.NinjaInUse];
+                WeaponRecord w = s.FindWeapon(n.WeaponInstId);
                 rows.Add(new[]
                 {
                     s.Id.ToString(), string.Empty, s.DomainNames[0], s.BestScore.ToString(), s.NickName, s.Cups.ToString(),

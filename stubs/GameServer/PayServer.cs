@@ -114,7 +114,7 @@ namespace GameServer
             {
                 lock (mGameServer.Players.SyncRoot)
                 {
-                    PlayerState p = mGameServer.Players.Get(order.PlayerId);
+                    PlayerRecord p = mGameServer.Players.Get(order.PlayerId);
                     if (p != null)
                     {
                         ulong jade = ulong.Parse(Goods[GoodsIndex(order.GoodsName), 3]);

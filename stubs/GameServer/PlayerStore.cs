@@ -10,16 +10,16 @@ namespace GameServer
     /// </summary>
     public class PlayerStore
     {
-        private readonly Dictionary<uint, PlayerState> mById = new Dictionary<uint, PlayerState>();
+        private readonly Dictionary<uint, PlayerRecord> mById = new Dictionary<uint, PlayerRecord>();
         private uint mNextId = 10001;
 
         public readonly object SyncRoot = new object();
 
-        public PlayerState Get(uint id)
+        public PlayerRecord Get(uint id)
         {
             lock (SyncRoot)
             {
-                PlayerState p;
+                PlayerRecord p;
                 return mById.TryGetValue(id, out p) ? p : null;
             }
         }
@@ -27,11 +27,11 @@ namespace GameServer
         /// <summary>
         /// The account of a sign-in type and id (type 0 is a guest, keyed by its device id).
         /// </summary>
-        public PlayerState Find(int snType, string snId)
+        public PlayerRecord Find(int snType, string snId)
         {
             lock (SyncRoot)
             {
-                foreach (PlayerState p in mById.Values)
+                foreach (PlayerRecord p in mById.Values)
                 {
                     if (p.SnType == snType && p.SnId == snId)
                     {
@@ -42,17 +42,17 @@ namespace GameServer
             }
         }
 
-        public PlayerState Create(int snType, string snId, string deviceId)
+        public PlayerRecord Create(int snType, string snId, string deviceId)
         {
             lock (SyncRoot)
             {
-                PlayerState p = new PlayerState { Id = mNextId++, SnType = snType, SnId = snId, DeviceId = deviceId };
+                PlayerRecord p = new PlayerRecord { Id = mNextId++, SnType = snType, SnId = snId, DeviceId = deviceId };
                 mById.Add(p.Id, p);
                 return p;
             }
         }
 
-        public PlayerState GetOrCreate(int snType, string snId)
+        public PlayerRecord GetOrCreate(int snType, string snId)
         {
             lock (SyncRoot)
             {
@@ -60,11 +60,11 @@ namespace GameServer
             }
         }
 
-        public List<PlayerState> All()
+        public List<PlayerRecord> All()
         {
             lock (SyncRoot)
             {
-                return new List<PlayerState>(mById.Values);
+                return new List<PlayerRecord>(mById.Values);
             }
         }
     }

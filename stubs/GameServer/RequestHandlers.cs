@@ -53,7 +53,7 @@ namespace GameServer
         /// <summary>
         /// The player whose id is in cell 0, or null.
         /// </summary>
-        public PlayerState Player
+        public PlayerRecord Player
         {
             get
             {

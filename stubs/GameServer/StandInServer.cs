@@ -33,7 +33,7 @@ namespace GameServer
         public PlayerStore Players { get; private set; }
 
         /// <summary>Activities running on this server (ReadSystemActivity); none unless added.</summary>
-        public readonly List<ActivityState> Activities = new List<ActivityState>();
+        public readonly List<ActivityRecord> Activities = new List<ActivityRecord>();
 
         /// <summary>Accounts of the sign-in platform (SDK logins 20000/20001).</summary>
         public readonly List<SignInAccount> SignIns = new List<SignInAccount>();
@@ -139,11 +139,11 @@ namespace GameServer
         /// Marks the account of this sign-in type and id (created if new) as frozen: its
         /// PlayerLogin reply carries a non-zero status with the unfreeze time and the reason.
         /// </summary>
-        public PlayerState FreezeAccount(int snType, string snId, string unfreezeTime, string reason)
+        public PlayerRecord FreezeAccount(int snType, string snId, string unfreezeTime, string reason)
         {
             lock (Players.SyncRoot)
             {
-                PlayerState p = Players.GetOrCreate(snType, snId);
+                PlayerRecord p = Players.GetOrCreate(snType, snId);
                 p.IsFrozen = true;
                 p.UnfreezeTime = unfreezeTime ?? string.Empty;
                 p.FreezeReason = reason ?? string.Empty;

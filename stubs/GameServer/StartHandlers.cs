@@ -61,7 +61,7 @@ namespace GameServer
             {
                 return ctx.Fail("bad account");
             }
-            PlayerState p = ctx.Players.Find(snType, snId) ?? ctx.Players.Create(snType, snId, ctx.Cell(2));
+            PlayerRecord p = ctx.Players.Find(snType, snId) ?? ctx.Players.Create(snType, snId, ctx.Cell(2));
             if (p.IsFrozen)
             {
                 return ctx.Ok(p.Id.ToString(), "1", p.UnfreezeTime, p.FreezeReason);
@@ -76,7 +76,7 @@ namespace GameServer
         /// </summary>
         private static Table InitSystem(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -96,13 +96,13 @@ namespace GameServer
             c[6] = p.BestScore.ToString();
             c[7] = p.NinjaInUse.ToString();
             c[8] = p.DragonInUse.ToString();
-            for (int i = 0; i < PlayerState.NinjaSlots; i++)
+            for (int i = 0; i < PlayerRecord.NinjaSlots; i++)
             {
                 c[9 + i] = p.Ninjas[i].Level.ToString();
                 c[19 + i] = p.Ninjas[i].WeaponInstId.ToString();
                 c[29 + i] = p.Ninjas[i].Skin.ToString();
             }
-            for (int i = 0; i < PlayerState.DragonSlots; i++)
+            for (int i = 0; i < PlayerRecord.DragonSlots; i++)
             {
                 c[39 + i] = p.Dragons[i].Level.ToString();
                 c[75 + 2 * i] = p.Dragons[i].FeedCount.ToString();
@@ -154,7 +154,7 @@ namespace GameServer
         /// </summary>
         private static Table GetFriendInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -162,7 +162,7 @@ namespace GameServer
             List<string[]> rows = new List<string[]>();
             foreach (uint fid in p.Friends)
             {
-                PlayerState f = ctx.Players.Get(fid);
+                PlayerRecord f = ctx.Players.Get(fid);
                 if (f != null)
                 {
                     rows.Add(FriendRow(p, f, ctx.Now));
@@ -171,13 +171,13 @@ namespace GameServer
             return ctx.Rows(22, rows);
         }
 
-        internal static string[] FriendRow(PlayerState me, PlayerState f, DateTime now)
+        internal static string[] FriendRow(PlayerRecord me, PlayerRecord f, DateTime now)
         {
             DateTime given;
             DateTime nextGive = me.EnergyGivenAt.TryGetValue(f.Id, out given) ? given.AddDays(1) : now;
-            NinjaState ninja = f.Ninjas[f.NinjaInUse];
-            WeaponState weapon = f.FindWeapon(ninja.WeaponInstId);
-            DragonState dragon = f.Dragons[f.DragonInUse];
+            NinjaRecord ninja = f.Ninjas[f.NinjaInUse];
+            WeaponRecord weapon = f.FindWeapon(ninja.WeaponInstId);
+            DragonRecord dragon = f.Dragons[f.DragonInUse];
             return new[]
             {
                 f.Id.ToString(), Reply.Time(nextGive), f.NickName, f.Fame.ToString(),
@@ -196,14 +196,14 @@ namespace GameServer
         /// </summary>
         private static Table ReadMessage(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             p.Messages.RemoveAll(m => m.EndValid < ctx.Now);
             List<string[]> rows = new List<string[]>();
-            foreach (MessageState m in p.Messages)
+            foreach (MessageRecord m in p.Messages)
             {
                 rows.Add(new[]
                 {
@@ -223,7 +223,7 @@ namespace GameServer
         /// </summary>
         private static Table GetLoginRecord(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -249,7 +249,7 @@ namespace GameServer
         /// The day (1-7) of the next login reward: the round goes on after yesterday's reward and
         /// starts again after a gap.
         /// </summary>
-        private static int NextLoginRewardDay(PlayerState p, DateTime now)
+        private static int NextLoginRewardDay(PlayerRecord p, DateTime now)
         {
             bool consecutive = p.LastLoginReward.Date == now.Date.AddDays(-1);
             return consecutive ? p.LoginRewardCount % LoginRewards.GetLength(0) + 1 : 1;
@@ -261,7 +261,7 @@ namespace GameServer
         /// </summary>
         private static Table TakeLoginReward(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -282,7 +282,7 @@ namespace GameServer
         /// Adds (or, with a negative amount, takes) an item the way the game books it: jade and
         /// coins in the bank, fame, fish, the rest as items. Callers check a take is covered.
         /// </summary>
-        internal static void Give(PlayerState p, int item, int amount)
+        internal static void Give(PlayerRecord p, int item, int amount)
         {
             switch (item)
             {
@@ -300,13 +300,13 @@ namespace GameServer
         /// </summary>
         private static Table ReadSystemActivity(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
             }
             List<string[]> rows = new List<string[]>();
-            foreach (ActivityState a in ctx.Server.Activities)
+            foreach (ActivityRecord a in ctx.Server.Activities)
             {
                 if (a.EndValid < ctx.Now)
                 {
@@ -367,7 +367,7 @@ namespace GameServer
         /// </summary>
         private static Table GetWeaponList(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -384,7 +384,7 @@ namespace GameServer
         /// </summary>
         private static Table GetGameItemList(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -406,7 +406,7 @@ namespace GameServer
         /// </summary>
         private static Table PassTutorial(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -436,7 +436,7 @@ namespace GameServer
         /// <summary>[id, ip, device model, ...] -> ["0"]; keeps the device model.</summary>
         private static Table UpdateLogInfo(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -448,7 +448,7 @@ namespace GameServer
         /// <summary>[id] -> ["0"]; the first call marks the account activated.</summary>
         private static Table SetLogActivation(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");
@@ -463,7 +463,7 @@ namespace GameServer
         /// <summary>[id] -> [number of logins].</summary>
         private static Table SetLogLogin(RequestContext ctx)
         {
-            PlayerState p = ctx.Player;
+            PlayerRecord p = ctx.Player;
             if (p == null)
             {
                 return ctx.Fail("no such player");

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class NinjaState
+    public class NinjaRecord
     {
         /// <summary>0 means locked.</summary>
         public int Level;
@@ -12,7 +12,7 @@ namespace GameServer
         public int Skin;
     }
 
-    public class DragonState
+    public class DragonRecord
     {
         /// <summary>0 means locked.</summary>
         public int Level;
@@ -21,7 +21,7 @@ namespace GameServer
         public DateTime FedAt;
     }
 
-    public class WeaponState
+    public class WeaponRecord
     {
         public ulong InstId;
         /// <summary>Index of the ninja holding it.</summary>
@@ -31,7 +31,7 @@ namespace GameServer
         public int Exp;
     }
 
-    public class MessageState
+    public class MessageRecord
     {
         public uint MsgId;
         public int Type;
@@ -47,9 +47,9 @@ namespace GameServer
     }
 
     /// <summary>
-    /// A server-wide activity; each player's progress on it is kept in PlayerState.
+    /// A server-wide activity; each player's progress on it is kept in PlayerRecord.
     /// </summary>
-    public class ActivityState
+    public class ActivityRecord
     {
         public uint Id;
         public DateTime EndValid;
@@ -68,7 +68,7 @@ namespace GameServer
     /// <summary>
     /// One player's account and holdings. All access goes through PlayerStore's lock.
     /// </summary>
-    public class PlayerState
+    public class PlayerRecord
     {
         public const int NinjaSlots = 10;
         public const int DragonSlots = 5;
@@ -97,15 +97,15 @@ namespace GameServer
         public int NinjaInUse;
         /// <summary>Zero-based dragon index.</summary>
         public int DragonInUse;
-        public NinjaState[] Ninjas = new NinjaState[NinjaSlots];
-        public DragonState[] Dragons = new DragonState[DragonSlots];
-        public List<WeaponState> Weapons = new List<WeaponState>();
+        public NinjaRecord[] Ninjas = new NinjaRecord[NinjaSlots];
+        public DragonRecord[] Dragons = new DragonRecord[DragonSlots];
+        public List<WeaponRecord> Weapons = new List<WeaponRecord>();
         /// <summary>Item amounts by the game's TreasureName number.</summary>
         public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
         public List<uint> Friends = new List<uint>();
         /// <summary>When this player last gave energy to each friend.</summary>
         public Dictionary<uint, DateTime> EnergyGivenAt = new Dictionary<uint, DateTime>();
-        public List<MessageState> Messages = new List<MessageState>();
+        public List<MessageRecord> Messages = new List<MessageRecord>();
         public Dictionary<uint, int> ActivityProgress = new Dictionary<uint, int>();
         public HashSet<uint> ActivityRewarded = new HashSet<uint>();
         public SortedSet<int> PassedTutorials = new SortedSet<int>();
@@ -148,21 +148,21 @@ namespace GameServer
         public string UnfreezeTime = string.Empty;
         public string FreezeReason = string.Empty;
 
-        public PlayerState()
+        public PlayerRecord()
         {
             for (int i = 0; i < NinjaSlots; i++)
             {
-                Ninjas[i] = new NinjaState();
+                Ninjas[i] = new NinjaRecord();
             }
             for (int i = 0; i < DragonSlots; i++)
             {
-                Dragons[i] = new DragonState { FedAt = DateTime.Now };
+                Dragons[i] = new DragonRecord { FedAt = DateTime.Now };
             }
             // A new player owns the first ninja with the default weapon (id 501) in its hand, and the
             // first dragon, which costs nothing.
             Ninjas[0].Level = 1;
             Dragons[0].Level = 1;
-            WeaponState first = new WeaponState { InstId = 1, EquipRole = 0, WeaponId = 501, Level = 1 };
+            WeaponRecord first = new WeaponRecord { InstId = 1, EquipRole = 0, WeaponId = 501, Level = 1 };
             Weapons.Add(first);
             Ninjas[0].WeaponInstId = first.InstId;
         }
@@ -208,7 +208,7 @@ namespace GameServer
             Items[item] = ItemAmount(item) + amount;
         }
 
-        public WeaponState FindWeapon(ulong instId)
+        public WeaponRecord FindWeapon(ulong instId)
         {
             return Weapons.Find(w => w.InstId == instId);
         }
@@ -216,7 +216,7 @@ namespace GameServer
         public ulong NextWeaponInstId()
         {
             ulong max = 0;
-            foreach (WeaponState w in Weapons)
+            foreach (WeaponRecord w in Weapons)
             {
                 max = Math.Max(max, w.InstId);
             }
