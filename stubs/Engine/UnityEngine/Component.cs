@@ -8,6 +8,11 @@ namespace UnityEngine
         internal GameObject m_GameObject;
 
         public GameObject gameObject { get { return m_GameObject; } }
+
+        // Called on the copy after Instantiate has copied the fields.
+        internal virtual void OnCloned()
+        {
+        }
         public Transform transform { get { return m_GameObject == null ? null : m_GameObject.transform; } }
 
         public override string name

@@ -157,6 +157,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        // The copy Instantiate makes of an object that is neither a GameObject nor a component.
+        internal virtual Object CloneObject()
+        {
+            return ShallowCopy();
+        }
+
         internal Object ShallowCopy()
         {
             Object copy = (Object)MemberwiseClone();

@@ -7,6 +7,13 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
+        bool m_Instanced;
+
+        // A copy shares the materials until it asks for its own.
+        internal override void OnCloned()
+        {
+            m_Instanced = false;
+        }
 
         public bool enabled { get; set; } = true;
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
@@ -16,15 +23,27 @@ namespace UnityEngine
         public string sortingLayerName { get; set; }
         public int sortingLayerID { get; set; }
 
-        // The renderer's own material (made from the shared one on first use, as Unity does).
+        // The renderer's own material: on first use a copy of the shared one is made for this renderer
+        // alone, as Unity does.
         public Material material
         {
             get
             {
                 if (m_Materials.Length == 0) m_Materials = new[] { new Material(Shader.Find("Diffuse")) };
+                else if (!m_Instanced && m_Materials[0] != null)
+                {
+                    Material copy = new Material(m_Materials[0]);
+                    copy.name = m_Materials[0].name + " (Instance)";
+                    m_Materials[0] = copy;
+                }
+                m_Instanced = true;
                 return m_Materials[0];
             }
-            set { sharedMaterial = value; }
+            set
+            {
+                sharedMaterial = value;
+                m_Instanced = true;
+            }
         }
 
         public Material sharedMaterial
@@ -34,6 +53,7 @@ namespace UnityEngine
             {
                 if (m_Materials.Length == 0) m_Materials = new Material[1];
                 m_Materials[0] = value;
+                m_Instanced = false;
             }
         }
 
@@ -41,16 +61,24 @@ namespace UnityEngine
         {
             get
             {
-                if (m_Materials.Length == 0) sharedMaterial = material;
+                Material first = material;
                 return (Material[])m_Materials.Clone();
             }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
+            set
+            {
+                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
+                m_Instanced = true;
+            }
         }
 
         public Material[] sharedMaterials
         {
             get { return (Material[])m_Materials.Clone(); }
-            set { materials = value; }
+            set
+            {
+                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
+                m_Instanced = false;
+            }
         }
 
         public Bounds bounds
@@ -160,6 +188,11 @@ namespace UnityEngine
         public Material(string contents)
         {
             name = "";
+        }
+
+        internal override Object CloneObject()
+        {
+            return new Material(this);
         }
 
         public Shader shader { get; set; }
