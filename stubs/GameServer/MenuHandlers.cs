@@ -38,6 +38,7 @@ namespace GameServer
             Add(76, GetDragonFeedInfo);
             Add(20, UnlockDragon);
             Add(94, GetShopPackage);
+            Add(58, BuySkillBalls);
             Add(23, GetCompetitorInfo);
             Add(45, GetStrangerToContinue);
             Add(48, RefreshAddFriendBonus);
@@ -548,6 +549,40 @@ namespace GameServer
             }
             p.SettleEnergy(ctx.Now);
             return ctx.Ok(p.Energy.ToString(), EnergySeconds(p, ctx.Now));
+        }
+
+        /// <summary>The pre-run items by slot (TreasureName) and their prices, as CSNinja lists them: slot 6 costs jade, the rest coins.</summary>
+        public static readonly int[] OpenItems = { 101, 102, 103, 104, 105, 107, 111 };
+        public static readonly int[] OpenItemPrices = { 500, 200, 800, 800, 1000, 800, 10 };
+
+        /// <summary>
+        /// [id, slot, amount] -> [0, item, amount now held, coins, price, jade, price] once bought;
+        /// [-1, coins] when coins are short, [-3, jade] when jade is short (slot 6), [-2] for an
+        /// unknown slot.
+        /// </summary>
+        private static Table BuySkillBalls(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int slot = ctx.Int(1);
+            int amount = Math.Max(1, ctx.Int(2));
+            if (slot < 0 || slot >= OpenItems.Length)
+            {
+                return ctx.Ok("-2");
+            }
+            int price = OpenItemPrices[slot] * amount;
+            bool byJade = slot == OpenItems.Length - 1;
+            if (byJade ? p.Jade < (ulong)price : p.Coins < (ulong)price)
+            {
+                return byJade ? ctx.Ok("-3", p.Jade.ToString()) : ctx.Ok("-1", p.Coins.ToString());
+            }
+            Give(p, byJade ? 1 : 2, -price);
+            p.AddItem(OpenItems[slot], amount);
+            return ctx.Ok("0", OpenItems[slot].ToString(), p.ItemAmount(OpenItems[slot]).ToString(), p.Coins.ToString(), price.ToString(),
+                p.Jade.ToString(), price.ToString());
         }
 
         /// <summary>
