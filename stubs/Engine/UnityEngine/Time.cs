@@ -22,7 +22,7 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
         public static int frameCount { get { return s_FrameCount; } }
         public static float fixedTime { get { return s_Time; } }
-        public static float maximumDeltaTime { get; set; }
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float timeScale
         {
