@@ -134,6 +134,7 @@ namespace GameServer
             AddSignInHandlers();
             AddLotteryHandlers();
             AddNinjaWarsHandlers();
+            AddWeaponHandlers();
         }
 
         public void Add(int funcId, RequestHandler handler)
