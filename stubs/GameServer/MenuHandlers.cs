@@ -39,6 +39,7 @@ namespace GameServer
             Add(20, UnlockDragon);
             Add(94, GetShopPackage);
             Add(58, BuySkillBalls);
+            Add(68, OperateNinja2);
             Add(23, GetCompetitorInfo);
             Add(45, GetStrangerToContinue);
             Add(48, RefreshAddFriendBonus);
@@ -583,6 +584,66 @@ namespace GameServer
             p.AddItem(OpenItems[slot], amount);
             return ctx.Ok("0", OpenItems[slot].ToString(), p.ItemAmount(OpenItems[slot]).ToString(), p.Coins.ToString(), price.ToString(),
                 p.Jade.ToString(), price.ToString());
+        }
+
+        /// <summary>
+        /// Coins for each ninja level step (entry i: level i+1 to i+2), the first ninja's list in
+        /// the client (CSGlobalData NinjaProperty); this stand-in charges it for every ninja.
+        /// </summary>
+        public static readonly int[] NinjaLevelPrices =
+        {
+            50, 100, 150, 200, 250, 300, 350, 400, 450, 500, 600, 700, 800, 900, 1000, 1100, 1200, 1300, 1400, 1500, 1650, 1800, 1950,
+            2100, 2250, 2400, 2550, 2700, 2850, 3000, 3200, 3400, 3600, 3800, 4000, 4200, 4400, 4600, 4800, 5000, 5250, 5500, 5750,
+            6000, 6250, 6500, 6750, 7000, 7250, 7500, 7800, 8100, 8400, 8700, 9000, 9300, 9600, 9900, 10200, 11000, 11500, 12000,
+            12500, 13000, 13500, 14000, 14500, 15000, 15500, 16300, 17100, 17900, 18700, 19500, 20300, 21100, 21900, 22700, 23500,
+            24500, 25500, 26500, 27500, 28500, 29500, 30500, 31500, 32500, 33500, 34500, 35500, 36500, 37500, 38500, 39500, 40500,
+            41500, 42500, 43500
+        };
+
+        /// <summary>
+        /// [id, levels to add to ninja 0-9] -> [result, jade, coins, -, the ten ninja levels]: 0
+        /// raises the owned ninjas and books the price of every step (NinjaLevelPrices, up to level
+        /// 100); -1 when the coins do not reach it or a locked ninja is named (nothing changes).
+        /// </summary>
+        private static Table OperateNinja2(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            long price = 0;
+            bool valid = true;
+            for (int i = 0; i < PlayerRecord.NinjaSlots; i++)
+            {
+                int steps = Math.Max(0, ctx.Int(1 + i));
+                if (steps > 0 && p.Ninjas[i].Level <= 0)
+                {
+                    valid = false;
+                }
+                for (int l = p.Ninjas[i].Level; l < p.Ninjas[i].Level + steps; l++)
+                {
+                    if (l - 1 >= NinjaLevelPrices.Length)
+                    {
+                        valid = false;
+                        break;
+                    }
+                    price += NinjaLevelPrices[l - 1 < 0 ? 0 : l - 1];
+                }
+            }
+            string result = "-1";
+            if (valid && (ulong)price <= p.Coins)
+            {
+                p.Coins -= (ulong)price;
+                for (int i = 0; i < PlayerRecord.NinjaSlots; i++)
+                {
+                    p.Ninjas[i].Level += Math.Max(0, ctx.Int(1 + i));
+                }
+                result = "0";
+            }
+            List<string> c = new List<string> { result, p.Jade.ToString(), p.Coins.ToString(), string.Empty };
+            c.AddRange(p.Ninjas.Select(n => n.Level.ToString()));
+            return ctx.Ok(c.ToArray());
         }
 
         /// <summary>
