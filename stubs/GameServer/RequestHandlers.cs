@@ -135,6 +135,7 @@ namespace GameServer
             AddLotteryHandlers();
             AddNinjaWarsHandlers();
             AddWeaponHandlers();
+            AddRunJobHandlers();
         }
 
         public void Add(int funcId, RequestHandler handler)
