@@ -37,6 +37,8 @@ namespace GameServer
             Add(19, SelectDragon);
             Add(76, GetDragonFeedInfo);
             Add(20, UnlockDragon);
+            Add(77, FeedDragon);
+            Add(78, GetDragonFeedReward);
             Add(94, GetShopPackage);
             Add(58, BuySkillBalls);
             Add(68, OperateNinja2);
@@ -51,6 +53,9 @@ namespace GameServer
             Add(5, AddFriendWithID);
             Add(6, DelFriend);
             Add(46, ConfirmToMakeFriend);
+            Add(109, GetPlayerDetailInfo);
+            Add(32, IniviteFriendToOurGame);
+            Add(33, GetInvitedFriendId);
             Add(47, CancelToMakeFriend);
             Add(7, GiveEnergy);
             Add(10, ExecMessage);
@@ -867,10 +872,7 @@ namespace GameServer
             return ctx.Ok("0", dragon.ToString(), "1", left, p.Coins.ToString());
         }
 
-        /// <summary>
-        /// [id] -> three columns per dragon: times fed today, seconds since the last feed, feeds a
-        /// day.
-        /// </summary>
+        /// <summary>[id] -> three columns per dragon: fed (1/0), seconds until the feed's reward, feeds left today.</summary>
         private static Table GetDragonFeedInfo(RequestContext ctx)
         {
             PlayerRecord p = ctx.Player;
@@ -881,15 +883,95 @@ namespace GameServer
             List<string> c = new List<string>();
             foreach (DragonRecord d in p.Dragons)
             {
-                if (d.FedAt.Date != ctx.Now.Date)
-                {
-                    d.FeedCount = 0;
-                }
-                c.Add(d.FeedCount.ToString());
-                c.Add(((long)(ctx.Now - d.FedAt).TotalSeconds).ToString());
-                c.Add(DragonFeedsPerDay.ToString());
+                c.AddRange(d.FeedState(ctx.Now, DragonFeedsPerDay));
             }
             return ctx.Ok(c.ToArray());
+        }
+
+        public const int FeedEnergy = 1;
+        public const int FeedRewardHours = 2;
+
+        /// <summary>
+        /// [id, dragon] -> [result, dragon, fed, seconds until the reward, energy, seconds since
+        /// energy recovery began, feeds left today]: 0 fed (one energy; the reward comes
+        /// FeedRewardHours later), -1 no energy, -2 fed already and the reward not taken, or no
+        /// feeds left today, -3 the dragon is not owned.
+        /// </summary>
+        private static Table FeedDragon(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int dragon = ctx.Int(1);
+            if (dragon < 0 || dragon >= PlayerRecord.DragonSlots)
+            {
+                return ctx.Ok("-3");
+            }
+            DragonRecord d = p.Dragons[dragon];
+            p.SettleEnergy(ctx.Now);
+            string result;
+            if (d.Level <= 0)
+            {
+                result = "-3";
+            }
+            else if (d.HasFeed || d.FeedState(ctx.Now, DragonFeedsPerDay)[2] == "0")
+            {
+                result = "-2";
+            }
+            else if (p.Energy < FeedEnergy)
+            {
+                result = "-1";
+            }
+            else
+            {
+                p.Energy -= FeedEnergy;
+                d.HasFeed = true;
+                d.RewardAt = ctx.Now.AddHours(FeedRewardHours);
+                d.FeedsToday++;
+                result = "0";
+            }
+            string[] feed = d.FeedState(ctx.Now, DragonFeedsPerDay);
+            return ctx.Ok(result, dragon.ToString(), feed[0], feed[1], p.Energy.ToString(), EnergySeconds(p, ctx.Now), feed[2]);
+        }
+
+        /// <summary>The feed reward kinds (the client's reward type 0-7) and the item each books.</summary>
+        private static readonly int[] FeedRewardItems = { 101, 102, 105, 104, 103, 2, 201, 1 };
+
+        /// <summary>
+        /// [id, dragon] -> [result, dragon, fed, seconds until the reward, reward kind, amount, that
+        /// item now held, coins given, coins, jade, feeds left today]: 0 pays the feed's reward
+        /// (100 coins a dragon level and one item), -1 nothing to take yet.
+        /// </summary>
+        private static Table GetDragonFeedReward(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int dragon = ctx.Int(1);
+            DragonRecord d = dragon >= 0 && dragon < PlayerRecord.DragonSlots ? p.Dragons[dragon] : null;
+            if (d == null || !d.HasFeed || d.RewardAt > ctx.Now)
+            {
+                return ctx.Ok("-1");
+            }
+            d.HasFeed = false;
+            int kind;
+            lock (sRandom)
+            {
+                kind = sRandom.Next(FeedRewardItems.Length);
+            }
+            int item = FeedRewardItems[kind];
+            int amount = item == 2 ? 100 : 1;
+            int coins = 100 * d.Level;
+            p.Coins += (ulong)coins;
+            Give(p, item, amount);
+            string held = item == 1 ? p.Jade.ToString() : item == 2 ? p.Coins.ToString() : p.ItemAmount(item).ToString();
+            string[] feed = d.FeedState(ctx.Now, DragonFeedsPerDay);
+            return ctx.Ok("0", dragon.ToString(), feed[0], feed[1], kind.ToString(), amount.ToString(), held, coins.ToString(),
+                p.Coins.ToString(), p.Jade.ToString(), feed[2]);
         }
 
         /// <summary>
@@ -925,6 +1007,62 @@ namespace GameServer
                 result = "0";
             }
             return ctx.Ok(result);
+        }
+
+        /// <summary>
+        /// [player id] -> that player's detail in one row of 42 columns: for each of nine ninjas
+        /// owned (1/0), level, weapon id, weapon level; then the five dragons' levels; then the
+        /// dragon in use.
+        /// </summary>
+        private static Table GetPlayerDetailInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            List<string> c = new List<string>();
+            for (int i = 0; i < 9; i++)
+            {
+                NinjaRecord n = p.Ninjas[i];
+                WeaponRecord w = p.FindWeapon(n.WeaponInstId);
+                c.Add(Reply.Flag(n.Level > 0));
+                c.Add(n.Level.ToString());
+                c.Add(w != null ? w.WeaponId.ToString() : "0");
+                c.Add(w != null ? w.Level.ToString() : "0");
+            }
+            c.AddRange(p.Dragons.Select(d => d.Level.ToString()));
+            c.Add(p.DragonInUse.ToString());
+            return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>
+        /// [id, sign-in type, sign-in id] -> [result, jade, coins, energy, seconds since recovery
+        /// began]: 0 the invitation is recorded, 1 that person was invited already.
+        /// </summary>
+        private static Table IniviteFriendToOurGame(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            string invited = ctx.Cell(2);
+            string result = "1";
+            if (invited.Length > 0 && !p.Invited.Contains(invited))
+            {
+                p.Invited.Add(invited);
+                result = "0";
+            }
+            p.SettleEnergy(ctx.Now);
+            return ctx.Ok(result, p.Jade.ToString(), p.Coins.ToString(), p.Energy.ToString(), EnergySeconds(p, ctx.Now));
+        }
+
+        /// <summary>[id] -> one row per sign-in id this player invited.</summary>
+        private static Table GetInvitedFriendId(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            return p == null ? ctx.Fail("no such player") : ctx.Rows(1, p.Invited.Select(i => new[] { i }));
         }
 
         /// <summary>A week-long message from sender to p.</summary>

@@ -16,9 +16,24 @@ namespace GameServer
     {
         /// <summary>0 means locked.</summary>
         public int Level;
-        public int FeedCount;
-        /// <summary>When the dragon was last fed (feeding state goes to the client as seconds since).</summary>
-        public DateTime FedAt;
+        /// <summary>Fed and its reward not taken yet.</summary>
+        public bool HasFeed;
+        /// <summary>When the reward of the last feed can be taken.</summary>
+        public DateTime RewardAt;
+        public int FeedsToday;
+        public DateTime FeedDay = DateTime.Today;
+
+        /// <summary>The feeding state as the client's DragonProperty.ResetFeedState takes it: fed (1/0), seconds until the reward, feeds left today.</summary>
+        public string[] FeedState(DateTime now, int feedsPerDay)
+        {
+            if (FeedDay != now.Date)
+            {
+                FeedDay = now.Date;
+                FeedsToday = 0;
+            }
+            long left = HasFeed ? Math.Max(0, (long)(RewardAt - now).TotalSeconds) : 0;
+            return new[] { HasFeed ? "1" : "0", left.ToString(), Math.Max(0, feedsPerDay - FeedsToday).ToString() };
+        }
     }
 
     public class WeaponRecord
@@ -140,6 +155,8 @@ namespace GameServer
         /// <summary>Fish exchanges made today, by item.</summary>
         public Dictionary<int, int> ExchangesToday = new Dictionary<int, int>();
         public DateTime ExchangeDay = DateTime.Today;
+        /// <summary>Sign-in ids of the people this player invited to the game.</summary>
+        public List<string> Invited = new List<string>();
         /// <summary>The ninja-wars domain names, from the widest to the narrowest.</summary>
         public string[] DomainNames = { string.Empty, string.Empty, string.Empty, string.Empty };
 
@@ -156,7 +173,7 @@ namespace GameServer
             }
             for (int i = 0; i < DragonSlots; i++)
             {
-                Dragons[i] = new DragonRecord { FedAt = DateTime.Now };
+                Dragons[i] = new DragonRecord();
             }
             // A new player owns the first ninja with the default weapon (id 501) in its hand, and the
             // first dragon, which costs nothing.

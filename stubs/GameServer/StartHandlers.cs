@@ -105,8 +105,9 @@ namespace GameServer
             for (int i = 0; i < PlayerRecord.DragonSlots; i++)
             {
                 c[39 + i] = p.Dragons[i].Level.ToString();
-                c[75 + 2 * i] = p.Dragons[i].FeedCount.ToString();
-                c[76 + 2 * i] = ((long)(ctx.Now - p.Dragons[i].FedAt).TotalSeconds).ToString();
+                string[] feed = p.Dragons[i].FeedState(ctx.Now, RequestHandlers.DragonFeedsPerDay);
+                c[75 + 2 * i] = feed[0];
+                c[76 + 2 * i] = feed[1];
             }
             c[44] = string.Empty;
             c[45] = p.Coins.ToString();
