@@ -1,10 +1,81 @@
 // The start: plays the host's (Unity's) part and no more.
+using System;
+using System.IO;
+using UnityEngine;
+
 namespace Launcher
 {
+    /// <summary>
+    /// dotnet run --project Launcher -- [--server host:port] [--pay URL] [--script FILE]
+    /// Starts the game-server stand-in on free loopback ports (unless --server names one), loads
+    /// "Loading", runs frames until the game has reached the "Game" scene (or the loading stops),
+    /// then reads commands from the script or stdin: tap Component.Method, frames N, screen, quit.
+    /// </summary>
     public static class Program
     {
+        /// <summary>Frames given to the start before the commands are read (30 s of game time).</summary>
+        public const int StartFrames = 900;
+
         public static int Main(string[] args)
         {
+            string server = null;
+            string payUrl = null;
+            string script = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--server" && i + 1 < args.Length) server = args[++i];
+                else if (args[i] == "--pay" && i + 1 < args.Length) payUrl = args[++i];
+                else if (args[i] == "--script" && i + 1 < args.Length) script = args[++i];
+                else
+                {
+                    Console.Error.WriteLine("usage: Launcher [--server host:port] [--pay URL] [--script FILE]");
+                    return 2;
+                }
+            }
+
+            Host host;
+            if (server != null)
+            {
+                int colon = server.LastIndexOf(':');
+                int port;
+                if (colon <= 0 || !int.TryParse(server.Substring(colon + 1), out port) || port <= 0 || port > 65535)
+                {
+                    Console.Error.WriteLine("--server needs host:port");
+                    return 2;
+                }
+                host = new Host(server.Substring(0, colon), port, payUrl ?? string.Empty);
+                Console.WriteLine("[host] game server " + server);
+            }
+            else
+            {
+                host = Host.WithStandIn();
+                host.Server.Log += line => Console.WriteLine("[server] " + line);
+                Console.WriteLine("[host] game server stand-in on 127.0.0.1:" + host.Server.GatePort + ", pay server " + host.Pay.Url);
+            }
+
+            using (host)
+            {
+                host.Start();
+                Console.WriteLine("[host] scene Loading");
+                bool started = host.FramesUntil(() => Engine.LoadedLevel == "Game" || Host.LoadingWaits(), StartFrames)
+                    && Engine.LoadedLevel == "Game";
+                // The scene's Start calls run on the next frame; a second lets their first replies in.
+                if (started) host.Frames(30);
+                Console.WriteLine(started
+                    ? "[host] scene Game after " + host.FramesRun + " frames; " + Host.PlayerLine()
+                    : "[host] scene " + Engine.LoadedLevel + " after " + host.FramesRun + " frames, " + (Host.LoadingWaits() ? "showing " + Host.LoadingNotice() : "still loading") + " (type 'screen' to see it)");
+
+                TextReader input = script != null ? new StreamReader(script) : Console.In;
+                using (input)
+                {
+                    string line;
+                    while ((line = input.ReadLine()) != null)
+                    {
+                        if (script != null) Console.WriteLine("> " + line);
+                        if (!host.Command(line, Console.Out) || Engine.QuitRequested) break;
+                    }
+                }
+            }
             return 0;
         }
     }

@@ -1,0 +1,255 @@
+// The start: plays the host's (Unity's) part and no more: the server it talks to, the frames it runs and the input it delivers.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+
+namespace Launcher
+{
+    /// <summary>
+    /// The host: points the game at the game-server stand-in (started here on free loopback ports,
+    /// or one given as host:port), registers the scenes, loads "Loading" and runs frames. Input is
+    /// delivered as commands: "tap Component.Method", "frames N", "screen", "quit".
+    /// </summary>
+    public class Host : IDisposable
+    {
+        /// <summary>One frame of game time (the game is driven at a fixed 30 frames a second).</summary>
+        public const float FrameTime = 1f / 30f;
+
+        /// <summary>Real time given to the network threads between two frames.</summary>
+        public int SleepMs = 5;
+
+        public StandInServer Server { get; private set; }
+        public PayServer Pay { get; private set; }
+        public Scenes Scenes { get; private set; }
+        public int FramesRun { get; private set; }
+
+        /// <summary>Starts the game-server and pay stand-ins on free loopback ports.</summary>
+        public static Host WithStandIn()
+        {
+            StandInServer server = new StandInServer();
+            int port = server.Start();
+            PayServer pay = new PayServer(server);
+            string payUrl = pay.Start();
+            Host host = new Host("127.0.0.1", port, payUrl);
+            host.Server = server;
+            host.Pay = pay;
+            return host;
+        }
+
+        /// <summary>Uses a game server already running at ip:port (and a pay server at payUrl).</summary>
+        public Host(string ip, int port, string payUrl)
+        {
+            Scenes = new Scenes(ip, port, payUrl);
+            // NetMgr only opens a connection to the login platform: it is pointed at the stand-in's
+            // address on this machine, never at the fixed one the channel names.
+            MobileClient.NetMgr.PlatformHost = ip;
+            MobileClient.NetMgr.PlatformPort = port;
+        }
+
+        /// <summary>Registers the scenes and loads "Loading", as the player does on launch.</summary>
+        public void Start()
+        {
+            Scenes.Register();
+            Engine.LoadLevelNow("Loading");
+        }
+
+        public void Frames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                Engine.Tick(FrameTime);
+                FramesRun++;
+                if (SleepMs > 0) Thread.Sleep(SleepMs);
+            }
+        }
+
+        /// <summary>Runs frames until the condition holds (true) or maxFrames have run (false).</summary>
+        public bool FramesUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return true;
+                Frames(1);
+            }
+            return condition();
+        }
+
+        /// <summary>
+        /// What an EZGUI button does when pressed: calls the method (any access, no arguments) on the
+        /// live component of that type. Returns false with a reason when there is none.
+        /// </summary>
+        public bool Tap(string target, out string error)
+        {
+            error = null;
+            int dot = target.LastIndexOf('.');
+            if (dot <= 0 || dot == target.Length - 1)
+            {
+                error = "tap needs Component.Method";
+                return false;
+            }
+            string typeName = target.Substring(0, dot);
+            string methodName = target.Substring(dot + 1);
+            MonoBehaviour component = FindLive(typeName);
+            if (component == null)
+            {
+                error = "no live " + typeName;
+                return false;
+            }
+            MethodInfo method = null;
+            for (Type t = component.GetType(); t != null && method == null; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (m.Name == methodName && m.GetParameters().Length == 0)
+                    {
+                        method = m;
+                        break;
+                    }
+            if (method == null)
+            {
+                error = typeName + " has no method " + methodName + "()";
+                return false;
+            }
+            try
+            {
+                IEnumerator routine = method.Invoke(component, null) as IEnumerator;
+                if (routine != null) component.StartCoroutine(routine);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+            }
+            return true;
+        }
+
+        /// <summary>The component of that type name on an active object (or, failing that, on any object).</summary>
+        public static MonoBehaviour FindLive(string typeName)
+        {
+            MonoBehaviour inactive = null;
+            foreach (GameObject root in Engine.Roots)
+                foreach (Component c in root.GetComponentsInChildren(typeof(MonoBehaviour), true))
+                {
+                    if (c == null || (c.GetType().Name != typeName && c.GetType().FullName != typeName)) continue;
+                    if (c.gameObject.activeInHierarchy) return (MonoBehaviour)c;
+                    if (inactive == null) inactive = (MonoBehaviour)c;
+                }
+            return inactive;
+        }
+
+        /// <summary>The active objects, one a line, indented by depth, with the text their labels show.</summary>
+        public static string Screen()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.Append("scene ").Append(Engine.LoadedLevel).Append('\n');
+            foreach (GameObject root in Engine.Roots)
+                if (root.activeInHierarchy) Describe(root.transform, 0, sb);
+            return sb.ToString();
+        }
+
+        static void Describe(Transform t, int depth, StringBuilder sb)
+        {
+            sb.Append(' ', depth * 2).Append(t.name);
+            string text = LabelText(t.gameObject);
+            if (text != null) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
+            sb.Append('\n');
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform c = t.GetChild(i);
+                if (c.gameObject.activeInHierarchy) Describe(c, depth + 1, sb);
+            }
+        }
+
+        static string LabelText(GameObject go)
+        {
+            SpriteText st = go.GetComponent<SpriteText>();
+            if (st != null) return st.Text;
+            UnityEngine.UI.Text ut = go.GetComponent<UnityEngine.UI.Text>();
+            if (ut != null) return ut.text;
+            CCNumericSprite ns = go.GetComponent<CCNumericSprite>();
+            if (ns != null) return ns.Text;
+            return null;
+        }
+
+        /// <summary>
+        /// The loading screen waits for the player: the customer policy, the frozen notice or the
+        /// failed-connection notice is shown.
+        /// </summary>
+        public static bool LoadingWaits()
+        {
+            return LoadingNotice() != null;
+        }
+
+        /// <summary>The notice the loading screen shows (its object's name), or null.</summary>
+        public static string LoadingNotice()
+        {
+            CSLoading loading = CSLoading.Instance;
+            if (loading == null) return null;
+            foreach (GameObject notice in new[] { loading.ObjCustomerPolicy, loading.ObjFrozenAccount, loading.ObjNetFailed })
+                if (notice != null && notice.activeInHierarchy) return notice.name;
+            return null;
+        }
+
+        /// <summary>The player as CSGlobalData holds it, one line.</summary>
+        public static string PlayerLine()
+        {
+            if (PublicHolder.Instance == null || PublicHolder.Instance.GlobalData == null) return "no player data";
+            CSGlobalData gd = PublicHolder.Instance.GlobalData;
+            if (gd.Bank == null) return "player " + gd.myId;
+            return "player " + gd.myId + " \"" + gd.myNickName + "\": coins " + gd.Bank.Coins + ", jade " + gd.Bank.Jades
+                + ", weapons " + (gd.list_BanWeaponTemp == null ? 0 : gd.list_BanWeaponTemp.Count);
+        }
+
+        /// <summary>
+        /// Runs one command line; false when it is "quit". Unknown commands are reported, not fatal.
+        /// </summary>
+        public bool Command(string line, TextWriter output)
+        {
+            string[] parts = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
+            switch (parts[0])
+            {
+                case "quit":
+                    return false;
+                case "frames":
+                    int n;
+                    if (parts.Length < 2 || !int.TryParse(parts[1], out n) || n < 0)
+                    {
+                        output.WriteLine("usage: frames N");
+                        return true;
+                    }
+                    Frames(n);
+                    output.WriteLine("ran " + n + " frames; scene " + Engine.LoadedLevel);
+                    return true;
+                case "tap":
+                    string error;
+                    if (parts.Length < 2) output.WriteLine("usage: tap Component.Method");
+                    else if (!Tap(parts[1], out error)) output.WriteLine(error);
+                    else
+                    {
+                        Frames(1);
+                        output.WriteLine("tapped " + parts[1]);
+                    }
+                    return true;
+                case "screen":
+                    output.Write(Screen());
+                    output.WriteLine(PlayerLine());
+                    return true;
+                default:
+                    output.WriteLine("commands: tap Component.Method | frames N | screen | quit");
+                    return true;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (Pay != null) Pay.Stop();
+            if (Server != null) Server.Stop();
+            Pay = null;
+            Server = null;
+        }
+    }
+}

@@ -1,0 +1,481 @@
+// The start: plays the host's (Unity's) part and no more: the two scenes the game names, as the editor would have saved them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Launcher
+{
+    /// <summary>
+    /// Scenes are engine data: "Loading" and "Game" are built here as the root objects with the
+    /// game's components the code expects to find in them, with the inspector values that point
+    /// the game at this machine. Each object is built inactive, its fields are set, then it is
+    /// activated, so the values are in place before Awake (as Unity loads a scene).
+    /// </summary>
+    public class Scenes
+    {
+        const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        /// <summary>How deep placeholders of placeholders go (a wired label inside a wired panel ...).</summary>
+        public const int PlaceholderDepth = 3;
+
+        /// <summary>
+        /// How many blank entries an empty array or list of scene objects gets (the code indexes them
+        /// by ninja, dragon, item, menu ...: more than any of those counts).
+        /// </summary>
+        public const int PlaceholderCount = 20;
+
+        /// <summary>
+        /// The editor's objects that carry more than the field's own type: the code asks these for
+        /// another component (GetComponent) or for the renderer of a kind it sets up. Keyed
+        /// "Component.field"; the blank object made for that field gets these components too.
+        /// </summary>
+        public static readonly Dictionary<string, Type[]> Carries = new Dictionary<string, Type[]>
+        {
+            { "CSNinja.theSelectedTrailRender", new[] { typeof(TrailRenderer) } },
+            { "CSNinja.TrLines", new[] { typeof(CSLineMove) } },
+            { "CSNinja.TrGameUI", new[] { typeof(CSOnEnable) } },
+            // The shop, the settings (with the nickname dialog) and the share screen: prefabs the code copies.
+            { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
+            { "CSBtnManager.ObjSetting", new[] { typeof(CSSetting) } },
+            { "CSSetting.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            { "CSNinja.ObjShareForFriend", new[] { typeof(CSShareLogic) } },
+            // The gear menus: the character, dragon and weapon panels are prefabs the code copies and asks for their screen.
+            { "CSBtnManager.ObjCharacter", new[] { typeof(CSCharacterControl) } },
+            { "CSBtnManager.ObjDragon", new[] { typeof(CSDragonControl) } },
+            { "CSCharacterControl.ObjCharacterWeapon", new[] { typeof(CSCharacterWeapon) } },
+            { "CSCharacterControl.ObjCharacterDetail", new[] { typeof(CSCharacterDetail) } },
+            { "CSCharacterControl.TrSkillProgress", new[] { typeof(CSSkillProgress) } },
+            { "BanUIController.prefab_WeaponSystem", new[] { typeof(BanWeaponSystem) } },
+            { "BanUIController.prefab_WeaponUpgrade", new[] { typeof(BanWeaponUpgrade) } },
+            { "BanUIController.prefab_WeaponEvolute", new[] { typeof(BanWeaponEvolute) } },
+            { "BanUIController.prefab_DialogView", new[] { typeof(BanDialogView) } },
+            { "BanUIController.prefab_WeaponInfoView", new[] { typeof(BanWeaponInfoView) } },
+            { "BanUIController.prefab_EvoluteFXView", new[] { typeof(BanEvoluteFXView) } },
+            { "CSLineMove.parBG0", new[] { typeof(CSParBG0) } },
+            { "CSEnemyInit.ObjEndObject", new[] { typeof(CSEndObject) } },
+            // The run's things: each prefab CSEnemyInit copies carries its script (and the box that meets the ninja).
+            { "CSEnemyInit.ObjCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjBigCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjBlade", new[] { typeof(CSEnemy_Blade), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjBat", new[] { typeof(CSEnemy_bat), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjGroundBamboo", new[] { typeof(CSBamboo), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjFlyBamboo", new[] { typeof(CSEnemy_flyBamAim), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjBall", new[] { typeof(CSEnemy_Ball), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjSpider", new[] { typeof(CSEnemy_Spider), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjDart", new[] { typeof(CSEnemy_dart), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjCiWei", new[] { typeof(CSCiWei), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjRoadBone", new[] { typeof(CSEnemy_RoadBone), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjMagma", new[] { typeof(Enemy_Magma), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjHammer", new[] { typeof(Enemy_Hammer), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjBoomerang", new[] { typeof(Enemy_Boomerang), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjGear", new[] { typeof(Enemy_Gear), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjHorn", new[] { typeof(CSI_horn), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjSkill", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjToiletPaper", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjUpgradeTool", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
+            { "CSEnemyInit.TrDistanceMark", new[] { typeof(CSOnEnable) } },
+            // The social menus: the inbox and its list, the friend list.
+            { "CSBtnManager.ObjMessage", new[] { typeof(CSMsgControl) } },
+            { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
+            { "CSMsgControl.ObjReward", new[] { typeof(CSRewardDialog) } },
+            { "CCScrollList.ItemPrefab", new[] { typeof(CCListItem) } },
+            { "CSNinja.SLFriendsList", new[] { typeof(BoxCollider) } },
+            { "SLFriendsList/ItemPrefab", new[] { typeof(CSFriend) } },
+            { "CSFriend.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSNinja.TrFriendNinja", new[] { typeof(CSNinjaCustomer) } },
+            { "CSNinja.ObjNewFriendWindow", new[] { typeof(CSFriendWindow) } },
+            { "CSFriendWindow.FriendCharList", new[] { typeof(BoxCollider) } },
+            { "FriendCharList/ItemPrefab", new[] { typeof(FriendWindowDetail) } },
+            // The fish lottery: its screen, the result and error panels it copies, the exchange slots and the five-draw offer.
+            { "CSBtnManager.ObjLotteryInterface", new[] { typeof(CSLottery) } },
+            { "CSLottery.ObjLotteryResult", new[] { typeof(CSLotteryResult) } },
+            { "CSLottery.ObjExchangeResult", new[] { typeof(CSLotteryResult) } },
+            { "CSLottery.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
+            { "CSLottery.ObjExchangeFishByMaterial", new[] { typeof(ExchangeFishByMaterial) } },
+            { "CSLottery.ExchangeRewardList", new[] { typeof(CSExchangeItemList) } },
+            { "CSLottery.BtnLottery5", new[] { typeof(UnityEngine.UI.Button) } },
+            { "CSLottery.LimitTimeText", new[] { typeof(UnityEngine.UI.Text) } },
+            { "CSLottery.LimitItemPic", new[] { typeof(UnityEngine.UI.Image) } },
+            { "CSLottery.LimitItemName", new[] { typeof(UnityEngine.UI.RawImage) } },
+            // The treasure box, the shop's buy dialog and the daily missions.
+            { "CSBtnManager.TrTreasureBox", new[] { typeof(CSOnEnable) } },
+            { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
+            { "CSBtnManager.p_DailyMission", new[] { typeof(CSDailyMission) } },
+        };
+
+        /// <summary>
+        /// Fields the editor leaves empty because the code fills them at run time (the copy it makes
+        /// of a prefab): they get no blank object. Keyed "Component.field".
+        /// </summary>
+        public static readonly HashSet<string> Unwired = new HashSet<string>
+        {
+            "CSBtnManager.theObjCharacter",
+            "CSBtnManager.theObjDragon",
+        };
+
+        /// <summary>
+        /// Fields that hold a prefab (an asset the code copies with Instantiate), not a scene object:
+        /// the prefab is saved active, so its copies show at once. Keyed "Component.field"; what it
+        /// carries comes from Carries.
+        /// </summary>
+        public static readonly HashSet<string> Prefabs = new HashSet<string>
+        {
+            "CSBtnManager.ObjMessage",
+            "CSMsgControl.ObjReward",
+            "CCScrollList.ItemPrefab",
+            "SLFriendsList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab",
+            "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
+            "CSLottery.ObjExchangeFishByMaterial",
+            "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission",
+            "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
+            "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
+            "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
+        };
+
+        /// <summary>
+        /// Transform fields the editor points at one of the scene's own objects, whatever component
+        /// holds them: field name -> the object's name.
+        /// </summary>
+        public static readonly Dictionary<string, string> PointsAt = new Dictionary<string, string>
+        {
+            { "TrNinja", "Ninja" },
+        };
+
+        /// <summary>
+        /// Arrays and lists the editor fills with exactly one entry per thing the code counts them
+        /// by (it loops to their length over a fixed table): they get that many blank entries, not
+        /// PlaceholderCount. Keyed "Component.field".
+        /// </summary>
+        public static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
+        {
+            // One per SkillName.
+            { "CSCharacterControl.STSkillTime", 6 },
+            { "CSCharacterControl.TrSkillProgress", 6 },
+            // One per NinjaName.
+            { "CSCharacterControl.ObjItems", 9 },
+            // One per pre-run item (CSNinja's ListTreasureName).
+            { "CSNinja.TrOpenState", 7 },
+        };
+
+        /// <summary>
+        /// The editor's layout and inspector numbers of a screen the code moves things on (its
+        /// scroll list: where the items sit, how far apart, how they grow near the show point),
+        /// applied once the screen's fields are wired.
+        /// </summary>
+        public static readonly Dictionary<Type, Action<Component>> Arranged = new Dictionary<Type, Action<Component>>
+        {
+            { typeof(CSCharacterControl), c => ArrangeList(((CSCharacterControl)c).ObjItems, ((CSCharacterControl)c).TrItemsContainer, (CSCharacterControl)c) },
+        };
+
+        // The ninja list: the items scroll with their container past the show point, 60 apart.
+        static void ArrangeList(GameObject[] items, Transform container, CSCharacterControl list)
+        {
+            list.IitemSpace = 60;
+            list.intShowDis = 60;
+            list.flEnlargeFactor = 0.5f;
+            list.factor = 5;
+            foreach (GameObject item in items)
+                item.transform.parent = container;
+        }
+
+        public string ServerIp;
+        public int ServerPort;
+        public string PayUrl;
+
+        public Scenes(string serverIp, int serverPort, string payUrl)
+        {
+            ServerIp = serverIp;
+            ServerPort = serverPort;
+            PayUrl = payUrl;
+        }
+
+        public void Register()
+        {
+            Engine.RegisterScene("Loading", BuildLoading);
+            Engine.RegisterScene("Game", BuildGame);
+            // The weapon panels' owner is a prefab the code loads from Resources.
+            Engine.RegisterPrefab("Ban/BanUIController", root => FillPlaceholders(root.AddComponent<BanUIController>().gameObject));
+        }
+
+        // ---- Loading ----
+
+        public void BuildLoading()
+        {
+            GameObject holderObj = NewInactive("PublicHolder", null);
+            PublicHolder holder = holderObj.AddComponent<PublicHolder>();
+            CSGlobalData globalData = holderObj.AddComponent<CSGlobalData>();
+            CSNetWorkCallBack networkCallback = holderObj.AddComponent<CSNetWorkCallBack>();
+            CSWordsInNinja words = holderObj.AddComponent<CSWordsInNinja>();
+            holder.GlobalData = globalData;
+            holder.NetworkCallback = networkCallback;
+            holder.WordsInNinja = words;
+            globalData.theServerType = ServerType.SpecialServer;
+            globalData.mySpecialIp = ServerIp;
+            globalData.mySpecialPort = ServerPort;
+            globalData.mySpecialPayUrl = PayUrl;
+
+            GameObject loadingObj = NewInactive("Loading", null);
+            CSLoading loading = loadingObj.AddComponent<CSLoading>();
+
+            // The policy screen waits inactive until CSLoading shows it.
+            GameObject policyObj = NewInactive("CustomerPolicy", loadingObj.transform);
+            policyObj.AddComponent<CSCustomerPolicy>();
+            loading.ObjCustomerPolicy = policyObj;
+
+            // The frozen notice holds the label that tells why and until when.
+            GameObject frozenObj = NewInactive("ObjFrozenAccount", loadingObj.transform);
+            loading.ObjFrozenAccount = frozenObj;
+            GameObject frozenInfo = NewChild("STFrozenInfo", frozenObj.transform);
+            loading.STFrozenInfo = frozenInfo.AddComponent<SpriteText>();
+
+            FillPlaceholders(false, holderObj);
+            FillPlaceholders(loadingObj);
+            holderObj.SetActive(true);
+            loadingObj.SetActive(true);
+        }
+
+        // ---- Game ----
+
+        public void BuildGame()
+        {
+            // The world: the main camera (its parent is where the running things are put) and the ninja.
+            GameObject world = NewInactive("World", null);
+            GameObject cameraObj = NewChild("Main Camera", world.transform);
+            cameraObj.tag = "MainCamera";
+            cameraObj.AddComponent<Camera>();
+            CSMainCamera mainCamera = cameraObj.AddComponent<CSMainCamera>();
+
+            GameObject ninjaObj = NewChild("Ninja", world.transform);
+            // The ninja is a drawn, physical body.
+            ninjaObj.AddComponent<MeshRenderer>();
+            ninjaObj.AddComponent<Rigidbody>();
+            CSNinja ninja = ninjaObj.AddComponent<CSNinja>();
+            ninja.csCamera = mainCamera;
+
+            GameObject enemyObj = NewChild("EnemyInit", world.transform);
+            enemyObj.AddComponent<CSEnemyInit>();
+
+            // The menus and the scene's helpers.
+            GameObject ui = NewInactive("UI", null);
+            NewChild("BtnManager", ui.transform).AddComponent<CSBtnManager>();
+            NewChild("CallBackEvent", ui.transform).AddComponent<CSCallBackEvent>();
+            NewChild("ReceiveRewardDialog", ui.transform).AddComponent<CSReceiveRewardDialog>();
+            // The scroll lists' input goes through the scene's one CCScrollInputMgr.
+            NewChild("ScrollInputMgr", ui.transform).AddComponent<CCScrollInputMgr>();
+
+            GameObject audio = NewInactive("AudioControl", null);
+            audio.AddComponent<CSAudioControl>();
+            GameObject effects = NewInactive("EffectManager", null);
+            effects.AddComponent<EffectManager>();
+
+            FillPlaceholders(world, ui, audio, effects);
+            foreach (GameObject root in new[] { world, ui, audio, effects })
+                root.SetActive(true);
+        }
+
+        // ---- wiring ----
+
+        static GameObject NewChild(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent;
+            return go;
+        }
+
+        static GameObject NewInactive(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null) go.transform.parent = parent;
+            return go;
+        }
+
+        /// <summary>
+        /// What the editor wires into a component's object fields is scene data this machine does
+        /// not have. A field of one of the game's own component types is wired to the scene's
+        /// component of that type, if the scene has one (as the editor's drag would); every other
+        /// public or [SerializeField] field of an engine-object type still null gets a blank one:
+        /// a child named after the field with the field's component type (a GameObject inactive: a
+        /// panel or prefab the code shows or copies). Assets (materials, textures, clips) come
+        /// blank from Resources.
+        /// </summary>
+        public static void FillPlaceholders(params GameObject[] roots)
+        {
+            FillPlaceholders(true, roots);
+        }
+
+        /// <summary>
+        /// As above; without gameTypes, a field of the game's own component type is only wired to
+        /// the scene's component, never given a blank one (the hub's such fields are set by the
+        /// screens themselves when they open).
+        /// </summary>
+        public static void FillPlaceholders(bool gameTypes, params GameObject[] roots)
+        {
+            List<GameObject> nodes = new List<GameObject>();
+            foreach (GameObject root in roots)
+                Collect(root.transform, nodes);
+            List<Component> scene = new List<Component>();
+            foreach (GameObject go in nodes)
+                scene.AddRange(go.GetComponents<Component>());
+            foreach (Component c in scene)
+                if (c is MonoBehaviour) Fill(c, scene, gameTypes, 0);
+        }
+
+        static void Collect(Transform t, List<GameObject> into)
+        {
+            into.Add(t.gameObject);
+            for (int i = 0; i < t.childCount; i++)
+                Collect(t.GetChild(i), into);
+        }
+
+        static bool IsEngineType(Type t)
+        {
+            return t.Assembly == typeof(GameObject).Assembly;
+        }
+
+        static void Fill(Component owner, List<Component> scene, bool gameTypes, int depth)
+        {
+            if (depth >= PlaceholderDepth || IsEngineType(owner.GetType())) return;
+            foreach (FieldInfo f in SerializedFields(owner.GetType()))
+            {
+                Type ft = f.FieldType;
+                if (typeof(UnityEngine.Object).IsAssignableFrom(ft))
+                {
+                    UnityEngine.Object current = f.GetValue(owner) as UnityEngine.Object;
+                    if (current != null || Unwired.Contains(owner.GetType().Name + "." + f.Name)) continue;
+                    if (ft == typeof(GameObject) && Prefabs.Contains(Key(owner, f)))
+                    {
+                        f.SetValue(owner, MakePrefab(Key(owner, f), CarriedBy(owner, f), scene, gameTypes, depth));
+                        continue;
+                    }
+                    UnityEngine.Object made = Wire(owner.transform, f.Name, ft, CarriedBy(owner, f), scene, gameTypes, depth);
+                    // A field of an abstract script type (MonoBehaviour) gets no blank Transform.
+                    if (made != null && ft.IsInstanceOfType(made)) f.SetValue(owner, made);
+                    continue;
+                }
+                Type element = ft.IsArray ? ft.GetElementType()
+                    : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                if (element == null || !typeof(UnityEngine.Object).IsAssignableFrom(element)) continue;
+                if (!gameTypes && !IsEngineType(element)) continue;
+                IList list = f.GetValue(owner) as IList;
+                if (list != null && list.Count > 0) continue;
+                int count;
+                if (!Sizes.TryGetValue(owner.GetType().Name + "." + f.Name, out count)) count = PlaceholderCount;
+                if (ft.IsArray) list = Array.CreateInstance(element, count);
+                else list = (IList)Activator.CreateInstance(ft);
+                for (int i = 0; i < count; i++)
+                {
+                    UnityEngine.Object item = MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);
+                    if (item != null && !element.IsInstanceOfType(item)) item = null;
+                    if (ft.IsArray) list[i] = item;
+                    else list.Add(item);
+                }
+                f.SetValue(owner, list);
+            }
+            Action<Component> arrange;
+            if (Arranged.TryGetValue(owner.GetType(), out arrange)) arrange(owner);
+        }
+
+        // The scene's own component of a game type, else a blank one.
+        static Type[] CarriedBy(Component owner, FieldInfo f)
+        {
+            Type[] types;
+            return Carries.TryGetValue(Key(owner, f), out types) ? types : Type.EmptyTypes;
+        }
+
+        // "Component.field"; or "object/field" where an entry names the scene object (the rows of one list: "SLFriendsList/ItemPrefab").
+        static string Key(Component owner, FieldInfo f)
+        {
+            string byObject = owner.name + "/" + f.Name;
+            return Carries.ContainsKey(byObject) || Prefabs.Contains(byObject) ? byObject : owner.GetType().Name + "." + f.Name;
+        }
+
+        static UnityEngine.Object Wire(Transform parent, string name, Type type, Type[] carries, List<Component> scene, bool gameTypes, int depth)
+        {
+            string target;
+            if (type == typeof(Transform) && PointsAt.TryGetValue(name, out target))
+            {
+                Component named = scene.Find(c => c.gameObject.name == target);
+                if (named != null) return named.transform;
+            }
+            if (!IsEngineType(type))
+            {
+                Component inScene = scene.Find(c => type.IsInstanceOfType(c));
+                if (inScene != null) return inScene;
+                if (!gameTypes) return null;
+            }
+            return MakePlaceholder(parent, name, type, carries, scene, gameTypes, depth);
+        }
+
+        static UnityEngine.Object MakePlaceholder(Transform parent, string name, Type type, Type[] carries, List<Component> scene, bool gameTypes, int depth)
+        {
+            if (type == typeof(GameObject))
+            {
+                // A panel or prefab the code shows or copies: inactive until it does.
+                GameObject panel = NewInactive(name, parent);
+                Dress(panel, carries, scene, gameTypes, depth);
+                return panel;
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) type = typeof(Transform);
+                // A screen of the game's own is a panel not shown yet: its Awake and Start wait until it is.
+                GameObject go = IsEngineType(type) ? NewChild(name, parent) : NewInactive(name, parent);
+                Component c = go.AddComponent(type);
+                if (c != null) Fill(c, scene, gameTypes, depth + 1);
+                Dress(go, carries, scene, gameTypes, depth);
+                return c;
+            }
+            if (type.IsAbstract) return null;
+            if (type == typeof(Material))
+            {
+                Material material = new Material((Shader)null);
+                material.name = name;
+                return material;
+            }
+            try
+            {
+                return Resources.Load(name, type);
+            }
+            catch (MissingMethodException)
+            {
+                // A kind of asset the engine stand-in can not make blank stays unwired.
+                return null;
+            }
+        }
+
+        // A prefab is an asset outside the scene (Resources builds it): what it carries is added and wired there.
+        static GameObject MakePrefab(string key, Type[] carries, List<Component> scene, bool gameTypes, int depth)
+        {
+            Engine.RegisterPrefab("Prefabs/" + key, root => Dress(root, carries, scene, gameTypes, depth));
+            return Resources.Load<GameObject>("Prefabs/" + key);
+        }
+
+        // A blank scene object is a drawn, animated thing (sprite, trail, effect, panel), and carries
+        // what the code asks of it.
+        static void Dress(GameObject go, Type[] carries, List<Component> scene, bool gameTypes, int depth)
+        {
+            foreach (Type extra in carries)
+                if (go.GetComponent(extra) == null)
+                {
+                    Component c = go.AddComponent(extra);
+                    if (c != null) Fill(c, scene, gameTypes, depth + 1);
+                }
+            if (go.GetComponent<Renderer>() == null) go.AddComponent<MeshRenderer>();
+            if (go.GetComponent<Animation>() == null) go.AddComponent<Animation>();
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(AnyInstance))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                    yield return f;
+                }
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using GameServer;
+using Launcher;
+using UnityEngine;
+using Xunit;
+
+namespace MobileClient.Tests
+{
+    /// <summary>
+    /// The start (job 1) as the Launcher runs it: scene "Loading" with CSLoading, the customer
+    /// policy, PublicHolder.InitHolder, the guest login chain against the game-server stand-in,
+    /// then scene "Game" and CSNinja.Start; and the frozen account the server refuses.
+    /// </summary>
+    public class StartTests : IDisposable
+    {
+        // Request ids as the client sends them (ClientAssistant): the login, the first reply of the
+        // chain, its last request, and the login log CSNinja.Start sends.
+        private const int PlayerLogin = (int)ClientProvider.AssistFunc.ID.Player_Login;
+        private const int InitSystem = (int)ClientProvider.AssistFunc.ID.System_Init;
+        private const int GetGameItemList = 104;
+        private const int SetLogLogin = 36;
+
+        private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "start-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        private readonly Host mHost;
+        private readonly string mDevice;
+
+        public StartTests()
+        {
+            Engine.Reset();
+            Engine.PlayerPrefsPath = mPrefs;
+            mHost = Host.WithStandIn();
+            mDevice = SystemInfo.deviceUniqueIdentifier.Trim();
+        }
+
+        public void Dispose()
+        {
+            if (PublicHolder.Instance != null && PublicHolder.Instance.GlobalData != null)
+            {
+                PublicHolder.Instance.GlobalData.DisableServer();
+            }
+            mHost.Dispose();
+            Engine.Reset();
+            File.Delete(mPrefs);
+        }
+
+        /// <summary>Loads "Loading", waits for the policy screen and agrees to it.</summary>
+        private void StartAndAgree()
+        {
+            mHost.Start();
+            Assert.True(mHost.FramesUntil(Host.LoadingWaits, 300));
+            string error;
+            Assert.True(mHost.Tap("CSCustomerPolicy.ClickAgreePolicy", out error), error);
+        }
+
+        [Fact]
+        public void GuestLoginReachesTheGameSceneWithThePlayersData()
+        {
+            PlayerRecord player;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                player = mHost.Server.Players.Create(0, mDevice, mDevice);
+                player.NickName = "Kage";
+                player.Coins = 4321;
+                player.Weapons.Add(new WeaponRecord { InstId = 7, EquipRole = 0, WeaponId = 502, Level = 3, Exp = 15 });
+            }
+
+            StartAndAgree();
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game", 900));
+            // CSNinja.Start runs on the next frame and logs the login.
+            mHost.Frames(2);
+            Assert.NotNull(mHost.Server.WaitForRequest(SetLogLogin, 2000));
+
+            Assert.Equal("1", PlayerPrefs.GetString("isCustomerAgree", "0"));
+            CSGlobalData global = PublicHolder.Instance.GlobalData;
+            Assert.Equal((byte)0, global.mySnType);
+            Assert.Equal(player.Id, global.myId);
+            Assert.Equal("Kage", global.myNickName);
+            Assert.Equal(4321UL, global.Bank.Coins);
+            BanWeaponTemp weapon = global.list_BanWeaponTemp.Find(w => w.instID == 7);
+            Assert.NotNull(weapon);
+            Assert.Equal(502, weapon.id);
+            Assert.Equal(3, weapon.curLevel);
+            Assert.NotNull(CSNinja.singleNinja);
+            Assert.NotNull(mHost.Server.WaitForRequest(GetGameItemList, 0));
+        }
+
+        [Fact]
+        public void FrozenAccountStopsTheLoadingWithTheNotice()
+        {
+            mHost.Server.FreezeAccount(0, mDevice, "2027-01-01 00:00:00", "cheating");
+
+            StartAndAgree();
+            Assert.True(mHost.FramesUntil(() => CSLoading.Instance.ObjFrozenAccount.activeInHierarchy, 900));
+            mHost.Frames(30);
+
+            Assert.Equal("Loading", Engine.LoadedLevel);
+            Assert.Contains("cheating", CSLoading.Instance.STFrozenInfo.Text);
+            Assert.Contains("2027-01-01", CSLoading.Instance.STFrozenInfo.Text);
+            Assert.NotNull(mHost.Server.WaitForRequest(PlayerLogin, 0));
+            Assert.Null(mHost.Server.WaitForRequest(InitSystem, 0));
+        }
+    }
+}
