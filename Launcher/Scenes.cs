@@ -47,6 +47,7 @@ namespace Launcher
             { "CSCharacterControl.ObjCharacterWeapon", new[] { typeof(CSCharacterWeapon) } },
             { "CSCharacterControl.ObjCharacterDetail", new[] { typeof(CSCharacterDetail) } },
             { "CSCharacterControl.TrSkillProgress", new[] { typeof(CSSkillProgress) } },
+            { "CSBtnManager.ObjPurchasedHint", new[] { typeof(CSPurchasedHint) } },
             { "BanUIController.prefab_WeaponSystem", new[] { typeof(BanWeaponSystem) } },
             { "BanUIController.prefab_WeaponUpgrade", new[] { typeof(BanWeaponUpgrade) } },
             { "BanUIController.prefab_WeaponEvolute", new[] { typeof(BanWeaponEvolute) } },
@@ -76,6 +77,7 @@ namespace Launcher
             { "CSEnemyInit.ObjToiletPaper", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjUpgradeTool", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.TrDistanceMark", new[] { typeof(CSOnEnable) } },
+            { "CSNinja.Transporter", new[] { typeof(CSDragonMove) } },
             // The social menus: the inbox and its list, the friend list.
             { "CSBtnManager.ObjMessage", new[] { typeof(CSMsgControl) } },
             { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
@@ -99,9 +101,8 @@ namespace Launcher
             { "CSLottery.LimitTimeText", new[] { typeof(UnityEngine.UI.Text) } },
             { "CSLottery.LimitItemPic", new[] { typeof(UnityEngine.UI.Image) } },
             { "CSLottery.LimitItemName", new[] { typeof(UnityEngine.UI.RawImage) } },
-            // The treasure box, the shop's buy dialog and the daily missions.
+            // The treasure box and the daily missions.
             { "CSBtnManager.TrTreasureBox", new[] { typeof(CSOnEnable) } },
-            { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
             { "CSBtnManager.p_DailyMission", new[] { typeof(CSDailyMission) } },
         };
 
@@ -129,6 +130,7 @@ namespace Launcher
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
             "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission",
+            "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
