@@ -78,6 +78,12 @@ namespace Launcher
             { "CSEnemyInit.ObjUpgradeTool", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.TrDistanceMark", new[] { typeof(CSOnEnable) } },
             { "CSNinja.Transporter", new[] { typeof(CSDragonMove) } },
+            { "CSEnemy_bat.ObjBat", new[] { typeof(PackedSprite) } },
+            { "CSCoin.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
+            { "CSNinja.ObjClearScreen", new[] { typeof(CSClearScreen) } },
+            { "CSNinja.ObjClearScreen_Fire", new[] { typeof(CSClearScreen) } },
+            { "CSNinja.ObjClearScreen_Fire_Blue", new[] { typeof(CSClearScreen) } },
+            { "CSNinja.ObjWaterBladeClear", new[] { typeof(CSClearScreen) } },
             // The social menus: the inbox and its list, the friend list.
             { "CSBtnManager.ObjMessage", new[] { typeof(CSMsgControl) } },
             { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
@@ -114,6 +120,8 @@ namespace Launcher
         {
             "CSBtnManager.theObjCharacter",
             "CSBtnManager.theObjDragon",
+            "CSBtnManager.theDailyMission",
+            "CSBtnManager.TheLotteryInterface",
         };
 
         /// <summary>
@@ -134,6 +142,7 @@ namespace Launcher
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
+            "CSCoin.p_coinTrail", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
 
         /// <summary>
@@ -257,7 +266,11 @@ namespace Launcher
             ninja.csCamera = mainCamera;
 
             GameObject enemyObj = NewChild("EnemyInit", world.transform);
-            enemyObj.AddComponent<CSEnemyInit>();
+            CSEnemyInit enemyInit = enemyObj.AddComponent<CSEnemyInit>();
+            // The run's things are placed from an anchor off the screen's right edge that moves with the camera.
+            GameObject fixTarget = NewChild("TrFixTarget", cameraObj.transform);
+            fixTarget.transform.localPosition = new Vector3(300f, 0f, 0f);
+            enemyInit.TrFixTarget = fixTarget.transform;
 
             // The menus and the scene's helpers.
             GameObject ui = NewInactive("UI", null);

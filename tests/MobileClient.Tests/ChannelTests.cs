@@ -1,0 +1,225 @@
+using System;
+using System.IO;
+using GameServer;
+using Launcher;
+using UnityEngine;
+using Xunit;
+
+namespace MobileClient.Tests
+{
+    /// <summary>
+    /// The channel code on the sign-in and billing stand-ins (issue 10; jobs 2, 3, 23 and the
+    /// real-money part of 18): the Launcher's scenes, the channel the game picks on this desktop
+    /// player (Yixin), the SDK logins answered by the game-server stand-in and the pay-server
+    /// stand-in. The phone's native side does not exist here: where it would call back into the
+    /// game (UnitySendMessage to a named object), the test delivers that message itself.
+    /// </summary>
+    public class ChannelTests : IDisposable
+    {
+        // Request ids as the client sends them.
+        private const int SdkOauthLogin = 20000;
+        private const int SdkSessionLogin = 20001;
+        private const int GetBankInfo = (int)ClientProvider.AssistFunc.ID.Bank_Query;
+
+        // PlayerPrefs keys the Yixin channel keeps its tokens under on a device (ChannelYixin.Init).
+        private const string AccessTokenKey = "AcessTokenYixin";
+        private const string RefreshTokenKey = "RefreshTokenYixin";
+
+        private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "channel-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        private readonly string mOldPrefs = Engine.PlayerPrefsPath;
+        private readonly Host mHost;
+
+        public ChannelTests()
+        {
+            Engine.Reset();
+            Engine.PlayerPrefsPath = mPrefs;
+            mHost = Host.WithStandIn();
+        }
+
+        public void Dispose()
+        {
+            if (PublicHolder.Instance != null && PublicHolder.Instance.GlobalData != null)
+            {
+                PublicHolder.Instance.GlobalData.DisableServer();
+            }
+            mHost.Dispose();
+            Engine.Reset();
+            Engine.PlayerPrefsPath = mOldPrefs;
+            File.Delete(mPrefs);
+        }
+
+        private static CSGlobalData Gd
+        {
+            get { return PublicHolder.Instance == null ? null : PublicHolder.Instance.GlobalData; }
+        }
+
+        private static IChannel Channel
+        {
+            get { return PublishChannelHandler.Singleton.Channel; }
+        }
+
+        /// <summary>
+        /// An account of the sign-in platform whose tokens an earlier sign-in left on this device.
+        /// </summary>
+        private SignInAccount SignedInBefore(string accountId)
+        {
+            SignInAccount account = new SignInAccount
+            {
+                UserName = accountId + "@ad.yixin.win.gateway.example", AccountId = accountId, Aid = "7", SN = "sn7",
+                AccessToken = "access-" + accountId, RefreshToken = "refresh-" + accountId
+            };
+            mHost.Server.SignIns.Add(account);
+            PlayerPrefs.SetString(AccessTokenKey, account.AccessToken);
+            PlayerPrefs.SetString(RefreshTokenKey, account.RefreshToken);
+            return account;
+        }
+
+        /// <summary>
+        /// The game's player of that signed-in account (snType 1), who has passed the first
+        /// tutorial, so the game opens on the main menu.
+        /// </summary>
+        private PlayerRecord PlayedBefore(string accountId)
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                PlayerRecord player = mHost.Server.Players.Create(1, accountId, SystemInfo.deviceUniqueIdentifier);
+                player.PassedTutorials.Add(0);
+                player.UnlockedTutorials.Add(1);
+                return player;
+            }
+        }
+
+        /// <summary>Loads "Loading", agrees to the customer policy and waits for the main menu.</summary>
+        private void StartToTheMenu()
+        {
+            mHost.Start();
+            Assert.True(mHost.FramesUntil(Host.LoadingWaits, 300), "the policy screen did not show");
+            Tap("CSCustomerPolicy.ClickAgreePolicy");
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game" && Gd.theGameState == GameState.GameMenu, 900),
+                "the main menu was not reached: " + Engine.LoadedLevel);
+            mHost.Frames(30);
+        }
+
+        private void Tap(string target)
+        {
+            string error;
+            Assert.True(mHost.Tap(target, out error), error);
+            mHost.Frames(1);
+        }
+
+        private void Tap(MonoBehaviour component, string method)
+        {
+            Tap(component.GetType().Name + "." + method);
+        }
+
+        /// <summary>What the phone's native side does to answer: UnitySendMessage(object, method, text).</summary>
+        private static void NativeMessage(string objectName, string method, string text)
+        {
+            GameObject target = GameObject.Find(objectName);
+            Assert.NotNull(target);
+            target.SendMessage(method, text);
+        }
+
+        private T Live<T>() where T : MonoBehaviour
+        {
+            return Host.FindLive(typeof(T).Name) as T;
+        }
+
+        // ---- job 2: sign in with the channel SDK ----
+
+        /// <summary>
+        /// A device holding the tokens of an earlier SDK sign-in: the loading validates the refresh
+        /// token with the sign-in stand-in (20000), the channel takes the new access token and the
+        /// account, login progress is OK and the game logs in as that account (snType 1).
+        /// </summary>
+        [Fact]
+        public void SdkSignInWithTheSavedTokenReachesTheGameAsThatAccount()
+        {
+            SignInAccount account = SignedInBefore("yx1001");
+
+            StartToTheMenu();
+
+            ReceivedRequest oauth = mHost.Server.WaitForRequest(SdkOauthLogin, 0);
+            Assert.NotNull(oauth);
+            Assert.Equal("refresh-yx1001", oauth.Cells[4]);
+            Assert.Equal("yx1001", Channel.PlayerInfo.ID);
+            Assert.Equal(account.AccessToken, Channel.AccessToken);
+            Assert.NotEqual("access-yx1001", PlayerPrefs.GetString(AccessTokenKey, string.Empty));
+            Assert.Equal((byte)1, Gd.mySnType);
+            Assert.Equal("yx1001", Gd.mySnId);
+            PlayerRecord player = mHost.Server.Players.Find(1, "yx1001");
+            Assert.NotNull(player);
+            Assert.Equal(player.Id, Gd.myId);
+        }
+            // ---- job 18, real money: a jade pack in the shop ----
+
+        /// <summary>
+        /// Signs in with the SDK (a real-money purchase needs an account, not a guest), opens the
+        /// shop's jade page and confirms the first pack (gouyu60): the channel asks the pay server
+        /// for an order. Returns that order once the channel holds it.
+        /// </summary>
+        private PayOrder OrderAJadePack(Action<CCChannelPayStatus> onPayResult)
+        {
+            SignedInBefore("yx2002");
+            PlayedBefore("yx2002");
+            StartToTheMenu();
+            PublishChannelHandler.Singleton.EventPayNativeCallback += (status, descrp) => onPayResult(status);
+
+            Tap("CSBtnManager.ClickShowJade");
+            Assert.True(mHost.FramesUntil(() => Live<CSBuyDialog>() != null, 60), "the shop did not open");
+            Tap("CSBuyDialog.ClickBuyView0");
+            Tap("CSBuyDialog.ClickConfirmBuyJade");
+            Assert.True(mHost.FramesUntil(() => Channel.CurrentOrder != null && !string.IsNullOrEmpty(Channel.CurrentOrder.OrderGUID), 300),
+                "no order was made");
+            PayOrder order = mHost.Pay.Orders.Find(o => o.TradeId == Channel.CurrentOrder.OrderGUID);
+            Assert.NotNull(order);
+            Assert.Equal("gouyu60", order.GoodsName);
+            Assert.Equal(Gd.myId, order.PlayerId);
+            return order;
+        }
+
+        /// <summary>
+        /// The native payment screen reports back ("0": the user went through it); the game then
+        /// asks the pay server, which has no payment for the order: PayFail, no jade.
+        /// </summary>
+        [Fact]
+        public void AnUnpaidJadePackEndsInPayFailAndCreditsNothing()
+        {
+            CCChannelPayStatus result = CCChannelPayStatus.PayStatus_Unknow;
+            OrderAJadePack(status => result = status);
+            ulong jade = Gd.Bank.Jades;
+            int bankQueries = mHost.Server.Received.FindAll(r => r.FuncId == GetBankInfo).Count;
+
+            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
+            Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result");
+            mHost.Frames(5);
+
+            Assert.Equal(CCChannelPayStatus.PayStatus_PayFail, result);
+            Assert.Null(Channel.CurrentOrder);
+            Assert.Equal(jade, Gd.Bank.Jades);
+            Assert.Equal(jade, mHost.Server.Players.Get(Gd.myId).Jade);
+            Assert.Equal(bankQueries, mHost.Server.Received.FindAll(r => r.FuncId == GetBankInfo).Count);
+        }
+
+        /// <summary>
+        /// The same purchase with the order marked paid by the test (as a real payment would): the
+        /// check says paid, the shop takes the purchase and re-reads the bank from the game server.
+        /// </summary>
+        [Fact]
+        public void APaidJadePackIsCreditedByTheServersBank()
+        {
+            CCChannelPayStatus result = CCChannelPayStatus.PayStatus_Unknow;
+            PayOrder order = OrderAJadePack(status => result = status);
+            ulong jade = Gd.Bank.Jades;
+            Assert.True(mHost.Pay.MarkPaid(order.TradeId));
+
+            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
+            Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result");
+            Assert.True(mHost.FramesUntil(() => Gd.Bank.Jades == jade + 60, 300), "jade in CSGlobalData: " + Gd.Bank.Jades);
+
+            Assert.Equal(CCChannelPayStatus.PayStatus_PaySuccess, result);
+            Assert.NotNull(mHost.Server.WaitForRequest(GetBankInfo, 0));
+            Assert.Equal(jade + 60, mHost.Server.Players.Get(Gd.myId).Jade);
+        }
+    }
+}
