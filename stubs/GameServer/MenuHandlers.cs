@@ -38,6 +38,8 @@ namespace GameServer
             Add(76, GetDragonFeedInfo);
             Add(20, UnlockDragon);
             Add(77, FeedDragon);
+            Add(96, OperateDragon);
+            Add(151, EvolveDragon);
             Add(78, GetDragonFeedReward);
             Add(94, GetShopPackage);
             Add(58, BuySkillBalls);
@@ -63,6 +65,7 @@ namespace GameServer
             Add(21, GetEverydayTaskInfo);
             Add(54, TakeEverydayTaskReward);
             Add(69, GetAssetCardInfo);
+            Add(70, TakeAssetCardBonus);
             Add(108, SelectWeapon);
             Add(16, GetBankInfo);
             Add(50, GetTitleMissionInfo);
@@ -886,6 +889,124 @@ namespace GameServer
                 c.AddRange(d.FeedState(ctx.Now, DragonFeedsPerDay));
             }
             return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>Dragon levels before and after evolving (DragonProperty EvolveLevel, maxDragonLevel).</summary>
+        public const int DragonEvolveLevel = 10;
+        public const int DragonMaxLevel = 30;
+
+        /// <summary>Evolve material by dragon (TreasureName up1-up4) and how many; the last dragon does not evolve.</summary>
+        private static readonly int[,] DragonEvolveMaterial = { { 1109, 10 }, { 1110, 15 }, { 1111, 20 }, { 1112, 25 }, { 0, 0 } };
+
+        /// <summary>
+        /// The two items a dragon's next level costs, by DragonUsedTable: meat (1001) and milk
+        /// (1002), or feathers (106) alone for the fourth dragon.
+        /// </summary>
+        private static int[] DragonLevelCost(int dragon, int level)
+        {
+            MobileClient.DragonUsed row = GameTables.DragonUsed.GetRecordByKey((byte)Math.Min(255, level));
+            if (row == null)
+            {
+                return null;
+            }
+            switch (dragon)
+            {
+                case 0: return new[] { 1001, row.Gigot_1, 1002, row.Milk_1 };
+                case 1: return new[] { 1001, row.Gigot_2, 1002, row.Milk_2 };
+                case 2: return new[] { 1001, row.Gigot_3, 1002, row.Milk_3 };
+                case 3: return new[] { 106, row.Feather_4, 0, 0 };
+                default: return new[] { 1001, row.Gigot_5, 1002, row.Milk_5 };
+            }
+        }
+
+        /// <summary>
+        /// [id, dragon] -> [result, dragon, level, item, held, item, held]: 0 raises the dragon one
+        /// level for the DragonUsedTable price, -1 not owned, -2 the items are short, -3 at its cap
+        /// (10, or 30 once evolved).
+        /// </summary>
+        private static Table OperateDragon(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int dragon = ctx.Int(1);
+            if (dragon < 0 || dragon >= PlayerRecord.DragonSlots || p.Dragons[dragon].Level <= 0)
+            {
+                return ctx.Ok("-1", Math.Max(0, dragon).ToString(), "0", "0", "0", "0", "0");
+            }
+            DragonRecord d = p.Dragons[dragon];
+            int[] cost = DragonLevelCost(dragon, d.Level);
+            string result;
+            if (d.Level >= (d.Evolved ? DragonMaxLevel : DragonEvolveLevel) || cost == null)
+            {
+                result = "-3";
+            }
+            else if (p.ItemAmount(cost[0]) < cost[1] || (cost[2] != 0 && p.ItemAmount(cost[2]) < cost[3]))
+            {
+                result = "-2";
+            }
+            else
+            {
+                p.AddItem(cost[0], -cost[1]);
+                if (cost[2] != 0)
+                {
+                    p.AddItem(cost[2], -cost[3]);
+                }
+                d.Level++;
+                result = "0";
+            }
+            int first = cost != null ? cost[0] : 1001;
+            int second = cost != null && cost[2] != 0 ? cost[2] : 1002;
+            return ctx.Ok(result, dragon.ToString(), d.Level.ToString(), first.ToString(), p.ItemAmount(first).ToString(),
+                second.ToString(), p.ItemAmount(second).ToString());
+        }
+
+        /// <summary>
+        /// [id, dragon] -> [result, dragon, level, material, -, material held]: 0 evolves a dragon at
+        /// level 10 for its material (up1-up4), -4 the material is short, -5 evolved already, -6
+        /// below level 10 (or not owned), -7 this dragon does not evolve.
+        /// </summary>
+        private static Table EvolveDragon(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int dragon = ctx.Int(1);
+            if (dragon < 0 || dragon >= PlayerRecord.DragonSlots)
+            {
+                return ctx.Ok("-7");
+            }
+            DragonRecord d = p.Dragons[dragon];
+            int material = DragonEvolveMaterial[dragon, 0];
+            int need = DragonEvolveMaterial[dragon, 1];
+            string result;
+            if (material == 0)
+            {
+                result = "-7";
+            }
+            else if (d.Evolved)
+            {
+                result = "-5";
+            }
+            else if (d.Level < DragonEvolveLevel)
+            {
+                result = "-6";
+            }
+            else if (p.ItemAmount(material) < need)
+            {
+                result = "-4";
+            }
+            else
+            {
+                p.AddItem(material, -need);
+                d.Evolved = true;
+                result = "0";
+            }
+            return ctx.Ok(result, dragon.ToString(), d.Level.ToString(), material.ToString(), string.Empty, p.ItemAmount(material).ToString());
         }
 
         public const int FeedEnergy = 1;

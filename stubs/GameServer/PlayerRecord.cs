@@ -16,6 +16,7 @@ namespace GameServer
     {
         /// <summary>0 means locked.</summary>
         public int Level;
+        public bool Evolved;
         /// <summary>Fed and its reward not taken yet.</summary>
         public bool HasFeed;
         /// <summary>When the reward of the last feed can be taken.</summary>

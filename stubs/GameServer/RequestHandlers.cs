@@ -136,6 +136,7 @@ namespace GameServer
             AddNinjaWarsHandlers();
             AddWeaponHandlers();
             AddRunJobHandlers();
+            AddShopJobHandlers();
         }
 
         public void Add(int funcId, RequestHandler handler)

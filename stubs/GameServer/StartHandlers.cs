@@ -175,7 +175,8 @@ namespace GameServer
         internal static string[] FriendRow(PlayerRecord me, PlayerRecord f, DateTime now)
         {
             DateTime given;
-            DateTime nextGive = me.EnergyGivenAt.TryGetValue(f.Id, out given) ? given.AddDays(1) : now;
+            // Never given: the time is long past, so energy may be given now.
+            DateTime nextGive = me.EnergyGivenAt.TryGetValue(f.Id, out given) ? given.AddDays(1) : DateTime.MinValue;
             NinjaRecord ninja = f.Ninjas[f.NinjaInUse];
             WeaponRecord weapon = f.FindWeapon(ninja.WeaponInstId);
             DragonRecord dragon = f.Dragons[f.DragonInUse];

@@ -17,6 +17,7 @@ namespace GameServer
         private static WeaponTable sWeapons;
         private static WeaponExpTable sWeaponExp;
         private static StrengthenMaterialTable sMaterials;
+        private static DragonUsedTable sDragonUsed;
 
         private static string PathOf(string name)
         {
@@ -31,6 +32,11 @@ namespace GameServer
         public static WeaponExpTable WeaponExp
         {
             get { lock (sSyncRoot) { if (sWeaponExp == null) { sWeaponExp = new WeaponExpTable(); sWeaponExp.Load(PathOf("WeaponExpTable")); } return sWeaponExp; } }
+        }
+
+        public static DragonUsedTable DragonUsed
+        {
+            get { lock (sSyncRoot) { if (sDragonUsed == null) { sDragonUsed = new DragonUsedTable(); sDragonUsed.Load(PathOf("DragonUsedTable")); } return sDragonUsed; } }
         }
 
         public static StrengthenMaterialTable Materials
