@@ -151,7 +151,111 @@ namespace MobileClient.Tests
             Assert.NotNull(player);
             Assert.Equal(player.Id, Gd.myId);
         }
-            // ---- job 18, real money: a jade pack in the shop ----
+            /// <summary>
+        /// A saved refresh token the sign-in platform no longer knows (401): the channel starts the
+        /// SDK's own login; when the native side hands back the auth code, the session login
+        /// (20001) makes the account on the stand-in, the channel saves its tokens and the game
+        /// logs in as that new account.
+        /// </summary>
+        [Fact]
+        public void AnUnknownRefreshTokenSignsInAgainThroughTheSdkLogin()
+        {
+            PlayerPrefs.SetString(AccessTokenKey, "access-gone");
+            PlayerPrefs.SetString(RefreshTokenKey, "refresh-gone");
+            mHost.Start();
+            Assert.True(mHost.FramesUntil(Host.LoadingWaits, 300), "the policy screen did not show");
+            Tap("CSCustomerPolicy.ClickAgreePolicy");
+            Assert.NotNull(mHost.Server.WaitForRequest(SdkOauthLogin, 2000));
+            mHost.Frames(10);
+            Assert.Equal("Loading", Engine.LoadedLevel);
+            Assert.Empty(mHost.Server.SignIns);
+
+            NativeMessage("PublishChannelHandler", "OnGetAuthCode", "auth-code-1");
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game", 900), "the game scene was not reached");
+
+            ReceivedRequest session = mHost.Server.WaitForRequest(SdkSessionLogin, 0);
+            Assert.NotNull(session);
+            Assert.Equal("auth-code-1", session.Cells[6]);
+            SignInAccount made = Assert.Single(mHost.Server.SignIns);
+            Assert.Equal(made.AccountId, Channel.PlayerInfo.ID);
+            Assert.Equal(made.RefreshToken, PlayerPrefs.GetString(RefreshTokenKey, string.Empty));
+            Assert.Equal((byte)1, Gd.mySnType);
+            Assert.Equal(made.AccountId, Gd.mySnId);
+            Assert.NotNull(mHost.Server.Players.Find(1, made.AccountId));
+        }
+
+        // ---- job 3: settings ----
+
+        /// <summary>
+        /// The settings screen: music, sound and the control mode are kept in PlayerPrefs, a new
+        /// nickname goes to the server (SetNickname 22) and becomes the player's, and a changed
+        /// energy-full hint is sent when the screen closes (8).
+        /// </summary>
+        [Fact]
+        public void SettingsKeepTheChoicesAndSendTheNicknameAndTheEnergyHint()
+        {
+            SignedInBefore("yx3003");
+            PlayerRecord player = PlayedBefore("yx3003");
+            StartToTheMenu();
+            bool music = Gd.isMusicOn;
+            bool hintBefore = player.EnergyFullHint;
+
+            Tap("CSBtnManager.ClickSetting");
+            Assert.True(mHost.FramesUntil(() => Live<CSSetting>() != null, 60), "the settings did not open");
+            Tap("CSSetting.ClickChangeMusicOnOffState");
+            Tap("CSSetting.ClickChangeSoundOnOffState");
+            Tap("CSSetting.ClickChangeOperationModeToUpDown");
+            Tap("CSSetting.ClickChangeFanTuanRemindState");
+
+            Assert.Equal(!music, Gd.isMusicOn);
+            Assert.Equal(music ? "1" : "0", PlayerPrefs.GetString("isMusicOn", string.Empty));
+            Assert.Equal("1", PlayerPrefs.GetString("isSoundEffect", string.Empty));
+            Assert.Equal(1, PlayerPrefs.GetInt("iOperationMode", 0));
+            Assert.Equal(1, Gd.iOperationMode);
+
+            Tap("CSSetting.ClickChangeNickName");
+            CSNameNinja naming = null;
+            Assert.True(mHost.FramesUntil(() => (naming = Live<CSNameNinja>()) != null, 60), "the nickname dialog did not open");
+            naming.IFNickName.text = "Raiden";
+            Tap("CSNameNinja.ClickConfirmName");
+            Assert.True(mHost.FramesUntil(() => Gd.myNickName == "Raiden", 300), "nickname: " + Gd.myNickName);
+            Assert.Equal("Raiden", player.NickName);
+
+            Tap("CSSetting.ClickCloseSetting");
+            Assert.NotNull(mHost.Server.WaitForRequest(8, 2000));
+            Assert.True(mHost.FramesUntil(() => player.EnergyFullHint != hintBefore, 60));
+        }
+
+        /// <summary>
+        /// Switching account from the settings logs the logout (37), drops the channel's saved
+        /// tokens and starts the loading again; with no tokens the game comes back as the guest
+        /// of this device.
+        /// </summary>
+        [Fact]
+        public void SwitchingAccountDropsTheTokensAndStartsAgainAsTheGuest()
+        {
+            SignedInBefore("yx4004");
+            PlayedBefore("yx4004");
+            StartToTheMenu();
+            uint signedIn = Gd.myId;
+
+            Tap("CSBtnManager.ClickSetting");
+            Assert.True(mHost.FramesUntil(() => Live<CSSetting>() != null, 60), "the settings did not open");
+            // The menu's buttons rest for 0.2 s after a tap.
+            mHost.Frames(10);
+            Tap("CSSetting.ClickChangeYixinID");
+            ReceivedRequest logout = mHost.Server.WaitForRequest(37, 2000);
+            Assert.NotNull(logout);
+            Assert.Equal(signedIn.ToString(), logout.Cells[0]);
+
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Loading", 300), "the loading did not start again");
+            Assert.Equal(string.Empty, PlayerPrefs.GetString(RefreshTokenKey, string.Empty));
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game" && Gd != null && Gd.myId != 0, 900), "the game scene was not reached again");
+            Assert.Equal((byte)0, Gd.mySnType);
+            Assert.NotEqual(signedIn, Gd.myId);
+        }
+
+        // ---- job 18, real money: a jade pack in the shop ----
 
         /// <summary>
         /// Signs in with the SDK (a real-money purchase needs an account, not a guest), opens the
