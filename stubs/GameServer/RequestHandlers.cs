@@ -137,6 +137,7 @@ namespace GameServer
             AddWeaponHandlers();
             AddRunJobHandlers();
             AddShopJobHandlers();
+            AddSocialJobHandlers();
         }
 
         public void Add(int funcId, RequestHandler handler)

@@ -1,0 +1,199 @@
+using System;
+using System.IO;
+using GameServer;
+using Launcher;
+using UnityEngine;
+using Xunit;
+
+namespace MobileClient.Tests
+{
+    /// <summary>
+    /// Jobs 16-19 from the start: the fish lottery and exchange, the treasure box, the shop paid in
+    /// game currency, and the daily missions and cards. Each test starts the game as the Launcher
+    /// does, for a returning player (tutorial passed) the stand-in already holds, taps the menu
+    /// button and checks the game's state against the stand-in's.
+    /// </summary>
+    public class ShopTests : IDisposable
+    {
+        private Host mHost;
+        private PlayerRecord mPlayer;
+        private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "shop-prefs-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (PublicHolder.Instance != null && PublicHolder.Instance.GlobalData != null)
+            {
+                PublicHolder.Instance.GlobalData.DisableServer();
+            }
+            if (mHost != null) mHost.Dispose();
+            Engine.Reset();
+            if (File.Exists(mPrefs)) File.Delete(mPrefs);
+        }
+
+        private static CSGlobalData Global
+        {
+            get { return PublicHolder.Instance.GlobalData; }
+        }
+
+        /// <summary>
+        /// Starts the game for this machine's guest account, arranged first on the stand-in, and
+        /// runs frames until the menu of the Game scene is up.
+        /// </summary>
+        private void StartAtMenu(Action<PlayerRecord> arrange)
+        {
+            Engine.Reset();
+            Engine.PlayerPrefsPath = mPrefs;
+            mHost = Host.WithStandIn();
+            string device = SystemInfo.deviceUniqueIdentifier;
+            mPlayer = mHost.Server.Players.Create(0, device, device);
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mPlayer.PassedTutorials.Add(0);
+                if (arrange != null) arrange(mPlayer);
+            }
+            mHost.Start();
+            Assert.True(mHost.FramesUntil(Host.LoadingWaits, 300), "the loading screen did not wait for the policy");
+            Tap("CSCustomerPolicy.ClickAgreePolicy");
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game" && CSBtnManager.singleBtnManager != null, 900), "the menu was not reached");
+            mHost.Frames(30);
+        }
+
+        private void Tap(string target)
+        {
+            string error;
+            Assert.True(mHost.Tap(target, out error), error);
+        }
+
+        private T Live<T>() where T : MonoBehaviour
+        {
+            return (T)Host.FindLive(typeof(T).Name);
+        }
+
+        private T Server<T>(Func<PlayerRecord, T> read)
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                return read(mPlayer);
+            }
+        }
+
+        /// <summary>Runs frames until the menu's button lock (DisableBtn) has run out.</summary>
+        private void UntilButtonsWork()
+        {
+            Assert.True(mHost.FramesUntil(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 200), "the buttons stayed locked");
+        }
+
+        // ---- job 16: fish lottery and exchange ----
+
+        [Fact]
+        public void LotteryDrawFromTheMenuPaysFishAndShowsThePrize()
+        {
+            StartAtMenu(p => p.Fish = 100);
+            Tap("CSBtnManager.ClickLotteryOnMenu");
+            Assert.True(mHost.FramesUntil(() => Live<CSLottery>() != null, 120), "the lottery screen did not open");
+            Assert.NotNull(mHost.Server.WaitForRequest(115, 1000));
+            UntilButtonsWork();
+
+            Tap("CSLottery.ClickLotteryBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
+            Assert.NotNull(mHost.Server.WaitForRequest(110, 1000));
+            Assert.Equal(70UL, Server(p => p.Fish));
+            Assert.Equal(70UL, Global.Bank.Fishs);
+        }
+
+        /// <summary>Opens the lottery from the menu and waits until its exchange list is in.</summary>
+        private CSLottery OpenLottery()
+        {
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickLotteryOnMenu");
+            Assert.True(mHost.FramesUntil(() => Live<CSLottery>() != null, 120), "the lottery screen did not open");
+            Assert.NotNull(mHost.Server.WaitForRequest(115, 1000));
+            mHost.Frames(5);
+            UntilButtonsWork();
+            return Live<CSLottery>();
+        }
+
+        [Fact]
+        public void DrawWithTooFewFishSendsNothingAndOffersFish()
+        {
+            StartAtMenu(p => p.Fish = 29);
+            OpenLottery();
+            Tap("CSLottery.ClickLotteryBtn");
+            mHost.Frames(30);
+            Assert.Null(mHost.Server.WaitForRequest(110, 200));
+            Assert.Equal(29UL, Server(p => p.Fish));
+            Assert.Equal(29UL, Global.Bank.Fishs);
+        }
+
+        [Fact]
+        public void ExchangeForFishBooksTheItemAndCountsDownTodaysExchanges()
+        {
+            StartAtMenu(p => p.Fish = 25);
+            CSLottery lottery = OpenLottery();
+            Tap("CSLottery.ClickExchangeItemBtn1");
+            Assert.NotNull(mHost.Server.WaitForRequest(116, 2000));
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Fishs == 15, 100), "the fish were not paid");
+            Assert.Equal(1, Server(p => p.ItemAmount(101)));
+            Assert.Equal(1, Global.Treasure.TreasureAmount(TreasureName.OpenRush));
+            Assert.Equal("4", lottery.STLeftTimes[0].Text);
+        }
+
+        [Fact]
+        public void FishPackBoughtWithJadeAddsItsFish()
+        {
+            StartAtMenu(p => p.Jade = 15);
+            OpenLottery();
+            Tap("CSLottery.ClickBuyFishGift1");
+            Assert.NotNull(mHost.Server.WaitForRequest(117, 2000));
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Fishs == 100, 100), "the fish were not booked");
+            Assert.Equal(5UL, Global.Bank.Jades);
+            Assert.Equal(5UL, Server(p => p.Jade));
+        }
+
+        // ---- job 17: treasure box ----
+
+        [Fact]
+        public void TreasureBoxOnMenuOpensTodaysFreeBoxAndBooksItsPrize()
+        {
+            StartAtMenu(null);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickTreasureOnMenu2");
+            Assert.NotNull(mHost.Server.WaitForRequest(57, 2000));
+            Assert.True(mHost.FramesUntil(() => CSBtnManager.singleBtnManager.TrTreasureBox.gameObject.activeInHierarchy, 100), "the box was not shown");
+            Assert.Equal(1, Server(p => p.EggsOpened));
+            Assert.Equal(1000UL, Global.Bank.Coins);
+        }
+
+        // ---- job 18: shop (game currency) ----
+
+        [Fact]
+        public void CoinsBoughtWithJadeInTheShopLowerJadeAndRaiseCoins()
+        {
+            StartAtMenu(p => p.Jade = 120);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowCoins");
+            mHost.Frames(2);
+            Tap("CSBuyDialog.ClickBuyView0");
+            Tap("CSBuyDialog.ClickConfirmChangeCoin");
+            Assert.NotNull(mHost.Server.WaitForRequest(15, 2000));
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Jades == 70, 100), "the bank did not take the jade");
+            Assert.Equal(70UL, Server(p => p.Jade));
+            // The first exchange at the first tier gives double coins.
+            Assert.Equal(1000UL + 10000, Server(p => p.Coins));
+            Assert.Equal(1000UL + 10000, Global.Bank.Coins);
+        }
+
+        // ---- job 19: daily missions ----
+
+        [Fact]
+        public void MissionButtonShowsTodaysMissionFromTheServer()
+        {
+            StartAtMenu(p => p.DailyDistance = 300);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission screen did not show the mission");
+            Assert.NotNull(mHost.Server.WaitForRequest(21, 2000));
+            Assert.Equal(300, (int)Global.CurrentDailyMission.CurrentAmount);
+        }
+    }
+}
