@@ -80,6 +80,11 @@ namespace Launcher
             { "CSNinja.Transporter", new[] { typeof(CSDragonMove) } },
             { "CSEnemy_bat.ObjBat", new[] { typeof(PackedSprite) } },
             { "CSCoin.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
+            { "CSNinja.ObjScoreDetail", new[] { typeof(CSScoreDetail) } },
+            { "CSNinja.ObjPressRight", new[] { typeof(PackedSprite) } },
+            { "CSNinja.ObjHornCD", new[] { typeof(CSChangeBGCD) } },
+            { "CSScoreDetail.TrNinjaLevel", new[] { typeof(CSProgress) } },
+            { "CSNinja.ObjContinueLogic", new[] { typeof(CSContinueNinjaLogic) } },
             { "CSNinja.ObjClearScreen", new[] { typeof(CSClearScreen) } },
             { "CSNinja.ObjClearScreen_Fire", new[] { typeof(CSClearScreen) } },
             { "CSNinja.ObjClearScreen_Fire_Blue", new[] { typeof(CSClearScreen) } },
@@ -92,7 +97,11 @@ namespace Launcher
             { "CSNinja.SLFriendsList", new[] { typeof(BoxCollider) } },
             { "SLFriendsList/ItemPrefab", new[] { typeof(CSFriend) } },
             { "CSFriend.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSNinja.SLRankList", new[] { typeof(BoxCollider) } },
+            { "SLRankList/ItemPrefab", new[] { typeof(CSFriend_Rank) } },
+            { "CSFriend_Rank.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.TrFriendNinja", new[] { typeof(CSNinjaCustomer) } },
+            { "CSNinja.Anim_FriendNinja", new[] { typeof(CSNinjaCustomer) } },
             { "CSNinja.ObjNewFriendWindow", new[] { typeof(CSFriendWindow) } },
             { "CSFriendWindow.FriendCharList", new[] { typeof(BoxCollider) } },
             { "FriendCharList/ItemPrefab", new[] { typeof(FriendWindowDetail) } },
@@ -107,6 +116,10 @@ namespace Launcher
             { "CSLottery.LimitTimeText", new[] { typeof(UnityEngine.UI.Text) } },
             { "CSLottery.LimitItemPic", new[] { typeof(UnityEngine.UI.Image) } },
             { "CSLottery.LimitItemName", new[] { typeof(UnityEngine.UI.RawImage) } },
+            { "ExchangeFishByMaterial.childItem", new[] { typeof(LotteryList) } },
+            { "ExchangeFishByMaterial.gridObjTran", new[] { typeof(UnityEngine.UI.GridLayoutGroup) } },
+            { "ExchangeFishByMaterial.ObjScrollRect", new[] { typeof(UnityEngine.UI.ScrollRect) } },
+            { "ExchangeFishByMaterial.ObjExchangeResult", new[] { typeof(CSLotteryResult) } },
             // The treasure box and the daily missions.
             { "CSBtnManager.TrTreasureBox", new[] { typeof(CSOnEnable) } },
             { "CSBtnManager.p_DailyMission", new[] { typeof(CSDailyMission) } },
@@ -122,6 +135,9 @@ namespace Launcher
             "CSBtnManager.theObjDragon",
             "CSBtnManager.theDailyMission",
             "CSBtnManager.TheLotteryInterface",
+            // The run's copies: the shield, the water blade, the horn countdown, the continue board, the guides.
+            "CSNinja.theProShield", "CSNinja.TheWaterBlade", "CSNinja.theHornCD", "CSNinja.theContinueBoard",
+            "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn",
         };
 
         /// <summary>
@@ -134,15 +150,16 @@ namespace Launcher
             "CSBtnManager.ObjMessage",
             "CSMsgControl.ObjReward",
             "CCScrollList.ItemPrefab",
-            "SLFriendsList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab",
+            "SLFriendsList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
+            "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
             "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission",
             "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
-            "CSCoin.p_coinTrail", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
+            "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
 
         /// <summary>

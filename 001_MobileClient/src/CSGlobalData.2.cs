@@ -787,7 +787,9 @@ public partial class CSGlobalData : MonoBehaviour
         dt.LongDatePattern = "yyyyMMddHHmmss";
         try
         {
-            theTime = System.Convert.ToDateTime(timeString, dt);
+            // Unity's runtime reads the pattern set above; .NET's Convert.ToDateTime does not.
+            if (!System.DateTime.TryParseExact(timeString, dt.LongDatePattern, dt, System.Globalization.DateTimeStyles.None, out theTime))
+                theTime = System.Convert.ToDateTime(timeString, dt);
         }
         catch
         {

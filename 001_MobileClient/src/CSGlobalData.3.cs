@@ -985,6 +985,8 @@ public partial class CSGlobalData : MonoBehaviour
         }
         if (mIsSystemLoading)
         {
+            // The login chain ends here: later reads (friends, messages ...) answer their own callers.
+            mIsSystemLoading = false;
             OnBeginLoad();
         }
     }

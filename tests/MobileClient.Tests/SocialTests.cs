@@ -1,0 +1,238 @@
+using System;
+using System.Linq;
+using DataFormat;
+using GameServer;
+using Launcher;
+using UnityEngine;
+using Xunit;
+
+namespace MobileClient.Tests
+{
+    /// <summary>
+    /// Jobs 20-22 (friends, messages, ninja wars) from the start: the Launcher's scenes against the
+    /// game-server stand-in, a player who has played before (tutorial passed) in the main menu,
+    /// and a second player in the stand-in's store.
+    /// </summary>
+    public class SocialTests : IDisposable
+    {
+        private readonly Host mHost;
+        private PlayerRecord mMe;
+        private PlayerRecord mOther;
+        private readonly string mPrefsPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "social-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        private readonly string mOldPrefsPath = Engine.PlayerPrefsPath;
+
+        public SocialTests()
+        {
+            Engine.Reset();
+            // A device that has not run the game yet: the customer policy is asked for.
+            Engine.PlayerPrefsPath = mPrefsPath;
+            mHost = Host.WithStandIn();
+            // A returning player of this device (guest account) who has passed the first tutorial,
+            // so the game opens on the main menu; and another player to befriend.
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe = mHost.Server.Players.Create(0, SystemInfo.deviceUniqueIdentifier, SystemInfo.deviceUniqueIdentifier);
+                mMe.NickName = "Me";
+                mMe.PassedTutorials.Add(0);
+                mMe.UnlockedTutorials.Add(1);
+                mOther = mHost.Server.Players.Create(0, "other-device", "other-device");
+                mOther.NickName = "Other";
+                mOther.PassedTutorials.Add(0);
+                mOther.Friends.Add(mMe.Id);
+                mMe.Friends.Add(mOther.Id);
+            }
+            mHost.Start();
+            string error;
+            Assert.True(mHost.FramesUntil(() => Host.LoadingWaits(), 300), "the policy screen did not show");
+            Assert.True(mHost.Tap("CSCustomerPolicy.ClickAgreePolicy", out error), error);
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game" && Gd.theGameState == GameState.GameMenu, 900),
+                "the main menu was not reached: " + Engine.LoadedLevel + " " + Gd.theGameState);
+            // The scene's Start calls run on the next frame; a second lets their first replies in.
+            mHost.Frames(30);
+            Assert.Equal(mMe.Id, Gd.myId);
+        }
+
+        public void Dispose()
+        {
+            mHost.Dispose();
+            Engine.Reset();
+            Engine.PlayerPrefsPath = mOldPrefsPath;
+            System.IO.File.Delete(mPrefsPath);
+        }
+
+        private static CSGlobalData Gd
+        {
+            get { return PublicHolder.Instance == null ? null : PublicHolder.Instance.GlobalData; }
+        }
+
+        private void Tap(string target)
+        {
+            string error;
+            Assert.True(mHost.Tap(target, out error), error);
+            mHost.Frames(1);
+        }
+
+        private bool Until(Func<bool> condition)
+        {
+            return mHost.FramesUntil(condition, 300);
+        }
+
+        /// <summary>A request of another player's client, answered by the stand-in: the reply's first row.</summary>
+        private string[] ServerCall(int funcId, params string[] cells)
+        {
+            Table request = new Table();
+            request.InitTable(cells.Length, false);
+            request.FuncId = funcId;
+            request.Signal = DataSignal.NeedAck;
+            request.AddRecord(cells);
+            Table reply = mHost.Server.Handlers.Handle(mHost.Server, request);
+            return reply.Value[0];
+        }
+
+        private string Dump()
+        {
+            return "\nstate " + Gd.theGameState + ", msgs " + Gd.MsgSystem.ListOfFanTuan.Count + ", requests " + string.Join(" ", mHost.Server.Received.Select(r => r.FuncId)) + "\n" + Host.Screen();
+        }
+
+        private T Live<T>() where T : MonoBehaviour
+        {
+            return Host.FindLive(typeof(T).Name) as T;
+        }
+
+        // ---- job 20: friends ----
+
+        /// <summary>The friend list's row showing that player (the list is on screen).</summary>
+        private static CSFriend FriendRow(uint id)
+        {
+            foreach (CSFriend row in UnityEngine.Object.FindObjectsOfType<CSFriend>())
+                if (row.gameObject.activeInHierarchy && row.FriendProperty != null && row.FriendProperty.id == id)
+                    return row;
+            return null;
+        }
+
+        /// <summary>
+        /// The friend tab lists the friend the server holds; the row's send button gives that
+        /// friend energy: the stand-in books an energy message for them and the row cools down.
+        /// </summary>
+        [Fact]
+        public void SendingEnergyToAFriendLeavesThemAnEnergyMessage()
+        {
+            Assert.Contains(Gd.AllFriends.ListAllFriend, f => f.id == mOther.Id);
+            Tap("CSNinja.UpdateFriendList");
+            Assert.True(Until(() => FriendRow(mOther.Id) != null), "the friend list shows no row for the friend" + Dump());
+
+            FriendRow(mOther.Id).btnSend.Tap();
+            Assert.NotNull(mHost.Server.WaitForRequest(7, 3000));
+            Assert.True(Until(() => mOther.Messages.Count == 1));
+            Assert.Equal(RequestHandlers.EnergyMessage, mOther.Messages[0].Type);
+            Assert.Equal(mMe.Id, mOther.Messages[0].SenderId);
+            CSGlobalData.FriendProperty friend = Gd.AllFriends.ListAllFriend.Find(f => f.id == mOther.Id);
+            Assert.True(friend.nextGiveEnergy > Gd.ServerTime, "the friend's send button did not cool down");
+        }
+
+        /// <summary>
+        /// A friend's row opens the friend window with the details the server gives
+        /// (GetPlayerDetailInfo); deleting the friend there ends the friendship on both sides and
+        /// drops them from CSGlobalData's friend list.
+        /// </summary>
+        [Fact]
+        public void DeletingAFriendInTheFriendWindowEndsTheFriendship()
+        {
+            // The friend window opens only once the week's rank list is in (CSNinja.ClickFriendBtn).
+            Tap("CSBtnManager.UpdateRankCompetition");
+            Assert.True(Until(() => Gd.AllCompetitions.Count > 0), "the rank list did not come" + Dump());
+            Tap("CSNinja.UpdateFriendList");
+            Assert.True(Until(() => FriendRow(mOther.Id) != null), "the friend list shows no row for the friend" + Dump());
+
+            FriendRow(mOther.Id).btnFriend.Tap();
+            Assert.True(Until(() => Live<CSFriendWindow>() != null && Live<CSFriendWindow>().gameObject.activeInHierarchy), "the friend window did not open" + Dump());
+            Assert.NotNull(mHost.Server.WaitForRequest(109, 0));
+            Assert.Equal("Other", Live<CSFriendWindow>().STFriName.Text);
+
+            Tap("CSFriendWindow.ClickShowDelFriend");
+            Tap("CSFriendWindow.ClickDelFriend");
+            Assert.True(Until(() => !Gd.AllFriends.ListAllFriend.Exists(f => f.id == mOther.Id)), "the friend is still listed" + Dump());
+            Assert.DoesNotContain(mOther.Id, mMe.Friends);
+            Assert.DoesNotContain(mMe.Id, mOther.Friends);
+        }
+
+        /// <summary>The week's rank list row showing that player (the rank tab is on screen).</summary>
+        private static CSFriend_Rank RankRow(uint id)
+        {
+            foreach (CSFriend_Rank row in UnityEngine.Object.FindObjectsOfType<CSFriend_Rank>())
+                if (row.gameObject.activeInHierarchy && row.CompetitionProperty != null && row.CompetitionProperty.id == id)
+                    return row;
+            return null;
+        }
+
+        /// <summary>Opens the friend window of a player on the week's rank list.</summary>
+        private CSFriendWindow OpenRankWindow(uint id)
+        {
+            Tap("CSBtnManager.UpdateRankCompetition");
+            Assert.True(Until(() => RankRow(id) != null), "the rank list shows no row for " + id + Dump());
+            RankRow(id).btnFriend.Tap();
+            Assert.True(Until(() => Live<CSFriendWindow>() != null && Live<CSFriendWindow>().gameObject.activeInHierarchy), "the friend window did not open" + Dump());
+            return Live<CSFriendWindow>();
+        }
+
+        /// <summary>
+        /// A stranger on the rank list: their window offers "add friend"; the request reaches the
+        /// stand-in, which leaves them a friend request to confirm, and the button goes away.
+        /// </summary>
+        [Fact]
+        public void AddingAPlayerFromTheRankListSendsThemAFriendRequest()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+                stranger.NickName = "Stranger";
+            }
+            CSFriendWindow window = OpenRankWindow(stranger.Id);
+            Assert.Equal(Vector3.one, window.TrBtnAddFriend.localScale);
+
+            Tap("CSFriendWindow.ClickAddFriend");
+            Assert.True(Until(() => window.TrBtnAddFriend.localScale == Vector3.zero), "the add button stayed" + Dump());
+            ReceivedRequest sent = mHost.Server.WaitForRequest(5, 0);
+            Assert.Equal(stranger.Id.ToString(), sent.Cells[1]);
+            Assert.Single(stranger.Messages);
+            Assert.Equal(RequestHandlers.AddFriendConfirmMessage, stranger.Messages[0].Type);
+            Assert.Equal(mMe.Id, stranger.Messages[0].SenderId);
+            Assert.DoesNotContain(stranger.Id, mMe.Friends);
+        }
+
+        // ---- job 21: messages ----
+
+        /// <summary>The inbox on screen (it registers itself with CSGlobalData when it starts).</summary>
+        private static CSMsgControl Inbox
+        {
+            get { return Gd.MsgControl != null && Gd.MsgControl.gameObject.activeInHierarchy ? Gd.MsgControl : null; }
+        }
+
+        /// <summary>
+        /// Another player's gift of energy waits as a message; the inbox reads it from the server,
+        /// executing it books one energy on the server and in CSGlobalData, and the message is gone.
+        /// </summary>
+        [Fact]
+        public void ExecutingAnEnergyMessageAddsTheEnergy()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.Energy = 3;
+                mMe.EnergyRecoveryStart = DateTime.Now;
+            }
+            // The other player sends energy through the server, as its own client would.
+            Assert.Equal("0", ServerCall(7, mOther.Id.ToString(), mMe.Id.ToString())[0]);
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null && Gd.MsgSystem.ListOfFanTuan.Count == 1), "the inbox did not open with the message" + Dump());
+            Assert.Equal(MsgType.Energy, Gd.MsgSystem.ListOfFanTuan[0].MsgType);
+
+            Inbox.ClickReadMsg(0);
+            Assert.True(Until(() => Gd.Energy.Energy == 4), "energy in CSGlobalData: " + Gd.Energy.Energy);
+            Assert.Equal(4, mMe.Energy);
+            Assert.Empty(mMe.Messages);
+            Assert.Empty(Gd.MsgSystem.ListOfFanTuan);
+        }
+    }
+}
