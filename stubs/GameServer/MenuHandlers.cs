@@ -44,6 +44,8 @@ namespace GameServer
             Add(94, GetShopPackage);
             Add(58, BuySkillBalls);
             Add(68, OperateNinja2);
+            Add(92, UnlockNinjaSkin);
+            Add(93, PutOnNinjaSkin);
             Add(23, GetCompetitorInfo);
             Add(45, GetStrangerToContinue);
             Add(48, RefreshAddFriendBonus);
@@ -607,6 +609,85 @@ namespace GameServer
             24500, 25500, 26500, 27500, 28500, 29500, 30500, 31500, 32500, 33500, 34500, 35500, 36500, 37500, 38500, 39500, 40500,
             41500, 42500, 43500
         };
+
+        /// <summary>
+        /// The second skin of each ninja (by NinjaName): the two items it costs (TreasureName and
+        /// amount; 0 = none) and the ninja level needed to wear it, as the client's NinjaProperty
+        /// lists them.
+        /// </summary>
+        private static readonly int[,] NinjaSkins =
+        {
+            { 1102, 5, 1101, 10, 60 }, { 1102, 10, 1101, 20, 60 }, { 1102, 10, 1101, 20, 60 }, { 1103, 10, 1101, 30, 70 },
+            { 1105, 10, 1101, 30, 70 }, { 1107, 20, 1101, 50, 70 }, { 1104, 20, 1101, 50, 80 }, { 1106, 100, 0, 0, 70 },
+            { 1108, 100, 0, 0, 140 }
+        };
+
+        /// <summary>
+        /// [id, ninja, skin 1] -> [result, item, held, item, held]: 0 the skin is bought with its
+        /// items, -1 the ninja is not owned or has no such skin, -2 the items are short, -3 the skin
+        /// is owned already.
+        /// </summary>
+        private static Table UnlockNinjaSkin(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int ninja = ctx.Int(1);
+            int skin = ctx.Int(2);
+            if (ninja < 0 || ninja >= NinjaSkins.GetLength(0) || skin != 1 || p.Ninjas[ninja].Level <= 0)
+            {
+                return ctx.Ok("-1", "0", "0", "0", "0");
+            }
+            int item1 = NinjaSkins[ninja, 0], need1 = NinjaSkins[ninja, 1], item2 = NinjaSkins[ninja, 2], need2 = NinjaSkins[ninja, 3];
+            string result;
+            if (p.Ninjas[ninja].OwnedSkins.Contains(skin))
+            {
+                result = "-3";
+            }
+            else if (p.ItemAmount(item1) < need1 || (item2 != 0 && p.ItemAmount(item2) < need2))
+            {
+                result = "-2";
+            }
+            else
+            {
+                p.AddItem(item1, -need1);
+                if (item2 != 0)
+                {
+                    p.AddItem(item2, -need2);
+                }
+                p.Ninjas[ninja].OwnedSkins.Add(skin);
+                result = "0";
+            }
+            return ctx.Ok(result, item1.ToString(), p.ItemAmount(item1).ToString(), item2.ToString(), item2 != 0 ? p.ItemAmount(item2).ToString() : "0");
+        }
+
+        /// <summary>
+        /// [id, ninja, skin] -> [result, ninja, its level]: 0 the ninja wears the skin, -1 the
+        /// ninja or skin is not owned, -3 the ninja's level is below the skin's.
+        /// </summary>
+        private static Table PutOnNinjaSkin(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            int ninja = ctx.Int(1);
+            int skin = ctx.Int(2);
+            if (ninja < 0 || ninja >= NinjaSkins.GetLength(0) || p.Ninjas[ninja].Level <= 0 || !p.Ninjas[ninja].OwnedSkins.Contains(skin))
+            {
+                return ctx.Ok("-1", Math.Max(0, ninja).ToString(), "0");
+            }
+            NinjaRecord n = p.Ninjas[ninja];
+            if (skin > 0 && n.Level < NinjaSkins[ninja, 4])
+            {
+                return ctx.Ok("-3", ninja.ToString(), n.Level.ToString());
+            }
+            n.Skin = skin;
+            return ctx.Ok("0", ninja.ToString(), n.Level.ToString());
+        }
 
         /// <summary>
         /// [id, levels to add to ninja 0-9] -> [result, jade, coins, -, the ten ninja levels]: 0

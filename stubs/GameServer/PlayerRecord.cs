@@ -10,6 +10,8 @@ namespace GameServer
         public int Level;
         public ulong WeaponInstId;
         public int Skin;
+        /// <summary>Skins owned; the default skin 0 always.</summary>
+        public HashSet<int> OwnedSkins = new HashSet<int> { 0 };
     }
 
     public class DragonRecord

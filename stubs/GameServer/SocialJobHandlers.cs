@@ -16,6 +16,40 @@ namespace GameServer
             // The week's rank list: the competition is open (GetCompetitionStatus says so), so this
             // takes the place of the closed-competition answer.
             Add(23, GetWeekRankList);
+            Add(127, GetJadePvpInfo);
+        }
+
+        /// <summary>The two daily jade-war sessions, local hours [start, end).</summary>
+        public static readonly int[,] JadeWarSessions = { { 12, 14 }, { 20, 22 } };
+
+        private static long UnixSeconds(DateTime local)
+        {
+            return (long)(local.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+        }
+
+        /// <summary>
+        /// [id] -> today's jade-war schedule as NinWarDataManager.GetJadeWarLitmit reads it: server
+        /// time, then for the morning and the late session whether it is open (1), its start and its
+        /// end (Unix seconds), then the free jade entries and the free coin entries left (none).
+        /// </summary>
+        private static Table GetJadePvpInfo(RequestContext ctx)
+        {
+            if (ctx.Player == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            List<string> c = new List<string> { UnixSeconds(ctx.Now).ToString() };
+            for (int i = 0; i < 2; i++)
+            {
+                DateTime start = ctx.Now.Date.AddHours(JadeWarSessions[i, 0]);
+                DateTime end = ctx.Now.Date.AddHours(JadeWarSessions[i, 1]);
+                c.Add(Reply.Flag(ctx.Now >= start && ctx.Now < end));
+                c.Add(UnixSeconds(start).ToString());
+                c.Add(UnixSeconds(end).ToString());
+            }
+            c.Add("0");
+            c.Add("0");
+            return ctx.Ok(c.ToArray());
         }
 
         /// <summary>
