@@ -255,6 +255,51 @@ namespace MobileClient.Tests
             Assert.NotEqual(signedIn, Gd.myId);
         }
 
+        // ---- job 23: sharing ----
+
+        /// <summary>
+        /// The share button of the final board: the share screen flashes (the white fades in and
+        /// out) and shows the player's name. Sharing to a Yixin friend needs the Yixin app, which
+        /// this desktop player does not have: the download hint shows instead. Sharing to a WeChat
+        /// friend captures the screen area and hands the image on; the share is counted on the
+        /// server (ExecSystemActivity 31). Closing gives the final board back.
+        /// </summary>
+        [Fact]
+        public void ShareCapturesTheScreenAndCountsTheShare()
+        {
+            SignedInBefore("yx5005");
+            PlayedBefore("yx5005").NickName = "Kage";
+            StartToTheMenu();
+            CaptureScreenRequestType started = CaptureScreenRequestType.CSRT_None;
+            CaptureScreenRequestType ended = CaptureScreenRequestType.CSRT_None;
+            PublishChannelHandler.Singleton.EventOnStartCaptureScreenEvent += t => started = t;
+            PublishChannelHandler.Singleton.EventOnEndCaptureScreenEvent += t => ended = t;
+
+            Tap("CSNinja.ClickShareBtn");
+            CSShareLogic share = null;
+            Assert.True(mHost.FramesUntil(() => (share = Live<CSShareLogic>()) != null, 60), "the share screen did not open");
+            mHost.Frames(2);
+            Assert.Equal("Kage", share.STPlayerName.Text);
+            Assert.True(share.TrWhite.gameObject.activeSelf);
+            Assert.True(mHost.FramesUntil(() => !share.TrWhite.gameObject.activeSelf, 60), "the flash did not end");
+
+            Tap("CSShareLogic.ClickSentToFriend");
+            Assert.True(share.TrDownloadYixin.gameObject.activeSelf);
+            Assert.Equal(CaptureScreenRequestType.CSRT_None, started);
+
+            Tap("CSShareLogic.ClickSentToWXFriend");
+            Assert.True(mHost.FramesUntil(() => ended != CaptureScreenRequestType.CSRT_None, 30), "the screen was not captured");
+            Assert.Equal(CaptureScreenRequestType.CSRT_ShareToFriendSessionWX, started);
+            Assert.Equal(CaptureScreenRequestType.CSRT_ShareToFriendSessionWX, ended);
+            ReceivedRequest counted = mHost.Server.WaitForRequest(31, 2000);
+            Assert.NotNull(counted);
+            Assert.Equal(Gd.myId.ToString(), counted.Cells[0]);
+
+            Tap("CSShareLogic.ClickCloseShareBtn");
+            mHost.Frames(2);
+            Assert.True(share == null);
+        }
+
         // ---- job 18, real money: a jade pack in the shop ----
 
         /// <summary>
