@@ -17,6 +17,8 @@ namespace MobileClient.Tests
         // Request ids as the client sends them (ClientAssistant).
         private const int SelectNinja = 17;
         private const int UnlockNinja = 89;
+        private const int GetDragonFeedInfo = 76;
+        private const int FeedDragon = 77;
 
         private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "gear-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         private readonly Host mHost;
@@ -107,6 +109,31 @@ namespace MobileClient.Tests
             Assert.NotNull(select);
             Assert.Equal(((int)NinjaName.TieJia).ToString(), select.Cells[1]);
             Assert.True(FramesUntil(() => mPlayer.NinjaInUse == (int)NinjaName.TieJia));
+        }
+
+        [Fact]
+        public void FeedingADragonTakesEnergyOnBothSidesAndStartsItsFeed()
+        {
+            StartAtMenu();
+            Tap("CSBtnManager.ClickDragon");
+            Assert.NotNull(mHost.Server.WaitForRequest(GetDragonFeedInfo, 2000));
+            Assert.True(FramesUntil(() => Host.FindLive("CSDragonControl") != null && Host.FindLive("CSDragonControl").gameObject.activeInHierarchy));
+            CSGlobalData.DragonProperty black = Global.DragonList[(int)DragonName.BlackDragon];
+            Assert.False(black.HasFeed);
+            Assert.Equal(RequestHandlers.DragonFeedsPerDay, black.FeedNum);
+
+            Tap("CSDragonControl.ClickFeedDragon");
+            ReceivedRequest feed = mHost.Server.WaitForRequest(FeedDragon, 2000);
+            Assert.NotNull(feed);
+            // The server numbers dragons from 0: the black dragon, the one a new player owns.
+            Assert.Equal("0", feed.Cells[1]);
+            Assert.True(FramesUntil(() => black.HasFeed));
+            int energy = PlayerRecord.MaxEnergy - RequestHandlers.FeedEnergy;
+            Assert.Equal(energy, mPlayer.Energy);
+            Assert.Equal(energy, Global.Energy.Energy);
+            Assert.Equal(RequestHandlers.DragonFeedsPerDay - 1, black.FeedNum);
+            Assert.True(mPlayer.Dragons[0].HasFeed);
+            Assert.True(black.TimeToGetReward > DateTime.Now);
         }
     }
 }
