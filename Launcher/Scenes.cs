@@ -82,6 +82,10 @@ namespace Launcher
             { "CSCoin.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
             { "CSNinja.ObjScoreDetail", new[] { typeof(CSScoreDetail) } },
             { "CSNinja.ObjPressRight", new[] { typeof(PackedSprite) } },
+            // The ninja's guards: the blade ring after a continue and the shields.
+            { "CSNinja.ZhenYuan", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao) } },
+            { "CSNinja.protectShield", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
+            { "CSNinja.protectShield_gold", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
             { "CSNinja.ObjHornCD", new[] { typeof(CSChangeBGCD) } },
             { "CSScoreDetail.TrNinjaLevel", new[] { typeof(CSProgress) } },
             { "CSNinja.ObjContinueLogic", new[] { typeof(CSContinueNinjaLogic) } },
@@ -102,6 +106,12 @@ namespace Launcher
             { "CSFriend_Rank.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.TrFriendNinja", new[] { typeof(CSNinjaCustomer) } },
             { "CSNinja.Anim_FriendNinja", new[] { typeof(CSNinjaCustomer) } },
+            { "CSBtnManager.ObjNinjaWarsInterface", new[] { typeof(CSNinjaWarsInterface) } },
+            { "CSNinjaWarsInterface.SLArea", new[] { typeof(BoxCollider) } },
+            { "SLArea/ItemPrefab", new[] { typeof(CSFriend_Country) } },
+            { "CSFriend_Country.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSNinjaWarsInterface.SLCountryBest", new[] { typeof(BoxCollider) } },
+            { "SLCountryBest/ItemPrefab", new[] { typeof(CSFriend_CountryBest) } },
             { "CSNinja.ObjNewFriendWindow", new[] { typeof(CSFriendWindow) } },
             { "CSFriendWindow.FriendCharList", new[] { typeof(BoxCollider) } },
             { "FriendCharList/ItemPrefab", new[] { typeof(FriendWindowDetail) } },
@@ -123,6 +133,17 @@ namespace Launcher
             // The treasure box and the daily missions.
             { "CSBtnManager.TrTreasureBox", new[] { typeof(CSOnEnable) } },
             { "CSBtnManager.p_DailyMission", new[] { typeof(CSDailyMission) } },
+            { "CSBtnManager.p_buyEnergy", new[] { typeof(CSEnergyControl) } },
+            { "CSBtnManager.ObjBuyCoin", new[] { typeof(CSBuyCoin) } },
+            // The tutorial: its hint screen (copied for each tutorial run) with the first-pass and exam result panels, and the school with its two lists.
+            { "CSNinja.ObjTutorial", new[] { typeof(CSTutorialHint), typeof(CSOnEnable) } },
+            { "CSNinja.theShadow", new[] { typeof(CSNinjaShadowBehaviour) } },
+            { "CSBtnManager.TrMenu", new[] { typeof(CSOnEnable) } },
+            { "CSTutorialHint.ObjFirstPassTutorial", new[] { typeof(CSFirstPassTutorial) } },
+            { "CSTutorialHint.ObjTitleExamResult", new[] { typeof(CSTitleExamResult) } },
+            { "CSBtnManager.ObjSchool", new[] { typeof(CSNinjaSchool) } },
+            { "SLTitleMission/ItemPrefab", new[] { typeof(CSTitleMission) } },
+            { "SLTutorial/ItemPrefab", new[] { typeof(CSTutorialUnit) } },
         };
 
         /// <summary>
@@ -133,11 +154,15 @@ namespace Launcher
         {
             "CSBtnManager.theObjCharacter",
             "CSBtnManager.theObjDragon",
+            "CSBtnManager.TheNinjaWarsInterface",
             "CSBtnManager.theDailyMission",
             "CSBtnManager.TheLotteryInterface",
+            "CSBtnManager.theBuyEnergy",
+            "CSNinja.csTutorialHint",
+            "CSBtnManager.theSchool",
             // The run's copies: the shield, the water blade, the horn countdown, the continue board, the guides.
             "CSNinja.theProShield", "CSNinja.TheWaterBlade", "CSNinja.theHornCD", "CSNinja.theContinueBoard",
-            "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn",
+            "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn", "CSNinja.FireBuff",
         };
 
         /// <summary>
@@ -151,15 +176,19 @@ namespace Launcher
             "CSMsgControl.ObjReward",
             "CCScrollList.ItemPrefab",
             "SLFriendsList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
+            "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
-            "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission",
+            "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission", "CSBtnManager.p_buyEnergy", "CSBtnManager.ObjBuyCoin",
             "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
-            "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
+            "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult",
+            "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
+            "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
+            "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
 
         /// <summary>
@@ -185,6 +214,7 @@ namespace Launcher
             { "CSCharacterControl.ObjItems", 9 },
             // One per pre-run item (CSNinja's ListTreasureName).
             { "CSNinja.TrOpenState", 7 },
+            { "CSNinja.CCOpenItems", 7 },
         };
 
         /// <summary>
@@ -195,7 +225,19 @@ namespace Launcher
         public static readonly Dictionary<Type, Action<Component>> Arranged = new Dictionary<Type, Action<Component>>
         {
             { typeof(CSCharacterControl), c => ArrangeList(((CSCharacterControl)c).ObjItems, ((CSCharacterControl)c).TrItemsContainer, (CSCharacterControl)c) },
+            // The material screen's row and result panel are prefabs saved with their own labels, images and buttons, wired in full.
+            { typeof(ExchangeFishByMaterial), c => FillPlaceholders(((ExchangeFishByMaterial)c).childItem, ((ExchangeFishByMaterial)c).ObjExchangeResult) },
+            // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
+            { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
+            { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
         };
+
+        // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
+        static void ArrangeMenu(CSBtnManager menu)
+        {
+            menu.TrMenu_1U.parent = menu.TrMenu;
+            menu.TrMenu_1D.parent = menu.TrMenu;
+        }
 
         // The ninja list: the items scroll with their container past the show point, 60 apart.
         static void ArrangeList(GameObject[] items, Transform container, CSCharacterControl list)
@@ -296,6 +338,8 @@ namespace Launcher
             NewChild("ReceiveRewardDialog", ui.transform).AddComponent<CSReceiveRewardDialog>();
             // The scroll lists' input goes through the scene's one CCScrollInputMgr.
             NewChild("ScrollInputMgr", ui.transform).AddComponent<CCScrollInputMgr>();
+            // The ninja wars' schedule and rank rewards are kept by the scene's NinWarDataManager.
+            NewChild("NinWarDataManager", ui.transform).AddComponent<NinWarDataManager>();
 
             GameObject audio = NewInactive("AudioControl", null);
             audio.AddComponent<CSAudioControl>();
@@ -481,7 +525,9 @@ namespace Launcher
         // A prefab is an asset outside the scene (Resources builds it): what it carries is added and wired there.
         static GameObject MakePrefab(string key, Type[] carries, List<Component> scene, bool gameTypes, int depth)
         {
-            Engine.RegisterPrefab("Prefabs/" + key, root => Dress(root, carries, scene, gameTypes, depth));
+            // A prefab is an asset of its own: its wiring starts afresh, one level in (the rows of a
+            // list inside a copied screen are wired like the screen).
+            Engine.RegisterPrefab("Prefabs/" + key, root => Dress(root, carries, scene, gameTypes, Math.Min(depth, 1)));
             return Resources.Load<GameObject>("Prefabs/" + key);
         }
 

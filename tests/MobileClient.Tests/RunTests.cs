@@ -137,5 +137,35 @@ namespace MobileClient.Tests
             Assert.NotNull(detail);
             Assert.Equal(score.ToString(), detail.STTotal.Text);
         }
+
+        [Fact]
+        public void DeathOffersAStrangersNinjaAndTheContinueResumesTheRun()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger", "stranger");
+                stranger.NickName = "Tobi";
+            }
+            PlayFromMenu();
+            mHost.Frames(60);
+            Assert.Single(Global.ListOfContinueNinja);
+
+            Meet("enemy_saw");
+            // The continue board opens a second after the death and the game waits on it.
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.theContinueBoard != null, 120));
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(CSNinja.singleNinja.isContinuePause);
+            Assert.Equal("Tobi", UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>().STContinueFnName[0].Text);
+
+            Tap("CSContinueNinjaLogic.ClickCtuCharacter0");
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.iContinueNum == 1, 60));
+            mHost.Frames(30);
+
+            Assert.False(CSNinja.singleNinja.isDying);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(GameState.Gaming, Global.theGameState);
+            Assert.Null(mHost.Server.WaitForRequest(FinishGame4, 0));
+        }
     }
 }
