@@ -139,6 +139,10 @@ namespace Launcher
             { "CSNinja.ObjTutorial", new[] { typeof(CSTutorialHint), typeof(CSOnEnable) } },
             { "CSNinja.theShadow", new[] { typeof(CSNinjaShadowBehaviour) } },
             { "CSBtnManager.TrMenu", new[] { typeof(CSOnEnable) } },
+            // The real-time match: the lobby's controller, its match panel, the rivals' trails.
+            { "CSBtnManager.ObjRealTimePVPController", new[] { typeof(RealTimePVPController) } },
+            { "RealTimePVPController.ObjMatchUI", new[] { typeof(MatchUI) } },
+            { "Player.theSelectedTrailRender", new[] { typeof(TrailRenderer) } },
             { "CSTutorialHint.ObjFirstPassTutorial", new[] { typeof(CSFirstPassTutorial) } },
             { "CSTutorialHint.ObjTitleExamResult", new[] { typeof(CSTitleExamResult) } },
             { "CSBtnManager.ObjSchool", new[] { typeof(CSNinjaSchool) } },
@@ -160,6 +164,7 @@ namespace Launcher
             "CSBtnManager.theBuyEnergy",
             "CSNinja.csTutorialHint",
             "CSBtnManager.theSchool",
+            "CSBtnManager.realTimePVPController",
             // The run's copies: the shield, the water blade, the horn countdown, the continue board, the guides.
             "CSNinja.theProShield", "CSNinja.TheWaterBlade", "CSNinja.theHornCD", "CSNinja.theContinueBoard",
             "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn", "CSNinja.FireBuff",
@@ -187,6 +192,7 @@ namespace Launcher
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
             "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
+            "RealTimePVPController.ObjMatchUI",
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
             "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
@@ -214,6 +220,8 @@ namespace Launcher
             { "CSCharacterControl.ObjItems", 9 },
             // One per pre-run item (CSNinja's ListTreasureName).
             { "CSNinja.TrOpenState", 7 },
+            // One per rival in a real-time room (RealTimePVPController.ninjaNumber - 1).
+            { "CSNinja.otherNinjas", 3 },
             { "CSNinja.CCOpenItems", 7 },
         };
 
@@ -230,6 +238,7 @@ namespace Launcher
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
+            { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
         };
 
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
@@ -237,6 +246,36 @@ namespace Launcher
         {
             menu.TrMenu_1U.parent = menu.TrMenu;
             menu.TrMenu_1D.parent = menu.TrMenu;
+            // The real-time lobby's controller is a live object of the scene.
+            menu.ObjRealTimePVPController.SetActive(true);
+        }
+
+        // The real-time lobby's four places: each ninja drops from above to its stand in 10 frames,
+        // jumps up off the screen one after another, then all drop back to the run.
+        static void ArrangeLobby(RealTimePVPController lobby)
+        {
+            int n = lobby.ninjaNumber;
+            lobby.originPoint = new Vector3[n];
+            lobby.standPoint = new Vector3[n];
+            lobby.jumpUpPoint = new Vector3[n];
+            lobby.joiningSpeed = new float[n];
+            lobby.originScale = new float[n];
+            lobby.jumpUpSpeed = new float[n];
+            lobby.upTimePoint = new float[n];
+            lobby.downTimePoint = new float[n];
+            for (int i = 0; i < n; i++)
+            {
+                lobby.originPoint[i] = new Vector3(-120f + 80f * i, 300f, 0f);
+                lobby.standPoint[i] = new Vector3(-120f + 80f * i, 0f, 0f);
+                lobby.jumpUpPoint[i] = new Vector3(-120f + 80f * i, 600f, 0f);
+                lobby.joiningSpeed[i] = 10f;
+                lobby.originScale[i] = i == 0 ? 1f : 0.7f;
+                lobby.jumpUpSpeed[i] = 10f;
+                lobby.upTimePoint[i] = 0.2f * i;
+                lobby.downTimePoint[i] = 0.2f * i;
+            }
+            lobby.trailLength = 0.5f;
+            lobby.jumpDownOriginPoint = new Vector3(0f, 300f, 0f);
         }
 
         // The ninja list: the items scroll with their container past the show point, 60 apart.

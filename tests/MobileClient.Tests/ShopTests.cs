@@ -150,6 +150,77 @@ namespace MobileClient.Tests
             Assert.Equal(5UL, Server(p => p.Jade));
         }
 
+        [Fact]
+        public void MaterialsTradedForFishAreTakenFromTheList()
+        {
+            StartAtMenu(p => p.AddItem(202, 3));
+            OpenLottery();
+            Tap("CSLottery.ClickExchangeMaterialBtn");
+            Assert.True(mHost.FramesUntil(() => Live<LotteryList>() != null, 100), "the materials were not listed");
+            Assert.NotNull(mHost.Server.WaitForRequest(129, 1000));
+            LotteryList row = Live<LotteryList>();
+            Assert.Equal("202", row.id);
+            UntilButtonsWork();
+            row.exchangeBt.onClick.Invoke();
+            // The row's "all" toggle starts on: the three held go for 30 fish each, and the row goes.
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Fishs == 90, 100), "the fish were not booked");
+            Assert.NotNull(mHost.Server.WaitForRequest(130, 1000));
+            Assert.Equal(0, Server(p => p.ItemAmount(202)));
+            Assert.True(mHost.FramesUntil(() => Live<LotteryList>() == null && Live<CSLotteryResult>() != null, 30), "the row stayed or no result was shown");
+        }
+
+        [Fact]
+        public void EnergyFilledWithJadeRaisesEnergyOnBothSides()
+        {
+            StartAtMenu(p => { p.Energy = 2; p.Jade = 30; });
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowSoul");
+            Assert.True(mHost.FramesUntil(() => Live<CSEnergyControl>() != null, 30), "the energy dialog did not open");
+            mHost.Frames(2);
+            Tap("CSEnergyControl.ClickFunTuanBtn");
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Jades == 10, 100), "the jade was not taken");
+            Assert.NotNull(mHost.Server.WaitForRequest(62, 1000));
+            Assert.Equal(7, Server(p => p.Energy));
+            Assert.Equal(7, (int)Global.Energy.Energy);
+            Assert.Equal(10UL, Server(p => p.Jade));
+        }
+
+        [Fact]
+        public void CoinsForMoreJadeThanHeldAreRefusedAndNothingChanges()
+        {
+            StartAtMenu(p => p.Jade = 40);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowCoins");
+            mHost.Frames(2);
+            Tap("CSBuyDialog.ClickBuyView0");
+            Tap("CSBuyDialog.ClickConfirmChangeCoin");
+            Assert.True(mHost.FramesUntil(() => Live<CSBuyCoin>() != null, 100), "the buy-jade offer was not shown");
+            Assert.NotNull(mHost.Server.WaitForRequest(15, 1000));
+            Assert.Equal(40UL, Server(p => p.Jade));
+            Assert.Equal(1000UL, Server(p => p.Coins));
+            Assert.Equal(40UL, Global.Bank.Jades);
+            Assert.Equal(1000UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void DailyMissionRewardIsPaidOnceOnly()
+        {
+            StartAtMenu(p => p.DailyDistance = 1200);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission was not shown");
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickNormalReward");
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Coins == 1500, 100), "the reward was not paid");
+            Assert.True(Server(p => p.DailyRewardTaken));
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickNormalReward");
+            Assert.True(mHost.FramesUntil(() => Global.isNeedLoadDailyMissionFromServer, 100), "the second claim was not refused");
+            Assert.Equal(2, mHost.Server.Received.FindAll(r => r.FuncId == 54).Count);
+            Assert.Equal(1500UL, Server(p => p.Coins));
+            Assert.Equal(1500UL, Global.Bank.Coins);
+        }
+
         // ---- job 17: treasure box ----
 
         [Fact]
