@@ -48,6 +48,12 @@ namespace Launcher
             { "CSCharacterControl.ObjCharacterDetail", new[] { typeof(CSCharacterDetail) } },
             { "CSCharacterControl.TrSkillProgress", new[] { typeof(CSSkillProgress) } },
             { "CSBtnManager.ObjPurchasedHint", new[] { typeof(CSPurchasedHint) } },
+            // The weapon panels' scroll lists: each shows through a UI camera of its own and copies an icon per weapon.
+            { "ScrollList.uiCamera", new[] { typeof(RedUICamera) } },
+            { "BanWeaponSystemScroll.prefab_Cube", new[] { typeof(BanWeaponIcon) } },
+            { "BanWeaponUpgradeScroll.prefab_Cube", new[] { typeof(BanWeaponIcon) } },
+            { "BanWeaponUpgrade.prefab_BigIcon", new[] { typeof(BanWeaponIcon) } },
+            { "BanWeaponUpgrade.go_BtnUpgrade", new[] { typeof(BoxCollider) } },
             { "BanUIController.prefab_WeaponSystem", new[] { typeof(BanWeaponSystem) } },
             { "BanUIController.prefab_WeaponUpgrade", new[] { typeof(BanWeaponUpgrade) } },
             { "BanUIController.prefab_WeaponEvolute", new[] { typeof(BanWeaponEvolute) } },
@@ -143,6 +149,8 @@ namespace Launcher
             { "CSBtnManager.ObjRealTimePVPController", new[] { typeof(RealTimePVPController) } },
             { "RealTimePVPController.ObjMatchUI", new[] { typeof(MatchUI) } },
             { "Player.theSelectedTrailRender", new[] { typeof(TrailRenderer) } },
+            { "CSNinja.TrLineChasePoint", new[] { typeof(PvpLineChase) } },
+            { "CSBtnManager.ObjResume", new[] { typeof(CSOnEnable) } },
             { "CSTutorialHint.ObjFirstPassTutorial", new[] { typeof(CSFirstPassTutorial) } },
             { "CSTutorialHint.ObjTitleExamResult", new[] { typeof(CSTitleExamResult) } },
             { "CSBtnManager.ObjSchool", new[] { typeof(CSNinjaSchool) } },
@@ -168,6 +176,8 @@ namespace Launcher
             // The run's copies: the shield, the water blade, the horn countdown, the continue board, the guides.
             "CSNinja.theProShield", "CSNinja.TheWaterBlade", "CSNinja.theHornCD", "CSNinja.theContinueBoard",
             "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn", "CSNinja.FireBuff",
+            // Loaded from Resources on first use.
+            "CSNinja.ObjCoinFollow",
         };
 
         /// <summary>
@@ -222,6 +232,8 @@ namespace Launcher
             { "CSNinja.TrOpenState", 7 },
             // One per rival in a real-time room (RealTimePVPController.ninjaNumber - 1).
             { "CSNinja.otherNinjas", 3 },
+            // One per seat of the room.
+            { "PvPUIController.playerInfo", 4 },
             { "CSNinja.CCOpenItems", 7 },
         };
 
@@ -233,12 +245,17 @@ namespace Launcher
         public static readonly Dictionary<Type, Action<Component>> Arranged = new Dictionary<Type, Action<Component>>
         {
             { typeof(CSCharacterControl), c => ArrangeList(((CSCharacterControl)c).ObjItems, ((CSCharacterControl)c).TrItemsContainer, (CSCharacterControl)c) },
+            // A weapon panel's scroll list is shown with it (not a screen waiting to open).
+            { typeof(BanWeaponSystemScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
+            { typeof(BanWeaponUpgradeScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
             // The material screen's row and result panel are prefabs saved with their own labels, images and buttons, wired in full.
             { typeof(ExchangeFishByMaterial), c => FillPlaceholders(((ExchangeFishByMaterial)c).childItem, ((ExchangeFishByMaterial)c).ObjExchangeResult) },
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
+            // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
+            { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
 
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
@@ -305,7 +322,59 @@ namespace Launcher
             Engine.RegisterScene("Loading", BuildLoading);
             Engine.RegisterScene("Game", BuildGame);
             // The weapon panels' owner is a prefab the code loads from Resources.
-            Engine.RegisterPrefab("Ban/BanUIController", root => FillPlaceholders(root.AddComponent<BanUIController>().gameObject));
+            Engine.RegisterPrefab("Ban/BanUIController", root =>
+            {
+                // Each weapon panel it copies is a prefab of its own, wired from the panel down.
+                BanUIController ui = root.AddComponent<BanUIController>();
+                ui.prefab_WeaponSystem = PanelPrefab(typeof(BanWeaponSystem), root);
+                ui.prefab_WeaponUpgrade = PanelPrefab(typeof(BanWeaponUpgrade), root);
+                ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), root);
+                FillPlaceholders(root);
+            });
+            // The real-time race's end screens: prefabs the code loads by name and reads its parts of by path.
+            Engine.RegisterPrefab("RealPvp/NinjaPvpEnd", root =>
+            {
+                Part(root, "ExitBtn");
+                Part(root, "ResultImage", typeof(UnityEngine.UI.Image));
+                root.AddComponent<NinjaPvpEnd>();
+            });
+            Engine.RegisterPrefab("RealPvp/playerInfo", root =>
+            {
+                Part(root, "playerMeter", typeof(UnityEngine.UI.Text));
+                Part(root, "inkCircle/PS_head", typeof(UnityEngine.UI.Image));
+                Part(root, "playerName", typeof(UnityEngine.UI.Text));
+                Part(root, "Title", typeof(UnityEngine.UI.Image));
+                Part(root, "LvText", typeof(UnityEngine.UI.Text));
+                Part(root, "NumberTextPanel", typeof(NumberTextPanel));
+                root.AddComponent<RealPvpRoleInfo>();
+            });
+            Engine.RegisterPrefab("RealPvp/NumberImage", root => root.AddComponent<UnityEngine.UI.Image>());
+            Engine.RegisterPrefab("RealPvp/NinjaPVPResult", root =>
+            {
+                Part(root, "RewardBtn");
+                Part(root, "ShareBtn");
+                foreach (string label in new[] { "ScoreText", "MynameText", "FishText", "cupText" })
+                    Part(root, label, typeof(UnityEngine.UI.Text));
+                Part(root, "Charactor", typeof(UnityEngine.UI.RawImage));
+                Part(root, "Rank", typeof(UnityEngine.UI.Image));
+                Part(root, "Title", typeof(UnityEngine.UI.Image));
+                Part(root, "ScrollRect/Grid", typeof(UnityEngine.UI.GridLayoutGroup));
+                Part(root, "Number", typeof(NumberText));
+                Part(root, "WinLight");
+                FillPlaceholders(root.AddComponent<NinjaPVPResult>().gameObject);
+            });
+            Engine.RegisterPrefab("RealPvp/PvpRankRenderer", root =>
+            {
+                Part(root, "inkCircle/PS_head", typeof(UnityEngine.UI.Image));
+                Part(root, "playerName", typeof(UnityEngine.UI.Text));
+                Part(root, "Rank", typeof(UnityEngine.UI.Image));
+                Part(root, "Title", typeof(UnityEngine.UI.Image));
+                Part(root, "LvText", typeof(UnityEngine.UI.Text));
+                Part(root, "ScoreText", typeof(UnityEngine.UI.Text));
+                root.AddComponent<PvpRankRenderer>();
+            });
+            // The coin magnet's ring, loaded on first use: it follows the ninja.
+            Engine.RegisterPrefab("12CoinFollow", root => root.AddComponent<CSFollowPos>());
         }
 
         // ---- Loading ----
@@ -377,6 +446,9 @@ namespace Launcher
             NewChild("ReceiveRewardDialog", ui.transform).AddComponent<CSReceiveRewardDialog>();
             // The scroll lists' input goes through the scene's one CCScrollInputMgr.
             NewChild("ScrollInputMgr", ui.transform).AddComponent<CCScrollInputMgr>();
+            // The real-time race's rank bar and the rivals passing by: singletons of the game's UI.
+            NewChild("PvPUI", ui.transform).AddComponent<PvPUIController>();
+            NewChild("PassNinja", ui.transform).AddComponent<PassNinjaController>();
             // The ninja wars' schedule and rank rewards are kept by the scene's NinWarDataManager.
             NewChild("NinWarDataManager", ui.transform).AddComponent<NinWarDataManager>();
 
@@ -396,6 +468,29 @@ namespace Launcher
         {
             GameObject go = new GameObject(name);
             go.transform.parent = parent;
+            return go;
+        }
+
+        // A named part of a prefab at a path under its root ("inkCircle/PS_head"), with its components.
+        static GameObject Part(GameObject root, string path, params Type[] components)
+        {
+            Transform at = root.transform;
+            foreach (string name in path.Split('/'))
+            {
+                Transform next = at.Find(name);
+                at = next != null ? next : NewChild(name, at).transform;
+            }
+            foreach (Type c in components)
+                at.gameObject.AddComponent(c);
+            return at.gameObject;
+        }
+
+        // A prefab of one of the game's screens: an inactive object with the screen, its fields wired.
+        static GameObject PanelPrefab(Type screen, GameObject under)
+        {
+            GameObject go = NewInactive(screen.Name, under.transform);
+            go.AddComponent(screen);
+            FillPlaceholders(go);
             return go;
         }
 

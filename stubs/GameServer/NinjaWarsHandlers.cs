@@ -70,7 +70,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, domain level 0-3] -> one row of 15 columns per player of the same domain at that
+        /// [id, domain list 1-4] -> one row of 15 columns per player of the same domain at that
         /// level, most cups first: id, cups, nickname, ninja, ninja level, weapon id, weapon level,
         /// dragon, -, -, 0, -, 0, skin, title.
         /// </summary>
@@ -81,7 +81,8 @@ namespace GameServer
             {
                 return ctx.Fail("no such player");
             }
-            int level = Math.Max(0, Math.Min(3, ctx.Int(1)));
+            // The client asks for list 1 (its first, widest domain) to 4 (the fourth name).
+            int level = Math.Max(0, Math.Min(3, ctx.Int(1) - 1));
             string domain = p.DomainNames[level];
             List<string[]> rows = new List<string[]>();
             foreach (PlayerRecord s in ctx.Players.All().Where(s => s.DomainNames[level] == domain).OrderByDescending(s => s.Cups))

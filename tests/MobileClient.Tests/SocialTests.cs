@@ -201,6 +201,36 @@ namespace MobileClient.Tests
             Assert.DoesNotContain(stranger.Id, mMe.Friends);
         }
 
+        /// <summary>
+        /// A player on the rank list who became a friend meanwhile (on another device): the server
+        /// refuses the request (-3, already friends), the failure toast shows instead of the
+        /// success one (which names the player), the add button stays and no request is left.
+        /// </summary>
+        [Fact]
+        public void AddingAPlayerWhoIsAlreadyAFriendShowsTheFailure()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+                stranger.NickName = "Stranger";
+            }
+            CSFriendWindow window = OpenRankWindow(stranger.Id);
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger.Friends.Add(mMe.Id);
+                mMe.Friends.Add(stranger.Id);
+            }
+
+            Tap("CSFriendWindow.ClickAddFriend");
+            Assert.NotNull(mHost.Server.WaitForRequest(5, 3000));
+            SpriteText toast = CSReceiveRewardDialog.Instance.STWords;
+            Assert.True(Until(() => toast.gameObject.activeSelf), "no toast" + Dump());
+            Assert.DoesNotContain("Stranger", toast.Text);
+            Assert.Equal(Vector3.one, window.TrBtnAddFriend.localScale);
+            Assert.Empty(stranger.Messages);
+        }
+
         // ---- job 21: messages ----
 
         /// <summary>The inbox on screen (it registers itself with CSGlobalData when it starts).</summary>
@@ -233,6 +263,129 @@ namespace MobileClient.Tests
             Assert.Equal(4, mMe.Energy);
             Assert.Empty(mMe.Messages);
             Assert.Empty(Gd.MsgSystem.ListOfFanTuan);
+        }
+
+        /// <summary>
+        /// A player's friend request waits on the friend tab; agreeing (ConfirmToMakeFriend)
+        /// makes both friends on the stand-in and the friend list, reloaded, shows them.
+        /// </summary>
+        [Fact]
+        public void AgreeingToAFriendRequestMakesBothFriends()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+                stranger.NickName = "Stranger";
+            }
+            Assert.Equal("0", ServerCall(5, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickFriendInfo");
+            Assert.Single(Gd.MsgSystem.ListOfFriendInfo);
+            Inbox.ClickReadMsg(0);
+            Assert.True(Inbox.TrAddFriendConfirm.gameObject.activeSelf, "no confirm dialog");
+
+            Tap("CSMsgControl.ClickAgreeAddFriend");
+            Assert.True(Until(() => Gd.AllFriends.ListAllFriend.Exists(f => f.id == stranger.Id)), "the friend list does not show the new friend" + Dump());
+            Assert.Contains(stranger.Id, mMe.Friends);
+            Assert.Contains(mMe.Id, stranger.Friends);
+            Assert.Empty(mMe.Messages);
+            Assert.Empty(Gd.MsgSystem.ListOfFriendInfo);
+        }
+
+        /// <summary>
+        /// "Receive all" takes every energy message at once (ExecAllMessages): the energy rises by
+        /// their number on the stand-in and in CSGlobalData, and they leave the inbox.
+        /// </summary>
+        [Fact]
+        public void ReceivingAllTakesEveryEnergyMessage()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.Energy = 1;
+                mMe.EnergyRecoveryStart = DateTime.Now;
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+                stranger.Friends.Add(mMe.Id);
+                mMe.Friends.Add(stranger.Id);
+            }
+            Assert.Equal("0", ServerCall(7, mOther.Id.ToString(), mMe.Id.ToString())[0]);
+            Assert.Equal("0", ServerCall(7, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null && Gd.MsgSystem.ListOfFanTuan.Count == 2), "the inbox did not open with two messages" + Dump());
+            Tap("CSMsgControl.ClickReadAllMsg");
+            Assert.True(Until(() => Gd.Energy.Energy == 3), "energy in CSGlobalData: " + Gd.Energy.Energy);
+            Assert.Equal(3, mMe.Energy);
+            Assert.Empty(mMe.Messages);
+            Assert.Empty(Gd.MsgSystem.ListOfFanTuan);
+        }
+
+        /// <summary>
+        /// A message already taken (here on another device) can not be executed again: the
+        /// stand-in answers -1, the energy stays and the stale message leaves the inbox.
+        /// </summary>
+        [Fact]
+        public void AMessageAlreadyTakenCannotBeExecutedAgain()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.Energy = 3;
+                mMe.EnergyRecoveryStart = DateTime.Now;
+            }
+            Assert.Equal("0", ServerCall(7, mOther.Id.ToString(), mMe.Id.ToString())[0]);
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null && Gd.MsgSystem.ListOfFanTuan.Count == 1), "the inbox did not open with the message" + Dump());
+            ServerCall(11, mMe.Id.ToString());
+            Assert.Equal(4, mMe.Energy);
+            int energyShown = Gd.Energy.Energy;
+
+            Inbox.ClickReadMsg(0);
+            Assert.NotNull(mHost.Server.WaitForRequest(10, 3000));
+            Assert.True(Until(() => Gd.MsgSystem.ListOfFanTuan.Count == 0), "the stale message stayed" + Dump());
+            Assert.Equal(energyShown, Gd.Energy.Energy);
+            Assert.Equal(4, mMe.Energy);
+        }
+
+        // ---- job 22: ninja wars ----
+
+        private static CSNinjaWarsInterface NinjaWars
+        {
+            get
+            {
+                CSNinjaWarsInterface w = Host.FindLive("CSNinjaWarsInterface") as CSNinjaWarsInterface;
+                return w != null && w.gameObject.activeInHierarchy ? w : null;
+            }
+        }
+
+        /// <summary>
+        /// The ninja wars open on the domain status from the stand-in (GetPlayerDomainRankStatus):
+        /// the battle screen shows in battle mode, the player's domains are read (GetPlayerDomainInfo)
+        /// and the rank list of the nearest one shown first, the city (GetPlayerDomainRankList, list
+        /// 3), holds the players of that city, most cups first.
+        /// </summary>
+        [Fact]
+        public void OpeningNinjaWarsShowsTheDomainRankList()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.DomainNames = new[] { "East", "Hill", "River", "Town" };
+                mOther.DomainNames = new[] { "East", "Hill", "River", "Port" };
+                mOther.Cups = 7;
+                mMe.Cups = 3;
+            }
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(Until(() => NinjaWars != null), "the battle screen did not open" + Dump());
+            Assert.True(Gd.DoSystem.IsGetRankStatusFromServer);
+            Assert.Equal(GameMode.Battle, Gd.theGameMode);
+            Assert.True(Until(() => Gd.DoSystem.ListOfThirdDomain.Count == 2), "the city's rank list did not come" + Dump());
+            Assert.Equal("East", Gd.DoSystem.FirstName);
+            Assert.Equal("River", Gd.DoSystem.ThirdName);
+            Assert.Equal("3", mHost.Server.WaitForRequest(84, 0).Cells[1]);
+            Assert.Equal(mOther.Id, Gd.DoSystem.ListOfThirdDomain[0].ID);
+            Assert.Equal(mMe.Id, Gd.DoSystem.ListOfThirdDomain[1].ID);
         }
     }
 }
