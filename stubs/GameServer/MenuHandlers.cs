@@ -67,7 +67,8 @@ namespace GameServer
             Add(21, GetEverydayTaskInfo);
             Add(54, TakeEverydayTaskReward);
             Add(69, GetAssetCardInfo);
-            Add(70, TakeAssetCardBonus);
+            Add(97, TakeUpgradeBenifit);
+            Add(66, UnlockArchimedes);
             Add(108, SelectWeapon);
             Add(16, GetBankInfo);
             Add(50, GetTitleMissionInfo);
@@ -733,6 +734,48 @@ namespace GameServer
             List<string> c = new List<string> { result, p.Jade.ToString(), p.Coins.ToString(), string.Empty };
             c.AddRange(p.Ninjas.Select(n => n.Level.ToString()));
             return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>
+        /// [id, type] -> [0, jade owed, coins owed, jade, coins]: the compensation for ninja
+        /// upgrades made before a price change; a player of this stand-in is owed none, so the
+        /// call only marks it taken.
+        /// </summary>
+        private static Table TakeUpgradeBenifit(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            p.UpgradeBenefitTaken = true;
+            return ctx.Ok("0", "0", "0", p.Jade.ToString(), p.Coins.ToString());
+        }
+
+        /// <summary>
+        /// [id, sign-in type, account] -> [result]: 0 gives the second ninja (AJMD) to an account
+        /// signed in with a channel (type 1 or 2), -1 it is owned already, -2 a guest account.
+        /// </summary>
+        private static Table UnlockArchimedes(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            if (p.SnType != 1 && p.SnType != 2)
+            {
+                return ctx.Ok("-2");
+            }
+            if (p.Ninjas[1].Level > 0)
+            {
+                return ctx.Ok("-1");
+            }
+            WeaponRecord weapon = new WeaponRecord { InstId = p.NextWeaponInstId(), EquipRole = 1, WeaponId = 501, Level = 1 };
+            p.Weapons.Add(weapon);
+            p.Ninjas[1].Level = 1;
+            p.Ninjas[1].WeaponInstId = weapon.InstId;
+            return ctx.Ok("0");
         }
 
         /// <summary>
