@@ -83,24 +83,6 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => !CSBtnManager.singleBtnManager.isBtnNotWork, 200), "the buttons stayed locked");
         }
 
-        // ---- job 16: fish lottery and exchange ----
-
-        [Fact]
-        public void LotteryDrawFromTheMenuPaysFishAndShowsThePrize()
-        {
-            StartAtMenu(p => p.Fish = 100);
-            Tap("CSBtnManager.ClickLotteryOnMenu");
-            Assert.True(mHost.FramesUntil(() => Live<CSLottery>() != null, 120), "the lottery screen did not open");
-            Assert.NotNull(mHost.Server.WaitForRequest(115, 1000));
-            UntilButtonsWork();
-
-            Tap("CSLottery.ClickLotteryBtn");
-            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
-            Assert.NotNull(mHost.Server.WaitForRequest(110, 1000));
-            Assert.Equal(70UL, Server(p => p.Fish));
-            Assert.Equal(70UL, Global.Bank.Fishs);
-        }
-
         /// <summary>Opens the lottery from the menu and waits until its exchange list is in.</summary>
         private CSLottery OpenLottery()
         {
@@ -113,8 +95,22 @@ namespace MobileClient.Tests
             return Live<CSLottery>();
         }
 
+        // ---- job 16: fish lottery and exchange ----
+
         [Fact]
-        public void DrawWithTooFewFishSendsNothingAndOffersFish()
+        public void LotteryDrawFromTheMenuPaysFishAndShowsThePrize()
+        {
+            StartAtMenu(p => p.Fish = 100);
+            OpenLottery();
+            Tap("CSLottery.ClickLotteryBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
+            Assert.NotNull(mHost.Server.WaitForRequest(110, 1000));
+            Assert.Equal(70UL, Server(p => p.Fish));
+            Assert.Equal(70UL, Global.Bank.Fishs);
+        }
+
+        [Fact]
+        public void DrawWithTooFewFishSendsNothing()
         {
             StartAtMenu(p => p.Fish = 29);
             OpenLottery();
@@ -170,6 +166,67 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void FiveDrawOnTodaysOfferGivesTheOfferedWeaponFirst()
+        {
+            StartAtMenu(p => p.Fish = 1700);
+            CSLottery lottery = OpenLottery();
+            // The offer (138) is asked for when the screen shows; its button turns on inside the offer's day.
+            Assert.True(mHost.FramesUntil(() => lottery.BtnLottery5.GetComponent<UnityEngine.UI.Button>().interactable, 60), "the five-draw offer was not opened");
+            lottery.BtnLottery5.GetComponent<EventTriggerListener>().OnPointerClick();
+            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
+            Assert.NotNull(mHost.Server.WaitForRequest(139, 1000));
+            ulong weapon = Server(p => p.Weapons.Find(w => w.WeaponId == RequestHandlers.FiveDrawWeapon).InstId);
+            Assert.Contains(Global.list_BanWeaponTemp, w => w.instID == weapon);
+            Assert.Equal(20UL, Server(p => p.Fish));
+            Assert.Equal(20UL, Global.Bank.Fishs);
+        }
+
+        // ---- job 17: treasure box ----
+
+        [Fact]
+        public void TreasureBoxOnMenuOpensTodaysFreeBoxAndBooksItsPrize()
+        {
+            StartAtMenu(null);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickTreasureOnMenu2");
+            Assert.NotNull(mHost.Server.WaitForRequest(57, 2000));
+            Assert.True(mHost.FramesUntil(() => CSBtnManager.singleBtnManager.TrTreasureBox.gameObject.activeInHierarchy, 100), "the box was not shown");
+            Assert.Equal(1, Server(p => p.EggsOpened));
+            Assert.Equal(1000UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void TreasureBoxDearerThanTheCoinsHeldIsNotAskedFor()
+        {
+            StartAtMenu(p => { p.Coins = 50; p.EggsOpened = 1; });
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickTreasureOnMenu2");
+            Assert.True(mHost.FramesUntil(() => Live<CSBuyCoin>() != null, 60), "the coin offer was not shown");
+            Assert.Null(mHost.Server.WaitForRequest(57, 200));
+            Assert.Equal(50UL, Global.Bank.Coins);
+            Assert.Equal(1, Server(p => p.EggsOpened));
+        }
+
+        // ---- job 18: shop (game currency) ----
+
+        [Fact]
+        public void CoinsBoughtWithJadeInTheShopLowerJadeAndRaiseCoins()
+        {
+            StartAtMenu(p => p.Jade = 120);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowCoins");
+            mHost.Frames(2);
+            Tap("CSBuyDialog.ClickBuyView0");
+            Tap("CSBuyDialog.ClickConfirmChangeCoin");
+            Assert.NotNull(mHost.Server.WaitForRequest(15, 2000));
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Jades == 70, 100), "the bank did not take the jade");
+            Assert.Equal(70UL, Server(p => p.Jade));
+            // The first exchange at the first tier gives double coins.
+            Assert.Equal(1000UL + 10000, Server(p => p.Coins));
+            Assert.Equal(1000UL + 10000, Global.Bank.Coins);
+        }
+
+        [Fact]
         public void EnergyFilledWithJadeRaisesEnergyOnBothSides()
         {
             StartAtMenu(p => { p.Energy = 2; p.Jade = 30; });
@@ -202,6 +259,19 @@ namespace MobileClient.Tests
             Assert.Equal(1000UL, Global.Bank.Coins);
         }
 
+        // ---- job 19: daily missions ----
+
+        [Fact]
+        public void MissionButtonShowsTodaysMissionFromTheServer()
+        {
+            StartAtMenu(p => p.DailyDistance = 300);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission screen did not show the mission");
+            Assert.NotNull(mHost.Server.WaitForRequest(21, 2000));
+            Assert.Equal(300, (int)Global.CurrentDailyMission.CurrentAmount);
+        }
+
         [Fact]
         public void DailyMissionRewardIsPaidOnceOnly()
         {
@@ -219,52 +289,6 @@ namespace MobileClient.Tests
             Assert.Equal(2, mHost.Server.Received.FindAll(r => r.FuncId == 54).Count);
             Assert.Equal(1500UL, Server(p => p.Coins));
             Assert.Equal(1500UL, Global.Bank.Coins);
-        }
-
-        // ---- job 17: treasure box ----
-
-        [Fact]
-        public void TreasureBoxOnMenuOpensTodaysFreeBoxAndBooksItsPrize()
-        {
-            StartAtMenu(null);
-            UntilButtonsWork();
-            Tap("CSBtnManager.ClickTreasureOnMenu2");
-            Assert.NotNull(mHost.Server.WaitForRequest(57, 2000));
-            Assert.True(mHost.FramesUntil(() => CSBtnManager.singleBtnManager.TrTreasureBox.gameObject.activeInHierarchy, 100), "the box was not shown");
-            Assert.Equal(1, Server(p => p.EggsOpened));
-            Assert.Equal(1000UL, Global.Bank.Coins);
-        }
-
-        // ---- job 18: shop (game currency) ----
-
-        [Fact]
-        public void CoinsBoughtWithJadeInTheShopLowerJadeAndRaiseCoins()
-        {
-            StartAtMenu(p => p.Jade = 120);
-            UntilButtonsWork();
-            Tap("CSBtnManager.ClickShowCoins");
-            mHost.Frames(2);
-            Tap("CSBuyDialog.ClickBuyView0");
-            Tap("CSBuyDialog.ClickConfirmChangeCoin");
-            Assert.NotNull(mHost.Server.WaitForRequest(15, 2000));
-            Assert.True(mHost.FramesUntil(() => Global.Bank.Jades == 70, 100), "the bank did not take the jade");
-            Assert.Equal(70UL, Server(p => p.Jade));
-            // The first exchange at the first tier gives double coins.
-            Assert.Equal(1000UL + 10000, Server(p => p.Coins));
-            Assert.Equal(1000UL + 10000, Global.Bank.Coins);
-        }
-
-        // ---- job 19: daily missions ----
-
-        [Fact]
-        public void MissionButtonShowsTodaysMissionFromTheServer()
-        {
-            StartAtMenu(p => p.DailyDistance = 300);
-            UntilButtonsWork();
-            Tap("CSBtnManager.ClickMission");
-            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission screen did not show the mission");
-            Assert.NotNull(mHost.Server.WaitForRequest(21, 2000));
-            Assert.Equal(300, (int)Global.CurrentDailyMission.CurrentAmount);
         }
     }
 }
