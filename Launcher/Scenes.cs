@@ -88,6 +88,7 @@ namespace Launcher
             { "CSCoin.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
             { "CSNinja.ObjScoreDetail", new[] { typeof(CSScoreDetail) } },
             { "CSNinja.ObjPressRight", new[] { typeof(PackedSprite) } },
+            { "CSSkillNameControl.TrSkillName", new[] { typeof(PackedSprite) } },
             // The ninja's guards: the blade ring after a continue and the shields.
             { "CSNinja.ZhenYuan", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao) } },
             { "CSNinja.protectShield", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
@@ -118,6 +119,12 @@ namespace Launcher
             { "CSFriend_Country.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWarsInterface.SLCountryBest", new[] { typeof(BoxCollider) } },
             { "SLCountryBest/ItemPrefab", new[] { typeof(CSFriend_CountryBest) } },
+            { "CSNinjaWarsInterface.ObjNinjaWarChoose", new[] { typeof(CSNinjaWarsChoose) } },
+            { "CSNinjaWarsInterface.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
+            { "CSBtnManager.ObjNinjaWars", new[] { typeof(CSNinjaWars) } },
+            { "CSNinjaWars.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
+            { "CSNinjaWars.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSNinjaWars.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.ObjNewFriendWindow", new[] { typeof(CSFriendWindow) } },
             { "CSFriendWindow.FriendCharList", new[] { typeof(BoxCollider) } },
             { "FriendCharList/ItemPrefab", new[] { typeof(FriendWindowDetail) } },
@@ -153,7 +160,10 @@ namespace Launcher
             { "CSBtnManager.ObjResume", new[] { typeof(CSOnEnable) } },
             { "CSTutorialHint.ObjFirstPassTutorial", new[] { typeof(CSFirstPassTutorial) } },
             { "CSTutorialHint.ObjTitleExamResult", new[] { typeof(CSTitleExamResult) } },
+            { "CSTutorialHint.ObjRunningProgress", new[] { typeof(CSRunningProgress) } },
             { "CSBtnManager.ObjSchool", new[] { typeof(CSNinjaSchool) } },
+            { "CSNinjaSchool.SLTitleMission", new[] { typeof(BoxCollider) } },
+            { "CSNinjaSchool.SLTutorial", new[] { typeof(BoxCollider) } },
             { "SLTitleMission/ItemPrefab", new[] { typeof(CSTitleMission) } },
             { "SLTutorial/ItemPrefab", new[] { typeof(CSTutorialUnit) } },
         };
@@ -192,6 +202,7 @@ namespace Launcher
             "CCScrollList.ItemPrefab",
             "SLFriendsList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
+            "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
@@ -200,7 +211,7 @@ namespace Launcher
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
-            "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult",
+            "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult", "CSTutorialHint.ObjRunningProgress",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
@@ -253,10 +264,19 @@ namespace Launcher
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
+            { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
+
+        // The weapon skill's name banners hold their animated name (found by name when shown).
+        static void ArrangeNinja(CSNinja ninja)
+        {
+            foreach (GameObject banner in new[] { ninja.ObjSkillName, ninja.ObjSkillNameSkip })
+                if (banner != null && banner.transform.Find("SkillNameAnim") == null)
+                    FillPlaceholders(NewChild("SkillNameAnim", banner.transform).AddComponent<CSSkillNameControl>().gameObject);
+        }
 
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
         static void ArrangeMenu(CSBtnManager menu)
@@ -431,6 +451,9 @@ namespace Launcher
             ninjaObj.AddComponent<Rigidbody>();
             CSNinja ninja = ninjaObj.AddComponent<CSNinja>();
             ninja.csCamera = mainCamera;
+            // The two tracks the ninja runs on: the ground (-32) and, flipped, its underside (-78).
+            ninja.flUpYvalue = -32f;
+            ninja.flDownYvalue = -78f;
 
             GameObject enemyObj = NewChild("EnemyInit", world.transform);
             CSEnemyInit enemyInit = enemyObj.AddComponent<CSEnemyInit>();
@@ -438,6 +461,11 @@ namespace Launcher
             GameObject fixTarget = NewChild("TrFixTarget", cameraObj.transform);
             fixTarget.transform.localPosition = new Vector3(300f, 0f, 0f);
             enemyInit.TrFixTarget = fixTarget.transform;
+            // The run's taps land on a box in front of the camera that covers the screen.
+            GameObject screenArea = NewChild("screenArea", cameraObj.transform);
+            screenArea.tag = "screenArea";
+            screenArea.transform.localPosition = new Vector3(0f, 0f, 100f);
+            screenArea.AddComponent<BoxCollider>().size = new Vector3(4000f, 4000f, 1f);
 
             // The menus and the scene's helpers.
             GameObject ui = NewInactive("UI", null);

@@ -138,6 +138,7 @@ namespace GameServer
             AddRunJobHandlers();
             AddShopJobHandlers();
             AddSocialJobHandlers();
+            AddPvpJobHandlers();
         }
 
         public void Add(int funcId, RequestHandler handler)

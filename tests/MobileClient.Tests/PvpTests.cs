@@ -1,0 +1,290 @@
+using System;
+using System.IO;
+using GameServer;
+using Launcher;
+using UnityEngine;
+using Xunit;
+
+namespace MobileClient.Tests
+{
+    /// <summary>
+    /// The tutorial and the title exams (the school, PassTutorial, PassTitleMission) and the
+    /// real-time PvP match (room, the partner's state every 6 s, the result both scores decide).
+    /// </summary>
+    public class PvpTests : IDisposable
+    {
+        private const int PassTutorial = 14;
+        private const int GetTitleMissionInfo = 50;
+        private const int PassTitleMission = 53;
+        private const int GetPvpRoomInfo = 10003;
+        private const int GetOtherPlayerData = 1000;
+        private const int FinishGame5 = 133;
+        private const int GetRealPvpWaitingInfo = 134;
+
+        private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "pvp-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        private readonly Host mHost;
+        private readonly PlayerRecord mPlayer;
+        private int[,] mJadeWarSessions;
+
+        public PvpTests()
+        {
+            Engine.Reset();
+            Engine.PlayerPrefsPath = mPrefs;
+            mHost = Host.WithStandIn();
+            string device = SystemInfo.deviceUniqueIdentifier.Trim();
+            mPlayer = mHost.Server.Players.Create(0, device, device);
+        }
+
+        public void Dispose()
+        {
+            if (PublicHolder.Instance != null && PublicHolder.Instance.GlobalData != null)
+            {
+                PublicHolder.Instance.GlobalData.DisableServer();
+            }
+            mHost.Dispose();
+            if (mJadeWarSessions != null)
+            {
+                Array.Copy(mJadeWarSessions, RequestHandlers.JadeWarSessions, mJadeWarSessions.Length);
+            }
+            Engine.Reset();
+            File.Delete(mPrefs);
+        }
+
+        private static CSGlobalData Global
+        {
+            get { return PublicHolder.Instance.GlobalData; }
+        }
+
+        private void StartGame()
+        {
+            mHost.Start();
+            Assert.True(mHost.FramesUntil(Host.LoadingWaits, 300));
+            Tap("CSCustomerPolicy.ClickAgreePolicy");
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game", 600));
+            mHost.Frames(2);
+        }
+
+        private void Tap(string target)
+        {
+            string error;
+            Assert.True(mHost.Tap(target, out error), error);
+            mHost.Frames(1);
+        }
+
+        [Fact]
+        public void ANewPlayerRunsTheFirstTutorialAndItsPassIsBooked()
+        {
+            StartGame();
+            // No tutorial passed: the game goes straight into the first tutorial's run.
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
+            Assert.Equal(GameMode.Tutorial, Global.theGameMode);
+            CSNinja ninja = CSNinja.singleNinja;
+            Assert.Equal(0, ninja.SelectedTP.Index);
+            Assert.True(ninja.isFirstPlayGame);
+            mHost.Frames(30);
+
+            // The level's last step (CSNinja.CheckTutorialHint, case 9) shows the result: passed.
+            ninja.csTutorialHint.ShowResult(false);
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSFirstPassTutorial>() != null, 120));
+            Tap("CSFirstPassTutorial.ClickFinishFirstTutorial");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.GameMenu, 300));
+
+            ReceivedRequest pass = mHost.Server.Received.FindLast(r => r.FuncId == PassTutorial && r.Signal == DataFormat.DataSignal.NeedAck);
+            Assert.NotNull(pass);
+            Assert.Equal("0", pass.Cells[1]);
+            Assert.Contains(0, mPlayer.PassedTutorials);
+            Assert.Equal(TutorialState.Passed, Global.Tutorial.ListOfTutorials[0].State);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<CSFirstPassTutorial>());
+        }
+
+        /// <summary>
+        /// A returning player whose title (XiaRen) opens the first title exam; the exams are not set
+        /// up yet (the login tells the client so).
+        /// </summary>
+        private void GiveFirstTitleExam()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.Title = (int)TitleName.XiaRen;
+        }
+
+        /// <summary>Opens the school from the menu and starts the first title exam from its row.</summary>
+        private CSGlobalData.TutorialProperty StartFirstTitleExam()
+        {
+            StartGame();
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickTutorialOnMenu");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSTitleMission>() != null, 120));
+            Assert.NotNull(mHost.Server.WaitForRequest(GetTitleMissionInfo, 0));
+            Assert.True(Global.Tutorial.IsTitleMissionInit);
+            // No exams on the server yet: the client sets them up, one variant of the first exam given (odd tag).
+            Assert.Equal(1, mPlayer.TitleMissions[0] % 2);
+            Assert.Equal(0, mPlayer.TitleMissions[1]);
+            CSGlobalData.TutorialProperty exam = Global.Tutorial.ListOfTitleMission[0];
+            Assert.Equal(TutorialState.NotPassed, exam.State);
+            Assert.Equal(GameMode.Tutorial, Global.theGameMode);
+
+            // The menu's buttons wait a second after the school opens; the exam's row shows its name.
+            mHost.Frames(45);
+            CSTitleMission row = Array.Find(UnityEngine.Object.FindObjectsOfType<CSTitleMission>(), r => r.STTitleMissionName.Text == exam.Name);
+            row.Btn_startTitleMission.Tap();
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
+            Assert.Same(exam, CSNinja.singleNinja.SelectedTP);
+            mHost.Frames(30);
+            return exam;
+        }
+
+        [Fact]
+        public void APassedTitleExamIsBookedByTheServerAndShownPassed()
+        {
+            GiveFirstTitleExam();
+            CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
+
+            // The level's last step shows the result: passed; the bonus is claimed.
+            CSNinja.singleNinja.csTutorialHint.ShowResult(false);
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 120));
+            Tap("CSTutorialHint.ClickAcceptBonus");
+            Assert.True(mHost.FramesUntil(() => exam.State == TutorialState.Passed, 300));
+
+            ReceivedRequest pass = mHost.Server.WaitForRequest(PassTitleMission, 0);
+            Assert.Equal("1", pass.Cells[1]);
+            Assert.Equal(0, mPlayer.TitleMissions[0] % 2);
+            // Back in the school.
+            mHost.Frames(30);
+            Assert.NotNull(CSBtnManager.singleBtnManager.theSchool);
+            Assert.True(CSBtnManager.singleBtnManager.theSchool.activeInHierarchy);
+        }
+
+        [Fact]
+        public void AFailedTitleExamBooksNothing()
+        {
+            GiveFirstTitleExam();
+            CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
+
+            CSNinja.singleNinja.csTutorialHint.ShowResult(true);
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrFail.gameObject.activeInHierarchy, 120));
+            mHost.Frames(30);
+
+            Assert.False(CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy);
+            Assert.Equal(TutorialState.NotPassed, exam.State);
+            Assert.Null(mHost.Server.WaitForRequest(PassTitleMission, 0));
+            Assert.Equal(1, mPlayer.TitleMissions[0] % 2);
+        }
+
+        /// <summary>Another stored player, with the title given (each title step adds health).</summary>
+        private PlayerRecord AddRival(int title)
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                PlayerRecord rival = mHost.Server.Players.Create(0, "rival-device", "rival-device");
+                rival.NickName = "Kage";
+                rival.Title = title;
+                return rival;
+            }
+        }
+
+        /// <summary>The stand-in's jade war is open all day for this test (put back in Dispose).</summary>
+        private void OpenJadeWarAllDay()
+        {
+            mJadeWarSessions = (int[,])RequestHandlers.JadeWarSessions.Clone();
+            RequestHandlers.JadeWarSessions[0, 0] = 0;
+            RequestHandlers.JadeWarSessions[0, 1] = 24;
+        }
+
+        /// <summary>From the menu: the ninja wars, the jade entry, play; runs until the race is on.</summary>
+        private void EnterJadeMatch()
+        {
+            StartGame();
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWarsInterface>() != null, 300));
+            mHost.Frames(30);
+            Tap("CSNinjaWarsInterface.ClickJadeEntry");
+            Assert.Equal(GameMode.RealTimePVP, Global.theGameMode);
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+        }
+
+        /// <summary>Runs until the ninja's health is out, lets him fall, and waits for the end screen's first ask.</summary>
+        private void RunOutAndFall()
+        {
+            // Health runs out at 1 a second.
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 1200));
+            // The engine stand-in has no physics: the dead ninja's fall is placed where gravity takes it.
+            CSNinja.singleNinja.transform.position = new Vector3(CSNinja.singleNinja.transform.position.x, -401f, 0f);
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame5, 0) != null, 100));
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(GetRealPvpWaitingInfo, 0) != null, 300));
+            mHost.Frames(30);
+        }
+
+        private static string EndScreenResult()
+        {
+            NinjaPvpEnd end = UnityEngine.Object.FindObjectOfType<NinjaPvpEnd>();
+            return end.transform.Find("ResultImage").GetComponent<UnityEngine.UI.Image>().sprite.name;
+        }
+
+        [Fact]
+        public void AJadeEntryMatchesARoomRacesTheStoredRivalAndFinishesFirst()
+        {
+            // A returning player with a title (more health than a fresh ninja) and another stored player.
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.Title = 1;
+            PlayerRecord rival = AddRival(0);
+            OpenJadeWarAllDay();
+            EnterJadeMatch();
+
+            // The room: the player, the rival, two machines; the lobby has played and the race is on.
+            ReceivedRequest ask = mHost.Server.WaitForRequest(GetPvpRoomInfo, 0);
+            Assert.Equal(new[] { mPlayer.Id.ToString(), "1", "2", "0" }, ask.Cells);
+            PvpRoom room = mHost.Server.Handlers.PvpRooms[0];
+            Assert.Equal(room.Id, CSBtnManager.singleBtnManager.realTimePVPController.roomID);
+            Assert.Equal(3, Global.playerMap.Count);
+            Assert.False(Global.playerMap[rival.Id].isMachine);
+            PvpSeat rivalSeat = room.Seats.Find(s => s.Id == rival.Id);
+
+            // Every 6 s the player reports his health and the rival runs on to the report's time.
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 1200));
+            int reports = mHost.Server.Received.FindAll(r => r.FuncId == GetOtherPlayerData).Count;
+            Assert.True(reports >= 4);
+            Assert.Equal((reports - 1) * RequestHandlers.PvpReportSeconds, (int)rivalSeat.RaceTime);
+            RunOutAndFall();
+
+            // The rival ran out of health (he lasted its seconds); the player lasted longest (his
+            // title's health): first of the four, and the end screen shows the race over.
+            ReceivedRequest finish = mHost.Server.WaitForRequest(FinishGame5, 0);
+            PvpSeat mine = room.Seats.Find(s => s.Id == mPlayer.Id);
+            Assert.True(rivalSeat.Finished);
+            Assert.Equal((int)rivalSeat.MaxHp, rivalSeat.Time);
+            Assert.Equal(finish.Records[0][112], mine.Time.ToString());
+            Assert.True(mine.Time > rivalSeat.Time);
+            Assert.Equal(1, mine.Rank);
+            Assert.Equal("End", EndScreenResult());
+            NinjaPvpEnd end = UnityEngine.Object.FindObjectOfType<NinjaPvpEnd>();
+            Assert.NotNull(Array.Find(end.GetComponentsInChildren<RealPvpRoleInfo>(true), r => r.PlayerId == mPlayer.Id));
+        }
+
+        [Fact]
+        public void ARivalWhoLastsLongerWinsAndTheEndScreenWaitsForHim()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            PlayerRecord rival = AddRival(3);
+            OpenJadeWarAllDay();
+            EnterJadeMatch();
+            RunOutAndFall();
+
+            // Still running when the player is out: the end screen shows the race going on and asks again.
+            PvpRoom room = mHost.Server.Handlers.PvpRooms[0];
+            PvpSeat rivalSeat = room.Seats.Find(s => s.Id == rival.Id);
+            PvpSeat mine = room.Seats.Find(s => s.Id == mPlayer.Id);
+            Assert.False(rivalSeat.Finished);
+            Assert.Equal("NoEnd", EndScreenResult());
+            Assert.True(mHost.FramesUntil(() => rivalSeat.Finished, 400));
+            mHost.Frames(30);
+
+            Assert.True(rivalSeat.Time > mine.Time);
+            Assert.Equal(1, rivalSeat.Rank);
+            Assert.Equal(2, mine.Rank);
+            Assert.Equal("End", EndScreenResult());
+        }
+    }
+}
