@@ -840,7 +840,7 @@ public class CSCharacterControl : MonoBehaviour
 						
 						if(int.TryParse( tab.Value[0][3],out _result ))
 						{
-							PublicHolder.Instance.GlobalData.Treasure.Reset( (TreasureName)_result, tab.Value[0][3]);
+							PublicHolder.Instance.GlobalData.Treasure.Reset( (TreasureName)_result, tab.Value[0][4]);
 						}	
 					}
 					ShowUpDressWithSkinIndex(iCurrentNinjaShow,(byte)iCurrentNinjaSkin);
