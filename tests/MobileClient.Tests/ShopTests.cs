@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using GameServer;
 using Launcher;
@@ -181,6 +182,34 @@ namespace MobileClient.Tests
             Assert.Equal(20UL, Global.Bank.Fishs);
         }
 
+        [Fact]
+        public void TenDrawBooksEveryWeaponPrizeOnBothSides()
+        {
+            StartAtMenu(p => p.Fish = 300);
+            OpenLottery();
+            Tap("CSLottery.Click10LotteryBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
+            Assert.NotNull(mHost.Server.WaitForRequest(111, 1000));
+            Assert.Equal(2UL, Server(p => p.Fish));
+            Assert.Equal(2UL, Global.Bank.Fishs);
+            Assert.Equal(Server(p => p.Weapons.Count), Global.list_BanWeaponTemp.Count);
+        }
+
+        [Fact]
+        public void ExchangeWithNoneLeftTodayIsRefusedAndNothingIsBooked()
+        {
+            StartAtMenu(p => { p.Fish = 25; p.ExchangeDay = DateTime.Today; p.ExchangesToday[101] = 5; });
+            CSLottery lottery = OpenLottery();
+            Assert.Equal("0", lottery.STLeftTimes[0].Text);
+            Tap("CSLottery.ClickExchangeItemBtn1");
+            mHost.Frames(30);
+            Assert.NotNull(mHost.Server.WaitForRequest(116, 1000));
+            Assert.Equal(25UL, Server(p => p.Fish));
+            Assert.Equal(0, Server(p => p.ItemAmount(101)));
+            Assert.Equal(25UL, Global.Bank.Fishs);
+            Assert.Equal(0, Global.Treasure.TreasureAmount(TreasureName.OpenRush));
+        }
+
         // ---- job 17: treasure box ----
 
         [Fact]
@@ -193,6 +222,18 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => CSBtnManager.singleBtnManager.TrTreasureBox.gameObject.activeInHierarchy, 100), "the box was not shown");
             Assert.Equal(1, Server(p => p.EggsOpened));
             Assert.Equal(1000UL, Global.Bank.Coins);
+
+            // Opening and closing the box books the prize as the server holds it, and the next box has its price.
+            Tap("CSBtnManager.ClickOpenBox2");
+            mHost.Frames(15);
+            Tap("CSBtnManager.ClickCloseTreasureBox2");
+            mHost.Frames(5);
+            Assert.Equal(1, (int)Global.BuyOpenItemIndex);
+            Assert.Equal(Server(p => p.Jade), Global.Bank.Jades);
+            foreach (KeyValuePair<int, int> item in Server(p => new Dictionary<int, int>(p.Items)))
+            {
+                Assert.Equal(item.Value, Global.Treasure.TreasureAmount((TreasureName)item.Key));
+            }
         }
 
         [Fact]
