@@ -10,7 +10,7 @@ namespace MobileClient.Tests
 {
     /// <summary>
     /// Jobs 16-19 from the start: the fish lottery and exchange, the treasure box, the shop paid in
-    /// game currency, and the daily missions and cards. Each test starts the game as the Launcher
+    /// game currency, and the daily missions with the activities. Each test starts the game as the Launcher
     /// does, for a returning player (tutorial passed) the stand-in already holds, taps the menu
     /// button and checks the game's state against the stand-in's.
     /// </summary>
@@ -300,6 +300,21 @@ namespace MobileClient.Tests
             Assert.Equal(1000UL, Global.Bank.Coins);
         }
 
+        [Fact]
+        public void EnergyFillWithTooLittleJadeSendsNothing()
+        {
+            StartAtMenu(p => { p.Energy = 2; p.Jade = 19; });
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowSoul");
+            Assert.True(mHost.FramesUntil(() => Live<CSEnergyControl>() != null, 30), "the energy dialog did not open");
+            mHost.Frames(2);
+            Tap("CSEnergyControl.ClickFunTuanBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSBuyCoin>() != null, 60), "the buy-jade offer was not shown");
+            Assert.Null(mHost.Server.WaitForRequest(62, 200));
+            Assert.Equal(2, (int)Global.Energy.Energy);
+            Assert.Equal(19UL, Global.Bank.Jades);
+        }
+
         // ---- job 19: daily missions ----
 
         [Fact]
@@ -330,6 +345,21 @@ namespace MobileClient.Tests
             Assert.Equal(2, mHost.Server.Received.FindAll(r => r.FuncId == 54).Count);
             Assert.Equal(1500UL, Server(p => p.Coins));
             Assert.Equal(1500UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void AfterADrawTheMissionButtonReadsTheActivitiesAgain()
+        {
+            StartAtMenu(p => p.Fish = 30);
+            OpenLottery();
+            Tap("CSLottery.ClickLotteryBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
+            UntilButtonsWork();
+            Tap("CSLottery.ClickCloseLotteryInterface");
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission screen did not open");
+            Assert.Equal(2, mHost.Server.Received.FindAll(r => r.FuncId == 74).Count);
         }
     }
 }
