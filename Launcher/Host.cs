@@ -55,8 +55,14 @@ namespace Launcher
         /// <summary>Registers the scenes and loads "Loading", as the player does on launch.</summary>
         public void Start()
         {
+            Start("Loading");
+        }
+
+        /// <summary>Registers the scenes and loads the one named (the editors' scene, as a developer opens it).</summary>
+        public void Start(string scene)
+        {
             Scenes.Register();
-            Engine.LoadLevelNow("Loading");
+            Engine.LoadLevelNow(scene);
         }
 
         public void Frames(int n)
@@ -109,6 +115,13 @@ namespace Launcher
                         method = m;
                         break;
                     }
+            // A Unity UI button of the component (NinjaEditorMain.group): the click reaches its listeners.
+            FieldInfo button = component.GetType().GetField(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (method == null && button != null && button.GetValue(component) is UnityEngine.UI.Button)
+            {
+                ((UnityEngine.UI.Button)button.GetValue(component)).onClick.Invoke();
+                return true;
+            }
             if (method == null)
             {
                 error = typeName + " has no method " + methodName + "()";

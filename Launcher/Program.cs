@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Launcher
 {
     /// <summary>
-    /// dotnet run --project Launcher -- [--server host:port] [--pay URL] [--script FILE]
+    /// dotnet run --project Launcher -- [--server host:port] [--pay URL] [--script FILE] [--scene NinjaEditor]
     /// Starts the game-server stand-in on free loopback ports (unless --server names one), loads
     /// "Loading", runs frames until the game has reached the "Game" scene (or the loading stops),
     /// then reads commands from the script or stdin: tap Component.Method, frames N, screen, quit.
@@ -21,14 +21,16 @@ namespace Launcher
             string server = null;
             string payUrl = null;
             string script = null;
+            string scene = "Loading";
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--server" && i + 1 < args.Length) server = args[++i];
                 else if (args[i] == "--pay" && i + 1 < args.Length) payUrl = args[++i];
                 else if (args[i] == "--script" && i + 1 < args.Length) script = args[++i];
+                else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
                 else
                 {
-                    Console.Error.WriteLine("usage: Launcher [--server host:port] [--pay URL] [--script FILE]");
+                    Console.Error.WriteLine("usage: Launcher [--server host:port] [--pay URL] [--script FILE] [--scene NinjaEditor]");
                     return 2;
                 }
             }
@@ -55,14 +57,15 @@ namespace Launcher
 
             using (host)
             {
-                host.Start();
-                Console.WriteLine("[host] scene Loading");
-                bool started = host.FramesUntil(() => Engine.LoadedLevel == "Game" || Host.LoadingWaits(), StartFrames)
+                host.Start(scene);
+                Console.WriteLine("[host] scene " + scene);
+                // Another scene (the editors') waits for the user's commands from its first frame.
+                bool started = scene != "Loading" || host.FramesUntil(() => Engine.LoadedLevel == "Game" || Host.LoadingWaits(), StartFrames)
                     && Engine.LoadedLevel == "Game";
                 // The scene's Start calls run on the next frame; a second lets their first replies in.
                 if (started) host.Frames(30);
                 Console.WriteLine(started
-                    ? "[host] scene Game after " + host.FramesRun + " frames; " + Host.PlayerLine()
+                    ? "[host] scene " + Engine.LoadedLevel + " after " + host.FramesRun + " frames; " + Host.PlayerLine()
                     : "[host] scene " + Engine.LoadedLevel + " after " + host.FramesRun + " frames, " + (Host.LoadingWaits() ? "showing " + Host.LoadingNotice() : "still loading") + " (type 'screen' to see it)");
 
                 TextReader input = script != null ? new StreamReader(script) : Console.In;

@@ -54,6 +54,13 @@ namespace Launcher
             { "BanWeaponUpgradeScroll.prefab_Cube", new[] { typeof(BanWeaponIcon) } },
             { "BanWeaponUpgrade.prefab_BigIcon", new[] { typeof(BanWeaponIcon) } },
             { "BanWeaponUpgrade.go_BtnUpgrade", new[] { typeof(BoxCollider) } },
+            { "CSCharacterWeapon.TrStars", new[] { typeof(CSWeaponStars) } },
+            { "CSCharacterWeapon.SLWeaponList", new[] { typeof(BoxCollider) } },
+            { "SLWeaponList/ItemPrefab", new[] { typeof(CSCharacterWeaponCell) } },
+            { "CSCharacterWeaponCell.TrStars", new[] { typeof(CSWeaponStars) } },
+            { "CSDragonControl.ObjReward", new[] { typeof(CSRewardDialog) } },
+            { "CSRewardDialog.ObjRewardTreasure", new[] { typeof(CSRewardTreasure) } },
+            { "CSRewardDialog.ObjRewardWeapon", new[] { typeof(CSRewardWeapon) } },
             { "BanUIController.prefab_WeaponSystem", new[] { typeof(BanWeaponSystem) } },
             { "BanUIController.prefab_WeaponUpgrade", new[] { typeof(BanWeaponUpgrade) } },
             { "BanUIController.prefab_WeaponEvolute", new[] { typeof(BanWeaponEvolute) } },
@@ -89,6 +96,9 @@ namespace Launcher
             { "CSNinja.ObjScoreDetail", new[] { typeof(CSScoreDetail) } },
             { "CSNinja.ObjPressRight", new[] { typeof(PackedSprite) } },
             { "CSSkillNameControl.TrSkillName", new[] { typeof(PackedSprite) } },
+            // The dragon's ride through the clouds between two scenes.
+            { "CSNinja.ObjCloud", new[] { typeof(CSCloudControl), typeof(CSOnEnable) } },
+            { "CSCloudControl.ObjCloud", new[] { typeof(CSCloudMove) } },
             // The ninja's guards: the blade ring after a continue and the shields.
             { "CSNinja.ZhenYuan", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao) } },
             { "CSNinja.protectShield", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
@@ -122,6 +132,10 @@ namespace Launcher
             { "CSNinjaWarsInterface.ObjNinjaWarChoose", new[] { typeof(CSNinjaWarsChoose) } },
             { "CSNinjaWarsInterface.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
             { "CSBtnManager.ObjNinjaWars", new[] { typeof(CSNinjaWars) } },
+            { "CSBtnManager.ObjNinjawarRankRewardTable", new[] { typeof(RankRewardTable) } },
+            { "CSNinjaWarsInterface.ObjNinjaWarResult", new[] { typeof(NinjaWarResult) } },
+            { "NinjaWarResult.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "NinjaWarResult.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWars.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
             { "CSNinjaWars.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWars.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
@@ -177,6 +191,7 @@ namespace Launcher
             "CSBtnManager.theObjCharacter",
             "CSBtnManager.theObjDragon",
             "CSBtnManager.TheNinjaWarsInterface",
+            "CSNinjaWarsInterface.TheNinjaWarHistory",
             "CSBtnManager.theDailyMission",
             "CSBtnManager.TheLotteryInterface",
             "CSBtnManager.theBuyEnergy",
@@ -198,11 +213,12 @@ namespace Launcher
         public static readonly HashSet<string> Prefabs = new HashSet<string>
         {
             "CSBtnManager.ObjMessage",
-            "CSMsgControl.ObjReward",
+            "CSMsgControl.ObjReward", "CSDragonControl.ObjReward", "CSRewardDialog.ObjRewardTreasure", "CSRewardDialog.ObjRewardWeapon",
             "CCScrollList.ItemPrefab",
-            "SLFriendsList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
+            "CSCharacterControl.ObjCharacterWeapon", "SLFriendsList/ItemPrefab", "SLWeaponList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
+            "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
@@ -246,6 +262,8 @@ namespace Launcher
             // One per seat of the room.
             { "PvPUIController.playerInfo", 4 },
             { "CSNinja.CCOpenItems", 7 },
+            // The group editor's placed elements: none until the user places some.
+            { "GroupEditor.allItems", 0 },
         };
 
         /// <summary>
@@ -259,6 +277,8 @@ namespace Launcher
             // A weapon panel's scroll list is shown with it (not a screen waiting to open).
             { typeof(BanWeaponSystemScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
             { typeof(BanWeaponUpgradeScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
+            // The weapon list inside the character panel's weapon screen is wired from the list down (its rows are a prefab).
+            { typeof(CSCharacterWeapon), c => ShownList(((CSCharacterWeapon)c).SLWeaponList) },
             // The material screen's row and result panel are prefabs saved with their own labels, images and buttons, wired in full.
             { typeof(ExchangeFishByMaterial), c => FillPlaceholders(((ExchangeFishByMaterial)c).childItem, ((ExchangeFishByMaterial)c).ObjExchangeResult) },
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
@@ -341,6 +361,7 @@ namespace Launcher
         {
             Engine.RegisterScene("Loading", BuildLoading);
             Engine.RegisterScene("Game", BuildGame);
+            Engine.RegisterScene(EditorScene, BuildEditor);
             // The weapon panels' owner is a prefab the code loads from Resources.
             Engine.RegisterPrefab("Ban/BanUIController", root =>
             {
@@ -392,6 +413,17 @@ namespace Launcher
                 Part(root, "LvText", typeof(UnityEngine.UI.Text));
                 Part(root, "ScoreText", typeof(UnityEngine.UI.Text));
                 root.AddComponent<PvpRankRenderer>();
+            });
+            // The ninja-war history and its rows (read by path).
+            Engine.RegisterPrefab("RealPvp/NinjaPVPHistory", root => FillPlaceholders(root.AddComponent<NinjaPVPHistory>().gameObject));
+            Engine.RegisterPrefab("RealPvp/WarHistoryDetail", root =>
+            {
+                foreach (string image in new[] { "PS_head", "Title", "Copper", "Fish" })
+                    Part(root, image, typeof(UnityEngine.UI.Image));
+                foreach (string label in new[] { "CopperText", "CupText", "FishText", "NumberText", "STMyname" })
+                    Part(root, label, typeof(UnityEngine.UI.Text));
+                Part(root, "Cup", typeof(UnityEngine.UI.RawImage));
+                root.AddComponent<WarHistoryDetail>();
             });
             // The coin magnet's ring, loaded on first use: it follows the ninja.
             Engine.RegisterPrefab("12CoinFollow", root => root.AddComponent<CSFollowPos>());
@@ -457,6 +489,8 @@ namespace Launcher
 
             GameObject enemyObj = NewChild("EnemyInit", world.transform);
             CSEnemyInit enemyInit = enemyObj.AddComponent<CSEnemyInit>();
+            // The editors' build ticks isInitSingle: its run plays the group the group editor saved.
+            enemyInit.isInitSingle = EditorBuild;
             // The run's things are placed from an anchor off the screen's right edge that moves with the camera.
             GameObject fixTarget = NewChild("TrFixTarget", cameraObj.transform);
             fixTarget.transform.localPosition = new Vector3(300f, 0f, 0f);
@@ -490,6 +524,33 @@ namespace Launcher
                 root.SetActive(true);
         }
 
+        // ---- the editors ----
+
+        /// <summary>The editors' scene (the build that opens in it tests what they save).</summary>
+        public const string EditorScene = "NinjaEditor";
+        public bool EditorBuild;
+
+        /// <summary>
+        /// NinjaEditorMain's menu over the three panels it switches between: the group editor (with
+        /// its element settings panel), the level editor and the game editor.
+        /// </summary>
+        public void BuildEditor()
+        {
+            EditorBuild = true;
+            GameObject canvas = NewInactive(EditorScene, null);
+            NinjaEditorMain menu = canvas.AddComponent<NinjaEditorMain>();
+            menu.main = NewChild("Main", canvas.transform);
+            menu.grp = NewInactive("GroupEditor", canvas.transform);
+            menu.grp.AddComponent<GroupEditor>();
+            NewInactive("ElementPar", menu.grp.transform).AddComponent<CSElementPar>();
+            menu.lev = NewInactive("LevelEditor", canvas.transform);
+            menu.lev.AddComponent<LevelEditor>();
+            menu.gam = NewInactive("GameEditor", canvas.transform);
+            menu.gam.AddComponent<NinjaGameEditor>();
+            FillPlaceholders(canvas);
+            canvas.SetActive(true);
+        }
+
         // ---- wiring ----
 
         static GameObject NewChild(string name, Transform parent)
@@ -511,6 +572,13 @@ namespace Launcher
             foreach (Type c in components)
                 at.gameObject.AddComponent(c);
             return at.gameObject;
+        }
+
+        // A list shown with its screen, wired from the list down.
+        static void ShownList(CCScrollList list)
+        {
+            FillPlaceholders(list.gameObject);
+            list.gameObject.SetActive(true);
         }
 
         // A prefab of one of the game's screens: an inactive object with the screen, its fields wired.
