@@ -16,6 +16,7 @@ namespace MobileClient.Tests
     {
         private const int StartGame2 = 102;
         private const int FinishGame4 = 90;
+        private const int PayContinueFee = 65;
 
         private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "run-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         private readonly Host mHost;
@@ -25,6 +26,12 @@ namespace MobileClient.Tests
         {
             Engine.Reset();
             Engine.PlayerPrefsPath = mPrefs;
+            // The run's flags are statics the game sets as it plays; a fresh launch starts with them clear.
+            CSNinja.isChangingBG = false;
+            CSNinja.isOpenRush = false;
+            CSNinja.isTutorialNotControl = false;
+            CSNinja.isFreeMove = false;
+            CSNinja.iTryTutorialNum = 0;
             mHost = Host.WithStandIn();
             // A returning guest of this device who has passed the first tutorial: the game opens on the menu.
             string device = SystemInfo.deviceUniqueIdentifier.Trim();
@@ -166,6 +173,225 @@ namespace MobileClient.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(GameState.Gaming, Global.theGameState);
             Assert.Null(mHost.Server.WaitForRequest(FinishGame4, 0));
+        }
+
+        [Fact]
+        public void MagnetBallDrawsTheLevelsCoinsInWhileTheRunGainsDistanceAndScore()
+        {
+            PlayFromMenu();
+            mHost.Frames(30);
+            CSNinja ninja = CSNinja.singleNinja;
+            int picked = ninja.CoinCount;
+            float coins = ninja.CoinNum;
+            float distance = ninja.flDistance;
+            float score = ninja.Score_Total;
+
+            Meet("item_autoCoin");
+            Assert.True(Global.isAutoGetCoin);
+            mHost.Frames(120);
+
+            Assert.True(ninja.CoinCount > picked);
+            Assert.True(ninja.CoinNum > coins);
+            Assert.True(ninja.flDistance > distance);
+            Assert.True(ninja.Score_Total > score);
+        }
+
+        [Fact]
+        public void ACoinPaysAQuarterAndThirtyPointsLessDuringTheSceneChangeAndTheRunKeepsItMasked()
+        {
+            PlayFromMenu();
+            CSNinja ninja = CSNinja.singleNinja;
+            float coins = ninja.CoinNum;
+            int score = (int)ninja.Score_Total;
+
+            // What a coin trail does when it reaches the ninja.
+            ninja.CoinSupplySkill(3);
+            Assert.Equal(coins + 0.75f, ninja.CoinNum, 2);
+            Assert.InRange((int)ninja.Score_Total - score, 89, 90);
+
+            CSNinja.isChangingBG = true;
+            try
+            {
+                ninja.CoinSupplySkill(1);
+            }
+            finally
+            {
+                CSNinja.isChangingBG = false;
+            }
+            Assert.Equal(coins + 0.83f, ninja.CoinNum, 2);
+
+            // The run's values are held masked: floats offset by the session's float secretor, ints XORed with its int secretor.
+            const System.Reflection.BindingFlags field = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            float rawCoins = (float)typeof(CSNinja).GetField("mCoinNum", field).GetValue(ninja);
+            int rawCount = (int)typeof(CSNinja).GetField("mCoinTotalNum", field).GetValue(ninja);
+            Assert.NotEqual(0f, Global.myfloatSecretor);
+            Assert.Equal(ninja.CoinNum - Global.myfloatSecretor, rawCoins, 2);
+            Assert.Equal(ninja.CoinTotalNum ^ Global.myintSecretor, rawCount);
+            Assert.NotEqual(ninja.CoinTotalNum, rawCount);
+        }
+
+        /// <summary>A finger put down on the screen for one frame, then lifted.</summary>
+        private void Touch(float x, float y)
+        {
+            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = new Vector2(x, y), phase = TouchPhase.Began, tapCount = 1 });
+            mHost.Frames(1);
+            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = new Vector2(x, y), phase = TouchPhase.Ended, tapCount = 1 });
+            mHost.Frames(1);
+            Engine.SetTouches();
+        }
+
+        [Fact]
+        public void ATouchOnTheRightHalfJumpsAndOnTheLeftHalfFlipsToTheOtherSide()
+        {
+            PlayFromMenu();
+            mHost.Frames(60);
+            Transform ninja = CSNinja.singleNinja.transform;
+            float ground = ninja.position.y;
+
+            Assert.Equal(CSNinja.singleNinja.flUpYvalue, ground);
+
+            Touch(Screen.width * 0.75f, Screen.height * 0.5f);
+            mHost.Frames(5);
+            Assert.True(ninja.position.y > ground);
+            Assert.True(mHost.FramesUntil(() => ninja.position.y == ground, 120));
+
+            Touch(Screen.width * 0.25f, Screen.height * 0.5f);
+            mHost.Frames(30);
+            Assert.True(ninja.position.y < ground);
+        }
+
+        [Fact]
+        public void AFullGaugeFiresTheWeaponSkillOfTheHeldSword()
+        {
+            PlayFromMenu();
+            mHost.Frames(30);
+            CSNinja ninja = CSNinja.singleNinja;
+            // Each collected coin charges the gauge.
+            for (int i = 0; i < 100 && !Global.isSkillReady; i++)
+            {
+                ninja.CoinSupplySkill(1);
+            }
+            Assert.True(Global.isSkillReady);
+
+            Tap("CSBtnManager.ClickWeaponAttack");
+            Assert.False(Global.isSkillReady);
+            Assert.True(ninja.inWeaponTime);
+            // The skill intro slows the game; the default sword's skill (the blade ring) follows.
+            Assert.Equal(0.1f, Time.timeScale);
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSBlade_WuMingDao>() != null, 120));
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void APreRunItemBoughtOnTheMenuIsUsedAtTheStartOfTheRun()
+        {
+            StartAtMenu();
+            ulong coins = mPlayer.Coins;
+
+            Tap("CSNinja.ClickOpenItem0");
+            Assert.True(mHost.FramesUntil(() => Global.Treasure.TreasureAmount(TreasureName.OpenRush) == 1, 60));
+            Assert.Equal(coins - (ulong)RequestHandlers.OpenItemPrices[0], mPlayer.Coins);
+            Assert.Equal(mPlayer.Coins, Global.Bank.Coins);
+
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+            Assert.True(CSNinja.isOpenRush);
+            Assert.Equal(0, Global.Treasure.TreasureAmount(TreasureName.OpenRush));
+        }
+
+        [Fact]
+        public void TheHornsCountdownRunOutCarriesTheNinjaOnItsDragonToTheNextScene()
+        {
+            PlayFromMenu();
+            CSNinja ninja = CSNinja.singleNinja;
+            // The level's horn (its "-2@300" segment), shortened to 5 of distance as a level may set it.
+            CSI_horn horn = null;
+            Assert.True(mHost.FramesUntil(() => (horn = UnityEngine.Object.FindObjectOfType<CSI_horn>()) != null, 300));
+            horn.Distance = 5;
+
+            // It flies into the ninja, the dragon's countdown runs out and the dragon carries the ninja off.
+            Assert.True(mHost.FramesUntil(() => ninja.theHornCD != null, 300));
+            Assert.True(mHost.FramesUntil(() => CSNinja.isChangingBG, 300));
+            Assert.True(ninja.TrDragon.gameObject.activeSelf);
+            Assert.Equal(ninja.transform, ninja.TrDragon.parent);
+            Assert.True(mHost.FramesUntil(() => !CSNinja.isChangingBG, 1800));
+            Assert.Equal(GameState.Gaming, Global.theGameState);
+        }
+
+        /// <summary>
+        /// A title exam from the school (the exam's continues are paid through the server): the
+        /// player holds a second ninja and the title (ZhongRen) that offers a continue by it.
+        /// </summary>
+        private void DieInATitleExam(ulong jade)
+        {
+            mPlayer.Title = (int)TitleName.ZhongRen;
+            mPlayer.Ninjas[1].Level = 1;
+            mPlayer.Jade = jade;
+            StartAtMenu();
+            Tap("CSBtnManager.ClickTutorialOnMenu");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSTitleMission>() != null, 120));
+            mHost.Frames(45);
+            CSGlobalData.TutorialProperty exam = Global.Tutorial.ListOfTitleMission[0];
+            Array.Find(UnityEngine.Object.FindObjectsOfType<CSTitleMission>(), r => r.STTitleMissionName.Text == exam.Name).Btn_startTitleMission.Tap();
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
+            Assert.False(Global.Tutorial.CheckIfTutorial());
+            mHost.Frames(30);
+
+            Meet("enemy_saw");
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.theContinueBoard != null, 120));
+            Tap("CSContinueNinjaLogic.ClickCtuCharacter0");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(PayContinueFee, 0) != null, 60));
+            mHost.Frames(10);
+        }
+
+        [Fact]
+        public void AnExamContinueThatTheServerChargesGoesOn()
+        {
+            DieInATitleExam(20);
+
+            Assert.Equal(GameState.Gaming, Global.theGameState);
+            Assert.False(CSNinja.singleNinja.isDying);
+            // The first paid continue of an exam is the second of the run, at the first jade price.
+            Assert.Equal((ulong)(20 - RequestHandlers.ContinueJade[0]), mPlayer.Jade);
+            Assert.Equal(mPlayer.Jade, Global.Bank.Jades);
+        }
+
+        [Fact]
+        public void AnExamContinueThatTheServerRefusesKeepsTheBoardOpen()
+        {
+            DieInATitleExam(1);
+
+            Assert.Equal(1UL, mPlayer.Jade);
+            Assert.True(CSNinja.singleNinja.isDying);
+            Assert.NotNull(CSNinja.singleNinja.theContinueBoard);
+            Assert.False(CSNinja.singleNinja.isContinueForCoin);
+        }
+
+        [Fact]
+        public void ASpeedRunPlaysTheSpeedLevelsAtTheirRateAndShowsHalfTheScore()
+        {
+            // Speed mode opens at a total best score of 500000.
+            mPlayer.TotalBestScore = 600000;
+            StartAtMenu();
+            // The first visit shows the mode's opening screen; the next one enters it.
+            Tap("CSBtnManager.ClickWindNextBtn");
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickWindNextBtn");
+            Assert.Equal(PlayGameMode.Speed, Global.playGameMode);
+            // The mode buttons hold the menu for half a second.
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+            mHost.Frames(60);
+
+            // Either speed game's first level (5 or 6) starts by setting its move rate ("-1@2.5", "-1@3").
+            Assert.Contains(Global.flmoveRate, new[] { 2.5f, 3f });
+            CSNinja ninja = CSNinja.singleNinja;
+            Assert.True(mHost.FramesUntil(() => Time.frameCount % 5 == 1, 5));
+            int shown = int.Parse(ninja.STScore.Text);
+            Assert.True(shown > 0);
+            // The label is set every fifth frame; the score has run on a frame since.
+            Assert.InRange(shown, (int)(ninja.Score_Total * 0.5f) - 60, (int)(ninja.Score_Total * 0.5f));
         }
     }
 }
