@@ -19,6 +19,10 @@ namespace MobileClient.Tests
         private const int UnlockNinja = 89;
         private const int GetDragonFeedInfo = 76;
         private const int FeedDragon = 77;
+        private const int GetDragonFeedReward = 78;
+        private const int OperateDragon = 96;
+        private const int StrengthenWeapon = 106;
+        private const int SelectWeapon = 108;
 
         private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "gear-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         private readonly Host mHost;
@@ -134,6 +138,149 @@ namespace MobileClient.Tests
             Assert.Equal(RequestHandlers.DragonFeedsPerDay - 1, black.FeedNum);
             Assert.True(mPlayer.Dragons[0].HasFeed);
             Assert.True(black.TimeToGetReward > DateTime.Now);
+        }
+
+        [Fact]
+        public void StrengtheningAWeaponEatsTheChosenOneAndRaisesItsExpOnBothSides()
+        {
+            WeaponRecord held = mPlayer.Weapons[0];
+            // A spare one-star weapon no ninja holds, to be eaten.
+            WeaponRecord spare = new WeaponRecord { InstId = 2, EquipRole = RequestHandlers.NoHolder, WeaponId = 501, Level = 1 };
+            mPlayer.Weapons.Add(spare);
+            StartAtMenu();
+
+            Tap("CSBtnManager.ClickNewWeapon");
+            Assert.True(FramesUntil(() => Host.FindLive("BanWeaponSystem") != null && ((BanWeaponSystem)Host.FindLive("BanWeaponSystem")).list_Weapon.Count == 2));
+            Tap("BanWeaponSystem.BtnUpgrade");
+            BanWeaponUpgrade upgrade = null;
+            Assert.True(FramesUntil(() => (upgrade = (BanWeaponUpgrade)Host.FindLive("BanWeaponUpgrade")) != null && upgrade.list_Weapon.Count == 1));
+            // The upgrade panel's scroll lists the spare weapon; a tap on its icon chooses it.
+            upgrade.OnTap(0);
+            Assert.Single(upgrade.list_Material);
+            Tap("BanWeaponUpgrade.BtnUpgrade");
+
+            ReceivedRequest strengthen = mHost.Server.WaitForRequest(StrengthenWeapon, 2000);
+            Assert.NotNull(strengthen);
+            Assert.Equal(new[] { held.InstId.ToString(), "1", spare.InstId.ToString() }, new[] { strengthen.Cells[1], strengthen.Cells[2], strengthen.Cells[3] });
+            BanWeaponTemp weapon = Global.list_BanWeaponTemp.Find(w => w.instID == held.InstId);
+            Assert.True(FramesUntil(() => weapon.curExp > 0));
+            Assert.True(held.Exp > 0);
+            Assert.Equal(held.Exp, weapon.curExp);
+            Assert.Equal(held.Level, weapon.curLevel);
+            // The eaten weapon is gone on both sides and the strengthening cost 100 coins.
+            Assert.Null(mPlayer.FindWeapon(spare.InstId));
+            Assert.DoesNotContain(Global.list_BanWeaponTemp, w => w.instID == spare.InstId);
+            Assert.Equal(900UL, mPlayer.Coins);
+            Assert.Equal(900UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void EquippingAWeaponFromTheCharacterPanelPutsItInTheNinjasHandOnBothSides()
+        {
+            WeaponRecord held = mPlayer.Weapons[0];
+            WeaponRecord spare = new WeaponRecord { InstId = 2, EquipRole = RequestHandlers.NoHolder, WeaponId = 502, Level = 3, Exp = 10 };
+            mPlayer.Weapons.Add(spare);
+            StartAtMenu();
+
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(10);
+            Tap("CSCharacterControl.ClickChangeWeapon");
+            Assert.NotNull(Host.FindLive("CSCharacterWeapon"));
+            // A tap on the spare weapon's cell in the list shows it; the equip button puts it on.
+            CSBtnManager.singleBtnManager.ShowWeaponInfo(Global.GetBanWeaponTempByInstID(spare.InstId).ToBanWeapon());
+            Tap("CSCharacterWeapon.ClickEquipWeapon");
+
+            ReceivedRequest select = mHost.Server.WaitForRequest(SelectWeapon, 2000);
+            Assert.NotNull(select);
+            Assert.Equal(new[] { "0", held.InstId.ToString(), spare.InstId.ToString() }, new[] { select.Cells[1], select.Cells[2], select.Cells[3] });
+            BanWeaponTemp spareInGame = Global.GetBanWeaponTempByInstID(spare.InstId);
+            Assert.True(FramesUntil(() => spareInGame.owner == 0));
+            Assert.Equal(spare.InstId, mPlayer.Ninjas[0].WeaponInstId);
+            Assert.Equal(0, spare.EquipRole);
+            Assert.Equal(RequestHandlers.NoHolder, held.EquipRole);
+            Assert.Equal(spare.InstId, Global.NinjaList[0].WeaponInstID);
+            Assert.Equal(127, Global.GetBanWeaponTempByInstID(held.InstId).owner);
+        }
+
+        [Fact]
+        public void AnUnlockThePlayerCannotAffordIsNotSentAndOffersTheShop()
+        {
+            mPlayer.Coins = 20000;
+            StartAtMenu();
+
+            ChooseTieJia();
+            // The game checks the price itself: with no level-ups to sync first, it offers coins
+            // at once and asks the server for nothing.
+            Assert.True(FramesUntil(() => Host.FindLive("CSBuyCoin") != null && Host.FindLive("CSBuyCoin").gameObject.activeInHierarchy));
+            Assert.Null(mHost.Server.WaitForRequest(UnlockNinja, 200));
+            Assert.Equal(20000UL, mPlayer.Coins);
+            Assert.Equal(0, mPlayer.Ninjas[(int)NinjaName.TieJia].Level);
+            Assert.Equal(20000UL, Global.Bank.Coins);
+            Assert.True(Global.NinjaList[(int)NinjaName.TieJia].IsLocked);
+            Assert.Equal(NinjaName.XiaoHei, Global.ninjaInUse.NinjaName);
+        }
+
+        /// <summary>Opens the dragon panel and waits until it shows.</summary>
+        private void OpenDragons()
+        {
+            Tap("CSBtnManager.ClickDragon");
+            Assert.NotNull(mHost.Server.WaitForRequest(GetDragonFeedInfo, 2000));
+            Assert.True(FramesUntil(() => Host.FindLive("CSDragonControl") != null && Host.FindLive("CSDragonControl").gameObject.activeInHierarchy));
+        }
+
+        [Fact]
+        public void ADueFeedRewardIsPaidOnBothSidesAndEndsTheFeed()
+        {
+            mPlayer.Dragons[0].HasFeed = true;
+            mPlayer.Dragons[0].RewardAt = DateTime.Now.AddMinutes(-1);
+            StartAtMenu();
+            OpenDragons();
+            CSGlobalData.DragonProperty black = Global.DragonList[(int)DragonName.BlackDragon];
+            Assert.True(black.CheckIfFeedReward());
+
+            // The feed button claims a pending feed's reward once it is due.
+            Tap("CSDragonControl.ClickFeedDragon");
+            Assert.NotNull(mHost.Server.WaitForRequest(GetDragonFeedReward, 2000));
+            Assert.True(FramesUntil(() => !black.HasFeed));
+            Assert.False(mPlayer.Dragons[0].HasFeed);
+            // At least the black dragon's level in coins (100 a level), held alike on both sides.
+            Assert.True(mPlayer.Coins >= 1100UL);
+            Assert.Equal(mPlayer.Coins, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void ADragonLevelsUpOnItsFoodUpToLevelTenAndNoFurtherUnevolved()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mPlayer.Dragons[0].Level = 9;
+                mPlayer.AddItem((int)TreasureName.Meat, 500);
+                mPlayer.AddItem((int)TreasureName.Milk, 500);
+            }
+            StartAtMenu();
+            OpenDragons();
+            CSGlobalData.DragonProperty black = Global.DragonList[(int)DragonName.BlackDragon];
+            Assert.Equal(9, black.Level);
+
+            Tap("CSDragonControl.ClickBeastLevelUp");
+            Assert.NotNull(mHost.Server.WaitForRequest(OperateDragon, 2000));
+            Assert.True(FramesUntil(() => black.Level == 10));
+            Assert.Equal(10, mPlayer.Dragons[0].Level);
+            Assert.True(mPlayer.ItemAmount((int)TreasureName.Meat) < 500);
+            Assert.Equal(mPlayer.ItemAmount((int)TreasureName.Meat), Global.Treasure.TreasureAmount(TreasureName.Meat));
+            Assert.Equal(mPlayer.ItemAmount((int)TreasureName.Milk), Global.Treasure.TreasureAmount(TreasureName.Milk));
+
+            // Level 10 is as far as an unevolved dragon goes: the server refuses and the food stays.
+            Assert.Equal(10, black.currentMaxLevel);
+            Assert.False(black.isEvolve);
+            int meat = mPlayer.ItemAmount((int)TreasureName.Meat);
+            int asked = mHost.Server.Received.FindAll(r => r.FuncId == OperateDragon).Count;
+            Tap("CSDragonControl.ClickBeastLevelUp");
+            Assert.True(FramesUntil(() => mHost.Server.Received.FindAll(r => r.FuncId == OperateDragon).Count > asked));
+            mHost.Frames(10);
+            Assert.Equal(10, mPlayer.Dragons[0].Level);
+            Assert.Equal(10, black.Level);
+            Assert.Equal(meat, mPlayer.ItemAmount((int)TreasureName.Meat));
         }
     }
 }
