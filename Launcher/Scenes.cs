@@ -54,6 +54,8 @@ namespace Launcher
             { "BanWeaponUpgradeScroll.prefab_Cube", new[] { typeof(BanWeaponIcon) } },
             { "BanWeaponUpgrade.prefab_BigIcon", new[] { typeof(BanWeaponIcon) } },
             { "BanWeaponUpgrade.go_BtnUpgrade", new[] { typeof(BoxCollider) } },
+            { "BanWeaponEvoluteScroll.prefab_Cube", new[] { typeof(BanWeaponIcon) } },
+            { "BanWeaponEvolute.prefab_BigIcon", new[] { typeof(BanWeaponIcon) } },
             { "CSCharacterWeapon.TrStars", new[] { typeof(CSWeaponStars) } },
             { "CSCharacterWeapon.SLWeaponList", new[] { typeof(BoxCollider) } },
             { "SLWeaponList/ItemPrefab", new[] { typeof(CSCharacterWeaponCell) } },
@@ -277,6 +279,7 @@ namespace Launcher
             // A weapon panel's scroll list is shown with it (not a screen waiting to open).
             { typeof(BanWeaponSystemScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
             { typeof(BanWeaponUpgradeScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
+            { typeof(BanWeaponEvoluteScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
             // The weapon list inside the character panel's weapon screen is wired from the list down (its rows are a prefab).
             { typeof(CSCharacterWeapon), c => ShownList(((CSCharacterWeapon)c).SLWeaponList) },
             // The material screen's row and result panel are prefabs saved with their own labels, images and buttons, wired in full.

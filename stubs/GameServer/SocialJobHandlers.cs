@@ -1,8 +1,10 @@
 // Stand-in for the game server (not rebuilt): the requests of the friends, messages and ninja-wars jobs not served elsewhere.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using DataFormat;
+using MobileClient;
 
 namespace GameServer
 {
@@ -17,6 +19,349 @@ namespace GameServer
             // takes the place of the closed-competition answer.
             Add(23, GetWeekRankList);
             Add(127, GetJadePvpInfo);
+            Add(10000, ApplyForPvp);
+            Add(10001, TryCancelPvp);
+            Add(100, GetReadyPvpInfo);
+            Add(98, GetAllPvpWaitingInfo);
+            Add(101, MakeBillOfPvp);
+            Add(124, GetDomainRankRewardTable);
+            Add(132, GetDomainRankCurrentRewardInfo);
+            Add(125, GetDomainRankRewardInfo);
+            Add(126, GetDomainRankReward);
+        }
+
+        /// <summary>One side's 13-column block of a history row, from column at.</summary>
+        private static void HistoryBlock(string[] c, int at, PlayerRecord s, int costMode, DateTime end, uint score)
+        {
+            NinjaRecord n = s.Ninjas[s.NinjaInUse];
+            WeaponRecord w = s.FindWeapon(n.WeaponInstId);
+            c[at + 3] = s.Id.ToString();
+            c[at + 4] = costMode.ToString();
+            c[at + 5] = end == DateTime.MinValue ? "0" : UnixSeconds(end).ToString();
+            c[at + 6] = score.ToString();
+            c[at + 7] = "0";
+            c[at + 8] = s.NinjaInUse.ToString();
+            c[at + 9] = n.Skin.ToString();
+            c[at + 10] = w != null ? w.WeaponId.ToString() : "501";
+            c[at + 11] = w != null ? w.Level.ToString() : "1";
+            c[at + 12] = s.Title.ToString();
+            c[at + 13] = s.Cups.ToString();
+            c[at + 14] = "0";
+            c[at + 15] = s.NickName;
+        }
+
+        /// <summary>
+        /// [id] -> one row of 30 columns per match of the player handed out, as
+        /// CSNinjaWarsInterface.OnGetAllPvpWaitingInfo reads them: match id, expiry and server time
+        /// (Unix seconds), then the player's block from column 3 and the opponent's from 16 (id,
+        /// cost mode, when the run ended (0 not yet), score, -, ninja, skin, weapon, its level,
+        /// title, cups, -, nickname), and 0.
+        /// </summary>
+        private Table GetAllPvpWaitingInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            List<string[]> rows = new List<string[]>();
+            foreach (NinjaWarMatch m in NinjaWarMatches.Where(m => m.Player == p.Id && m.HandedOut))
+            {
+                PlayerRecord o = ctx.Players.Get(m.Opponent);
+                if (o == null)
+                {
+                    continue;
+                }
+                string[] c = Enumerable.Repeat("0", 30).ToArray();
+                c[0] = m.Id.ToString();
+                c[1] = UnixSeconds(m.Start.AddHours(MatchHours)).ToString();
+                c[2] = UnixSeconds(ctx.Now).ToString();
+                HistoryBlock(c, 0, p, m.CostMode, m.PlayerEnd, m.PlayerScore);
+                HistoryBlock(c, 13, o, m.CostMode, m.OpponentEnd, m.OpponentScore);
+                rows.Add(c);
+            }
+            return ctx.Rows(30, rows);
+        }
+
+        /// <summary>Cups a ninja-war win brings.</summary>
+        public const int WinCups = 3;
+
+        /// <summary>
+        /// [id, match id] -> the bill of a finished match (both runs ended, or a day has passed),
+        /// 12 columns as CSNinjaWarsInterface.OnMakeBillOfPvpOneByOne reads them: result (1 won, 0
+        /// lost), coins won, coins, jade won, jade, fish won, fish, cups won, cups, match id, item
+        /// won (0 none), its amount. The winner gets the entry's PvpCostTable reward (coins for a
+        /// coin entry, jade otherwise), its fish and WinCups. [-1] when there is no such finished
+        /// match of the player or it was billed already.
+        /// </summary>
+        private Table MakeBillOfPvp(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            NinjaWarMatch m = NinjaWarMatches.Find(x => x.Id.ToString() == ctx.Cell(1) && x.Player == p.Id && x.HandedOut);
+            bool finished = m != null && ((m.PlayerEnd != DateTime.MinValue && m.OpponentEnd != DateTime.MinValue)
+                || m.Start.AddHours(MatchHours) <= ctx.Now);
+            if (!finished || m.Billed)
+            {
+                return ctx.Ok("-1");
+            }
+            m.Billed = true;
+            bool won = m.PlayerEnd != DateTime.MinValue && m.PlayerScore > m.OpponentScore;
+            PvpCost cost = PvpCostOf(m.CostMode);
+            int coins = 0, jade = 0, fish = 0, cups = 0;
+            if (won)
+            {
+                if (m.CostMode == 1)
+                {
+                    coins = cost.reward_num;
+                }
+                else
+                {
+                    jade = cost.reward_num;
+                }
+                fish = cost.reward_fish;
+                cups = WinCups;
+                p.Coins += (ulong)coins;
+                p.Jade += (ulong)jade;
+                p.Fish += (ulong)fish;
+                p.Cups += (ulong)cups;
+            }
+            return ctx.Ok(Reply.Flag(won), coins.ToString(), p.Coins.ToString(), jade.ToString(), p.Jade.ToString(),
+                fish.ToString(), p.Fish.ToString(), cups.ToString(), p.Cups.ToString(), m.Id.ToString(), "0", "0");
+        }
+
+        // ---- ninja wars: the week's domain rank rewards ----
+
+        /// <summary>
+        /// The week's rewards by rank in the player's first domain: first rank, last rank, then up
+        /// to five (item, amount) pairs by the game's item numbers (1 jade, 2 coins, 4 fish).
+        /// </summary>
+        public static readonly int[][] DomainRankRewards =
+        {
+            new[] { 1, 1, 1, 100, 2, 50000, 4, 20 },
+            new[] { 2, 3, 1, 50, 2, 20000, 4, 10 },
+            new[] { 4, 10, 1, 20, 2, 10000, 4, 5 },
+            new[] { 11, 100, 2, 5000 },
+            new[] { 101, 99999, 2, 1000 },
+        };
+
+        /// <summary>The player's rank (1-based) by cups among the players of its first domain.</summary>
+        private static int DomainRank(RequestContext ctx, PlayerRecord p)
+        {
+            string domain = p.DomainNames[0];
+            return ctx.Players.All().Where(s => s.DomainNames[0] == domain)
+                .Count(s => s.Cups > p.Cups || (s.Cups == p.Cups && s.Id < p.Id)) + 1;
+        }
+
+        /// <summary>The reward row of a rank: rank, then pairs (item, amount) up to count, "0" "0" after.</summary>
+        private static List<string> RewardPairs(int rank, int count)
+        {
+            int[] tier = DomainRankRewards.FirstOrDefault(t => rank >= t[0] && rank <= t[1]);
+            List<string> c = new List<string>();
+            for (int i = 0; i < count; i++)
+            {
+                bool has = tier != null && 2 + 2 * i + 1 < tier.Length;
+                c.Add(has ? tier[2 + 2 * i].ToString() : "0");
+                c.Add(has ? tier[3 + 2 * i].ToString() : "0");
+            }
+            return c;
+        }
+
+        /// <summary>[id] -> one row of 12 columns per reward tier: first rank, last rank, five (item, amount) pairs.</summary>
+        private static Table GetDomainRankRewardTable(RequestContext ctx)
+        {
+            List<string[]> rows = new List<string[]>();
+            foreach (int[] tier in DomainRankRewards)
+            {
+                List<string> c = new List<string> { tier[0].ToString(), tier[1].ToString() };
+                c.AddRange(RewardPairs(tier[0], 5));
+                rows.Add(c.ToArray());
+            }
+            return ctx.Rows(12, rows);
+        }
+
+        /// <summary>
+        /// [id] -> [0, the player's rank now, four (item, amount) pairs of that rank's reward];
+        /// [1] when the player has no domain yet.
+        /// </summary>
+        private static Table GetDomainRankCurrentRewardInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            if (p.DomainNames[0].Length == 0)
+            {
+                return ctx.Ok("1");
+            }
+            int rank = DomainRank(ctx, p);
+            List<string> c = new List<string> { "0", rank.ToString() };
+            c.AddRange(RewardPairs(rank, 4));
+            return ctx.Ok(c.ToArray());
+        }
+
+        /// <summary>
+        /// [id] -> [1]: no reward of a finished week waits (this stand-in's week has not turned
+        /// since it started), as NinWarDataManager.GetMyRankReward reads a non-zero status.
+        /// </summary>
+        private static Table GetDomainRankRewardInfo(RequestContext ctx)
+        {
+            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Ok("1");
+        }
+
+        /// <summary>[id] -> [-1]: there is no finished week's reward to take.</summary>
+        private static Table GetDomainRankReward(RequestContext ctx)
+        {
+            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Ok("-1");
+        }
+
+        // ---- ninja wars: the asynchronous match ----
+
+        /// <summary>
+        /// One ninja-war match: the player who applied against another player's recorded run. The
+        /// entry is paid when the match is handed out (GetReadyPvpInfo).
+        /// </summary>
+        public class NinjaWarMatch
+        {
+            public ulong Id;
+            public uint Player;
+            public uint Opponent;
+            /// <summary>The client's cost mode: 1 coins, 0 or 2 jade (PvpCostTable rows 0 and 1).</summary>
+            public int CostMode;
+            public int RunMode;
+            public bool HandedOut;
+            /// <summary>When it was handed out; it runs for a day (MatchHours).</summary>
+            public DateTime Start;
+            /// <summary>When each side ended its run (MinValue until then) and its score.</summary>
+            public DateTime PlayerEnd = DateTime.MinValue;
+            public uint PlayerScore;
+            public DateTime OpponentEnd = DateTime.MinValue;
+            public uint OpponentScore;
+            public bool Billed;
+        }
+
+        /// <summary>How long a ninja-war match waits for both runs.</summary>
+        public const int MatchHours = 24;
+
+        /// <summary>The ninja-war matches made, in order.</summary>
+        public readonly List<NinjaWarMatch> NinjaWarMatches = new List<NinjaWarMatch>();
+
+        private static PvpCostTable sPvpCosts;
+
+        /// <summary>The game's PvP prices (Resources/Tables/PvpCostTable.xml): row 0 coins, row 1 jade.</summary>
+        private static PvpCost PvpCostOf(int costMode)
+        {
+            lock (typeof(RequestHandlers))
+            {
+                if (sPvpCosts == null)
+                {
+                    sPvpCosts = new PvpCostTable();
+                    sPvpCosts.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "Tables", "PvpCostTable.xml"));
+                }
+            }
+            return sPvpCosts.GetRecordByIndex(costMode == 1 ? 0u : 1u);
+        }
+
+        /// <summary>
+        /// [id, cost mode, run mode, best score] -> [0] when matched: the opponent is the other
+        /// player whose total best score is nearest; [-1] when there is no other player.
+        /// </summary>
+        private Table ApplyForPvp(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            PlayerRecord opponent = ctx.Players.All().Where(s => s != p)
+                .OrderBy(s => Math.Abs((long)s.TotalBestScore - p.TotalBestScore)).ThenBy(s => s.Id).FirstOrDefault();
+            if (opponent == null)
+            {
+                return ctx.Ok("-1");
+            }
+            NinjaWarMatches.RemoveAll(m => m.Player == p.Id && !m.HandedOut);
+            NinjaWarMatches.Add(new NinjaWarMatch
+            {
+                Id = (ulong)NinjaWarMatches.Count + 1, Player = p.Id, Opponent = opponent.Id, CostMode = ctx.Int(1), RunMode = ctx.Int(2)
+            });
+            return ctx.Ok("0");
+        }
+
+        /// <summary>[id, cost mode, run mode] -> [0]: the match not handed out yet is dropped.</summary>
+        private Table TryCancelPvp(RequestContext ctx)
+        {
+            uint id;
+            uint.TryParse(ctx.Cell(0), out id);
+            NinjaWarMatches.RemoveAll(m => m.Player == id && !m.HandedOut);
+            return ctx.Ok("0");
+        }
+
+        /// <summary>One player's 13-column block of a ready match.</summary>
+        private static void MatchBlock(string[] c, int at, PlayerRecord s)
+        {
+            NinjaRecord n = s.Ninjas[s.NinjaInUse];
+            WeaponRecord w = s.FindWeapon(n.WeaponInstId);
+            c[at + 2] = s.Id.ToString();
+            c[at + 3] = s.TotalBestScore.ToString();
+            c[at + 4] = s.Cups.ToString();
+            c[at + 5] = w != null ? w.WeaponId.ToString() : "501";
+            c[at + 6] = w != null ? w.Level.ToString() : "1";
+            c[at + 7] = s.NinjaInUse.ToString();
+            c[at + 8] = n.Skin.ToString();
+            c[at + 9] = n.Level.ToString();
+            c[at + 10] = s.DragonInUse.ToString();
+            c[at + 11] = s.Title.ToString();
+        }
+
+        /// <summary>
+        /// [id, match mode] -> the match made by ApplyForPvp, 30 columns as CSNinjaWars.OnGetReadyPvpInfo
+        /// reads them: match id, -, then the player's block (id, best, cups, weapon, its level,
+        /// ninja, skin, ninja level, dragon, title) from column 2, the opponent's from column 15,
+        /// the nicknames in columns 14 and 27, coins and jade after paying the entry in 28 and 29.
+        /// [-1] when no match is waiting, [-3] when the entry can not be paid.
+        /// </summary>
+        private Table GetReadyPvpInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            NinjaWarMatch match = NinjaWarMatches.Find(m => m.Player == p.Id && !m.HandedOut);
+            PlayerRecord opponent = match != null ? ctx.Players.Get(match.Opponent) : null;
+            if (opponent == null)
+            {
+                return ctx.Ok("-1");
+            }
+            PvpCost cost = PvpCostOf(match.CostMode);
+            ulong price = (ulong)Math.Max(0, cost.con_num);
+            if (match.CostMode == 1 ? p.Coins < price : p.Jade < price)
+            {
+                return ctx.Ok("-3");
+            }
+            if (match.CostMode == 1)
+            {
+                p.Coins -= price;
+            }
+            else
+            {
+                p.Jade -= price;
+            }
+            match.HandedOut = true;
+            match.Start = ctx.Now;
+            string[] c = Enumerable.Repeat("0", 30).ToArray();
+            c[0] = match.Id.ToString();
+            MatchBlock(c, 0, p);
+            MatchBlock(c, 13, opponent);
+            c[14] = p.NickName;
+            c[27] = opponent.NickName;
+            c[28] = p.Coins.ToString();
+            c[29] = p.Jade.ToString();
+            return ctx.Ok(c);
         }
 
         /// <summary>The two daily jade-war sessions, local hours [start, end).</summary>

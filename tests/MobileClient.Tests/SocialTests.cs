@@ -387,5 +387,135 @@ namespace MobileClient.Tests
             Assert.Equal(mOther.Id, Gd.DoSystem.ListOfThirdDomain[0].ID);
             Assert.Equal(mMe.Id, Gd.DoSystem.ListOfThirdDomain[1].ID);
         }
+
+        /// <summary>
+        /// A coin (or, in a jade-war session, jade) match: the battle screen's entry, the classic
+        /// mode and the play button open the match screen, which asks for a ready match
+        /// (GetReadyPvpInfo), applies (ApplyForPvp) and asks again; the stand-in pairs the player
+        /// with the other player, the screen shows that opponent and the entry is paid.
+        /// </summary>
+        [Fact]
+        public void ANinjaWarMatchFindsTheOtherPlayerAndPaysTheEntry()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.Coins = 5000;
+                mMe.Jade = 50;
+                mOther.TotalBestScore = 100;
+            }
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(Until(() => NinjaWars != null), "the battle screen did not open" + Dump());
+            // The menu's buttons wait half a second after each tap.
+            mHost.Frames(20);
+            Tap("CSNinjaWarsInterface.ClickCoinEntry");
+            Assert.True(Until(() => Live<CSNinjaWarsChoose>() != null && Live<CSNinjaWarsChoose>().gameObject.activeInHierarchy), "no mode choice" + Dump());
+            int costMode = Gd.pvpCostMode;
+            Tap("CSNinjaWarsChoose.ClickClassicMode");
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPlayBtnEntry");
+
+            Assert.True(Until(() => Live<CSNinjaWars>() != null && Live<CSNinjaWars>().CoNickName.Text == "Other"), "the match screen shows no opponent" + Dump());
+            Assert.Equal(new[] { 100, 10000, 100 }, mHost.Server.Received.Select(r => r.FuncId).Where(f => f == 100 || f == 10000).ToArray());
+            RequestHandlers.NinjaWarMatch match = mHost.Server.Handlers.NinjaWarMatches.Single();
+            Assert.Equal(mOther.Id, match.Opponent);
+            Assert.Equal(match.Id, Gd.PvpMathchId);
+            if (costMode == 1)
+            {
+                Assert.Equal(4000UL, mMe.Coins);
+                Assert.Equal(4000UL, Gd.Bank.Coins);
+            }
+            else
+            {
+                Assert.Equal(40UL, mMe.Jade);
+                Assert.Equal(40UL, Gd.Bank.Jades);
+            }
+        }
+
+        /// <summary>
+        /// The rank rewards of the battle screen: the stand-in's reward tiers
+        /// (GetDomainRankRewardTable) and the player's rank now with its reward
+        /// (GetDomainRankCurrentRewardInfo) reach NinWarDataManager and the reward table shows
+        /// the rank.
+        /// </summary>
+        [Fact]
+        public void TheRankRewardTableShowsThePlayersRankAndReward()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.DomainNames = new[] { "East", "Hill", "River", "Town" };
+                mOther.DomainNames = new[] { "East", "Lake", "Bay", "Port" };
+                mOther.Cups = 7;
+                mMe.Cups = 3;
+            }
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(Until(() => NinjaWars != null), "the battle screen did not open" + Dump());
+            Tap("CSNinjaWarsInterface.GetWarRewardrule");
+            Assert.True(Until(() => Live<RankRewardTable>() != null && Live<RankRewardTable>().gameObject.activeInHierarchy), "the reward table did not open" + Dump());
+            Assert.Equal(RequestHandlers.DomainRankRewards.Length, NinWarDataManager.Instance.totalInfo.Length);
+            Assert.Equal("2", NinWarDataManager.Instance.totalInfo[1].rankStart);
+            Assert.Equal(2, NinWarDataManager.Instance.canReward.rank);
+            Assert.Equal("50", NinWarDataManager.Instance.canReward.itemlist[0].num);
+            mHost.Frames(2);
+            Assert.Equal("2", Live<RankRewardTable>().ranNum.text);
+        }
+
+        /// <summary>
+        /// A match made earlier (through the stand-in, as the match screen does) waits for the
+        /// runs: the battle screen's history (GetAllPvpWaitingInfo) lists it with the opponent and
+        /// the history panel opens.
+        /// </summary>
+        [Fact]
+        public void TheNinjaWarHistoryListsAMatchWaitingForItsRuns()
+        {
+            Assert.Equal("0", ServerCall(10000, mMe.Id.ToString(), "1", "0", "0")[0]);
+            Assert.Equal(30, ServerCall(100, mMe.Id.ToString(), "1").Length);
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(Until(() => NinjaWars != null), "the battle screen did not open" + Dump());
+            mHost.Frames(20);
+            Tap("CSNinjaWarsInterface.ClickNinjaWarHistoryBtn");
+            Assert.True(Until(() => Live<NinjaPVPHistory>() != null && Live<NinjaPVPHistory>().gameObject.activeInHierarchy), "the history did not open" + Dump());
+            Assert.NotNull(mHost.Server.WaitForRequest(98, 0));
+            mHost.Frames(2);
+            WarHistoryDetail row = Live<WarHistoryDetail>();
+            Assert.NotNull(row);
+            Assert.Equal("Other", row.transform.Find("STMyname").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        /// <summary>
+        /// A coin match whose two runs have ended (the player's score above the opponent's) is
+        /// billed when the history is read (MakeBillOfPvp): the stand-in pays the win (the coin
+        /// entry's reward, its fish and the cups) once, CSGlobalData's bank follows and the war
+        /// result shows the win; billing the same match again is refused.
+        /// </summary>
+        [Fact]
+        public void AFinishedMatchIsBilledOnceToTheWinner()
+        {
+            Assert.Equal("0", ServerCall(10000, mMe.Id.ToString(), "1", "0", "0")[0]);
+            Assert.Equal(30, ServerCall(100, mMe.Id.ToString(), "1").Length);
+            RequestHandlers.NinjaWarMatch match = mHost.Server.Handlers.NinjaWarMatches.Single();
+            ulong coins;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                // Both runs were played: the player's and the opponent's.
+                match.PlayerEnd = DateTime.Now;
+                match.PlayerScore = 5000;
+                match.OpponentEnd = DateTime.Now;
+                match.OpponentScore = 1000;
+                coins = mMe.Coins;
+            }
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(Until(() => NinjaWars != null), "the battle screen did not open" + Dump());
+            mHost.Frames(20);
+            Tap("CSNinjaWarsInterface.ClickNinjaWarHistoryBtn");
+            Assert.True(Until(() => Live<NinjaWarResult>() != null && Live<NinjaWarResult>().gameObject.activeInHierarchy), "no war result" + Dump());
+            Assert.Equal(match.Id.ToString(), mHost.Server.WaitForRequest(101, 0).Cells[1]);
+            Assert.Equal(coins + 2000, mMe.Coins);
+            Assert.Equal(5UL, mMe.Fish);
+            Assert.Equal((ulong)RequestHandlers.WinCups, mMe.Cups);
+            Assert.Equal(mMe.Coins, Gd.Bank.Coins);
+            Assert.True(Live<NinjaWarResult>().WinLight.gameObject.activeSelf);
+            Assert.Equal("-1", ServerCall(101, mMe.Id.ToString(), match.Id.ToString())[0]);
+            Assert.Equal(coins + 2000, mMe.Coins);
+        }
     }
 }
