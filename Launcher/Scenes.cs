@@ -373,6 +373,9 @@ namespace Launcher
                 ui.prefab_WeaponSystem = PanelPrefab(typeof(BanWeaponSystem), root);
                 ui.prefab_WeaponUpgrade = PanelPrefab(typeof(BanWeaponUpgrade), root);
                 ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), root);
+                // The dialog is saved shown: its copies show at once.
+                ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), root);
+                ui.prefab_DialogView.SetActive(true);
                 FillPlaceholders(root);
             });
             // The real-time race's end screens: prefabs the code loads by name and reads its parts of by path.

@@ -22,6 +22,7 @@ namespace MobileClient.Tests
         private const int GetDragonFeedReward = 78;
         private const int OperateDragon = 96;
         private const int StrengthenWeapon = 106;
+        private const int EvolveWeapon = 107;
         private const int SelectWeapon = 108;
 
         private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "gear-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -281,6 +282,64 @@ namespace MobileClient.Tests
             Assert.Equal(10, mPlayer.Dragons[0].Level);
             Assert.Equal(10, black.Level);
             Assert.Equal(meat, mPlayer.ItemAmount((int)TreasureName.Meat));
+        }
+
+        /// <summary>Opens the weapon system on the held weapon and goes on to its evolve panel.</summary>
+        private BanWeaponEvolute OpenEvolve()
+        {
+            Tap("CSBtnManager.ClickNewWeapon");
+            Assert.True(FramesUntil(() => Host.FindLive("BanWeaponSystem") != null && ((BanWeaponSystem)Host.FindLive("BanWeaponSystem")).list_Weapon.Count > 0));
+            Tap("BanWeaponSystem.BtnEvolute");
+            BanWeaponEvolute evolve = null;
+            Assert.True(FramesUntil(() => (evolve = (BanWeaponEvolute)Host.FindLive("BanWeaponEvolute")) != null && evolve.list_Weapon.Count > 0));
+            mHost.Frames(5);
+            return evolve;
+        }
+
+        [Fact]
+        public void EvolvingAWeaponAtItsTopLevelEatsItsTwinAndTurnsItIntoTheNextWeapon()
+        {
+            WeaponRecord held = mPlayer.Weapons[0];
+            held.WeaponId = 502;
+            held.Level = 18;
+            WeaponRecord twin = new WeaponRecord { InstId = 2, EquipRole = RequestHandlers.NoHolder, WeaponId = 502, Level = 1 };
+            mPlayer.Weapons.Add(twin);
+            mPlayer.Coins = 5000;
+            StartAtMenu();
+
+            OpenEvolve();
+            Tap("BanWeaponEvolute.BtnEvolute");
+            ReceivedRequest evolve = mHost.Server.WaitForRequest(EvolveWeapon, 2000);
+            Assert.NotNull(evolve);
+            Assert.Equal(new[] { held.InstId.ToString(), twin.InstId.ToString() }, new[] { evolve.Cells[1], evolve.Cells[2] });
+            BanWeaponTemp weapon = Global.list_BanWeaponTemp.Find(w => w.instID == held.InstId);
+            // 502 evolves into 503 for 4000 coins and one 502.
+            Assert.True(FramesUntil(() => weapon.id == 503));
+            Assert.Equal(503, held.WeaponId);
+            Assert.Null(mPlayer.FindWeapon(twin.InstId));
+            Assert.DoesNotContain(Global.list_BanWeaponTemp, w => w.instID == twin.InstId);
+            Assert.Equal(1000UL, mPlayer.Coins);
+            Assert.Equal(1000UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void AWeaponBelowItsTopLevelCanNotEvolve()
+        {
+            WeaponRecord held = mPlayer.Weapons[0];
+            held.WeaponId = 502;
+            held.Level = 17;
+            mPlayer.Weapons.Add(new WeaponRecord { InstId = 2, EquipRole = RequestHandlers.NoHolder, WeaponId = 502, Level = 1 });
+            mPlayer.Coins = 5000;
+            StartAtMenu();
+
+            OpenEvolve();
+            Tap("BanWeaponEvolute.BtnEvolute");
+            // The panel says why (a dialog) and the server is not asked.
+            Assert.True(FramesUntil(() => Host.FindLive("BanDialogView") != null && Host.FindLive("BanDialogView").gameObject.activeInHierarchy));
+            Assert.Null(mHost.Server.WaitForRequest(EvolveWeapon, 200));
+            Assert.Equal(502, held.WeaponId);
+            Assert.Equal(2, mPlayer.Weapons.Count);
+            Assert.Equal(5000UL, mPlayer.Coins);
         }
     }
 }
