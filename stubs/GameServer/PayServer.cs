@@ -28,14 +28,20 @@ namespace GameServer
     /// </summary>
     public class PayServer : IDisposable
     {
-        /// <summary>The goods: name, price (yuan), description, jade given.</summary>
+        /// <summary>
+        /// The goods: name, price (yuan), description, jade given, and the jade pack's tier in
+        /// CSBuyDialog (whose first purchase gives double), -1 for other goods.
+        /// </summary>
         private static readonly string[,] Goods =
         {
-            { "gouyu60", "6", "60 jade", "60" }, { "gouyu320", "30", "320 jade", "320" }, { "gouyu750", "68", "750 jade", "750" },
-            { "gouyu1890", "168", "1890 jade", "1890" }, { "gouyu3800", "328", "3800 jade", "3800" }, { "gouyu7800", "648", "7800 jade", "7800" },
-            { "yue30", "30", "month card", "0" }, { "zhou18", "18", "week card", "0" }, { "sms_resurrection", "2", "continue", "0" },
-            { "sms_energy5", "2", "5 energy", "0" }, { "sms_yue30", "30", "month card", "0" }, { "sms_gouyu60", "6", "60 jade", "60" },
-            { "sms_gouyu320", "30", "320 jade", "320" }
+            { "gouyu60", "6", "60 jade", "60", "0" }, { "gouyu320", "30", "320 jade", "320", "1" }, { "gouyu750", "68", "750 jade", "750", "2" },
+            { "gouyu1890", "168", "1890 jade", "1890", "3" }, { "gouyu3800", "328", "3800 jade", "3800", "4" }, { "gouyu7800", "648", "7800 jade", "7800", "5" },
+            { "yue30", "30", "month card", "0", "-1" }, { "zhou18", "18", "week card", "0", "-1" }, { "sms_resurrection", "2", "continue", "0", "-1" },
+            { "sms_energy5", "2", "5 energy", "0", "-1" }, { "sms_yue30", "30", "month card", "0", "-1" }, { "sms_gouyu60", "6", "60 jade", "60", "0" },
+            { "sms_gouyu320", "30", "320 jade", "320", "1" }, { "sms_giftpackage2", "2", "gift package", "0", "-1" },
+            { "sms_giftpackage6", "6", "gift package", "0", "-1" }, { "giftpackage18", "18", "gift package", "0", "-1" },
+            { "giftpackage30", "30", "gift package", "0", "-1" }, { "giftpackage68", "68", "gift package", "0", "-1" },
+            { "giftpackage168", "168", "gift package", "0", "-1" }
         };
 
         private readonly StandInServer mGameServer;
@@ -95,7 +101,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// For a test only: marks the order paid and books its jade to the player. False when no
+        /// For a test only: marks the order paid and books its jade to the player (double for a
+        /// jade pack's first purchase, as the shop shows). False when no
         /// such order exists or it was paid already.
         /// </summary>
         public bool MarkPaid(string tradeId)
@@ -117,7 +124,14 @@ namespace GameServer
                     PlayerRecord p = mGameServer.Players.Get(order.PlayerId);
                     if (p != null)
                     {
-                        ulong jade = ulong.Parse(Goods[GoodsIndex(order.GoodsName), 3]);
+                        int goods = GoodsIndex(order.GoodsName);
+                        ulong jade = ulong.Parse(Goods[goods, 3]);
+                        int tier = int.Parse(Goods[goods, 4]);
+                        if (tier >= 0 && !p.JadePackBought[tier])
+                        {
+                            p.JadePackBought[tier] = true;
+                            jade *= 2;
+                        }
                         p.Jade += jade;
                         p.PaidJade += jade;
                     }

@@ -103,6 +103,8 @@ namespace GameServer
         public ulong Fish;
         /// <summary>Jade bought with real money (only a test's MarkPaid adds to it).</summary>
         public ulong PaidJade;
+        /// <summary>Jade packs (CSBuyDialog's seven tiers) bought once already: a pack's first purchase gives double.</summary>
+        public bool[] JadePackBought = new bool[7];
         public ulong Cups;
         public int Energy = MaxEnergy;
         /// <summary>When energy recovery last started.</summary>

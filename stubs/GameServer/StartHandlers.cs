@@ -135,6 +135,11 @@ namespace GameServer
             c[88] = string.Empty;
             c[89] = (p.ItemAmount(1001) + p.ItemAmount(1002)).ToString();
             c[90] = Enumerable.Range(201, 6).Sum(h => p.ItemAmount(h)).ToString();
+            // "0": that jade pack's first purchase (doubled) is still open.
+            for (int i = 0; i < p.JadePackBought.Length; i++)
+            {
+                c[93 + i] = Reply.Flag(p.JadePackBought[i]);
+            }
             c[99] = p.PvpCount.ToString();
             c[100] = "1";
             c[101] = p.Cups.ToString();

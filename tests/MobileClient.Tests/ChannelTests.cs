@@ -329,7 +329,8 @@ namespace MobileClient.Tests
 
         /// <summary>
         /// The native payment screen reports back ("0": the user went through it); the game then
-        /// asks the pay server, which has no payment for the order: PayFail, no jade.
+        /// asks the pay server, which has no payment for the order: PayFail, no jade. A month
+        /// card, also bought with real money, ends the same way: no card is held.
         /// </summary>
         [Fact]
         public void AnUnpaidJadePackEndsInPayFailAndCreditsNothing()
@@ -348,11 +349,53 @@ namespace MobileClient.Tests
             Assert.Equal(jade, Gd.Bank.Jades);
             Assert.Equal(jade, mHost.Server.Players.Get(Gd.myId).Jade);
             Assert.Equal(bankQueries, mHost.Server.Received.FindAll(r => r.FuncId == GetBankInfo).Count);
+
+            result = CCChannelPayStatus.PayStatus_Unknow;
+            PublishChannelHandler.Singleton.EventPayNativeCallback += (status, descrp) => result = status;
+            Tap("CSBuyDialog.ClickShowYue");
+            Tap("CSBuyDialog.ClickBuyYueCard");
+            Tap("CSBuyDialog.ConfBuyCard");
+            Assert.True(mHost.FramesUntil(() => Channel.CurrentOrder != null && !string.IsNullOrEmpty(Channel.CurrentOrder.OrderGUID), 300),
+                "no order was made for the card");
+            Assert.Equal("yue30", mHost.Pay.Orders.Find(o => o.TradeId == Channel.CurrentOrder.OrderGUID).GoodsName);
+            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
+            Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result for the card");
+            Assert.Equal(CCChannelPayStatus.PayStatus_PayFail, result);
+            Assert.Equal(0, Gd.TheMonthlyCard.GetMonlyCardState());
+            Assert.Equal(jade, Gd.Bank.Jades);
+        }
+
+        /// <summary>
+        /// The pay server can not be reached: the order is never made, the shop is told of the
+        /// network error and no order is left pending, so the next purchase can start.
+        /// </summary>
+        [Fact]
+        public void AnUnreachablePayServerEndsThePurchaseWithANetworkError()
+        {
+            SignedInBefore("yx6006");
+            PlayedBefore("yx6006");
+            StartToTheMenu();
+            CCChannelPayStatus result = CCChannelPayStatus.PayStatus_Unknow;
+            PublishChannelHandler.Singleton.EventPayNativeCallback += (status, descrp) => result = status;
+            ulong jade = Gd.Bank.Jades;
+            mHost.Pay.Stop();
+
+            Tap("CSBtnManager.ClickShowJade");
+            Assert.True(mHost.FramesUntil(() => Live<CSBuyDialog>() != null, 60), "the shop did not open");
+            Tap("CSBuyDialog.ClickBuyView1");
+            Tap("CSBuyDialog.ClickConfirmBuyJade");
+            Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result");
+
+            Assert.Equal(CCChannelPayStatus.PayStatus_NetworkError, result);
+            Assert.Null(Channel.CurrentOrder);
+            Assert.Empty(mHost.Pay.Orders);
+            Assert.Equal(jade, Gd.Bank.Jades);
         }
 
         /// <summary>
         /// The same purchase with the order marked paid by the test (as a real payment would): the
         /// check says paid, the shop takes the purchase and re-reads the bank from the game server.
+        /// A pack's first purchase gives double (as the shop shows it); the next one does not.
         /// </summary>
         [Fact]
         public void APaidJadePackIsCreditedByTheServersBank()
@@ -360,15 +403,27 @@ namespace MobileClient.Tests
             CCChannelPayStatus result = CCChannelPayStatus.PayStatus_Unknow;
             PayOrder order = OrderAJadePack(status => result = status);
             ulong jade = Gd.Bank.Jades;
+            Assert.Equal("0", Gd.FirstBuyJadeTag[0]);
             Assert.True(mHost.Pay.MarkPaid(order.TradeId));
 
             NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
             Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result");
-            Assert.True(mHost.FramesUntil(() => Gd.Bank.Jades == jade + 60, 300), "jade in CSGlobalData: " + Gd.Bank.Jades);
-
+            Assert.True(mHost.FramesUntil(() => Gd.Bank.Jades == jade + 120, 300), "jade in CSGlobalData: " + Gd.Bank.Jades);
             Assert.Equal(CCChannelPayStatus.PayStatus_PaySuccess, result);
             Assert.NotNull(mHost.Server.WaitForRequest(GetBankInfo, 0));
-            Assert.Equal(jade + 60, mHost.Server.Players.Get(Gd.myId).Jade);
+            Assert.Equal(jade + 120, mHost.Server.Players.Get(Gd.myId).Jade);
+            Assert.Equal("1", Gd.FirstBuyJadeTag[0]);
+
+            result = CCChannelPayStatus.PayStatus_Unknow;
+            PublishChannelHandler.Singleton.EventPayNativeCallback += (status, descrp) => result = status;
+            Tap("CSBuyDialog.ClickBuyView0");
+            Tap("CSBuyDialog.ClickConfirmBuyJade");
+            Assert.True(mHost.FramesUntil(() => Channel.CurrentOrder != null && !string.IsNullOrEmpty(Channel.CurrentOrder.OrderGUID), 300),
+                "no second order was made");
+            Assert.True(mHost.Pay.MarkPaid(Channel.CurrentOrder.OrderGUID));
+            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
+            Assert.True(mHost.FramesUntil(() => Gd.Bank.Jades == jade + 180, 300), "jade in CSGlobalData: " + Gd.Bank.Jades);
+            Assert.Equal(CCChannelPayStatus.PayStatus_PaySuccess, result);
         }
     }
 }
