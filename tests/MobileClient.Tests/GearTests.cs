@@ -24,6 +24,7 @@ namespace MobileClient.Tests
         private const int StrengthenWeapon = 106;
         private const int EvolveWeapon = 107;
         private const int SelectWeapon = 108;
+        private const int OperateNinja2 = 68;
 
         private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "gear-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         private readonly Host mHost;
@@ -201,6 +202,35 @@ namespace MobileClient.Tests
             Assert.Equal(RequestHandlers.NoHolder, held.EquipRole);
             Assert.Equal(spare.InstId, Global.NinjaList[0].WeaponInstID);
             Assert.Equal(127, Global.GetBanWeaponTempByInstID(held.InstId).owner);
+        }
+
+        [Fact]
+        public void NinjaLevelUpsArePaidAtOnceAndSentWhenThePanelCloses()
+        {
+            StartAtMenu();
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(10);
+            CSGlobalData.NinjaProperty xiaoHei = Global.NinjaList[(int)NinjaName.XiaoHei];
+            Assert.Equal(1, xiaoHei.Level);
+
+            // Each level-up is paid from the coins the game shows and counted, not sent yet.
+            Tap("CSCharacterControl.ClickUpgradeNinja");
+            Tap("CSCharacterControl.ClickUpgradeNinja");
+            Assert.Equal(3, xiaoHei.Level);
+            ulong coins = Global.Bank.Coins;
+            Assert.True(coins < 1000UL);
+            Assert.Null(mHost.Server.WaitForRequest(OperateNinja2, 0));
+
+            // Closing the panel sends both level-ups of ninja 0; the server books the same price.
+            Tap("CSCharacterControl.ClickCloseCharacter");
+            ReceivedRequest sync = mHost.Server.WaitForRequest(OperateNinja2, 2000);
+            Assert.NotNull(sync);
+            Assert.Equal("2", sync.Cells[1]);
+            Assert.True(FramesUntil(() => mPlayer.Ninjas[0].Level == 3));
+            mHost.Frames(10);
+            Assert.Equal(coins, mPlayer.Coins);
+            Assert.Equal(coins, Global.Bank.Coins);
+            Assert.Equal(3, xiaoHei.Level);
         }
 
         [Fact]
