@@ -156,6 +156,23 @@ namespace MobileClient.Tests
             Assert.DoesNotContain(mMe.Id, mOther.Friends);
         }
 
+        /// <summary>
+        /// The add-friend button first asks which contacts were invited already
+        /// (GetInvitedFriendId), then opens the add-friend panel; a second tap opens it at once.
+        /// </summary>
+        [Fact]
+        public void TheAddFriendButtonAsksForTheInvitedThenOpensThePanel()
+        {
+            Tap("CSBtnManager.ClickAddFriendWithID");
+            Assert.True(Until(() => Live<CSAddFriend>() != null && Live<CSAddFriend>().gameObject.activeInHierarchy), "the add-friend panel did not open" + Dump());
+            Assert.Equal(mMe.Id.ToString(), mHost.Server.WaitForRequest(33, 0).Cells[0]);
+            UnityEngine.Object.Destroy(Live<CSAddFriend>().gameObject);
+            mHost.Frames(2);
+            Tap("CSBtnManager.ClickAddFriendWithID");
+            Assert.True(Live<CSAddFriend>() != null && Live<CSAddFriend>().gameObject.activeInHierarchy, "the second tap did not open the panel");
+            Assert.Single(mHost.Server.Received, r => r.FuncId == 33);
+        }
+
         /// <summary>The week's rank list row showing that player (the rank tab is on screen).</summary>
         private static CSFriend_Rank RankRow(uint id)
         {
