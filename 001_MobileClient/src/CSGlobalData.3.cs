@@ -985,10 +985,23 @@ public partial class CSGlobalData : MonoBehaviour
         }
         if (mIsSystemLoading)
         {
-            // The login chain ends here: later reads (friends, messages ...) answer their own callers.
-            mIsSystemLoading = false;
-            OnBeginLoad();
+            // The chain ends with the bank: the menu's purchase rewards need its jade totals.
+            PublicHolder.Instance.NetworkCallback.Callback_GetBankInfo_Event -= OnLoadBankInfo;
+            PublicHolder.Instance.NetworkCallback.Callback_GetBankInfo_Event += OnLoadBankInfo;
+            client.GetBankInfo(myId, true);
         }
+    }
+
+    private void OnLoadBankInfo(bool isSuccess, Table tab)
+    {
+        PublicHolder.Instance.NetworkCallback.Callback_GetBankInfo_Event -= OnLoadBankInfo;
+        if (isSuccess && tab != null && tab.Value.Count > 0 && tab.FieldCount > 3)
+            PurchasedJadeRewards = new PurchasedJadeRewardSystem(tab.Value[0][2], tab.Value[0][3]);
+        else
+            Logger("Get Bank Info Failed!", true);
+        // The login chain ends here: later reads (friends, messages ...) answer their own callers.
+        mIsSystemLoading = false;
+        OnBeginLoad();
     }
     #endregion
 
