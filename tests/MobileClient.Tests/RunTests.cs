@@ -393,5 +393,42 @@ namespace MobileClient.Tests
             // The label is set every fifth frame; the score has run on a frame since.
             Assert.InRange(shown, (int)(ninja.Score_Total * 0.5f) - 60, (int)(ninja.Score_Total * 0.5f));
         }
+
+        [Fact]
+        public void InSwipeModeAnUpwardDragJumpsAndADoubleTapFiresTheSkill()
+        {
+            // The swipe control chosen in the settings.
+            PlayerPrefs.SetInt("iOperationMode", 1);
+            PlayFromMenu();
+            mHost.Frames(60);
+            Transform ninja = CSNinja.singleNinja.transform;
+            float ground = ninja.position.y;
+            Vector3 at = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+
+            Engine.SetMouse(at, true);
+            mHost.Frames(1);
+            Engine.SetMouse(at + new Vector3(0f, 40f, 0f), true);
+            mHost.Frames(1);
+            Engine.SetMouse(at + new Vector3(0f, 40f, 0f), false);
+            mHost.Frames(5);
+            Assert.True(ninja.position.y > ground);
+
+            Assert.True(mHost.FramesUntil(() => ninja.position.y == ground, 120));
+            for (int i = 0; i < 100 && !Global.isSkillReady; i++)
+            {
+                CSNinja.singleNinja.CoinSupplySkill(1);
+            }
+            Assert.True(Global.isSkillReady);
+            Engine.SetMouse(at, true);
+            mHost.Frames(1);
+            Engine.SetMouse(at, false);
+            mHost.Frames(1);
+            Assert.True(Global.isSkillReady);
+            Engine.SetMouse(at, true);
+            mHost.Frames(1);
+            Engine.SetMouse(at, false);
+            Assert.False(Global.isSkillReady);
+            Assert.True(CSNinja.singleNinja.inWeaponTime);
+        }
     }
 }
