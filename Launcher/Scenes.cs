@@ -262,6 +262,8 @@ namespace Launcher
             { "CSCharacterControl.TrSkillProgress", 6 },
             // One per NinjaName.
             { "CSCharacterControl.ObjItems", 9 },
+            // One per dragon.
+            { "CSDragonControl.ObjItems", 5 },
             // One per pre-run item (CSNinja's ListTreasureName).
             { "CSNinja.TrOpenState", 7 },
             // One per rival in a real-time room (RealTimePVPController.ninjaNumber - 1).
@@ -281,6 +283,7 @@ namespace Launcher
         public static readonly Dictionary<Type, Action<Component>> Arranged = new Dictionary<Type, Action<Component>>
         {
             { typeof(CSCharacterControl), c => ArrangeList(((CSCharacterControl)c).ObjItems, ((CSCharacterControl)c).TrItemsContainer, (CSCharacterControl)c) },
+            { typeof(CSDragonControl), c => ArrangeDragons((CSDragonControl)c) },
             // A weapon panel's scroll list is shown with it (not a screen waiting to open).
             { typeof(BanWeaponSystemScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
             { typeof(BanWeaponUpgradeScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
@@ -352,6 +355,17 @@ namespace Launcher
             list.factor = 5;
             foreach (GameObject item in items)
                 item.transform.parent = container;
+        }
+
+        // The dragon list: the items scroll sideways with their container past the show point, 70 apart.
+        static void ArrangeDragons(CSDragonControl list)
+        {
+            list.IitemSpace = 70;
+            list.intShowDis = 70;
+            list.flEnlargeFactor = 0.5f;
+            list.factor = 5;
+            foreach (GameObject item in list.ObjItems)
+                item.transform.parent = list.TrItemsContainer;
         }
 
         public string ServerIp;

@@ -17,6 +17,7 @@ namespace MobileClient.Tests
         // Request ids as the client sends them (ClientAssistant).
         private const int SelectNinja = 17;
         private const int UnlockNinja = 89;
+        private const int UnlockDragon = 20;
         private const int GetDragonFeedInfo = 76;
         private const int FeedDragon = 77;
         private const int GetDragonFeedReward = 78;
@@ -257,6 +258,8 @@ namespace MobileClient.Tests
             Tap("CSBtnManager.ClickDragon");
             Assert.NotNull(mHost.Server.WaitForRequest(GetDragonFeedInfo, 2000));
             Assert.True(FramesUntil(() => Host.FindLive("CSDragonControl") != null && Host.FindLive("CSDragonControl").gameObject.activeInHierarchy));
+            // Its Start lays out the list on the next frame.
+            mHost.Frames(2);
         }
 
         [Fact]
@@ -370,6 +373,28 @@ namespace MobileClient.Tests
             Assert.Equal(502, held.WeaponId);
             Assert.Equal(2, mPlayer.Weapons.Count);
             Assert.Equal(5000UL, mPlayer.Coins);
+        }
+
+        [Fact]
+        public void UnlockingADragonSpendsTheServersCoinsAndUnlocksItInTheGame()
+        {
+            mPlayer.Coins = 40000;
+            StartAtMenu();
+            OpenDragons();
+
+            Tap("CSDragonControl.ClickDragon2");
+            CSDragonControl panel = (CSDragonControl)Host.FindLive("CSDragonControl");
+            Assert.True(FramesUntil(() => !panel.isTreasureMove));
+            Tap("CSDragonControl.ClickChooseDragon");
+            ReceivedRequest unlock = mHost.Server.WaitForRequest(UnlockDragon, 2000);
+            Assert.NotNull(unlock);
+            Assert.Equal("1", unlock.Cells[1]);
+            CSGlobalData.DragonProperty green = Global.DragonList[(int)DragonName.GreenDragon];
+            // The gold dragon costs 30000 coins.
+            Assert.True(FramesUntil(() => !green.IsLocked));
+            Assert.Equal(1, mPlayer.Dragons[1].Level);
+            Assert.Equal(10000UL, mPlayer.Coins);
+            Assert.Equal(10000UL, Global.Bank.Coins);
         }
     }
 }
