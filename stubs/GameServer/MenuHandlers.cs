@@ -942,7 +942,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, dragon (zero-based)] -> [result, dragon in use, the five dragons' levels]: 0 when the
+        /// [id, dragon (zero-based)] -> [result, dragon in use, 0 for the empty slot, the five dragons' levels]: 0 when the
         /// dragon is owned, -2 (and the old choice) when it is locked.
         /// </summary>
         private static Table SelectDragon(RequestContext ctx)
@@ -958,7 +958,8 @@ namespace GameServer
             {
                 p.DragonInUse = dragon;
             }
-            List<string> c = new List<string> { owned ? "0" : "-2", p.DragonInUse.ToString() };
+            // Column 2 is the client's empty slot 0 (DragonName.Nothing), never owned.
+            List<string> c = new List<string> { owned ? "0" : "-2", p.DragonInUse.ToString(), "0" };
             c.AddRange(p.Dragons.Select(d => d.Level.ToString()));
             return ctx.Ok(c.ToArray());
         }

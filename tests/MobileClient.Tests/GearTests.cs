@@ -17,6 +17,7 @@ namespace MobileClient.Tests
         // Request ids as the client sends them (ClientAssistant).
         private const int SelectNinja = 17;
         private const int UnlockNinja = 89;
+        private const int SelectDragon = 19;
         private const int UnlockDragon = 20;
         private const int GetDragonFeedInfo = 76;
         private const int FeedDragon = 77;
@@ -395,6 +396,33 @@ namespace MobileClient.Tests
             Assert.Equal(1, mPlayer.Dragons[1].Level);
             Assert.Equal(10000UL, mPlayer.Coins);
             Assert.Equal(10000UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void ChoosingAnOwnedDragonIsSentWhenThePanelCloses()
+        {
+            mPlayer.Dragons[1].Level = 1;
+            StartAtMenu();
+            OpenDragons();
+
+            Tap("CSDragonControl.ClickDragon2");
+            CSDragonControl panel = (CSDragonControl)Host.FindLive("CSDragonControl");
+            Assert.True(FramesUntil(() => !panel.isTreasureMove));
+            Tap("CSDragonControl.ClickChooseDragon");
+            Assert.Equal(DragonName.GreenDragon, Global.ninjaInUse.DragonName);
+            Assert.Null(mHost.Server.WaitForRequest(SelectDragon, 0));
+
+            Tap("CSDragonControl.ClickDragonBackToShop");
+            ReceivedRequest select = mHost.Server.WaitForRequest(SelectDragon, 2000);
+            Assert.NotNull(select);
+            // The server numbers dragons from 0: the gold dragon is 1.
+            Assert.Equal("1", select.Cells[1]);
+            Assert.True(FramesUntil(() => mPlayer.DragonInUse == 1));
+            // The reply's levels land in the game's list and the panel goes back to the menu.
+            Assert.True(FramesUntil(() => !panel.gameObject.activeInHierarchy));
+            Assert.Equal(1, Global.DragonList[(int)DragonName.BlackDragon].Level);
+            Assert.Equal(1, Global.DragonList[(int)DragonName.GreenDragon].Level);
+            Assert.True(Global.DragonList[(int)DragonName.Satan].IsLocked);
         }
     }
 }
