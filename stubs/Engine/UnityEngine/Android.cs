@@ -71,10 +71,4 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaProxy
-    {
-        public AndroidJavaProxy(string javaInterface)
-        {
-        }
-    }
 }

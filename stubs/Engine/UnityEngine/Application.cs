@@ -7,17 +7,9 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.OSXPlayer; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isLoadingLevel { get { return false; } }
         public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "4.6.0"; } }
-        public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.Chinese; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
-        public static string dataPath { get { return Engine.DataPath; } }
         public static string streamingAssetsPath { get { return System.IO.Path.Combine(Engine.DataPath, "StreamingAssets"); } }
 
         public static string persistentDataPath
@@ -29,11 +21,7 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath { get { return System.IO.Path.GetTempPath(); } }
-
         public static string loadedLevelName { get { return Engine.LoadedLevel ?? ""; } }
-        public static int loadedLevel { get { return Engine.SceneIndex(Engine.LoadedLevel); } }
-        public static int levelCount { get { return Engine.SceneCount; } }
 
         // As in Unity, the load is carried out at the end of the current frame.
         public static void LoadLevel(string name)
@@ -66,9 +54,6 @@ namespace UnityEngine
             Debug.Log("OpenURL " + url);
         }
 
-        public static void ExternalCall(string functionName, params object[] args)
-        {
-        }
     }
 
     public enum RuntimePlatform
@@ -85,20 +70,6 @@ namespace UnityEngine
         LinuxPlayer = 13
     }
 
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
-    }
-
-    public enum SystemLanguage
-    {
-        Chinese = 6,
-        English = 10,
-        Unknown = 42
-    }
-
     public static class Screen
     {
         static int s_Width = 960;
@@ -107,13 +78,6 @@ namespace UnityEngine
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
         public static bool fullScreen { get; set; }
-        public static float dpi { get { return 160f; } }
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -123,33 +87,12 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
-        Landscape = 3
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
-
     public static class SystemInfo
     {
         static string s_DeviceId;
 
         public static string deviceModel { get { return "Desktop"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int systemMemorySize { get { return 2048; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string graphicsDeviceName { get { return "None"; } }
 
         // One identifier per machine, kept for the process.
         public static string deviceUniqueIdentifier

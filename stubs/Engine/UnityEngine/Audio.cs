@@ -11,7 +11,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         // Playing until the clip's length has passed (a looping clip plays until stopped).
@@ -28,11 +27,6 @@ namespace UnityEngine
         }
 
         public void Play(ulong delay)
-        {
-            Play();
-        }
-
-        public void PlayDelayed(float delay)
         {
             Play();
         }
@@ -55,21 +49,6 @@ namespace UnityEngine
             m_Paused = false;
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-        {
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-        {
-        }
     }
 
     public sealed class AudioClip : Object
@@ -77,12 +56,6 @@ namespace UnityEngine
         public float length { get; set; }
         public int samples { get { return 0; } }
         public int channels { get { return 1; } }
-        public int frequency { get { return 44100; } }
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
 }

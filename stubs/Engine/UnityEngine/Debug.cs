@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         static readonly object s_Lock = new object();
 
-        public static bool isDebugBuild { get { return true; } }
-
         static void Write(string kind, object message, Object context)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -56,21 +54,6 @@ namespace UnityEngine
             Write("Exception: ", exception, context);
         }
 
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(null, string.Format(format, args), null);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write("Warning: ", string.Format(format, args), null);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write("Error: ", string.Format(format, args), null);
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end)
         {
         }
@@ -83,16 +66,5 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void Break()
-        {
-        }
     }
 }

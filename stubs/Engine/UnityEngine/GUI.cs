@@ -13,17 +13,6 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawCube(Vector3 center, Vector3 size)
-        {
-        }
     }
 
     public sealed class GUILayoutOption
@@ -66,8 +55,5 @@ namespace UnityEngine
             return false;
         }
 
-        public static void DrawTexture(Rect position, Texture image)
-        {
-        }
     }
 }

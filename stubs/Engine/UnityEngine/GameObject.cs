@@ -12,7 +12,7 @@ namespace UnityEngine
         internal bool m_DontDestroyOnLoad;
         internal bool m_Registered;
         string m_Tag = "Untagged";
-        internal Transform m_Transform;
+        Transform m_Transform;
 
         public GameObject()
             : this("New Game Object")
@@ -255,26 +255,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return Engine.FindGameObject(name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.activeInHierarchy && go.m_Tag == tag) return go;
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-                if (go.activeInHierarchy && go.m_Tag == tag) list.Add(go);
-            return list.ToArray();
         }
 
         // Unity 4's shortcuts to the first component of a kind.

@@ -14,10 +14,8 @@ namespace UnityEngine
         static Vector3 s_Acceleration;
 
         public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static bool multiTouchEnabled { get; set; }
         public static Vector3 acceleration { get { return s_Acceleration; } }
         public static int touchCount { get { return s_Touches.Length; } }
-        public static bool touchSupported { get { return false; } }
 
         public static Touch[] touches
         {
@@ -45,34 +43,9 @@ namespace UnityEngine
             return button >= 0 && button < 3 && !s_Buttons[button] && s_ButtonsBefore[button];
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return s_Keys.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return s_Keys.Contains(key) && !s_KeysBefore.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return !s_Keys.Contains(key) && s_KeysBefore.Contains(key);
-        }
-
-        public static bool anyKey
-        {
-            get { return s_Keys.Count > 0 || s_Buttons[0] || s_Buttons[1] || s_Buttons[2]; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (KeyCode k in s_Keys)
-                    if (!s_KeysBefore.Contains(k)) return true;
-                return GetMouseButtonDown(0) || GetMouseButtonDown(1) || GetMouseButtonDown(2);
-            }
         }
 
         internal static void SetMouse(Vector3 position, int button, bool down)
@@ -119,10 +92,8 @@ namespace UnityEngine
     public struct Touch
     {
         public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public int tapCount { get; set; }
+        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 

@@ -10,8 +10,6 @@ namespace UnityEngine
         internal bool m_Started;
         internal bool m_EnableSent;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine, null);
@@ -33,11 +31,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return StartCoroutine(routine);
-        }
-
         public void StopCoroutine(string methodName)
         {
             Engine.StopCoroutines(this, c => c.m_MethodName == methodName);
@@ -51,11 +44,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             Engine.StopCoroutines(this, c => c == routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, c => true);
         }
 
         public void Invoke(string methodName, float time)
@@ -130,17 +118,12 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_Done;
 
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Done ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; }
         public int priority { get; set; }
     }
 }

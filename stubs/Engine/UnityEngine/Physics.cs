@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): colliders, Rigidbody and Physics queries; there is no physics simulation, so rays hit nothing and no collision is raised.
+// Stand-in for the Unity engine (not rebuilt): colliders, Rigidbody and Physics queries against collider boxes, and trigger events from box overlaps; there is no physics simulation (nothing falls or bounces).
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public PhysicMaterial material { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         // The collider's box in world space, axis-aligned.
@@ -28,11 +27,6 @@ namespace UnityEngine
             center = Vector3.zero;
             size = Vector3.one;
         }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-        {
-            return Physics.Hit(this, ray, distance, out hitInfo);
-        }
     }
 
     public class BoxCollider : Collider
@@ -47,106 +41,25 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            s = Vector3.one * (radius * 2f);
-        }
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
 
         internal override void LocalBox(out Vector3 c, out Vector3 s)
         {
             c = center;
             s = Vector3.one * (radius * 2f);
-            s[direction] = Mathf.Max(height, radius * 2f);
+            s.y = Mathf.Max(height, radius * 2f);
         }
-    }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-    }
-
-    public class PhysicMaterial : Object
-    {
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
-
-        public Vector3 position
-        {
-            get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public void AddForce(Vector3 force)
-        {
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-        }
-
-        public void AddForce(float x, float y, float z)
-        {
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void Sleep()
-        {
-        }
-
-        public void WakeUp()
-        {
-        }
-    }
-
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
-
-    public enum ForceMode
-    {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
     }
 
     public struct RaycastHit
@@ -159,19 +72,9 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
-    public class Collision
-    {
-        public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Vector3 relativeVelocity { get; internal set; }
-    }
-
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int IgnoreRaycastLayer = 4;
-        public const int AllLayers = -1;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -328,18 +231,6 @@ namespace UnityEngine
             return new Bounds(t.TransformPoint(center), ext * 2f);
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius)
-        {
-            Bounds ball = new Bounds(position, Vector3.one * (radius * 2f));
-            List<Collider> found = new List<Collider>();
-            foreach (Object o in Engine.FindObjects(typeof(Collider)))
-            {
-                Collider c = (Collider)o;
-                if (c.enabled && c.bounds.Intersects(ball)) found.Add(c);
-            }
-            return found.ToArray();
-        }
-
         // Trigger events as Unity sends them: for two overlapping colliders of which at least one is a
         // trigger and at least one moves with a Rigidbody, OnTriggerEnter when they start to overlap,
         // OnTriggerStay while they do and OnTriggerExit when they part (boxes stand for every shape).
@@ -410,10 +301,6 @@ namespace UnityEngine
             return s_IgnoredLayerPairs.Contains(Math.Min(a, b) * 32 + Math.Max(a, b));
         }
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2)
-        {
-        }
-
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
             int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
@@ -463,20 +350,5 @@ namespace UnityEngine
             return s_Layers.Count - 1;
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < s_Layers.Count ? s_Layers[layer] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
-        }
     }
 }

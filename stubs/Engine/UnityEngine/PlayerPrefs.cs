@@ -74,17 +74,6 @@ namespace UnityEngine
             return key != null && Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            if (key != null && Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             StringBuilder sb = new StringBuilder();

@@ -16,27 +16,15 @@ namespace UnityEngine
         }
 
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; }
-        public int sortingLayerID { get; set; }
 
-        // The renderer's own material: on first use a copy of the shared one is made for this renderer
-        // alone, as Unity does.
+        // The renderer's own materials: on first use copies of the shared ones are made for this
+        // renderer alone, as Unity does.
         public Material material
         {
             get
             {
                 if (m_Materials.Length == 0) m_Materials = new[] { new Material(Shader.Find("Diffuse")) };
-                else if (!m_Instanced && m_Materials[0] != null)
-                {
-                    Material copy = new Material(m_Materials[0]);
-                    copy.name = m_Materials[0].name + " (Instance)";
-                    m_Materials[0] = copy;
-                }
-                m_Instanced = true;
+                Instance();
                 return m_Materials[0];
             }
             set
@@ -44,6 +32,28 @@ namespace UnityEngine
                 sharedMaterial = value;
                 m_Instanced = true;
             }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                Instance();
+                return (Material[])m_Materials.Clone();
+            }
+        }
+
+        void Instance()
+        {
+            if (m_Instanced) return;
+            m_Instanced = true;
+            for (int i = 0; i < m_Materials.Length; i++)
+                if (m_Materials[i] != null)
+                {
+                    Material copy = new Material(m_Materials[i]);
+                    copy.name = m_Materials[i].name + " (Instance)";
+                    m_Materials[i] = copy;
+                }
         }
 
         public Material sharedMaterial
@@ -57,20 +67,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] materials
-        {
-            get
-            {
-                Material first = material;
-                return (Material[])m_Materials.Clone();
-            }
-            set
-            {
-                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
-                m_Instanced = true;
-            }
-        }
-
         public Material[] sharedMaterials
         {
             get { return (Material[])m_Materials.Clone(); }
@@ -81,17 +77,14 @@ namespace UnityEngine
             }
         }
 
+        // The object's box in world space: its transform's scale around its position.
         public Bounds bounds
         {
-            get { return new Bounds(transform.position, transform.lossyScale); }
+            get { return Physics.WorldBox(transform, Vector3.zero, Vector3.one); }
         }
     }
 
     public class MeshRenderer : Renderer
-    {
-    }
-
-    public class SkinnedMeshRenderer : Renderer
     {
     }
 
@@ -100,63 +93,31 @@ namespace UnityEngine
         public float time { get; set; }
         public float startWidth { get; set; }
         public float endWidth { get; set; }
-        public bool autodestruct { get; set; }
     }
 
     public class LineRenderer : Renderer
     {
         readonly List<Vector3> m_Positions = new List<Vector3>();
 
-        public bool useWorldSpace { get; set; } = true;
-
-        public void SetVertexCount(int count)
-        {
-            while (m_Positions.Count < count) m_Positions.Add(Vector3.zero);
-            if (m_Positions.Count > count) m_Positions.RemoveRange(count, m_Positions.Count - count);
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
-            if (index >= m_Positions.Count) SetVertexCount(index + 1);
+            while (m_Positions.Count <= index) m_Positions.Add(Vector3.zero);
             m_Positions[index] = position;
-        }
-
-        public void SetWidth(float start, float end)
-        {
-        }
-
-        public void SetColors(Color start, Color end)
-        {
         }
     }
 
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get; set; }
     }
 
     public sealed class Mesh : Object
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Bounds bounds { get; set; }
 
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            uv = new Vector2[0];
-            colors = new Color[0];
-            triangles = new int[0];
-        }
-
+        // Bounds are only needed for drawing, which does not happen here.
         public void RecalculateBounds()
-        {
-        }
-
-        public void RecalculateNormals()
         {
         }
     }
@@ -181,13 +142,6 @@ namespace UnityEngine
             foreach (KeyValuePair<string, Color> kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
             foreach (KeyValuePair<string, Texture> kv in source.m_Textures) m_Textures[kv.Key] = kv.Value;
             mainTextureOffset = source.mainTextureOffset;
-            mainTextureScale = source.mainTextureScale;
-            renderQueue = source.renderQueue;
-        }
-
-        public Material(string contents)
-        {
-            name = "";
         }
 
         internal override Object CloneObject()
@@ -196,19 +150,25 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
         public Color color
         {
-            get { return GetColor("_Color"); }
+            get
+            {
+                Color v;
+                return m_Colors.TryGetValue("_Color", out v) ? v : Color.white;
+            }
             set { SetColor("_Color", value); }
         }
 
         public Texture mainTexture
         {
-            get { return GetTexture("_MainTex"); }
+            get
+            {
+                Texture v;
+                return m_Textures.TryGetValue("_MainTex", out v) ? v : null;
+            }
             set { SetTexture("_MainTex", value); }
         }
 
@@ -217,54 +177,14 @@ namespace UnityEngine
             m_Floats[propertyName] = value;
         }
 
-        public float GetFloat(string propertyName)
-        {
-            float v;
-            return m_Floats.TryGetValue(propertyName, out v) ? v : 0f;
-        }
-
         public void SetColor(string propertyName, Color value)
         {
             m_Colors[propertyName] = value;
         }
 
-        public Color GetColor(string propertyName)
-        {
-            Color v;
-            return m_Colors.TryGetValue(propertyName, out v) ? v : Color.white;
-        }
-
         public void SetTexture(string propertyName, Texture value)
         {
             m_Textures[propertyName] = value;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture v;
-            return m_Textures.TryGetValue(propertyName, out v) ? v : null;
-        }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset)
-        {
-            if (propertyName == "_MainTex") mainTextureOffset = offset;
-        }
-
-        public void SetTextureScale(string propertyName, Vector2 scale)
-        {
-            if (propertyName == "_MainTex") mainTextureScale = scale;
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_Floats.ContainsKey(propertyName) || m_Colors.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName);
-        }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            foreach (KeyValuePair<string, float> kv in mat.m_Floats) m_Floats[kv.Key] = kv.Value;
-            foreach (KeyValuePair<string, Color> kv in mat.m_Colors) m_Colors[kv.Key] = kv.Value;
-            foreach (KeyValuePair<string, Texture> kv in mat.m_Textures) m_Textures[kv.Key] = kv.Value;
         }
     }
 
@@ -295,111 +215,50 @@ namespace UnityEngine
         {
             s_GlobalFloats[propertyName] = value;
         }
-
-        public static float GetGlobalFloat(string propertyName)
-        {
-            float v;
-            return s_GlobalFloats.TryGetValue(propertyName, out v) ? v : 0f;
-        }
-
-        public bool isSupported { get { return true; } }
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; }
+        public int width { get; protected set; }
+        public int height { get; protected set; }
     }
 
     public sealed class Texture2D : Texture
     {
         Color[] m_Pixels;
 
-        public Texture2D()
+        // The blank texture Resources.Load gives for a picture the game names (there is no art).
+        internal Texture2D()
             : this(2, 2)
         {
         }
 
         public Texture2D(int width, int height)
         {
-            Resize(width, height);
-        }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-            : this(width, height)
-        {
-            this.format = format;
-        }
-
-        public TextureFormat format { get; private set; }
-
-        public bool Resize(int width, int height)
-        {
             this.width = Math.Max(0, width);
             this.height = Math.Max(0, height);
             m_Pixels = new Color[this.width * this.height];
-            return true;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return Color.clear;
-            return m_Pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            m_Pixels[y * width + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_Pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors != null && colors.Length == m_Pixels.Length) m_Pixels = (Color[])colors.Clone();
         }
 
         public void Apply()
         {
         }
 
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        // Nothing is drawn, so a screen read gives blank pixels.
+        // Nothing is drawn, so a screen read gives black pixels.
         public void ReadPixels(Rect source, int destX, int destY)
         {
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++)
-                    SetPixel(destX + x, destY + y, Color.black);
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            ReadPixels(source, destX, destY);
+                {
+                    int px = destX + x, py = destY + y;
+                    if (px >= 0 && py >= 0 && px < width && py < height) m_Pixels[py * width + px] = Color.black;
+                }
         }
 
         // The pixels as a PNG file.
         public byte[] EncodeToPNG()
         {
             return Png.Encode(width, height, m_Pixels);
-        }
-
-        // Reads the size of a PNG image; the pixels stay blank (no decoder here).
-        public bool LoadImage(byte[] data)
-        {
-            int w, h;
-            if (!Png.ReadSize(data, out w, out h)) return false;
-            Resize(w, h);
-            return true;
         }
     }
 
@@ -409,144 +268,16 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
-
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
-            : this(width, height, depth)
-        {
-        }
-
-        public int depth { get; set; }
-        public static RenderTexture active { get; set; }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-        }
-    }
-
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0,
-        Depth = 1,
-        Default = 7
-    }
-
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7
-    }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
     }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-        public Rect textureRect { get { return rect; } }
-        public Vector2 pivot { get; set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width, rect.height, 0f)); } }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            Sprite s = new Sprite();
-            s.texture = texture;
-            s.rect = rect;
-            s.pivot = pivot;
-            s.name = texture == null ? "" : texture.name;
-            return s;
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return Create(texture, rect, pivot);
-        }
-    }
-
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
     }
 
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public float planeDistance { get; set; } = 100f;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public bool overrideSorting { get; set; }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-    }
-
-    public class RectTransform : Transform
-    {
-        public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; }
-        public Vector2 anchorMin { get; set; }
-        public Vector2 anchorMax { get; set; }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector3 anchoredPosition3D { get { return new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); } set { anchoredPosition = value; } }
-        public Vector2 offsetMin { get; set; }
-        public Vector2 offsetMax { get; set; }
-
-        public Rect rect
-        {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
-        }
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            Vector2 s = sizeDelta;
-            if (axis == Axis.Horizontal) s.x = size;
-            else s.y = size;
-            sizeDelta = s;
-        }
-
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
     }
 
     public class Camera : Behaviour
@@ -559,26 +290,8 @@ namespace UnityEngine
         }
 
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-        public Rect pixelRect
-        {
-            get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
-            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-        }
-
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-        public float aspect { get { return pixelRect.height == 0f ? 1f : pixelRect.width / pixelRect.height; } set { } }
 
         // The first enabled camera tagged "MainCamera" on an active object.
         public static Camera main
@@ -594,28 +307,26 @@ namespace UnityEngine
 
         public static Camera mainCamera { get { return main; } }
 
-        public static Camera[] allCameras
+        // The camera's part of the screen in pixels.
+        Rect PixelRect
         {
-            get
-            {
-                s_Cameras.RemoveAll(c => c.m_Destroyed);
-                return s_Cameras.FindAll(c => c.m_GameObject != null && c.enabled && c.gameObject.activeInHierarchy).ToArray();
-            }
+            get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
         }
 
-        // World units per screen pixel: the orthographic height spread over the camera's pixel height.
+        // An orthographic view along +z: world units per screen pixel are the orthographic height
+        // spread over the camera's pixel height, centred on the camera's position.
         float UnitsPerPixel
         {
             get
             {
-                float h = pixelRect.height;
+                float h = PixelRect.height;
                 return h <= 0f ? 0f : orthographicSize * 2f / h;
             }
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            Rect pr = pixelRect;
+            Rect pr = PixelRect;
             float k = UnitsPerPixel;
             Vector3 p = transform.position;
             return new Vector3(p.x + (position.x - pr.x - pr.width / 2f) * k, p.y + (position.y - pr.y - pr.height / 2f) * k, p.z + position.z);
@@ -623,7 +334,7 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            Rect pr = pixelRect;
+            Rect pr = PixelRect;
             float k = UnitsPerPixel;
             Vector3 p = transform.position;
             if (k == 0f) return new Vector3(pr.x + pr.width / 2f, pr.y + pr.height / 2f, position.z - p.z);
@@ -632,65 +343,34 @@ namespace UnityEngine
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
-            Rect pr = pixelRect;
+            Rect pr = PixelRect;
             Vector3 s = WorldToScreenPoint(position);
             return new Vector3(pr.width == 0f ? 0f : (s.x - pr.x) / pr.width, pr.height == 0f ? 0f : (s.y - pr.y) / pr.height, s.z);
         }
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            Rect pr = pixelRect;
+            Rect pr = PixelRect;
             return ScreenToWorldPoint(new Vector3(pr.x + position.x * pr.width, pr.y + position.y * pr.height, position.z));
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            return new Vector3(pr.width == 0f ? 0f : (position.x - pr.x) / pr.width, pr.height == 0f ? 0f : (position.y - pr.y) / pr.height, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            return new Vector3(pr.x + position.x * pr.width, pr.y + position.y * pr.height, position.z);
-        }
-
+        // A ray from the screen point straight into the view.
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(origin, transform.forward);
+            return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)), transform.forward);
         }
-
-        public void Render()
-        {
-        }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
     }
 
     public sealed class Font : Object
     {
         readonly Dictionary<long, CharacterInfo> m_Characters = new Dictionary<long, CharacterInfo>();
 
-        public Font()
-        {
-        }
-
         public Font(string name)
         {
             this.name = name;
         }
 
-        public Material material { get; set; }
-        public bool dynamic { get { return true; } }
-        public int fontSize { get; set; } = 16;
-
+        // The glyphs the font holds; setting null empties it.
         public CharacterInfo[] characterInfo
         {
             get { return new List<CharacterInfo>(m_Characters.Values).ToArray(); }
@@ -708,11 +388,11 @@ namespace UnityEngine
             return ((long)c << 24) | ((long)(size & 0xFFFF) << 8) | (long)style;
         }
 
-        // Makes glyph entries for the characters at that size and style: a plain box layout, since nothing is drawn.
+        // Makes glyph entries for the characters at that size and style: a plain box layout, since
+        // nothing is drawn (wide characters a full em, others half).
         public void RequestCharactersInTexture(string characters, int size, FontStyle style)
         {
             if (characters == null) return;
-            int s = size <= 0 ? fontSize : size;
             foreach (char c in characters)
             {
                 long key = Key(c, size, style);
@@ -721,57 +401,23 @@ namespace UnityEngine
                 ci.index = c;
                 ci.size = size;
                 ci.style = style;
-                ci.width = c < 0x2E80 ? s / 2f : s;
-                ci.vert = new Rect(0f, 0f, ci.width, -s);
-                ci.uv = new Rect(0f, 0f, 0f, 0f);
+                ci.width = c < 0x2E80 ? size / 2f : size;
                 m_Characters[key] = ci;
             }
-        }
-
-        public void RequestCharactersInTexture(string characters, int size)
-        {
-            RequestCharactersInTexture(characters, size, FontStyle.Normal);
-        }
-
-        public void RequestCharactersInTexture(string characters)
-        {
-            RequestCharactersInTexture(characters, 0, FontStyle.Normal);
         }
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
         {
             return m_Characters.TryGetValue(Key(ch, size, style), out info);
         }
-
-        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
-        {
-            return GetCharacterInfo(ch, out info, size, FontStyle.Normal);
-        }
-
-        public bool GetCharacterInfo(char ch, out CharacterInfo info)
-        {
-            return GetCharacterInfo(ch, out info, 0, FontStyle.Normal);
-        }
-
-        public bool HasCharacter(char c)
-        {
-            return true;
-        }
-
-        public delegate void FontTextureRebuildCallback();
-
-        public FontTextureRebuildCallback textureRebuildCallback { get; set; }
     }
 
     public struct CharacterInfo
     {
         public int index;
-        public Rect uv;
-        public Rect vert;
         public float width;
         public int size;
         public FontStyle style;
-        public bool flipped;
     }
 
     public enum FontStyle
@@ -782,7 +428,7 @@ namespace UnityEngine
         BoldAndItalic = 3
     }
 
-    // A minimal PNG writer/reader for Texture2D (stored, uncompressed deflate blocks).
+    // A minimal PNG writer for Texture2D.EncodeToPNG (RGBA, zlib-compressed).
     static class Png
     {
         static uint[] s_Crc;
@@ -795,11 +441,11 @@ namespace UnityEngine
                 raw.WriteByte(0);
                 for (int x = 0; x < width; x++)
                 {
-                    Color32 c = pixels[y * width + x];
-                    raw.WriteByte(c.r);
-                    raw.WriteByte(c.g);
-                    raw.WriteByte(c.b);
-                    raw.WriteByte(c.a);
+                    Color c = pixels[y * width + x];
+                    raw.WriteByte(Byte(c.r));
+                    raw.WriteByte(Byte(c.g));
+                    raw.WriteByte(Byte(c.b));
+                    raw.WriteByte(Byte(c.a));
                 }
             }
             byte[] data = raw.ToArray();
@@ -819,13 +465,9 @@ namespace UnityEngine
             return png.ToArray();
         }
 
-        internal static bool ReadSize(byte[] data, out int width, out int height)
+        static byte Byte(float v)
         {
-            width = height = 0;
-            if (data == null || data.Length < 24 || data[0] != 137 || data[1] != 80) return false;
-            width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-            height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-            return true;
+            return (byte)Math.Round(Mathf.Clamp01(v) * 255f);
         }
 
         static void BigEndian(byte[] b, int at, int v)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -54,13 +55,6 @@ namespace UnityEngine
         {
         }
 
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.m_Done = true;
-            return op;
-        }
-
         internal static void ClearCache()
         {
             s_Cache.Clear();
@@ -99,7 +93,7 @@ namespace UnityEngine
                 GameObject prefab = new GameObject(name, true);
                 return type.IsAbstract ? null : prefab.AddComponent(type);
             }
-            if (type.IsAbstract) return null;
+            if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
             Object o = (Object)Activator.CreateInstance(type, true);
             o.name = name;
             return o;

@@ -7,7 +7,6 @@ namespace UnityEngine
         static float s_UnscaledDeltaTime;
         static float s_Time;
         static float s_UnscaledTime;
-        static float s_LevelLoadTime;
         static float s_TimeScale = 1f;
         static int s_FrameCount;
         static float s_FixedDeltaTime = 0.02f;
@@ -15,14 +14,9 @@ namespace UnityEngine
         public static float deltaTime { get { return InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
         internal static bool InFixedStep { get; set; }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
         public static float time { get { return s_Time; } }
-        public static float unscaledTime { get { return s_UnscaledTime; } }
         public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
-        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static float fixedTime { get { return s_Time; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float timeScale
         {
@@ -46,14 +40,9 @@ namespace UnityEngine
             s_Time += s_DeltaTime;
         }
 
-        internal static void LevelLoaded()
-        {
-            s_LevelLoadTime = s_Time;
-        }
-
         internal static void Clear()
         {
-            s_DeltaTime = s_UnscaledDeltaTime = s_Time = s_UnscaledTime = s_LevelLoadTime = 0f;
+            s_DeltaTime = s_UnscaledDeltaTime = s_Time = s_UnscaledTime = 0f;
             s_TimeScale = 1f;
             s_FrameCount = 0;
             s_FixedDeltaTime = 0.02f;

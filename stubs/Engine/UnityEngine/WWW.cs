@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient s_Client = new HttpClient();
         Task<HttpResponseMessage> m_Request;
@@ -18,26 +18,16 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            Send(url, null, null, null);
+            Send(url, null);
         }
 
         public WWW(string url, WWWForm form)
         {
-            Send(url, form == null ? null : form.data, form == null ? null : form.headers, form == null ? null : form.ContentType);
-        }
-
-        public WWW(string url, byte[] postData)
-        {
-            Send(url, postData, null, null);
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            Send(url, postData, headers, null);
+            Send(url, form == null ? null : form.data);
         }
 
         // GET, or POST when there is data; a file:// address is read from the disk at once.
-        void Send(string url, byte[] postData, Dictionary<string, string> headers, string contentType)
+        void Send(string url, byte[] postData)
         {
             this.url = url;
             try
@@ -52,15 +42,8 @@ namespace UnityEngine
                 if (postData != null)
                 {
                     req.Content = new ByteArrayContent(postData);
-                    req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType ?? "application/x-www-form-urlencoded");
+                    req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
                 }
-                if (headers != null)
-                    foreach (KeyValuePair<string, string> h in headers)
-                        if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
-                        {
-                            req.Content.Headers.Remove(h.Key);
-                            req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                        }
                 m_Request = s_Client.SendAsync(req);
             }
             catch (Exception e)
@@ -81,8 +64,6 @@ namespace UnityEngine
                 return m_Finished;
             }
         }
-
-        public float progress { get { return isDone ? 1f : 0f; } }
 
         // Reading the result before the request is done waits for it, as Unity blocks too.
         void Wait()
@@ -106,9 +87,6 @@ namespace UnityEngine
             {
                 HttpResponseMessage resp = m_Request.Result;
                 m_Bytes = resp.Content.ReadAsByteArrayAsync().Result;
-                ResponseHeaders = new Dictionary<string, string>();
-                foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers)
-                    ResponseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                 if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
             }
             catch (Exception e)
@@ -128,15 +106,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get
-            {
-                Wait();
-                return m_Bytes;
-            }
-        }
-
         public string text
         {
             get
@@ -146,6 +115,8 @@ namespace UnityEngine
             }
         }
 
+        // A texture of the downloaded image's size (read from a PNG header; Unity's 8x8 stand-in image
+        // otherwise). The pixels stay blank: nothing is drawn here.
         public Texture2D texture
         {
             get
@@ -153,37 +124,15 @@ namespace UnityEngine
                 Wait();
                 if (m_Texture == null)
                 {
-                    m_Texture = new Texture2D(2, 2);
+                    byte[] b = m_Bytes ?? new byte[0];
+                    bool png = b.Length >= 24 && b[0] == 137 && b[1] == 80 && b[2] == 78 && b[3] == 71;
+                    int w = png ? (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19] : 8;
+                    int h = png ? (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23] : 8;
+                    m_Texture = new Texture2D(w, h);
                     m_Texture.name = url;
-                    m_Texture.LoadImage(m_Bytes);
                 }
                 return m_Texture;
             }
-        }
-
-        public Dictionary<string, string> ResponseHeaders { get; private set; }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get
-            {
-                Wait();
-                return ResponseHeaders ?? new Dictionary<string, string>();
-            }
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s ?? "");
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString(s ?? "");
-        }
-
-        public void Dispose()
-        {
         }
     }
 
@@ -191,25 +140,12 @@ namespace UnityEngine
     {
         readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
-        public WWWForm()
-        {
-            headers = new Dictionary<string, string>();
-        }
-
-        public Dictionary<string, string> headers { get; private set; }
-        internal string ContentType { get { return "application/x-www-form-urlencoded"; } }
-
         public void AddField(string fieldName, string value)
         {
             m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
-        public byte[] data
+        internal byte[] data
         {
             get
             {
