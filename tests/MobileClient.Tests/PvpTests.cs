@@ -20,6 +20,7 @@ namespace MobileClient.Tests
         private const int GetOtherPlayerData = 1000;
         private const int FinishGame5 = 133;
         private const int GetRealPvpWaitingInfo = 134;
+        private const int GetRealPvpResult = 137;
 
         private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "pvp-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         private readonly Host mHost;
@@ -155,6 +156,26 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void AnExamAlreadyPassedElsewhereIsReadAgainFromTheServer()
+        {
+            GiveFirstTitleExam();
+            CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
+            CSNinja.singleNinja.csTutorialHint.ShowResult(false);
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 120));
+            // Meanwhile the exam was passed on another device: the server's tag is even.
+            byte passed = (byte)(mPlayer.TitleMissions[0] + 1);
+            mPlayer.TitleMissions[0] = passed;
+            int asked = mHost.Server.Received.FindAll(r => r.FuncId == GetTitleMissionInfo).Count;
+
+            Tap("CSTutorialHint.ClickAcceptBonus");
+            Assert.True(mHost.FramesUntil(() => exam.State == TutorialState.Passed, 300));
+
+            // The claim is refused (-2): the exams are read again from the server and show it passed.
+            Assert.Equal(passed, mPlayer.TitleMissions[0]);
+            Assert.Equal(asked + 1, mHost.Server.Received.FindAll(r => r.FuncId == GetTitleMissionInfo).Count);
+        }
+
+        [Fact]
         public void AFailedTitleExamBooksNothing()
         {
             GiveFirstTitleExam();
@@ -261,6 +282,16 @@ namespace MobileClient.Tests
             Assert.Equal("End", EndScreenResult());
             NinjaPvpEnd end = UnityEngine.Object.FindObjectOfType<NinjaPvpEnd>();
             Assert.NotNull(Array.Find(end.GetComponentsInChildren<RealPvpRoleInfo>(true), r => r.PlayerId == mPlayer.Id));
+
+            // Leaving the end screen opens the result, which collects the winner's cups, fish and hammer.
+            end.transform.Find("ExitBtn").GetComponent<EventTriggerListener>().OnPointerClick();
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(GetRealPvpResult, 0) != null, 300));
+            mHost.Frames(30);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<NinjaPVPResult>());
+            Assert.Equal((ulong)RequestHandlers.PvpRankCups[0], mPlayer.Cups);
+            Assert.Equal((ulong)RequestHandlers.PvpRankFish[0], mPlayer.Fish);
+            Assert.Equal(1, mPlayer.ItemAmount((int)TreasureName.Hammer_Iron));
+            Assert.Equal(mPlayer.Cups, Global.Bank.Cups);
         }
 
         [Fact]
