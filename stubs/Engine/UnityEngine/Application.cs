@@ -53,21 +53,15 @@ namespace UnityEngine
         {
             Debug.Log("OpenURL " + url);
         }
-
     }
 
     public enum RuntimePlatform
     {
         OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        OSXWebPlayer = 3,
-        OSXDashboardPlayer = 4,
-        WindowsWebPlayer = 5,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public static class Screen
