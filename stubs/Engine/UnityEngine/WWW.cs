@@ -26,7 +26,7 @@ namespace UnityEngine
             Send(url, form == null ? null : form.data);
         }
 
-        // GET, or POST when there is data; a file:// address is read from the disk at once.
+        // GET, or POST when there is data; a file:// address is read from the disk at once; other hosts than this machine are unreachable.
         void Send(string url, byte[] postData)
         {
             this.url = url;
@@ -38,6 +38,10 @@ namespace UnityEngine
                     m_Finished = true;
                     return;
                 }
+                // This headless player is offline but for this machine: no request leaves it.
+                Uri target = new Uri(url);
+                if (!target.IsLoopback)
+                    throw new HttpRequestException("no network outside this machine: " + target.Host);
                 HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
                 if (postData != null)
                 {
