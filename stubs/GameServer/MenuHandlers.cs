@@ -201,6 +201,11 @@ namespace GameServer
                 return ctx.Fail("no such player");
             }
             p.SettleEnergy(ctx.Now);
+            // Cell 6 is 1 for a purgatory run: -7 once today's are used up.
+            if (ctx.Int(6) == 1 && p.PurgatoryLeft <= 0)
+            {
+                return ctx.Ok("-7");
+            }
             if (ctx.Int(2) == 1)
             {
                 if (p.Energy <= 0)
@@ -209,6 +214,10 @@ namespace GameServer
                 }
                 // At or above the maximum SettleEnergy has just restarted the recovery clock.
                 p.Energy--;
+            }
+            if (ctx.Int(6) == 1)
+            {
+                p.PurgatoryLeft--;
             }
             lock (sRandom)
             {

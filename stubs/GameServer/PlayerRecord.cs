@@ -106,6 +106,8 @@ namespace GameServer
         /// <summary>Jade packs (CSBuyDialog's seven tiers) bought once already: a pack's first purchase gives double.</summary>
         public bool[] JadePackBought = new bool[7];
         public ulong Cups;
+        /// <summary>Purgatory runs left today (the menu counts down from 3).</summary>
+        public int PurgatoryLeft = 3;
         public int Energy = MaxEnergy;
         /// <summary>When energy recovery last started.</summary>
         public DateTime EnergyRecoveryStart = DateTime.Now;

@@ -143,6 +143,7 @@ namespace GameServer
             c[99] = p.PvpCount.ToString();
             c[100] = "1";
             c[101] = p.Cups.ToString();
+            c[102] = p.PurgatoryLeft.ToString();
             // Weekly card: no days left; the limit is "now" on both sides.
             long unixNow = (long)(ctx.Now.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalSeconds;
             c[106] = unixNow.ToString();

@@ -395,6 +395,24 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void APurgatoryRunCountsDownTodaysRunsOnBothSides()
+        {
+            mPlayer.PurgatoryLeft = 1;
+            StartAtMenu();
+            Assert.Equal(1, Global.purgatoryCount);
+            // The first visit of the day shows the mode's opening screen; the next one enters it.
+            Tap("CSBtnManager.ClickPurgatoryModeBtn");
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPurgatoryModeBtn");
+            Assert.Equal(PlayGameMode.Purgatory, Global.playGameMode);
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+            Assert.Equal(0, mPlayer.PurgatoryLeft);
+            Assert.Equal(0, Global.purgatoryCount);
+        }
+
+        [Fact]
         public void InSwipeModeAnUpwardDragJumpsAndADoubleTapFiresTheSkill()
         {
             // The swipe control chosen in the settings.
