@@ -2115,7 +2115,7 @@ public class CSBtnManager : MonoBehaviour
 
     public void ShowBuyJadeBonus()
     {
-        STBuyJadeBonus.HintBadgeNum = (PublicHolder.Instance.GlobalData.PurchasedJadeRewards != null && PublicHolder.Instance.GlobalData.PurchasedJadeRewards.isConditionForAcceptReward()) ? 1 : 0;
+        STBuyJadeBonus.HintBadgeNum = (PublicHolder.Instance.GlobalData.PurchasedJadeRewards.isConditionForAcceptReward()) ? 1 : 0;
     }
 
     public void ShowWeaponFreeLottery()
