@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -14,7 +15,8 @@ namespace Launcher
     /// <summary>
     /// The host: points the game at the game-server stand-in (started here on free loopback ports,
     /// or one given as host:port), registers the scenes, loads "Loading" and runs frames. Input is
-    /// delivered as commands: "tap Component.Method", "frames N", "screen", "quit".
+    /// delivered as commands: "tap Component.Method", "touch X Y", "drag X1 Y1 X2 Y2",
+    /// "press Path/To/Object", "type Path/To/Object TEXT", "frames N", "screen", "quit".
     /// </summary>
     public class Host : IDisposable
     {
@@ -119,7 +121,7 @@ namespace Launcher
             FieldInfo button = component.GetType().GetField(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (method == null && button != null && button.GetValue(component) is UnityEngine.UI.Button)
             {
-                ((UnityEngine.UI.Button)button.GetValue(component)).onClick.Invoke();
+                Logged(((UnityEngine.UI.Button)button.GetValue(component)).onClick.Invoke);
                 return true;
             }
             if (method == null)
@@ -127,14 +129,135 @@ namespace Launcher
                 error = typeName + " has no method " + methodName + "()";
                 return false;
             }
-            try
+            Logged(() =>
             {
                 IEnumerator routine = method.Invoke(component, null) as IEnumerator;
                 if (routine != null) component.StartCoroutine(routine);
+            });
+            return true;
+        }
+
+        // A handler that throws is logged, as Unity logs an exception of a callback, and the host goes on.
+        static void Logged(Action handler)
+        {
+            try
+            {
+                handler();
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException ?? e);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
+        /// <summary>
+        /// A finger on the screen at (x, y) pixels for one frame, lifted on the next. A phone reports
+        /// it both as a touch and as the mouse's first button (Unity simulates the mouse with touches).
+        /// </summary>
+        public void Touch(float x, float y)
+        {
+            Vector2 at = new Vector2(x, y);
+            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = at, phase = TouchPhase.Began, tapCount = 1 });
+            Engine.SetMouse(at, true);
+            Frames(1);
+            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = at, phase = TouchPhase.Ended, tapCount = 1 });
+            Engine.SetMouse(at, false);
+            Frames(1);
+            Engine.SetTouches();
+        }
+
+        /// <summary>A finger put down at one point, moved to another over DragFrames frames and lifted there.</summary>
+        public void Drag(Vector2 from, Vector2 to)
+        {
+            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = from, phase = TouchPhase.Began, tapCount = 1 });
+            Engine.SetMouse(from, true);
+            Frames(1);
+            for (int i = 1; i <= DragFrames; i++)
+            {
+                Vector2 at = Vector2.Lerp(from, to, (float)i / DragFrames);
+                Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = at, phase = TouchPhase.Moved, tapCount = 1 });
+                Engine.SetMouse(at, true);
+                Frames(1);
+            }
+            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = to, phase = TouchPhase.Ended, tapCount = 1 });
+            Engine.SetMouse(to, false);
+            Frames(1);
+            Engine.SetTouches();
+        }
+
+        /// <summary>Frames a drag takes from its first point to its last.</summary>
+        public const int DragFrames = 5;
+
+        /// <summary>
+        /// The object at a path of names from a root, as `screen` prints them ("UI/BtnManager/...");
+        /// an active object is preferred to an inactive one of the same name.
+        /// </summary>
+        public static GameObject FindPath(string path)
+        {
+            string[] names = path.Split('/');
+            Transform at = null;
+            foreach (GameObject root in Engine.Roots)
+                if (root.name == names[0] && (at == null || root.activeInHierarchy && !at.gameObject.activeInHierarchy))
+                    at = root.transform;
+            for (int n = 1; n < names.Length && at != null; n++)
+            {
+                Transform next = null;
+                for (int i = 0; i < at.childCount; i++)
+                {
+                    Transform c = at.GetChild(i);
+                    if (c.name == names[n] && (next == null || c.gameObject.activeInHierarchy && !next.gameObject.activeInHierarchy))
+                        next = c;
+                }
+                at = next;
+            }
+            return at == null ? null : at.gameObject;
+        }
+
+        /// <summary>
+        /// A finger on the button of the object at that path: an EZGUI button (or list row) gets a
+        /// tap, a Unity UI button a click, an EventTriggerListener a pointer click; each reaches
+        /// what the button is wired to, with the arguments that button passes.
+        /// </summary>
+        public bool Press(string path, out string error)
+        {
+            error = null;
+            GameObject go = FindPath(path);
+            if (go == null)
+            {
+                error = "no object " + path;
+                return false;
+            }
+            UIButton ezButton = go.GetComponent<UIButton>();
+            UnityEngine.UI.Button uiButton = go.GetComponent<UnityEngine.UI.Button>();
+            EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+            if (ezButton != null) Logged(ezButton.Tap);
+            else if (uiButton != null && uiButton.interactable) Logged(uiButton.onClick.Invoke);
+            else if (listener != null) Logged(listener.OnPointerClick);
+            else
+            {
+                error = path + " has no button";
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Text typed into the text field of the object at that path (an InputField, else a Text).</summary>
+        public bool Type(string path, string text, out string error)
+        {
+            error = null;
+            GameObject go = FindPath(path);
+            UnityEngine.UI.InputField field = go == null ? null : go.GetComponent<UnityEngine.UI.InputField>();
+            UnityEngine.UI.Text label = go == null ? null : go.GetComponent<UnityEngine.UI.Text>();
+            if (field != null) field.text = text;
+            else if (label != null) label.text = text;
+            else
+            {
+                error = go == null ? "no object " + path : path + " has no text field";
+                return false;
             }
             return true;
         }
@@ -212,8 +335,12 @@ namespace Launcher
             if (PublicHolder.Instance == null || PublicHolder.Instance.GlobalData == null) return "no player data";
             CSGlobalData gd = PublicHolder.Instance.GlobalData;
             if (gd.Bank == null) return "player " + gd.myId;
-            return "player " + gd.myId + " \"" + gd.myNickName + "\": coins " + gd.Bank.Coins + ", jade " + gd.Bank.Jades
+            string line = "player " + gd.myId + " \"" + gd.myNickName + "\": coins " + gd.Bank.Coins + ", jade " + gd.Bank.Jades
                 + ", weapons " + (gd.list_BanWeaponTemp == null ? 0 : gd.list_BanWeaponTemp.Count);
+            // In a run: the ninja's height (a jump rises above its track, a flip goes below it).
+            if (gd.theGameState == GameState.Gaming && CSNinja.singleNinja != null)
+                line += "; ninja at y " + CSNinja.singleNinja.transform.position.y.ToString("0", CultureInfo.InvariantCulture);
+            return line;
         }
 
         /// <summary>
@@ -222,6 +349,7 @@ namespace Launcher
         public bool Command(string line, TextWriter output)
         {
             string[] parts = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            string error;
             if (parts.Length == 0 || parts[0].StartsWith("#")) return true;
             switch (parts[0])
             {
@@ -238,7 +366,6 @@ namespace Launcher
                     output.WriteLine("ran " + n + " frames; scene " + Engine.LoadedLevel);
                     return true;
                 case "tap":
-                    string error;
                     if (parts.Length < 2) output.WriteLine("usage: tap Component.Method");
                     else if (!Tap(parts[1], out error)) output.WriteLine(error);
                     else
@@ -247,14 +374,51 @@ namespace Launcher
                         output.WriteLine("tapped " + parts[1]);
                     }
                     return true;
+                case "touch":
+                case "drag":
+                    float[] xy = new float[parts.Length - 1];
+                    bool numbers = parts.Length == (parts[0] == "touch" ? 3 : 5);
+                    for (int i = 0; numbers && i < xy.Length; i++)
+                        numbers = float.TryParse(parts[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out xy[i]);
+                    if (!numbers)
+                    {
+                        output.WriteLine(parts[0] == "touch" ? "usage: touch X Y" : "usage: drag X1 Y1 X2 Y2");
+                        return true;
+                    }
+                    if (parts[0] == "touch") Touch(xy[0], xy[1]);
+                    else Drag(new Vector2(xy[0], xy[1]), new Vector2(xy[2], xy[3]));
+                    output.WriteLine(parts[0] + "ed " + string.Join(" ", parts, 1, parts.Length - 1) + " (screen " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + ")");
+                    return true;
+                case "press":
+                case "type":
+                    if (parts.Length < 2)
+                    {
+                        output.WriteLine(parts[0] == "press" ? "usage: press Path/To/Object" : "usage: type Path/To/Object TEXT");
+                        return true;
+                    }
+                    string text = parts[0] == "type" ? TextAfter(line, parts[1]) : null;
+                    if (parts[0] == "press" ? !Press(parts[1], out error) : !Type(parts[1], text, out error)) output.WriteLine(error);
+                    else
+                    {
+                        Frames(1);
+                        output.WriteLine(parts[0] == "press" ? "pressed " + parts[1] : "typed \"" + text + "\" into " + parts[1]);
+                    }
+                    return true;
                 case "screen":
                     output.Write(Screen());
                     output.WriteLine(PlayerLine());
                     return true;
                 default:
-                    output.WriteLine("commands: tap Component.Method | frames N | screen | quit");
+                    output.WriteLine("commands: tap Component.Method | touch X Y | drag X1 Y1 X2 Y2 | press Path/To/Object | type Path/To/Object TEXT | frames N | screen | quit");
                     return true;
             }
+        }
+
+        // What follows the path on a "type" line, as typed (spaces kept).
+        static string TextAfter(string line, string path)
+        {
+            string rest = line.Substring(line.IndexOf(path, StringComparison.Ordinal) + path.Length);
+            return rest.Length > 0 ? rest.Substring(1) : string.Empty;
         }
 
         public void Dispose()
