@@ -383,6 +383,9 @@ namespace UnityEngine
             }
         }
 
+        // What the font has been asked for, call by call ("size style \"characters\""), for the host to read.
+        public readonly List<string> requests = new List<string>();
+
         static long Key(char c, int size, FontStyle style)
         {
             return ((long)c << 24) | ((long)(size & 0xFFFF) << 8) | (long)style;
@@ -393,6 +396,7 @@ namespace UnityEngine
         public void RequestCharactersInTexture(string characters, int size, FontStyle style)
         {
             if (characters == null) return;
+            requests.Add(size + " " + style + " \"" + characters + "\"");
             foreach (char c in characters)
             {
                 long key = Key(c, size, style);
