@@ -2,8 +2,8 @@
 using UnityEngine;
 
 // There is no browser here: Load takes the address as the current page and Show/Hide set whether the
-// view is shown, but no page is ever fetched, so OnLoadComplete, OnReceivedMessage and the other
-// events are never raised.
+// view is shown, but no page is ever fetched, so OnLoadComplete and the other events are never
+// raised; what a page sends back comes from the host (ReceiveMessage).
 public class UniWebView : MonoBehaviour
 {
     public delegate void LoadCompleteDelegate(UniWebView webView, bool success, string errorMessage);
@@ -41,6 +41,13 @@ public class UniWebView : MonoBehaviour
     public void Load()
     {
         mCurrentUrl = url ?? string.Empty;
+    }
+
+    // A message the page sends (the host plays the page's part).
+    public void ReceiveMessage(string rawMessage)
+    {
+        if (OnReceivedMessage != null)
+            OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
     }
 
     public void Show()

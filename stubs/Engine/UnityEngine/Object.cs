@@ -142,9 +142,13 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
+        // As in Unity, the array is of the type asked for (callers cast it: "as ScrollList[]").
         public static Object[] FindObjectsOfType(Type type)
         {
-            return new List<Object>(Engine.FindObjects(type)).ToArray();
+            List<Object> found = new List<Object>(Engine.FindObjects(type));
+            Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

@@ -213,8 +213,10 @@ namespace UnityEngine
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }
+            // As in Unity, a ray does not hit a collider it starts inside.
+            if (axis < 0) return false;
             Vector3 normal = Vector3.zero;
-            if (axis >= 0) normal[axis] = d[axis] > 0f ? -1f : 1f;
+            normal[axis] = d[axis] > 0f ? -1f : 1f;
             hit.collider = c;
             hit.distance = tmin;
             hit.point = ray.GetPoint(tmin);
