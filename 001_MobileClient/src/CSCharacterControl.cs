@@ -1614,11 +1614,11 @@ public class CSCharacterControl : MonoBehaviour
 		if( PublicHolder.Instance.GlobalData.ninjaHandler.IsLocked)
 		{
 			
-			// On this channel, a guest must switch login before AJMD can be unlocked.
-			// OnYixinAuthBack continues the unlock afterwards.
+			// On this channel, a guest must sign in on the channel's page (ObjQuickLooking, a
+			// CSUnlockArchimedes) before AJMD can be unlocked. OnYixinAuthBack continues the unlock afterwards.
 			if(PublicHolder.Instance.GlobalData.ninjaHandler.NinjaName == NinjaName.AJMD && PublishChannelHandler.Singleton.ChannelType == PublishChannelTypes.Channel_Yixin && PublicHolder.Instance.GlobalData.IsNeedToChangeYixin() )
 			{
-				CSNinja.singleNinja.OnGuestToYixinLogin();
+				theQuickLoading = (GameObject)Instantiate( ObjQuickLooking );
 				return;
 			}
 			
