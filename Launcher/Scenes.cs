@@ -47,6 +47,13 @@ namespace Launcher
             { "CSCharacterControl.ObjCharacterWeapon", new[] { typeof(CSCharacterWeapon) } },
             { "CSCharacterControl.ObjCharacterDetail", new[] { typeof(CSCharacterDetail) } },
             { "CSCharacterControl.TrSkillProgress", new[] { typeof(CSSkillProgress) } },
+            // What a panel copies to say what is lacking or refused: a skin's missing items, the "not enough" dialog,
+            // a dragon's missing food or evolve material, its level too low; and the messaging service's sign-in page.
+            { "CSCharacterControl.ObjLackMaterial", new[] { typeof(CSCharacterLackMaterial) } },
+            { "CSCharacterControl.ObjQuickLooking", new[] { typeof(CSUnlockArchimedes) } },
+            { "CSBtnManager.ObjDialog", new[] { typeof(CSDialog) } },
+            { "CSDragonControl.TipDlg", new[] { typeof(BeastLackMaterialProcess) } },
+            { "CSDragonControl.ObjLackMaterial", new[] { typeof(DragonEvolveHint) } },
             { "CSBtnManager.ObjPurchasedHint", new[] { typeof(CSPurchasedHint) } },
             // The weapon panels' scroll lists: each shows through a UI camera of its own and copies an icon per weapon.
             { "ScrollList.uiCamera", new[] { typeof(RedUICamera) } },
@@ -221,6 +228,9 @@ namespace Launcher
             "CSBtnManager.ObjMessage",
             "CSMsgControl.ObjReward", "CSDragonControl.ObjReward", "CSRewardDialog.ObjRewardTreasure", "CSRewardDialog.ObjRewardWeapon",
             "CCScrollList.ItemPrefab",
+            "CSCharacterControl.ObjLackMaterial", "CSCharacterControl.ObjQuickLooking", "CSBtnManager.ObjDialog",
+            "CSDragonControl.TipDlg", "CSDragonControl.ObjLackMaterial", "CSDragonControl.ObjLowLevel",
+            "BanWeaponSystemScroll.prefab_Cube", "BanWeaponUpgradeScroll.prefab_Cube", "BanWeaponEvoluteScroll.prefab_Cube",
             "CSCharacterControl.ObjCharacterWeapon", "SLFriendsList/ItemPrefab", "SLWeaponList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
             "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
@@ -264,6 +274,11 @@ namespace Launcher
             { "CSCharacterControl.ObjItems", 9 },
             // One per dragon.
             { "CSDragonControl.ObjItems", 5 },
+            // One per item a skin takes (two at most), and the amounts held and needed of each.
+            { "CSCharacterLackMaterial.PSTreasures", 2 },
+            { "CSCharacterLackMaterial.PSTreasureName", 2 },
+            { "CSCharacterLackMaterial.PSLackHint", 2 },
+            { "CSCharacterLackMaterial.STTreasureNum", 4 },
             // One per pre-run item (CSNinja's ListTreasureName).
             { "CSNinja.TrOpenState", 7 },
             // One per rival in a real-time room (RealTimePVPController.ninjaNumber - 1).
@@ -284,10 +299,10 @@ namespace Launcher
         {
             { typeof(CSCharacterControl), c => ArrangeList(((CSCharacterControl)c).ObjItems, ((CSCharacterControl)c).TrItemsContainer, (CSCharacterControl)c) },
             { typeof(CSDragonControl), c => ArrangeDragons((CSDragonControl)c) },
-            // A weapon panel's scroll list is shown with it (not a screen waiting to open).
-            { typeof(BanWeaponSystemScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
-            { typeof(BanWeaponUpgradeScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
-            { typeof(BanWeaponEvoluteScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
+            // A weapon panel's scroll list is shown with it (not a screen waiting to open), through its UI camera.
+            { typeof(BanWeaponSystemScroll), c => ArrangeScroll((ScrollSystem)c) },
+            { typeof(BanWeaponUpgradeScroll), c => ArrangeScroll((ScrollSystem)c) },
+            { typeof(BanWeaponEvoluteScroll), c => ArrangeScroll((ScrollSystem)c) },
             // The weapon list inside the character panel's weapon screen is wired from the list down (its rows are a prefab).
             { typeof(CSCharacterWeapon), c => ShownList(((CSCharacterWeapon)c).SLWeaponList) },
             // The material screen's row and result panel are prefabs saved with their own labels, images and buttons, wired in full.
@@ -346,9 +361,35 @@ namespace Launcher
             lobby.jumpDownOriginPoint = new Vector3(0f, 300f, 0f);
         }
 
+        // The one camera the editor wires into both the panel's scroll system and its list (the list hits
+        // its icons through it), at the standard size, its borders framing the list's five columns.
+        static void ArrangeScroll(ScrollSystem scroll)
+        {
+            scroll.scrollList.gameObject.SetActive(true);
+            scroll.uiCamera = scroll.scrollList.uiCamera;
+            scroll.uiCamera.transform.parent = scroll.transform;
+            scroll.uiCamera.orthographicSize = ScrollSystem.F_StardardCameraSize;
+            float toScene = ScrollSystem.F_StardardCameraSize * 2f / scroll.scrollList.f_HeightInWorld;
+            scroll.rightBorder = scroll.scrollList.f_WidthInWorld / 2f * toScene;
+            scroll.leftBorder = -scroll.rightBorder;
+            scroll.upBorder = ScrollSystem.F_StardardCameraSize;
+            scroll.downBorder = -ScrollSystem.F_StardardCameraSize;
+        }
+
+        // The box a finger drags a panel's list on (the code looks for the "scrollArea" tag under the
+        // finger), in front of the panel.
+        static void ScrollArea(Transform panel, Vector3 size)
+        {
+            GameObject area = NewChild("ScrollArea", panel);
+            area.tag = "scrollArea";
+            area.transform.localPosition = new Vector3(0f, 0f, 10f);
+            area.AddComponent<BoxCollider>().size = size;
+        }
+
         // The ninja list: the items scroll with their container past the show point, 60 apart.
         static void ArrangeList(GameObject[] items, Transform container, CSCharacterControl list)
         {
+            ScrollArea(list.transform, new Vector3(120f, 240f, 1f));
             list.IitemSpace = 60;
             list.intShowDis = 60;
             list.flEnlargeFactor = 0.5f;
@@ -360,6 +401,7 @@ namespace Launcher
         // The dragon list: the items scroll sideways with their container past the show point, 70 apart.
         static void ArrangeDragons(CSDragonControl list)
         {
+            ScrollArea(list.transform, new Vector3(360f, 80f, 1f));
             list.IitemSpace = 70;
             list.intShowDis = 70;
             list.flEnlargeFactor = 0.5f;
@@ -389,12 +431,11 @@ namespace Launcher
             {
                 // Each weapon panel it copies is a prefab of its own, wired from the panel down.
                 BanUIController ui = root.AddComponent<BanUIController>();
-                ui.prefab_WeaponSystem = PanelPrefab(typeof(BanWeaponSystem), root);
-                ui.prefab_WeaponUpgrade = PanelPrefab(typeof(BanWeaponUpgrade), root);
-                ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), root);
+                ui.prefab_WeaponSystem = PanelPrefab(typeof(BanWeaponSystem), false);
+                ui.prefab_WeaponUpgrade = PanelPrefab(typeof(BanWeaponUpgrade), false);
+                ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), false);
                 // The dialog is saved shown: its copies show at once.
-                ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), root);
-                ui.prefab_DialogView.SetActive(true);
+                ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), true);
                 FillPlaceholders(root);
             });
             // The real-time race's end screens: prefabs the code loads by name and reads its parts of by path.
@@ -606,13 +647,16 @@ namespace Launcher
             list.gameObject.SetActive(true);
         }
 
-        // A prefab of one of the game's screens: an inactive object with the screen, its fields wired.
-        static GameObject PanelPrefab(Type screen, GameObject under)
+        // A prefab of one of the game's screens: an asset outside the scene with the screen, its fields wired.
+        static GameObject PanelPrefab(Type screen, bool shown)
         {
-            GameObject go = NewInactive(screen.Name, under.transform);
-            go.AddComponent(screen);
-            FillPlaceholders(go);
-            return go;
+            Engine.RegisterPrefab("Ban/" + screen.Name, go =>
+            {
+                go.SetActive(shown);
+                go.AddComponent(screen);
+                FillPlaceholders(go);
+            });
+            return Resources.Load<GameObject>("Ban/" + screen.Name);
         }
 
         static GameObject NewInactive(string name, Transform parent)
