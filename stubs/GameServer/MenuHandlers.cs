@@ -17,6 +17,8 @@ namespace GameServer
         public const int FillEnergyJade = 20;
         public const int EnergyCap = 99;
         public const int DragonFeedsPerDay = 3;
+        /// <summary>Runs drop meat and milk (InitSystem column 89) while the player holds fewer than this of both.</summary>
+        public const int MeatAndMilkForDrops = 20;
         /// <summary>The game's MsgType numbers.</summary>
         public const int EnergyMessage = 4;
         public const int AddFriendConfirmMessage = 11;
@@ -228,11 +230,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, udid, token, task amount, score, coins, distance, ...] -> [result, best score, jade,
-        /// coins, feathers, iron hammers, fame, title, the daily mission (index, missions a day,
-        /// type, current, target, status, emergency time, fame, reward type, reward, accepted),
-        /// timed gift (0)]. Result 0 books the run's coins and score; -100 when the token is not
-        /// the one StartGame2 gave out.
+        /// [id, udid, token, task amount, score, coins, distance, ..., the item picked up in the run
+        /// and its amount (cells 110, 111)] -> [result, best score, jade, coins, feathers, iron
+        /// hammers, fame, title, the daily mission (index, missions a day, type, current, target,
+        /// status, emergency time, fame, reward type, reward, accepted), timed gift (0)]. Result 0
+        /// books the run's coins, score and picked item (meat, milk, a skin item ...); -100 when the
+        /// token is not the one StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
@@ -252,6 +255,10 @@ namespace GameServer
                 uint.TryParse(ctx.Cell(5), out coins);
                 uint.TryParse(ctx.Cell(6), out distance);
                 p.Coins += coins;
+                if (ctx.Int(110) > 0 && ctx.Int(111) > 0)
+                {
+                    Give(p, ctx.Int(110), ctx.Int(111));
+                }
                 p.BestScore = Math.Max(p.BestScore, score);
                 p.TotalBestScore = Math.Max(p.TotalBestScore, score);
                 NewDailyDay(p, ctx.Now);
@@ -762,8 +769,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, sign-in type, account] -> [result]: 0 gives the second ninja (AJMD) to an account
-        /// signed in with a channel (type 1 or 2), -1 it is owned already, -2 a guest account.
+        /// [id, sign-in type, account] -> [result]: 0 gives the second ninja (AJMD), asked once the
+        /// player has signed in on the channel's page (CSUnlockArchimedes); -1 it is owned already.
         /// </summary>
         private static Table UnlockArchimedes(RequestContext ctx)
         {
@@ -771,10 +778,6 @@ namespace GameServer
             if (p == null)
             {
                 return ctx.Fail("no such player");
-            }
-            if (p.SnType != 1 && p.SnType != 2)
-            {
-                return ctx.Ok("-2");
             }
             if (p.Ninjas[1].Level > 0)
             {
@@ -1099,7 +1102,7 @@ namespace GameServer
 
         /// <summary>
         /// [id, dragon] -> [result, dragon, level, material, -, material held]: 0 evolves a dragon at
-        /// level 10 for its material (up1-up4), -4 the material is short, -5 evolved already, -6
+        /// level 10 for its material (up1-up4) and takes it to level 11, -4 the material is short, -5 evolved already, -6
         /// below level 10 (or not owned), -7 this dragon does not evolve.
         /// </summary>
         private static Table EvolveDragon(RequestContext ctx)
@@ -1137,7 +1140,9 @@ namespace GameServer
             else
             {
                 p.AddItem(material, -need);
+                // The client reads a level above 10 as evolved (DragonProperty.isEvolve).
                 d.Evolved = true;
+                d.Level++;
                 result = "0";
             }
             return ctx.Ok(result, dragon.ToString(), d.Level.ToString(), material.ToString(), string.Empty, p.ItemAmount(material).ToString());

@@ -133,7 +133,8 @@ namespace GameServer
             c[85] = "30";
             c[87] = p.UpgradeBenefitTaken ? "0" : "1";
             c[88] = string.Empty;
-            c[89] = (p.ItemAmount(1001) + p.ItemAmount(1002)).ToString();
+            // Meat and milk a run may still drop (CSEnemyInit): while fewer than MeatAndMilkForDrops are held.
+            c[89] = Math.Max(0, RequestHandlers.MeatAndMilkForDrops - p.ItemAmount(1001) - p.ItemAmount(1002)).ToString();
             c[90] = Enumerable.Range(201, 6).Sum(h => p.ItemAmount(h)).ToString();
             // "0": that jade pack's first purchase (doubled) is still open.
             for (int i = 0; i < p.JadePackBought.Length; i++)
