@@ -27,6 +27,11 @@ namespace MobileClient.Tests
         private const int EvolveWeapon = 107;
         private const int SelectWeapon = 108;
         private const int OperateNinja2 = 68;
+        private const int FinishGame4 = 90;
+        private const int UnlockNinjaSkin = 92;
+        private const int PutOnNinjaSkin = 93;
+        private const int UnlockArchimedes = 66;
+        private const int EvolveDragon = 151;
 
         private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "gear-prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         private readonly Host mHost;
@@ -36,6 +41,11 @@ namespace MobileClient.Tests
         {
             Engine.Reset();
             Engine.PlayerPrefsPath = mPrefs;
+            // The run's flags are statics the game sets as it plays; a fresh launch starts with them clear.
+            CSNinja.isChangingBG = false;
+            CSNinja.isOpenRush = false;
+            CSNinja.isTutorialNotControl = false;
+            CSNinja.isFreeMove = false;
             mHost = Host.WithStandIn();
             // A returning guest of this device who has passed the first tutorial: the game opens on the menu.
             string device = SystemInfo.deviceUniqueIdentifier.Trim();
@@ -79,6 +89,26 @@ namespace MobileClient.Tests
         private bool FramesUntil(Func<bool> condition)
         {
             return mHost.FramesUntil(condition, 300);
+        }
+
+        /// <summary>A finger pressing the button of that object, found by its path as `press` finds it.</summary>
+        private void Press(GameObject button)
+        {
+            string path = button.name;
+            for (Transform t = button.transform.parent; t != null; t = t.parent)
+            {
+                path = t.name + "/" + path;
+            }
+            string error;
+            Assert.True(mHost.Press(path, out error), error);
+            mHost.Frames(1);
+        }
+
+        /// <summary>The live copy of a panel's prefab (named after the field it was copied from).</summary>
+        private static GameObject Live(string name)
+        {
+            GameObject go = GameObject.Find(name + "(Clone)");
+            return go != null && go.activeInHierarchy ? go : null;
         }
 
         /// <summary>Opens the character panel, brings ninja 3 (TieJia) to the show point and chooses it.</summary>
@@ -144,6 +174,9 @@ namespace MobileClient.Tests
             Assert.True(black.TimeToGetReward > DateTime.Now);
         }
 
+        /// <summary>Where a weapon panel's first icon shows on the 960x640 screen (Scenes.ArrangeScroll).</summary>
+        private const float FirstIconX = 288f, FirstIconY = 560f;
+
         [Fact]
         public void StrengtheningAWeaponEatsTheChosenOneAndRaisesItsExpOnBothSides()
         {
@@ -158,8 +191,10 @@ namespace MobileClient.Tests
             Tap("BanWeaponSystem.BtnUpgrade");
             BanWeaponUpgrade upgrade = null;
             Assert.True(FramesUntil(() => (upgrade = (BanWeaponUpgrade)Host.FindLive("BanWeaponUpgrade")) != null && upgrade.list_Weapon.Count == 1));
-            // The upgrade panel's scroll lists the spare weapon; a tap on its icon chooses it.
-            upgrade.OnTap(0);
+            // The upgrade panel's scroll lists the spare weapon; a finger on its icon (the list's
+            // first cell, seen through the panel's UI camera) chooses it.
+            mHost.Frames(5);
+            mHost.Touch(FirstIconX, FirstIconY);
             Assert.Single(upgrade.list_Material);
             Tap("BanWeaponUpgrade.BtnUpgrade");
 
@@ -190,8 +225,11 @@ namespace MobileClient.Tests
             mHost.Frames(10);
             Tap("CSCharacterControl.ClickChangeWeapon");
             Assert.NotNull(Host.FindLive("CSCharacterWeapon"));
-            // A tap on the spare weapon's cell in the list shows it; the equip button puts it on.
-            CSBtnManager.singleBtnManager.ShowWeaponInfo(Global.GetBanWeaponTempByInstID(spare.InstId).ToBanWeapon());
+            // A press on the spare weapon's row in the list shows it; the equip button puts it on.
+            mHost.Frames(5);
+            CSCharacterWeaponCell row = Array.Find(UnityEngine.Object.FindObjectsOfType<CSCharacterWeaponCell>(), c => c.Weapon != null && c.Weapon.instID == spare.InstId);
+            Assert.NotNull(row);
+            Press(row.Btn_Click.gameObject);
             Tap("CSCharacterWeapon.ClickEquipWeapon");
 
             ReceivedRequest select = mHost.Server.WaitForRequest(SelectWeapon, 2000);
@@ -251,6 +289,113 @@ namespace MobileClient.Tests
             Assert.Equal(20000UL, Global.Bank.Coins);
             Assert.True(Global.NinjaList[(int)NinjaName.TieJia].IsLocked);
             Assert.Equal(NinjaName.XiaoHei, Global.ninjaInUse.NinjaName);
+        }
+
+        /// <summary>Brings a row of the open panel to its show point with its button and lifts a finger on the list.</summary>
+        private void ChooseRow(string rowButton, Func<bool> moving)
+        {
+            Tap(rowButton);
+            Assert.True(FramesUntil(() => !moving()));
+            mHost.Touch(480f, 320f);
+            mHost.Frames(10);
+        }
+
+        [Fact]
+        public void ARowOfTheCharacterPanelIsShownAfterAReleaseOnTheListAndUnlockedSelectedAndLevelled()
+        {
+            mPlayer.Coins = 40000;
+            StartAtMenu();
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(5);
+            CSCharacterControl panel = (CSCharacterControl)Host.FindLive("CSCharacterControl");
+
+            ChooseRow("CSCharacterControl.ClickCharacter3", () => panel.isTreasureMove);
+            // The panel now shows TieJia (its cap is 80), before anything is bought.
+            Assert.Equal(NinjaName.TieJia, Global.ninjaHandler.NinjaName);
+            Assert.Equal("[80级]", panel.STMaxLevel.Text);
+
+            Tap("CSCharacterControl.ClickChooseNinja");
+            Assert.NotNull(mHost.Server.WaitForRequest(UnlockNinja, 2000));
+            Assert.True(FramesUntil(() => !Global.NinjaList[(int)NinjaName.TieJia].IsLocked));
+            Tap("CSCharacterControl.ClickUpgradeNinja");
+            // Closing sends the level-up (68), then the choice (17).
+            Tap("CSCharacterControl.ClickCloseCharacter");
+            Assert.True(FramesUntil(() => mPlayer.NinjaInUse == (int)NinjaName.TieJia && mPlayer.Ninjas[(int)NinjaName.TieJia].Level == 2));
+            Assert.NotNull(mHost.Server.WaitForRequest(OperateNinja2, 0));
+            Assert.Equal(2, Global.NinjaList[(int)NinjaName.TieJia].Level);
+        }
+
+        [Fact]
+        public void ASkinWithoutItsItemsShowsWhatIsLacking()
+        {
+            StartAtMenu();
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(5);
+            Tap("CSCharacterControl.ClickUpDressView");
+            mHost.Frames(30);
+            Tap("CSCharacterControl.ClickNinjaSkin");
+
+            // XiaoHei's second skin takes 5 HuoWenShi and 10 ZhiHunShi: none held, both in red.
+            GameObject lack = Live("CSCharacterControl.ObjLackMaterial");
+            Assert.NotNull(lack);
+            CSCharacterLackMaterial hint = lack.GetComponent<CSCharacterLackMaterial>();
+            Assert.Equal(new[] { "0", "0", "/5", "/10" }, new[] { hint.STTreasureNum[0].text, hint.STTreasureNum[1].text, hint.STTreasureNum[2].text, hint.STTreasureNum[3].text });
+            Assert.Equal(Color.red, hint.STTreasureNum[0].color);
+            Assert.Null(mHost.Server.WaitForRequest(UnlockNinjaSkin, 0));
+        }
+
+        [Fact]
+        public void ASkinIsUnlockedWithItsItemsAndPutOnOnBothSides()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mPlayer.Ninjas[0].Level = 60;
+                mPlayer.AddItem((int)TreasureName.HuoWenShi, 5);
+                mPlayer.AddItem((int)TreasureName.ZhiHunShi, 10);
+            }
+            StartAtMenu();
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(5);
+            Tap("CSCharacterControl.ClickUpDressView");
+            mHost.Frames(30);
+
+            Tap("CSCharacterControl.ClickNinjaSkin");
+            Assert.NotNull(mHost.Server.WaitForRequest(UnlockNinjaSkin, 2000));
+            Assert.True(FramesUntil(() => mPlayer.Ninjas[0].OwnedSkins.Contains(1) && Global.NinjaList[0].IsSkinUnlock(1)));
+            Assert.Equal(0, mPlayer.ItemAmount((int)TreasureName.HuoWenShi));
+            Assert.Equal(0, Global.Treasure.TreasureAmount(TreasureName.HuoWenShi));
+
+            Tap("CSCharacterControl.ClickNinjaSkin");
+            Assert.NotNull(mHost.Server.WaitForRequest(PutOnNinjaSkin, 2000));
+            Assert.True(FramesUntil(() => mPlayer.Ninjas[0].Skin == 1 && Global.NinjaList[0].SkinIndex == 1));
+        }
+
+        [Fact]
+        public void ArchimedesIsGivenOnceTheGuestHasSignedInOnTheChannelsPage()
+        {
+            StartAtMenu();
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(5);
+            CSCharacterControl panel = (CSCharacterControl)Host.FindLive("CSCharacterControl");
+            Tap("CSCharacterControl.ClickCharacter2");
+            Assert.True(FramesUntil(() => !panel.isTreasureMove));
+            Tap("CSCharacterControl.ClickChooseNinja");
+
+            // A guest on the messaging channel is sent to the channel's sign-in page first.
+            GameObject page = Live("CSCharacterControl.ObjQuickLooking");
+            Assert.NotNull(page);
+            mHost.Frames(2);
+            UniWebView view = page.GetComponent<UniWebView>();
+            Assert.NotNull(view);
+            // The page answers its sign-in button (what the channel's page sends back).
+            view.ReceiveMessage("uniwebview://login?fromLogin=true&client_id=YOUR_CLIENT_ID");
+
+            ReceivedRequest unlock = mHost.Server.WaitForRequest(UnlockArchimedes, 2000);
+            Assert.NotNull(unlock);
+            Assert.True(FramesUntil(() => !Global.NinjaList[(int)NinjaName.AJMD].IsLocked));
+            Assert.Equal(1, mPlayer.Ninjas[(int)NinjaName.AJMD].Level);
+            Assert.Equal(NinjaName.AJMD, Global.ninjaInUse.NinjaName);
+            Assert.Null(Live("CSCharacterControl.ObjQuickLooking"));
         }
 
         /// <summary>Opens the dragon panel and waits until it shows.</summary>
@@ -318,6 +463,90 @@ namespace MobileClient.Tests
             Assert.Equal(meat, mPlayer.ItemAmount((int)TreasureName.Meat));
         }
 
+        [Fact]
+        public void ChoosingTheLockedPhoenixShowsTheFeathersItLacks()
+        {
+            StartAtMenu();
+            OpenDragons();
+            CSDragonControl panel = (CSDragonControl)Host.FindLive("CSDragonControl");
+            ChooseRow("CSDragonControl.ClickDragon4", () => panel.isTreasureMove);
+            Assert.Equal(DragonName.Phenix, Global.dragonHandler.Name);
+
+            Tap("CSDragonControl.ClickChooseDragon");
+            GameObject dialog = Live("CSBtnManager.ObjDialog");
+            Assert.NotNull(dialog);
+            Assert.Equal("0/100", dialog.GetComponent<CSDialog>().STDescription.Text);
+            Assert.Null(mHost.Server.WaitForRequest(UnlockDragon, 0));
+        }
+
+        [Fact]
+        public void TheDragonOnShowIsFedAndALevelUpWithoutFoodShowsWhatIsLacking()
+        {
+            mPlayer.Dragons[1].Level = 1;
+            StartAtMenu();
+            OpenDragons();
+            CSDragonControl panel = (CSDragonControl)Host.FindLive("CSDragonControl");
+            ChooseRow("CSDragonControl.ClickDragon2", () => panel.isTreasureMove);
+
+            // Feeding acts on the dragon on show: the gold dragon (1 on the server).
+            Tap("CSDragonControl.ClickFeedDragon");
+            ReceivedRequest feed = mHost.Server.WaitForRequest(FeedDragon, 2000);
+            Assert.NotNull(feed);
+            Assert.Equal("1", feed.Cells[1]);
+            Assert.True(FramesUntil(() => Global.DragonList[(int)DragonName.GreenDragon].HasFeed));
+
+            Tap("CSDragonControl.ClickBeastLevelUp");
+            GameObject tip = Live("CSDragonControl.TipDlg");
+            Assert.NotNull(tip);
+            Assert.Equal("0", tip.GetComponent<BeastLackMaterialProcess>().curNum1.Text);
+            Assert.Null(mHost.Server.WaitForRequest(OperateDragon, 0));
+        }
+
+        [Fact]
+        public void AnEvolveBelowLevelTenIsRefusedWithTheLowLevelNotice()
+        {
+            StartAtMenu();
+            OpenDragons();
+            Tap("CSDragonControl.ClickEvolveView");
+            Tap("CSDragonControl.ClickEvolve");
+            Assert.NotNull(mHost.Server.WaitForRequest(EvolveDragon, 2000));
+            Assert.True(FramesUntil(() => Live("CSDragonControl.ObjLowLevel") != null));
+            Assert.False(mPlayer.Dragons[0].Evolved);
+        }
+
+        /// <summary>What a collision does: the ninja's trigger meets a collider with that tag (as RunTests).</summary>
+        private static void Meet(string tag, int toolTag)
+        {
+            GameObject thing = new GameObject(tag);
+            thing.tag = tag;
+            BoxCollider box = thing.AddComponent<BoxCollider>();
+            if (toolTag >= 0)
+            {
+                thing.AddComponent<CSItem_useful>().iToolTag = toolTag;
+            }
+            thing.transform.position = CSNinja.singleNinja.transform.position;
+            CSNinja.singleNinja.SendMessage("OnTriggerEnter", box);
+        }
+
+        [Fact]
+        public void MeatPickedUpInARunIsBookedOnBothSidesWithTheResults()
+        {
+            StartAtMenu();
+            // A player without dragon food: runs may drop it (InitSystem column 89).
+            Assert.Equal(RequestHandlers.MeatAndMilkForDrops, Global.MeatAndMilkNum);
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(FramesUntil(() => Global.theGameState == GameState.Gaming));
+            mHost.Frames(60);
+
+            Meet("item_upgradeTool", 2);
+            Meet("enemy_saw", -1);
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame4, 0) != null, 600));
+            ReceivedRequest finish = mHost.Server.WaitForRequest(FinishGame4, 0);
+            Assert.Equal(new[] { "1001", "1" }, new[] { finish.Cells[110], finish.Cells[111] });
+            Assert.True(FramesUntil(() => Global.Treasure.TreasureAmount(TreasureName.Meat) == 1));
+            Assert.Equal(1, mPlayer.ItemAmount((int)TreasureName.Meat));
+        }
+
         /// <summary>Opens the weapon system on the held weapon and goes on to its evolve panel.</summary>
         private BanWeaponEvolute OpenEvolve()
         {
@@ -374,6 +603,10 @@ namespace MobileClient.Tests
             Assert.Equal(502, held.WeaponId);
             Assert.Equal(2, mPlayer.Weapons.Count);
             Assert.Equal(5000UL, mPlayer.Coins);
+
+            // Its yes button closes the dialog shown (the prefab it was copied from is not in the scene).
+            Tap("BanDialogView.BtnYes");
+            Assert.True(FramesUntil(() => Host.FindLive("BanDialogView") == null));
         }
 
         [Fact]
