@@ -217,6 +217,12 @@ namespace Launcher
             return at == null ? null : at.gameObject;
         }
 
+        /// <summary>The path of names from the root to that object, as FindPath takes it.</summary>
+        public static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
         /// <summary>
         /// A finger on the button of the object at that path: an EZGUI button (or list row) gets a
         /// tap, a Unity UI button a click, an EventTriggerListener a pointer click; each reaches

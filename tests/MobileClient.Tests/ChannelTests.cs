@@ -216,7 +216,9 @@ namespace MobileClient.Tests
             Tap("CSSetting.ClickChangeNickName");
             CSNameNinja naming = null;
             Assert.True(mHost.FramesUntil(() => (naming = Live<CSNameNinja>()) != null, 60), "the nickname dialog did not open");
-            naming.IFNickName.text = "Raiden";
+            // Typed into the field found by its path, as the Launcher's "type" does.
+            string error;
+            Assert.True(mHost.Type(Host.PathOf(naming.IFNickName.transform), "Raiden", out error), error);
             Tap("CSNameNinja.ClickConfirmName");
             Assert.True(mHost.FramesUntil(() => Gd.myNickName == "Raiden", 300), "nickname: " + Gd.myNickName);
             Assert.Equal("Raiden", player.NickName);

@@ -187,7 +187,9 @@ namespace MobileClient.Tests
         {
             Tap("CSBtnManager.UpdateRankCompetition");
             Assert.True(Until(() => RankRow(id) != null), "the rank list shows no row for " + id + Dump());
-            RankRow(id).btnFriend.Tap();
+            // A finger on the row's button, found by its path as the Launcher's "press" finds it.
+            string error;
+            Assert.True(mHost.Press(Host.PathOf(RankRow(id).btnFriend.transform), out error), error);
             Assert.True(Until(() => Live<CSFriendWindow>() != null && Live<CSFriendWindow>().gameObject.activeInHierarchy), "the friend window did not open" + Dump());
             return Live<CSFriendWindow>();
         }
