@@ -234,6 +234,7 @@ namespace Launcher
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
+            "CSEnemyInit.ObjBoomerang",
             "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult", "CSTutorialHint.ObjRunningProgress",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
@@ -273,6 +274,9 @@ namespace Launcher
             { "CSNinja.CCOpenItems", 7 },
             // The group editor's placed elements: none until the user places some.
             { "GroupEditor.allItems", 0 },
+            // The element settings panel's fields: as many as the element with the most settings has (CSElementPar.Init).
+            { "CSElementPar.dess", 8 },
+            { "CSElementPar.values", 8 },
         };
 
         /// <summary>
@@ -566,14 +570,64 @@ namespace Launcher
             NinjaEditorMain menu = canvas.AddComponent<NinjaEditorMain>();
             menu.main = NewChild("Main", canvas.transform);
             menu.grp = NewInactive("GroupEditor", canvas.transform);
-            menu.grp.AddComponent<GroupEditor>();
-            NewInactive("ElementPar", menu.grp.transform).AddComponent<CSElementPar>();
+            GroupEditor group = menu.grp.AddComponent<GroupEditor>();
+            // The element prefabs are assets the group editor copies, not scene objects.
+            foreach (FieldInfo f in typeof(GroupEditor).GetFields())
+                if (f.Name.EndsWith("_p"))
+                    f.SetValue(group, f.FieldType.IsArray ? (object)ElementPrefabs(f.Name) : ElementPrefab(f.Name));
+            // The item panel: a Unity UI button per element kind, its click wired to AddElement with the kind's number.
+            group.itemS = NewInactive("itemS", menu.grp.transform);
+            foreach (ElementS kind in Enum.GetValues(typeof(ElementS)))
+                if (kind != ElementS.Null)
+                    NewChild(kind.ToString(), group.itemS.transform).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => group.AddElement((int)kind));
+            CSElementPar par = NewInactive("ElementPar", menu.grp.transform).AddComponent<CSElementPar>();
             menu.lev = NewInactive("LevelEditor", canvas.transform);
             menu.lev.AddComponent<LevelEditor>();
             menu.gam = NewInactive("GameEditor", canvas.transform);
             menu.gam.AddComponent<NinjaGameEditor>();
             FillPlaceholders(canvas);
+            // The settings fields are saved hidden: Init shows as many as the element has.
+            foreach (UnityEngine.UI.InputField field in par.values)
+                field.gameObject.SetActive(false);
             canvas.SetActive(true);
+        }
+
+        /// <summary>
+        /// What the group editor's Create* looks up on an element prefab: the enemy's script (set
+        /// up and then switched off), or the drawn first child (a knife's sprite, a bamboo's mesh).
+        /// </summary>
+        static readonly Dictionary<string, Action<GameObject>> ElementParts = new Dictionary<string, Action<GameObject>>
+        {
+            { "knife_p", p => Part(p, "knife", typeof(PackedSprite)) },
+            { "bamboo_p", p => Part(p, "bamboo", typeof(MeshRenderer)) },
+            { "boomerang_p", p => p.AddComponent<Enemy_Boomerang>() },
+            { "gear_p", p => p.AddComponent<Enemy_Gear>() },
+            { "magma_p", p => p.AddComponent<Enemy_Magma>() },
+            { "shackle_p", p => p.AddComponent<Enemy_Shackle>() },
+            { "hammer_p", p => p.AddComponent<Enemy_Hammer>() },
+            { "dog_p", p => p.AddComponent<Enemy_Dog>() },
+        };
+
+        // An element prefab of the group editor (an asset Resources builds), with what its Create* looks up, wired.
+        static Transform ElementPrefab(string name)
+        {
+            Action<GameObject> parts;
+            ElementParts.TryGetValue(name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), out parts);
+            Engine.RegisterPrefab("Prefabs/GroupEditor." + name, root =>
+            {
+                if (parts != null) parts(root);
+                FillPlaceholders(root);
+            });
+            return Resources.Load<Transform>("Prefabs/GroupEditor." + name);
+        }
+
+        // One per kind the element's type number picks.
+        static Transform[] ElementPrefabs(string name)
+        {
+            Transform[] prefabs = new Transform[PlaceholderCount];
+            for (int i = 0; i < prefabs.Length; i++)
+                prefabs[i] = ElementPrefab(name + i);
+            return prefabs;
         }
 
         // ---- wiring ----
@@ -698,7 +752,10 @@ namespace Launcher
                 else list = (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < count; i++)
                 {
-                    UnityEngine.Object item = MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);
+                    // A list of prefabs (one per kind the code picks by number): each entry a prefab of its own.
+                    UnityEngine.Object item = element == typeof(GameObject) && Prefabs.Contains(Key(owner, f))
+                        ? MakePrefab(Key(owner, f) + i, CarriedBy(owner, f), scene, gameTypes, depth)
+                        : MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);
                     if (item != null && !element.IsInstanceOfType(item)) item = null;
                     if (ft.IsArray) list[i] = item;
                     else list.Add(item);

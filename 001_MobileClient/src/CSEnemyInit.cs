@@ -1275,6 +1275,9 @@ public class CSEnemyInit : MonoBehaviour
 
 		//试玩的cur level当前场景的组名别．
 		curLevel = CSLevelData.Instance.GetLevel(iLevel);
+		// A level the level editor tested is played in place of each of the game's levels.
+		string strLevel = isInitSingle ? PlayerPrefs.GetString("TestLevel", string.Empty) : string.Empty;
+		if(!string.IsNullOrEmpty(strLevel)) curLevel = strLevel;
 		//Remove first..
 		if(CSNinja.singleNinja.isTutorialRestart)
 		{

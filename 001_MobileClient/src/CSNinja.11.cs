@@ -87,6 +87,9 @@ public partial class CSNinja : MonoBehaviour
                         // Every mode other than Classic and Speed always uses purgatory level 0.
                         stringGame=CSLevelData.Instance.GetPurgatoryGame(0);
                     }
+                    // A game the game editor tested is played in the editors' build, as CSEnemyInit plays a tested group.
+                    string strTestGame = csEnemy.isInitSingle ? PlayerPrefs.GetString("TestGame", string.Empty) : string.Empty;
+                    if(!string.IsNullOrEmpty(strTestGame)) stringGame = strTestGame;
 
                     strSplit=stringGame.IndexOf('@');
                     index=0;

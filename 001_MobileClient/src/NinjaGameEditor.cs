@@ -98,6 +98,7 @@ public class NinjaGameEditor : MonoBehaviour {
     void Start () {
         resolve.onClick.AddListener(() => { Resolve(dataString.text); });
         create.onClick.AddListener(() => { CreateData(); });
+        test.onClick.AddListener(() => { TestGame(); });
         
 	}
 }

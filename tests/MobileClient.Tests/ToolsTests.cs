@@ -59,6 +59,118 @@ namespace MobileClient.Tests
             return editor;
         }
 
+        private void Press(string path)
+        {
+            string error;
+            Assert.True(mHost.Press(path, out error), error);
+            mHost.Frames(1);
+        }
+
+        private void Type(string path, string text)
+        {
+            string error;
+            Assert.True(mHost.Type(path, text, out error), error);
+        }
+
+        /// <summary>The element's button in the item panel, then its settings typed field by field and created.</summary>
+        private void PlaceElement(string kind, params string[] values)
+        {
+            Press("NinjaEditor/GroupEditor/itemS/" + kind);
+            for (int i = 0; i < values.Length; i++)
+                Type("NinjaEditor/GroupEditor/ElementPar/values" + i, values[i]);
+            Tap("CSElementPar.CreateElement");
+        }
+
+        /// <summary>The editors' test button loaded "Loading": the login, the menu and the play button, to the run.</summary>
+        private void PlayTheTestRun()
+        {
+            Assert.Equal("Loading", Engine.LoadedLevel);
+            Assert.True(mHost.FramesUntil(Host.LoadingWaits, 300));
+            Tap("CSCustomerPolicy.ClickAgreePolicy");
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game", 600));
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => PublicHolder.Instance.GlobalData.theGameState == GameState.Gaming, 600));
+        }
+
+        [Fact]
+        public void AGroupPlacedWithTheElementButtonsAndTypedValuesIsWhatTheTestRunPlaysAtItsPlaces()
+        {
+            mHost.Start(Scenes.EditorScene);
+            mHost.Frames(1);
+            Press("NinjaEditor/group");
+            Type("NinjaEditor/GroupEditor/identifier", "G3");
+            Type("NinjaEditor/GroupEditor/nextDistance", "60");
+            Tap("GroupEditor.StartEditGroup");
+            PlaceElement("Coin", "JB", "40", "-20", "1");
+            Assert.Equal("金币", GroupEditor.Instance.parSet.title.text);
+            PlaceElement("Knife", "DC", "100", "1", "2", "0", "0");
+            PlaceElement("Boomerang", "HXB", "160", "10", "1", "1", "0", "0");
+            Tap("GroupEditor.FinshEdit");
+            Assert.Equal("G3@JB,40,-20,1;DC,100,1,2,0,0;HXB,160,10,1,1,0,0;?60", PlayerPrefs.GetString("TestScriptEnemy", string.Empty));
+
+            Tap("GroupEditor.StartEditGroup");
+            PlayTheTestRun();
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<Enemy_Boomerang>() != null, 300));
+            Assert.Equal("G3", CSEnemyInit.StrCurLevel);
+            // Each at its distance from the one before, with its typed settings.
+            CSCoin coin = UnityEngine.Object.FindObjectOfType<CSCoin>();
+            CSEnemy_Blade blade = UnityEngine.Object.FindObjectOfType<CSEnemy_Blade>();
+            Enemy_Boomerang boomerang = UnityEngine.Object.FindObjectOfType<Enemy_Boomerang>();
+            Assert.Equal(new[] { 40f, -20f, 1f }, new[] { coin.disgap, coin.Height, coin.coinValue });
+            Assert.Equal(new[] { 60f, 1f, 2f }, new[] { blade.disgap, blade.Direction, blade.Height });
+            Assert.Equal(new[] { 60f, 10f, 1f }, new[] { boomerang.disgap, boomerang.iHeight, boomerang.speed });
+        }
+
+        /// <summary>The run's coins once some are out: the shipped levels' ground groups pay 1 a coin, the sky groups 2 (a big coin 0).</summary>
+        private List<CSCoin> CoinsOfTheRun()
+        {
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSCoin>() != null, 300));
+            return new List<CSCoin>(UnityEngine.Object.FindObjectsOfType<CSCoin>());
+        }
+
+        [Fact]
+        public void ALevelTypedAndTestedInTheLevelEditorIsWhatTheTestRunPlays()
+        {
+            mHost.Start(Scenes.EditorScene);
+            mHost.Frames(1);
+            Press("NinjaEditor/level");
+            Type("NinjaEditor/LevelEditor/currentData", "1@5;");
+            Press("NinjaEditor/LevelEditor/test");
+            Assert.Equal("1@5;", PlayerPrefs.GetString("TestLevel", string.Empty));
+
+            // Group 5 (sky coins at 20, 40 and 60) in place of the game's ground level.
+            PlayTheTestRun();
+            Assert.All(CoinsOfTheRun(), c => Assert.Equal(2, c.coinValue));
+            Assert.Equal("skyCoins", CSEnemyInit.StrCurLevel);
+        }
+
+        [Fact]
+        public void AGameTypedAndTestedInTheGameEditorIsWhatTheTestRunPlays()
+        {
+            mHost.Start(Scenes.EditorScene);
+            mHost.Frames(1);
+            Press("NinjaEditor/game");
+            Type("NinjaEditor/GameEditor/dataString", "3,4@1,0");
+            Press("NinjaEditor/GameEditor/test");
+            Assert.Equal("3,4@1,0", PlayerPrefs.GetString("TestGame", string.Empty));
+
+            // Its first level, a sky level (no game of the shipped data starts with one), in scene 1 (no fireflies).
+            PlayTheTestRun();
+            List<CSCoin> coins = CoinsOfTheRun();
+            Assert.DoesNotContain(coins, c => c.coinValue == 1);
+            Assert.False(PublicHolder.Instance.GlobalData.isFireFly);
+        }
+
+        [Fact]
+        public void EveryElementKindOfAPastedGroupIsPlacedFromItsPrefab()
+        {
+            GroupEditor editor = PasteGroup("All@DC,10,1,2,0,0;DZ,20,1,3,0,0;HXB,30,10,1,1,0,0;CL,40,1,1,1,1;YJ,50,0,1,0;"
+                + "SL,60,0,1,30,1,1;TC,70,20;XG,80,0,10,10,0,0,0;?60");
+            Assert.Equal(8, editor.allItems.Count);
+            Assert.Equal(8, editor.elementParent.childCount);
+        }
+
         [Fact]
         public void AGroupFinishedInTheGroupEditorIsWhatTheTestRunSpawns()
         {
