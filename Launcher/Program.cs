@@ -6,10 +6,12 @@ using UnityEngine;
 namespace Launcher
 {
     /// <summary>
-    /// dotnet run --project Launcher -- [--server host:port] [--pay URL] [--script FILE] [--scene NinjaEditor]
-    /// Starts the game-server stand-in on free loopback ports (unless --server names one), loads
+    /// dotnet run --project Launcher -- [--server host:port] [--pay URL] [--script FILE] [--scene NinjaEditor] [--device ID]
+    /// Starts the game-server stand-in on free loopback ports (unless --server names one; its
+    /// players are kept in players.json in the working directory), loads
     /// "Loading", runs frames until the game has reached the "Game" scene (or the loading stops),
     /// then reads commands from the script or stdin: tap Component.Method, frames N, screen, quit.
+    /// --device gives the phone's unique id (SystemInfo.deviceUniqueIdentifier): another id is another phone.
     /// </summary>
     public static class Program
     {
@@ -22,18 +24,21 @@ namespace Launcher
             string payUrl = null;
             string script = null;
             string scene = "Loading";
+            string device = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--server" && i + 1 < args.Length) server = args[++i];
                 else if (args[i] == "--pay" && i + 1 < args.Length) payUrl = args[++i];
                 else if (args[i] == "--script" && i + 1 < args.Length) script = args[++i];
                 else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+                else if (args[i] == "--device" && i + 1 < args.Length && args[i + 1].Trim().Length > 0) device = args[++i].Trim();
                 else
                 {
-                    Console.Error.WriteLine("usage: Launcher [--server host:port] [--pay URL] [--script FILE] [--scene NinjaEditor]");
+                    Console.Error.WriteLine("usage: Launcher [--server host:port] [--pay URL] [--script FILE] [--scene NinjaEditor] [--device ID]");
                     return 2;
                 }
             }
+            if (device != null) SystemInfo.deviceUniqueIdentifier = device;
 
             Host host;
             if (server != null)
@@ -51,6 +56,7 @@ namespace Launcher
             else
             {
                 host = Host.WithStandIn();
+                host.Server.UsePlayersFile(GameServer.PlayersFile.DefaultName);
                 host.Server.Log += line => Console.WriteLine("[server] " + line);
                 Console.WriteLine("[host] game server stand-in on 127.0.0.1:" + host.Server.GatePort + ", pay server " + host.Pay.Url);
             }

@@ -135,6 +135,7 @@ namespace GameServer
                         p.Jade += jade;
                         p.PaidJade += jade;
                     }
+                    mGameServer.SavePlayers();
                 }
             }
             return true;

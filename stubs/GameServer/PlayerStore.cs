@@ -15,6 +15,9 @@ namespace GameServer
 
         public readonly object SyncRoot = new object();
 
+        /// <summary>The coins, jade and fish a new player starts with; null keeps PlayerRecord's own.</summary>
+        public ulong? StartCoins, StartJade, StartFish;
+
         public PlayerRecord Get(uint id)
         {
             lock (SyncRoot)
@@ -47,8 +50,24 @@ namespace GameServer
             lock (SyncRoot)
             {
                 PlayerRecord p = new PlayerRecord { Id = mNextId++, SnType = snType, SnId = snId, DeviceId = deviceId };
+                if (StartCoins.HasValue) p.Coins = StartCoins.Value;
+                if (StartJade.HasValue) p.Jade = StartJade.Value;
+                if (StartFish.HasValue) p.Fish = StartFish.Value;
                 mById.Add(p.Id, p);
                 return p;
+            }
+        }
+
+        /// <summary>Adds the players read from the players file; new ids go on after the highest.</summary>
+        public void Load(IEnumerable<PlayerRecord> players)
+        {
+            lock (SyncRoot)
+            {
+                foreach (PlayerRecord p in players)
+                {
+                    mById[p.Id] = p;
+                    mNextId = Math.Max(mNextId, p.Id + 1);
+                }
             }
         }
 

@@ -152,7 +152,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Runs the handler under the store's lock. An unknown FuncId, a missing player or a
+        /// Runs the handler under the store's lock, then writes the players file. An unknown FuncId, a missing player or a
         /// handler error becomes a BadRequest reply, so a waiting client is always released.
         /// </summary>
         public Table Handle(StandInServer server, Table request)
@@ -167,7 +167,9 @@ namespace GameServer
             {
                 lock (server.Players.SyncRoot)
                 {
-                    return handler(ctx) ?? ctx.Fail("no reply");
+                    Table reply = handler(ctx) ?? ctx.Fail("no reply");
+                    server.SavePlayers();
+                    return reply;
                 }
             }
             catch (Exception e)

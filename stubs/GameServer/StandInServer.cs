@@ -1,6 +1,7 @@
 // Stand-in for the game server (not rebuilt): the gate and router listeners on loopback, and the public handle on them.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -42,6 +43,9 @@ namespace GameServer
         public readonly List<string[]> Notices = new List<string[]>();
 
         public RequestHandlers Handlers { get; private set; }
+
+        /// <summary>The file the players are kept in between starts (UsePlayersFile); null keeps them in memory only.</summary>
+        public string PlayersPath { get; private set; }
         public int GatePort { get; private set; }
         public int RouterPort { get; private set; }
 
@@ -147,7 +151,38 @@ namespace GameServer
                 p.IsFrozen = true;
                 p.UnfreezeTime = unfreezeTime ?? string.Empty;
                 p.FreezeReason = reason ?? string.Empty;
+                SavePlayers();
                 return p;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the players and sign-in accounts in this file: reads it now if it is there, and
+        /// writes it after every request (SavePlayers).
+        /// </summary>
+        public void UsePlayersFile(string path)
+        {
+            lock (Players.SyncRoot)
+            {
+                PlayersFile.Read(this, path);
+                PlayersPath = path;
+            }
+        }
+
+        /// <summary>Writes the players file, if there is one; the caller holds Players.SyncRoot.</summary>
+        internal void SavePlayers()
+        {
+            if (PlayersPath == null)
+            {
+                return;
+            }
+            try
+            {
+                PlayersFile.Write(this, PlayersPath);
+            }
+            catch (IOException e)
+            {
+                Write("players file: " + e.Message);
             }
         }
 

@@ -116,6 +116,7 @@ namespace GameServer
             c[48] = ((long)(ctx.Now - p.EnergyRecoveryStart).TotalSeconds).ToString();
             c[49] = string.Join(",", p.PassedTutorials);
             c[50] = string.Join(",", p.UnlockedTutorials.Where(t => !p.PassedTutorials.Contains(t)));
+            c[53] = Reply.Flag(p.EnergyFullHint);
             c[54] = Reply.Flag(p.RejectEnergy);
             c[55] = string.Empty;
             c[56] = p.Title.ToString();

@@ -88,7 +88,7 @@ namespace UnityEngine
         public static string deviceModel { get { return "Desktop"; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 
-        // One identifier per machine, kept for the process.
+        // One identifier per machine, kept for the process; the host may set another (the Launcher's --device: another phone).
         public static string deviceUniqueIdentifier
         {
             get
@@ -100,6 +100,7 @@ namespace UnityEngine
                 }
                 return s_DeviceId;
             }
+            set { s_DeviceId = value; }
         }
     }
 }
