@@ -100,14 +100,14 @@ namespace MobileClient.Tests
             mHost.Frames(1);
             Press("NinjaEditor/group");
             Type("NinjaEditor/GroupEditor/identifier", "G3");
-            Type("NinjaEditor/GroupEditor/nextDistance", "60");
+            Type("NinjaEditor/GroupEditor/nextDistance", "220");
             Tap("GroupEditor.StartEditGroup");
             PlaceElement("Coin", "JB", "40", "-20", "1");
             Assert.Equal("金币", GroupEditor.Instance.parSet.title.text);
             PlaceElement("Knife", "DC", "100", "1", "2", "0", "0");
             PlaceElement("Boomerang", "HXB", "160", "10", "1", "1", "0", "0");
             Tap("GroupEditor.FinshEdit");
-            Assert.Equal("G3@JB,40,-20,1;DC,100,1,2,0,0;HXB,160,10,1,1,0,0;?60", PlayerPrefs.GetString("TestScriptEnemy", string.Empty));
+            Assert.Equal("G3@JB,40,-20,1;DC,100,1,2,0,0;HXB,160,10,1,1,0,0;?220", PlayerPrefs.GetString("TestScriptEnemy", string.Empty));
 
             Tap("GroupEditor.StartEditGroup");
             PlayTheTestRun();
