@@ -343,9 +343,9 @@ namespace Launcher
             if (gd.Bank == null) return "player " + gd.myId;
             string line = "player " + gd.myId + " \"" + gd.myNickName + "\": coins " + gd.Bank.Coins + ", jade " + gd.Bank.Jades
                 + ", weapons " + (gd.list_BanWeaponTemp == null ? 0 : gd.list_BanWeaponTemp.Count);
-            // In a run: the ninja's height (a jump rises above its track, a flip goes below it).
-            if (gd.theGameState == GameState.Gaming && CSNinja.singleNinja != null)
-                line += "; ninja at y " + CSNinja.singleNinja.transform.position.y.ToString("0", CultureInfo.InvariantCulture);
+            // The game's state and the ninja's height (in a run a jump rises above its track, a flip goes below it).
+            if (CSNinja.singleNinja != null)
+                line += "; " + gd.theGameState + ", ninja at y " + CSNinja.singleNinja.transform.position.y.ToString("0", CultureInfo.InvariantCulture);
             return line;
         }
 
@@ -393,7 +393,7 @@ namespace Launcher
                     }
                     if (parts[0] == "touch") Touch(xy[0], xy[1]);
                     else Drag(new Vector2(xy[0], xy[1]), new Vector2(xy[2], xy[3]));
-                    output.WriteLine(parts[0] + "ed " + string.Join(" ", parts, 1, parts.Length - 1) + " (screen " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + ")");
+                    output.WriteLine((parts[0] == "touch" ? "touched " : "dragged ") + string.Join(" ", parts, 1, parts.Length - 1) + " (screen " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + ")");
                     return true;
                 case "press":
                 case "type":
@@ -402,12 +402,21 @@ namespace Launcher
                         output.WriteLine(parts[0] == "press" ? "usage: press Path/To/Object" : "usage: type Path/To/Object TEXT");
                         return true;
                     }
-                    string text = parts[0] == "type" ? TextAfter(line, parts[1]) : null;
-                    if (parts[0] == "press" ? !Press(parts[1], out error) : !Type(parts[1], text, out error)) output.WriteLine(error);
+                    // Names may hold spaces ("CCItem 0"): the path is the longest start of the rest that names an object.
+                    string rest = line.Trim().Substring(parts[0].Length).Trim();
+                    string path = rest, text = null;
+                    if (parts[0] == "type")
+                    {
+                        int cut = rest.Length;
+                        while (cut > 0 && FindPath(rest.Substring(0, cut)) == null) cut = rest.LastIndexOf(' ', cut - 1);
+                        path = cut > 0 ? rest.Substring(0, cut) : parts[1];
+                        text = rest.Length > path.Length ? rest.Substring(path.Length + 1) : string.Empty;
+                    }
+                    if (parts[0] == "press" ? !Press(path, out error) : !Type(path, text, out error)) output.WriteLine(error);
                     else
                     {
                         Frames(1);
-                        output.WriteLine(parts[0] == "press" ? "pressed " + parts[1] : "typed \"" + text + "\" into " + parts[1]);
+                        output.WriteLine(parts[0] == "press" ? "pressed " + path : "typed \"" + text + "\" into " + path);
                     }
                     return true;
                 case "screen":
@@ -418,13 +427,6 @@ namespace Launcher
                     output.WriteLine("commands: tap Component.Method | touch X Y | drag X1 Y1 X2 Y2 | press Path/To/Object | type Path/To/Object TEXT | frames N | screen | quit");
                     return true;
             }
-        }
-
-        // What follows the path on a "type" line, as typed (spaces kept).
-        static string TextAfter(string line, string path)
-        {
-            string rest = line.Substring(line.IndexOf(path, StringComparison.Ordinal) + path.Length);
-            return rest.Length > 0 ? rest.Substring(1) : string.Empty;
         }
 
         public void Dispose()

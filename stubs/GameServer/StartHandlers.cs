@@ -153,7 +153,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id] -> one row of 22 columns per friend, as CSGlobalData.OnGetFriendInfo hands them to
+        /// [id] -> one row of 22 columns for the player and each friend, as CSGlobalData.OnGetFriendInfo hands them to
         /// Friend.AddFriend: 0 id, 1 next time energy may be given (yyyyMMddHHmmss), 2 nickname,
         /// 3 fame, 4 last week's best, 5 this week's best, 6 ninja, 7 ninja level, 8 weapon id,
         /// 9 weapon level, 10 dragon (zero-based), 11 dragon level (0 = none), 12 energy
@@ -167,7 +167,9 @@ namespace GameServer
             {
                 return ctx.Fail("no such player");
             }
-            List<string[]> rows = new List<string[]>();
+            // The list holds the player's own row first (the client's rows and the friend window
+            // treat the row of myId as the player's own: CSFriend.cs:482, CSNinja.3.cs:44).
+            List<string[]> rows = new List<string[]> { FriendRow(p, p, ctx.Now) };
             foreach (uint fid in p.Friends)
             {
                 PlayerRecord f = ctx.Players.Get(fid);
