@@ -151,6 +151,8 @@ namespace Launcher
             { "CSBtnManager.ObjLotteryInterface", new[] { typeof(CSLottery) } },
             { "CSLottery.ObjLotteryResult", new[] { typeof(CSLotteryResult) } },
             { "CSLottery.ObjExchangeResult", new[] { typeof(CSLotteryResult) } },
+            { "CSLotteryResult.Obj10LotterReward", new[] { typeof(CS10LotterRewardItem) } },
+            { "CSBtnManager.ObjBuyFishDialog", new[] { typeof(CSBuyCoin) } },
             { "CSLottery.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
             { "CSLottery.ObjExchangeFishByMaterial", new[] { typeof(ExchangeFishByMaterial) } },
             { "CSLottery.ExchangeRewardList", new[] { typeof(CSExchangeItemList) } },
@@ -167,6 +169,15 @@ namespace Launcher
             { "CSBtnManager.p_DailyMission", new[] { typeof(CSDailyMission) } },
             { "CSBtnManager.p_buyEnergy", new[] { typeof(CSEnergyControl) } },
             { "CSBtnManager.ObjBuyCoin", new[] { typeof(CSBuyCoin) } },
+            // The daily missions' progress bar, reward icon and activity list; the shop's first-exchange badge and purchase rewards; the limit gift's button and screen.
+            { "CSDailyMission.TrMissionProgress", new[] { typeof(CSProgress) } },
+            { "CSDailyMission.ObjReward", new[] { typeof(CSReuseablePicture) } },
+            { "CSDailyMission.SLActivityList", new[] { typeof(BoxCollider) } },
+            { "CSBuyDialog.ObjFirstChangeCoin", new[] { typeof(CSFirstChangeCoin) } },
+            { "CSBuyDialog.ObjPurchasedJadeReward", new[] { typeof(CSPurchasedJadeReward) } },
+            { "CSNinja.ObjLimitBtn", new[] { typeof(CSTimeLimitGift) } },
+            { "CSTimeLimitGift.ObjLimitGiftInterface", new[] { typeof(CSLimitGift) } },
+            { "CSLimitGift.ObjReward", new[] { typeof(CSRewardDialog) } },
             // The tutorial: its hint screen (copied for each tutorial run) with the first-pass and exam result panels, and the school with its two lists.
             { "CSNinja.ObjTutorial", new[] { typeof(CSTutorialHint), typeof(CSOnEnable) } },
             { "CSNinja.theShadow", new[] { typeof(CSNinjaShadowBehaviour) } },
@@ -228,6 +239,9 @@ namespace Launcher
             "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
+            "CSLotteryResult.Obj10LotterReward", "CSBtnManager.ObjBuyFishDialog",
+            "CSDailyMission.ObjReward", "CSBuyDialog.ObjFirstChangeCoin", "CSBuyDialog.ObjPurchasedJadeReward",
+            "CSNinja.ObjLimitBtn", "CSTimeLimitGift.ObjLimitGiftInterface", "CSLimitGift.ObjReward",
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
             "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission", "CSBtnManager.p_buyEnergy", "CSBtnManager.ObjBuyCoin",
             "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
@@ -271,6 +285,10 @@ namespace Launcher
             // One per seat of the room.
             { "PvPUIController.playerInfo", 4 },
             { "CSNinja.CCOpenItems", 7 },
+            // One per tier of the shop's pages (CSGlobalData's exchanges count six).
+            { "CSBuyDialog.PSBuyOutLook", 6 },
+            { "CSBuyDialog.STBuyNum", 6 },
+            { "CSBuyDialog.STBuyCost", 6 },
             // The group editor's placed elements: none until the user places some.
             { "GroupEditor.allItems", 0 },
         };
@@ -295,6 +313,12 @@ namespace Launcher
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
+            { typeof(CSLottery), c => ArrangeLottery((CSLottery)c) },
+            // The daily missions' activity list is shown with the screen; its two mission states and the limit gift's six notices are inspector words (not in this source: blank).
+            { typeof(CSDailyMission), c => { ShownList(((CSDailyMission)c).SLActivityList); ((CSDailyMission)c).StrMission = new[] { "", "" }; } },
+            { typeof(CSLimitGift), c => ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" } },
+            // The purchase rewards' progress bar is saved with its bar.
+            { typeof(CSPurchasedJadeReward), c => FillPlaceholders(((CSPurchasedJadeReward)c).purchaseProgress.gameObject) },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
@@ -307,6 +331,13 @@ namespace Launcher
             foreach (GameObject banner in new[] { ninja.ObjSkillName, ninja.ObjSkillNameSkip })
                 if (banner != null && banner.transform.Find("SkillNameAnim") == null)
                     FillPlaceholders(NewChild("SkillNameAnim", banner.transform).AddComponent<CSSkillNameControl>().gameObject);
+        }
+
+        // The five-draw button is a shown Unity UI button on the lottery's canvas (where the code looks for it).
+        static void ArrangeLottery(CSLottery lottery)
+        {
+            lottery.BtnLottery5.transform.parent = Part(lottery.gameObject, "Canvas").transform;
+            lottery.BtnLottery5.SetActive(true);
         }
 
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
@@ -470,6 +501,10 @@ namespace Launcher
             globalData.mySpecialIp = ServerIp;
             globalData.mySpecialPort = ServerPort;
             globalData.mySpecialPayUrl = PayUrl;
+            // The limit gift and the card offers are switched on in this build.
+            globalData.isShowGiftBox = true;
+            // The limit gifts are kept in four slots, one per gift tab.
+            globalData.AllTimerGift.AllGiftData = new GiftData[(int)LIMIT_GIFT_BUTTON_TIMER.MAX];
 
             GameObject loadingObj = NewInactive("Loading", null);
             CSLoading loading = loadingObj.AddComponent<CSLoading>();

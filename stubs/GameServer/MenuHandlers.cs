@@ -231,7 +231,7 @@ namespace GameServer
         /// [id, udid, token, task amount, score, coins, distance, ...] -> [result, best score, jade,
         /// coins, feathers, iron hammers, fame, title, the daily mission (index, missions a day,
         /// type, current, target, status, emergency time, fame, reward type, reward, accepted),
-        /// timed gift (0)]. Result 0 books the run's coins and score; -100 when the token is not
+        /// a limit gift still on sale (1) or none (0)]. Result 0 books the run's coins and score; -100 when the token is not
         /// the one StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
@@ -264,11 +264,13 @@ namespace GameServer
                 p.ItemAmount(201).ToString(), p.Fame.ToString(), p.Title.ToString()
             };
             c.AddRange(DailyMission(p, ctx.Now));
-            c.Add("0");
+            // A limit gift still on sale for the player is shown after the run.
+            c.Add(Reply.Flag(ctx.Server.ShopPackages.Exists(g => PackageOnSale(ctx, p, g.Slot) == g)));
             return ctx.Ok(c.ToArray());
         }
 
         public const int DailyRewardCoins = 500;
+        public const int DailyRewardFame = 10;
 
         private static void NewDailyDay(PlayerRecord p, DateTime now)
         {
@@ -291,7 +293,7 @@ namespace GameServer
             return new[]
             {
                 p.DailyMissionIndex.ToString(), "5", "0", p.DailyDistance.ToString(), p.DailyTarget.ToString(),
-                Reply.Flag(p.DailyDistance >= p.DailyTarget), "0", "0", "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
+                Reply.Flag(p.DailyDistance >= p.DailyTarget), "0", DailyRewardFame.ToString(), "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
             };
         }
 
@@ -328,6 +330,7 @@ namespace GameServer
             {
                 p.DailyRewardTaken = true;
                 p.Coins += DailyRewardCoins;
+                p.Fame += DailyRewardFame;
                 result = "0";
             }
             List<string> c = new List<string>
@@ -875,26 +878,97 @@ namespace GameServer
             return ctx.Ok("0", p.ActivityProgress[activity].ToString());
         }
 
+        /// <summary>The limit gift of that tab the player can still buy, or null.</summary>
+        private static ShopPackageRecord PackageOnSale(RequestContext ctx, PlayerRecord p, int slot)
+        {
+            return ctx.Server.ShopPackages.Find(g => g.Slot == slot && g.EndValid > ctx.Now && !p.PackagesBought.Contains(slot));
+        }
+
         /// <summary>
-        /// [id] -> one row of 15 columns per limited-time package on sale; this stand-in puts none
-        /// on sale, so no rows.
+        /// [id] -> one row per limit gift the player can still buy: [tab, kind, seconds left, old
+        /// price, jade, cash pay type, cash, then four item and amount pairs].
         /// </summary>
         private static Table GetShopPackage(RequestContext ctx)
         {
-            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Rows(15, new string[0][]);
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            List<string[]> rows = new List<string[]>();
+            foreach (ShopPackageRecord g in ctx.Server.ShopPackages)
+            {
+                if (PackageOnSale(ctx, p, g.Slot) != g)
+                {
+                    continue;
+                }
+                List<string> c = new List<string>
+                {
+                    g.Slot.ToString(), g.Kind.ToString(), ((long)(g.EndValid - ctx.Now).TotalSeconds).ToString(), g.OldPrice.ToString(),
+                    g.Jade.ToString(), g.CashPayType.ToString(), g.Cash.ToString()
+                };
+                for (int i = 0; i < 8; i++)
+                {
+                    c.Add(i < g.Items.Length ? g.Items[i].ToString() : "0");
+                }
+                rows.Add(c.ToArray());
+            }
+            return ctx.Rows(15, rows);
         }
 
-        /// <summary>[id, package, system] -> [-1 (no such package on sale), jade, coins].</summary>
+        /// <summary>
+        /// [id, tab, system] -> [result, jade, coins, then per item: its number, the amount given,
+        /// the amount now held]: 0 sells the gift (once), -1 no such gift on sale for jade, -2 not
+        /// enough jade.
+        /// </summary>
         private static Table BuyShopPackageByJade(RequestContext ctx)
         {
             PlayerRecord p = ctx.Player;
-            return p == null ? ctx.Fail("no such player") : ctx.Ok("-1", p.Jade.ToString(), p.Coins.ToString());
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            ShopPackageRecord g = PackageOnSale(ctx, p, ctx.Int(1));
+            if (g == null || g.Jade <= 0)
+            {
+                return ctx.Ok("-1", p.Jade.ToString(), p.Coins.ToString());
+            }
+            if (p.Jade < (ulong)g.Jade)
+            {
+                return ctx.Ok("-2", p.Jade.ToString(), p.Coins.ToString());
+            }
+            p.Jade -= (ulong)g.Jade;
+            p.PackagesBought.Add(g.Slot);
+            List<string> c = new List<string> { "0", p.Jade.ToString(), p.Coins.ToString() };
+            for (int i = 0; i + 1 < g.Items.Length; i += 2)
+            {
+                p.AddItem(g.Items[i], g.Items[i + 1]);
+                c.Add(g.Items[i].ToString());
+                c.Add(g.Items[i + 1].ToString());
+                c.Add(p.ItemAmount(g.Items[i]).ToString());
+            }
+            return ctx.Ok(c.ToArray());
         }
 
-        /// <summary>[id, package, system] -> [-1 (no such package on sale), no order, no pay key].</summary>
+        private static int sNextPackageOrder = 1;
+
+        /// <summary>
+        /// [id, tab, system] -> [result, order, pay key]: 0 opens an order for the gift's goods on the
+        /// pay server (which stays unpaid), -1 no such gift on sale for money.
+        /// </summary>
         private static Table BuyShopPackageByCash(RequestContext ctx)
         {
-            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Ok("-1", "0", string.Empty);
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            ShopPackageRecord g = PackageOnSale(ctx, p, ctx.Int(1));
+            if (g == null || g.CashPayType == 0)
+            {
+                return ctx.Ok("-1", "0", string.Empty);
+            }
+            return ctx.Ok("0", (sNextPackageOrder++).ToString(), g.PayKey);
         }
 
         /// <summary>

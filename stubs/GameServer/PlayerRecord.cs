@@ -84,6 +84,27 @@ namespace GameServer
     }
 
     /// <summary>
+    /// A limit gift on sale server-wide (GetShopPackage): its tab, kind, price and up to four items.
+    /// </summary>
+    public class ShopPackageRecord
+    {
+        /// <summary>The client's gift tab (0 activity, 1 timer, 2 badge, 3 prestige).</summary>
+        public int Slot;
+        /// <summary>The game's OSTYPE: 3 timer gift, 4 prestige gift.</summary>
+        public int Kind = 3;
+        public DateTime EndValid;
+        public int OldPrice;
+        /// <summary>Price in jade; 0 = not for jade.</summary>
+        public int Jade;
+        /// <summary>How the cash price shows (0 not for cash); Cash in yuan, PayKey the pay server's goods.</summary>
+        public int CashPayType;
+        public int Cash;
+        public string PayKey = string.Empty;
+        /// <summary>Item number (TreasureName) and amount pairs.</summary>
+        public int[] Items = new int[0];
+    }
+
+    /// <summary>
     /// One player's account and holdings. All access goes through PlayerStore's lock.
     /// </summary>
     public class PlayerRecord
@@ -159,6 +180,8 @@ namespace GameServer
         /// <summary>Treasure boxes opened today (the price rises with each).</summary>
         public int EggsOpened;
         public DateTime EggDay = DateTime.Today;
+        /// <summary>Limit gifts (by tab) bought; each sells once.</summary>
+        public HashSet<int> PackagesBought = new HashSet<int>();
         /// <summary>Fish exchanges made today, by item.</summary>
         public Dictionary<int, int> ExchangesToday = new Dictionary<int, int>();
         public DateTime ExchangeDay = DateTime.Today;

@@ -35,6 +35,19 @@ namespace GameServer
         /// <summary>Activities running on this server (ReadSystemActivity); none unless added.</summary>
         public readonly List<ActivityRecord> Activities = new List<ActivityRecord>();
 
+        /// <summary>
+        /// Limit gifts on sale (GetShopPackage): a timer gift of pre-run items until the end of the day,
+        /// for jade or (unpaid) money.
+        /// </summary>
+        public readonly List<ShopPackageRecord> ShopPackages = new List<ShopPackageRecord>
+        {
+            new ShopPackageRecord
+            {
+                Slot = 1, EndValid = DateTime.Today.AddDays(1), OldPrice = 60, Jade = 30, CashPayType = 1, Cash = 18,
+                PayKey = "giftpackage18", Items = new[] { 101, 2, 102, 2, 103, 2 }
+            }
+        };
+
         /// <summary>Accounts of the sign-in platform (SDK logins 20000/20001).</summary>
         public readonly List<SignInAccount> SignIns = new List<SignInAccount>();
 

@@ -65,6 +65,16 @@ namespace MobileClient.Tests
             Assert.True(mHost.Tap(target, out error), error);
         }
 
+        /// <summary>The prizes the draw's result panel shows, one item each.</summary>
+        private static int Prizes()
+        {
+            int shown = 0;
+            foreach (GameObject root in Engine.Roots)
+                foreach (CS10LotterRewardItem item in root.GetComponentsInChildren<CS10LotterRewardItem>(false))
+                    shown++;
+            return shown;
+        }
+
         private T Live<T>() where T : MonoBehaviour
         {
             return (T)Host.FindLive(typeof(T).Name);
@@ -173,16 +183,18 @@ namespace MobileClient.Tests
             CSLottery lottery = OpenLottery();
             // The offer (138) is asked for when the screen shows; its button turns on inside the offer's day.
             Assert.True(mHost.FramesUntil(() => lottery.BtnLottery5.GetComponent<UnityEngine.UI.Button>().interactable, 60), "the five-draw offer was not opened");
+            Assert.Equal("Canvas", lottery.BtnLottery5.transform.parent.name);
             lottery.BtnLottery5.GetComponent<EventTriggerListener>().OnPointerClick();
             Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
             Assert.NotNull(mHost.Server.WaitForRequest(139, 1000));
+            Assert.True(mHost.FramesUntil(() => Prizes() == 5, 30), "the five prizes were not shown");
             ulong weapon = Server(p => p.Weapons.Find(w => w.WeaponId == RequestHandlers.FiveDrawWeapon).InstId);
             Assert.Contains(Global.list_BanWeaponTemp, w => w.instID == weapon);
             Assert.Equal(20UL, Server(p => p.Fish));
             Assert.Equal(20UL, Global.Bank.Fishs);
         }
 
-        [Fact(Skip = "the draw's prizes are random and some draws leave the client one weapon more than the stand-in: which prize does it is still to be found")]
+        [Fact]
         public void TenDrawBooksEveryWeaponPrizeOnBothSides()
         {
             StartAtMenu(p => p.Fish = 300);
@@ -190,9 +202,22 @@ namespace MobileClient.Tests
             Tap("CSLottery.Click10LotteryBtn");
             Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
             Assert.NotNull(mHost.Server.WaitForRequest(111, 1000));
+            Assert.True(mHost.FramesUntil(() => Prizes() == 10, 30), "the ten prizes were not shown");
             Assert.Equal(2UL, Server(p => p.Fish));
             Assert.Equal(2UL, Global.Bank.Fishs);
-            Assert.Equal(Server(p => p.Weapons.Count), Global.list_BanWeaponTemp.Count);
+            // The client keeps the materials (201-206) among its weapons; the stand-in books them as items.
+            Assert.Equal(Server(p => p.Weapons.Count), Global.list_BanWeaponWithoutMaterial.Count);
+        }
+
+        [Fact]
+        public void TenDrawWithTooFewFishShowsTheBuyFishDialog()
+        {
+            StartAtMenu(p => p.Fish = 297);
+            OpenLottery();
+            Tap("CSLottery.Click10LotteryBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSBuyCoin>() != null, 30), "the buy-fish dialog was not shown");
+            Assert.Null(mHost.Server.WaitForRequest(111, 200));
+            Assert.Equal(297UL, Server(p => p.Fish));
         }
 
         [Fact]
@@ -315,6 +340,85 @@ namespace MobileClient.Tests
             Assert.Equal(19UL, Global.Bank.Jades);
         }
 
+        [Fact]
+        public void ShopPagesShowThePricesOfTheirSixTiers()
+        {
+            StartAtMenu(null);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowCoins");
+            mHost.Frames(2);
+            CSBuyDialog shop = Live<CSBuyDialog>();
+            Assert.Equal(new[] { "50", "100", "200", "500", "1500", "3000" }, Array.ConvertAll(shop.STBuyCost, l => l.Text));
+            Assert.Equal("5000", shop.STBuyNum[0].Text);
+            Tap("CSBuyDialog.ClickShowJade");
+            mHost.Frames(2);
+            Assert.Equal(new[] { "60", "320", "750", "1890", "3800", "7800" }, Array.ConvertAll(shop.STBuyNum, l => l.Text));
+            Assert.Equal("6", shop.STBuyCost[0].Text);
+        }
+
+        [Fact]
+        public void PurchaseRewardWithNothingBoughtIsRefusedByTheServer()
+        {
+            StartAtMenu(null);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowJade");
+            Assert.True(mHost.FramesUntil(() => Live<CSPurchasedJadeReward>() != null, 30), "the purchase rewards were not shown");
+            Tap("CSPurchasedJadeReward.ClickAcceptBtn");
+            Assert.NotNull(mHost.Server.WaitForRequest(119, 1000));
+            mHost.Frames(10);
+            Assert.Equal(0, (int)Global.PurchasedJadeRewards.AcceptTag);
+            Assert.Equal(20UL, Global.Bank.Jades);
+        }
+
+        /// <summary>
+        /// A finished daily mission's reward raises the player's fame; back at the menu the game asks
+        /// for the limit gifts (94) and shows their button; a tap on it opens the limit gift.
+        /// </summary>
+        private CSLimitGift OpenLimitGift()
+        {
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission was not shown");
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickNormalReward");
+            Assert.True(mHost.FramesUntil(() => Global.Title.Fame == RequestHandlers.DailyRewardFame, 100), "the reward's fame was not booked");
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickCloseDailyMission");
+            Assert.NotNull(mHost.Server.WaitForRequest(94, 2000));
+            Assert.True(mHost.FramesUntil(() => Live<CSTimeLimitGift>() != null, 60), "the limit gift's button was not shown");
+            Tap("CSTimeLimitGift.ClickTimeLimitGift");
+            Assert.True(mHost.FramesUntil(() => Live<CSLimitGift>() != null && Live<CSLimitGift>().BtnTabindex == (int)LIMIT_GIFT_BUTTON_TIMER.TIMER_GIFT, 30), "the limit gift did not open");
+            return Live<CSLimitGift>();
+        }
+
+        [Fact]
+        public void LimitGiftBoughtWithJadeBooksItsItemsOnBothSides()
+        {
+            StartAtMenu(p => { p.DailyDistance = 1200; p.Jade = 50; });
+            Assert.Equal(30, OpenLimitGift().gfd.jade);
+            Tap("CSLimitGift.ClickTimerGiftBtnJadeBuy");
+            Assert.NotNull(mHost.Server.WaitForRequest(95, 1000));
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Jades == 20, 60), "the jade was not taken");
+            Assert.Equal(20UL, Server(p => p.Jade));
+            Assert.Equal(2, Server(p => p.ItemAmount(101)));
+            Assert.Equal(2, Global.Treasure.TreasureAmount(TreasureName.OpenRush));
+            Assert.True(mHost.FramesUntil(() => Live<CSLimitGift>() == null, 30), "the sold gift stayed open");
+        }
+
+        [Fact]
+        public void LimitGiftDearerThanTheJadeHeldIsRefused()
+        {
+            StartAtMenu(p => { p.DailyDistance = 1200; p.Jade = 29; });
+            OpenLimitGift();
+            Tap("CSLimitGift.ClickTimerGiftBtnJadeBuy");
+            Assert.NotNull(mHost.Server.WaitForRequest(95, 1000));
+            mHost.Frames(10);
+            Assert.Equal(29UL, Server(p => p.Jade));
+            Assert.Equal(29UL, Global.Bank.Jades);
+            Assert.Equal(0, Server(p => p.ItemAmount(101)));
+            Assert.NotNull(Live<CSLimitGift>());
+        }
+
         // ---- job 19: daily missions ----
 
         [Fact]
@@ -345,6 +449,36 @@ namespace MobileClient.Tests
             Assert.Equal(2, mHost.Server.Received.FindAll(r => r.FuncId == 54).Count);
             Assert.Equal(1500UL, Server(p => p.Coins));
             Assert.Equal(1500UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void UnfinishedMissionRewardIsRefused()
+        {
+            StartAtMenu(p => p.DailyDistance = 300);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission was not shown");
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickNormalReward");
+            Assert.NotNull(mHost.Server.WaitForRequest(54, 1000));
+            mHost.Frames(10);
+            Assert.False(Server(p => p.DailyRewardTaken));
+            Assert.Equal(1000UL, Global.Bank.Coins);
+        }
+
+        [Fact]
+        public void ActivityTabListsTheMonthlyCardOffer()
+        {
+            StartAtMenu(null);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission was not shown");
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickActivity");
+            mHost.Frames(10);
+            // The card's state came with the login; the list shows the card offer as its one row.
+            Assert.Contains(Global.ActSystem.ListOfActivity, a => a.IsMonthlyCard);
+            Assert.Single(Live<CSDailyMission>().SLActivityList.Items);
         }
 
         [Fact]
