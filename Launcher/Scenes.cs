@@ -92,6 +92,15 @@ namespace Launcher
             { "CSEnemyInit.ObjToiletPaper", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjUpgradeTool", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.TrDistanceMark", new[] { typeof(CSOnEnable) } },
+            // The rush's speed lines, the score a kill shows, the results board.
+            { "CSNinja.ObjParLine", new[] { typeof(ParticleSystem) } },
+            { "CSNinja.EnemyToScore", new[] { typeof(CSEnemyToScore) } },
+            { "CSNinja.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
+            { "CSNinja.TrFinalBoard", new[] { typeof(CSOnEnable) } },
+            // The speed mode's unlock and opening screens and the purgatory entrance: prefabs the menu copies.
+            { "CSBtnManager.ObjUnlockSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
+            { "CSBtnManager.ObjOpenSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
+            { "CSBtnManager.ObjPurgatoryModeEntrance", new[] { typeof(FristEnterPurgatoryMode) } },
             { "CSNinja.Transporter", new[] { typeof(CSDragonMove) } },
             { "CSEnemy_bat.ObjBat", new[] { typeof(PackedSprite) } },
             { "CSCoin.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
@@ -238,8 +247,49 @@ namespace Launcher
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
+            "CSEnemyInit.ObjGroundBamboo", "CSNinja.EnemyToScore", "CSNinja.p_coinTrail",
+            "CSBtnManager.ObjUnlockSpeedMode", "CSBtnManager.ObjOpenSpeedMode", "CSBtnManager.ObjPurgatoryModeEntrance",
             "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
+
+        /// <summary>
+        /// The tags the run's prefabs are saved with (the ninja tells what it met by them,
+        /// CSNinja.8.cs) and the trigger box each carries, in the prefab's own units. Keyed
+        /// "Component.field".
+        /// </summary>
+        public static readonly Dictionary<string, KeyValuePair<string, Vector3>> Tagged = new Dictionary<string, KeyValuePair<string, Vector3>>
+        {
+            { "CSEnemyInit.ObjBigCoin", new KeyValuePair<string, Vector3>("item_bigCoin", new Vector3(40f, 40f, 10f)) },
+            { "CSEnemyInit.ObjBlade", new KeyValuePair<string, Vector3>("enemy_blade", new Vector3(7.6f, 78f, 10f)) },
+            { "CSEnemyInit.ObjBat", new KeyValuePair<string, Vector3>("enemy_bat", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjGroundBamboo", new KeyValuePair<string, Vector3>("enemy_grandBam", new Vector3(10f, 0f, 10f)) },
+            { "CSEnemyInit.ObjRoadBone", new KeyValuePair<string, Vector3>("enemy_bone", new Vector3(30f, 20f, 10f)) },
+            { "CSEnemyInit.ObjMagma", new KeyValuePair<string, Vector3>("enemy_magma", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjHammer", new KeyValuePair<string, Vector3>("enemy_hammer", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjToiletPaper", new KeyValuePair<string, Vector3>("item_roll", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjUpgradeTool", new KeyValuePair<string, Vector3>("item_upgradeTool", new Vector3(30f, 30f, 10f)) },
+        };
+
+        /// <summary>
+        /// The inspector values of a prefab that its scripts' defaults do not give: the level's
+        /// coins are single coins placed at the height the level sets, the big coin is one, and
+        /// the blade and the bamboo size the box of their own object. Keyed "Component.field".
+        /// </summary>
+        public static readonly Dictionary<string, Action<GameObject>> Dressed = new Dictionary<string, Action<GameObject>>
+        {
+            { "CSEnemyInit.ObjCoin", go => go.GetComponent<CSCoin>().isSingleCoin = true },
+            { "CSEnemyInit.ObjBigCoin", go => go.GetComponent<CSCoin>().isBigCoin = true },
+            { "CSEnemyInit.ObjBlade", go => go.GetComponent<CSEnemy_Blade>().myCollider = OwnBox(go.GetComponent<CSEnemy_Blade>().myCollider) },
+            { "CSEnemyInit.ObjGroundBamboo", go => go.GetComponent<CSBamboo>().myCollider = OwnBox(go.GetComponent<CSBamboo>().myCollider) },
+        };
+
+        // The box on the prefab's own object, in place of the blank one wired as a child.
+        static BoxCollider OwnBox(BoxCollider placeholder)
+        {
+            GameObject root = placeholder.transform.parent.gameObject;
+            UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+            return root.GetComponent<BoxCollider>();
+        }
 
         /// <summary>
         /// Transform fields the editor points at one of the scene's own objects, whatever component
@@ -307,6 +357,15 @@ namespace Launcher
             foreach (GameObject banner in new[] { ninja.ObjSkillName, ninja.ObjSkillNameSkip })
                 if (banner != null && banner.transform.Find("SkillNameAnim") == null)
                     FillPlaceholders(NewChild("SkillNameAnim", banner.transform).AddComponent<CSSkillNameControl>().gameObject);
+            // The ninja's body is the trigger that meets the run's things (the code sizes it as it runs).
+            ninja.NinjaColider.isTrigger = true;
+            ninja.NinjaColider.radius = 5f;
+            ninja.NinjaColider.height = 60f;
+            // The container of the ground's things is part of the world, not of the ninja's body.
+            ninja.TrLinesContainer.parent = ninja.transform.parent;
+            // The score label is part of the run's UI, shown with it.
+            ninja.STScore.transform.parent = ninja.TrGameUI;
+            ninja.STScore.gameObject.SetActive(true);
         }
 
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
@@ -678,7 +737,7 @@ namespace Launcher
                     if (current != null || Unwired.Contains(owner.GetType().Name + "." + f.Name)) continue;
                     if (ft == typeof(GameObject) && Prefabs.Contains(Key(owner, f)))
                     {
-                        f.SetValue(owner, MakePrefab(Key(owner, f), CarriedBy(owner, f), scene, gameTypes, depth));
+                        f.SetValue(owner, MakePrefab(Key(owner, f), "", CarriedBy(owner, f), scene, gameTypes, depth));
                         continue;
                     }
                     UnityEngine.Object made = Wire(owner.transform, f.Name, ft, CarriedBy(owner, f), scene, gameTypes, depth);
@@ -698,7 +757,10 @@ namespace Launcher
                 else list = (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < count; i++)
                 {
-                    UnityEngine.Object item = MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);
+                    // An array of prefabs (the ground bamboos by kind) holds assets, not scene objects.
+                    UnityEngine.Object item = element == typeof(GameObject) && Prefabs.Contains(Key(owner, f))
+                        ? MakePrefab(Key(owner, f), i.ToString(), CarriedBy(owner, f), scene, gameTypes, depth)
+                        : MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);
                     if (item != null && !element.IsInstanceOfType(item)) item = null;
                     if (ft.IsArray) list[i] = item;
                     else list.Add(item);
@@ -778,12 +840,25 @@ namespace Launcher
         }
 
         // A prefab is an asset outside the scene (Resources builds it): what it carries is added and wired there.
-        static GameObject MakePrefab(string key, Type[] carries, List<Component> scene, bool gameTypes, int depth)
+        static GameObject MakePrefab(string key, string index, Type[] carries, List<Component> scene, bool gameTypes, int depth)
         {
             // A prefab is an asset of its own: its wiring starts afresh, one level in (the rows of a
             // list inside a copied screen are wired like the screen).
-            Engine.RegisterPrefab("Prefabs/" + key, root => Dress(root, carries, scene, gameTypes, Math.Min(depth, 1)));
-            return Resources.Load<GameObject>("Prefabs/" + key);
+            Engine.RegisterPrefab("Prefabs/" + key + index, root =>
+            {
+                Dress(root, carries, scene, gameTypes, Math.Min(depth, 1));
+                KeyValuePair<string, Vector3> tagged;
+                if (Tagged.TryGetValue(key, out tagged))
+                {
+                    root.tag = tagged.Key;
+                    BoxCollider box = root.GetComponent<BoxCollider>();
+                    box.isTrigger = true;
+                    box.size = tagged.Value;
+                }
+                Action<GameObject> dress;
+                if (Dressed.TryGetValue(key, out dress)) dress(root);
+            });
+            return Resources.Load<GameObject>("Prefabs/" + key + index);
         }
 
         // A blank scene object is a drawn, animated thing (sprite, trail, effect, panel), and carries

@@ -964,6 +964,8 @@ public partial class CSNinja : MonoBehaviour
             HidePressHint();
             EndIniting();
             isChangingBG = true;
+            // The move rate is saved here, as the other rides do: the cloud restores it on landing.
+            flPreMoveRate = PublicHolder.Instance.GlobalData.flmoveRate;
             isDragonNinjaDown = false;
             isDragonToNinja = false;
             isDragonBGMoveDown = false;
