@@ -1,6 +1,7 @@
 // Stand-in for the game server (not rebuilt): the gate and router listeners on loopback, and the public handle on them.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -35,6 +36,19 @@ namespace GameServer
         /// <summary>Activities running on this server (ReadSystemActivity); none unless added.</summary>
         public readonly List<ActivityRecord> Activities = new List<ActivityRecord>();
 
+        /// <summary>
+        /// Limit gifts on sale (GetShopPackage): a timer gift of pre-run items until the end of the day,
+        /// for jade or (unpaid) money.
+        /// </summary>
+        public readonly List<ShopPackageRecord> ShopPackages = new List<ShopPackageRecord>
+        {
+            new ShopPackageRecord
+            {
+                Slot = 1, EndValid = DateTime.Today.AddDays(1), OldPrice = 60, Jade = 30, CashPayType = 1, Cash = 18,
+                PayKey = "giftpackage18", Items = new[] { 101, 2, 102, 2, 103, 2 }
+            }
+        };
+
         /// <summary>Accounts of the sign-in platform (SDK logins 20000/20001).</summary>
         public readonly List<SignInAccount> SignIns = new List<SignInAccount>();
 
@@ -42,6 +56,9 @@ namespace GameServer
         public readonly List<string[]> Notices = new List<string[]>();
 
         public RequestHandlers Handlers { get; private set; }
+
+        /// <summary>The file the players are kept in between starts (UsePlayersFile); null keeps them in memory only.</summary>
+        public string PlayersPath { get; private set; }
         public int GatePort { get; private set; }
         public int RouterPort { get; private set; }
 
@@ -147,7 +164,38 @@ namespace GameServer
                 p.IsFrozen = true;
                 p.UnfreezeTime = unfreezeTime ?? string.Empty;
                 p.FreezeReason = reason ?? string.Empty;
+                SavePlayers();
                 return p;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the players and sign-in accounts in this file: reads it now if it is there, and
+        /// writes it after every request (SavePlayers).
+        /// </summary>
+        public void UsePlayersFile(string path)
+        {
+            lock (Players.SyncRoot)
+            {
+                PlayersFile.Read(this, path);
+                PlayersPath = path;
+            }
+        }
+
+        /// <summary>Writes the players file, if there is one; the caller holds Players.SyncRoot.</summary>
+        internal void SavePlayers()
+        {
+            if (PlayersPath == null)
+            {
+                return;
+            }
+            try
+            {
+                PlayersFile.Write(this, PlayersPath);
+            }
+            catch (IOException e)
+            {
+                Write("players file: " + e.Message);
             }
         }
 
