@@ -168,9 +168,9 @@ namespace GameServer
             {
                 return ctx.Fail("no such player");
             }
-            // The list holds the player's own row first (the client's rows and the friend window
-            // treat the row of myId as the player's own: CSFriend.cs:482, CSNinja.3.cs:44).
-            List<string[]> rows = new List<string[]> { FriendRow(p, p, ctx.Now) };
+            // Friends only: the client adds the player's own row itself (Friend.AddMyRecordAndRerange,
+            // which also numbers the rows; a row of its own from here would stay unnumbered, Idx -1).
+            List<string[]> rows = new List<string[]>();
             foreach (uint fid in p.Friends)
             {
                 PlayerRecord f = ctx.Players.Get(fid);

@@ -323,6 +323,9 @@ namespace MobileClient.Tests
             Assert.True(FramesUntil(() => mPlayer.NinjaInUse == (int)NinjaName.TieJia && mPlayer.Ninjas[(int)NinjaName.TieJia].Level == 2));
             Assert.NotNull(mHost.Server.WaitForRequest(OperateNinja2, 0));
             Assert.Equal(2, Global.NinjaList[(int)NinjaName.TieJia].Level);
+            // The panel is gone and the menu shows the new ninja.
+            Assert.True(FramesUntil(() => panel == null));
+            Assert.Equal(NinjaName.TieJia, Global.ninjaInUse.NinjaName);
         }
 
         [Fact]
