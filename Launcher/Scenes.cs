@@ -71,6 +71,8 @@ namespace Launcher
             { "BanUIController.prefab_EvoluteFXView", new[] { typeof(BanEvoluteFXView) } },
             { "CSLineMove.parBG0", new[] { typeof(CSParBG0) } },
             { "CSEnemyInit.ObjEndObject", new[] { typeof(CSEndObject) } },
+            // A tutorial level's hint mark: the box the running ninja meets carries the hint it reads.
+            { "CSEnemyInit.ObjTutorialHint", new[] { typeof(CSEndObject), typeof(BoxCollider) } },
             // The run's things: each prefab CSEnemyInit copies carries its script (and the box that meets the ninja).
             { "CSEnemyInit.ObjCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjBigCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
@@ -171,6 +173,7 @@ namespace Launcher
             { "CSNinja.ObjTutorial", new[] { typeof(CSTutorialHint), typeof(CSOnEnable) } },
             { "CSNinja.theShadow", new[] { typeof(CSNinjaShadowBehaviour) } },
             { "CSBtnManager.TrMenu", new[] { typeof(CSOnEnable) } },
+            { "CSNinja.TrMenuTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             // The real-time match: the lobby's controller, its match panel, the rivals' trails.
             { "CSBtnManager.ObjRealTimePVPController", new[] { typeof(RealTimePVPController) } },
             { "RealTimePVPController.ObjMatchUI", new[] { typeof(MatchUI) } },
@@ -204,6 +207,7 @@ namespace Launcher
             "CSNinja.csTutorialHint",
             "CSBtnManager.theSchool",
             "CSBtnManager.realTimePVPController",
+            "RealTimePVPController.matchUIControl",
             // The run's copies: the shield, the water blade, the horn countdown, the continue board, the guides.
             "CSNinja.theProShield", "CSNinja.TheWaterBlade", "CSNinja.theHornCD", "CSNinja.theContinueBoard",
             "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn", "CSNinja.FireBuff",
@@ -234,6 +238,7 @@ namespace Launcher
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
+            "CSEnemyInit.ObjTutorialHint",
             "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult", "CSTutorialHint.ObjRunningProgress",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
@@ -297,6 +302,9 @@ namespace Launcher
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
+            { typeof(CSEnemyInit), c => ArrangeTutorialHint(((CSEnemyInit)c).ObjTutorialHint) },
+            // The ninja wars' best-country list is part of its panel, shown with it.
+            { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
@@ -316,6 +324,21 @@ namespace Launcher
             menu.TrMenu_1D.parent = menu.TrMenu;
             // The real-time lobby's controller is a live object of the scene.
             menu.ObjRealTimePVPController.SetActive(true);
+        }
+
+        // The hint mark is tagged for the ninja's trigger and spans both tracks (it is met up or down).
+        static void ArrangeTutorialHint(GameObject hint)
+        {
+            hint.tag = "tutorialHint";
+            BoxCollider box = hint.GetComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(20f, 400f, 400f);
+        }
+
+        static void InPanel(Component list, Transform panel)
+        {
+            list.transform.parent = panel;
+            list.gameObject.SetActive(true);
         }
 
         // The real-time lobby's four places: each ninja drops from above to its stand in 10 frames,
@@ -505,7 +528,10 @@ namespace Launcher
             GameObject ninjaObj = NewChild("Ninja", world.transform);
             // The ninja is a drawn, physical body.
             ninjaObj.AddComponent<MeshRenderer>();
-            ninjaObj.AddComponent<Rigidbody>();
+            // Held kinematic, without gravity, until a death lets it fall.
+            Rigidbody body = ninjaObj.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
             CSNinja ninja = ninjaObj.AddComponent<CSNinja>();
             ninja.csCamera = mainCamera;
             // The two tracks the ninja runs on: the ground (-32) and, flipped, its underside (-78).

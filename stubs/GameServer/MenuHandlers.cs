@@ -31,7 +31,7 @@ namespace GameServer
             Add(15, AddCoinByJade);
             Add(62, FillEnergy4Running);
             Add(102, StartGame2);
-            Add(90, FinishGame4);
+            Add(90, FinishRun);
             Add(17, SelectNinja);
             Add(89, UnlockNinja);
             Add(19, SelectDragon);
@@ -191,7 +191,9 @@ namespace GameServer
         /// <summary>
         /// [id, udid, use energy, weapon item, bonus item, mode, purgatory] -> on success [0, run
         /// token, energy, seconds since recovery began, jade, coins, fame, title, server time, skip
-        /// (0)]; [-5, energy, seconds] when a run needs energy and none is left.
+        /// (0)]; [-5, energy, seconds] when a run needs energy and none is left; a real-time race
+        /// (mode 2, the jade entry) pays the entry's jade at the game's PvpCostTable price, [-6]
+        /// when the jade is short.
         /// </summary>
         private static Table StartGame2(RequestContext ctx)
         {
@@ -206,6 +208,11 @@ namespace GameServer
             {
                 return ctx.Ok("-7");
             }
+            ulong entry = ctx.Int(5) == 2 ? (ulong)Math.Max(0, PvpCostOf(2).con_num) : 0;
+            if (p.Jade < entry)
+            {
+                return ctx.Ok("-6");
+            }
             if (ctx.Int(2) == 1)
             {
                 if (p.Energy <= 0)
@@ -219,6 +226,7 @@ namespace GameServer
             {
                 p.PurgatoryLeft--;
             }
+            p.Jade -= entry;
             lock (sRandom)
             {
                 p.GameToken = (uint)sRandom.Next(1, int.MaxValue);

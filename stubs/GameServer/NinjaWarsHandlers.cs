@@ -15,6 +15,30 @@ namespace GameServer
             Add(83, SetPlayerDomainInfo);
             Add(84, GetPlayerDomainRankList);
             Add(86, GetBestPlayers);
+            Add(128, GetMarsInfo);
+        }
+
+        /// <summary>The domain of a player the game could not locate: its second name is the game's "火星省".</summary>
+        public static readonly string[] MarsDomain = { "火星", "火星省", "火星市", "火星区" };
+
+        /// <summary>
+        /// [id] -> the four names of the domain for a player the game could not locate (the client
+        /// then sets them, SetPlayerDomainInfo): the Mars domain, the player's own first name kept
+        /// when it has one.
+        /// </summary>
+        private static Table GetMarsInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            string[] names = (string[])MarsDomain.Clone();
+            if (p.DomainNames[0].Length > 0)
+            {
+                names[0] = p.DomainNames[0];
+            }
+            return ctx.Ok(names);
         }
 
         private static string SecondsUntil(DateTime now, DateTime then)

@@ -23,6 +23,7 @@ namespace GameServer
             Add(10001, TryCancelPvp);
             Add(100, GetReadyPvpInfo);
             Add(98, GetAllPvpWaitingInfo);
+            Add(99, GetOnePvpWaitingInfo);
             Add(101, MakeBillOfPvp);
             Add(124, GetDomainRankRewardTable);
             Add(132, GetDomainRankCurrentRewardInfo);
@@ -67,20 +68,74 @@ namespace GameServer
             List<string[]> rows = new List<string[]>();
             foreach (NinjaWarMatch m in NinjaWarMatches.Where(m => m.Player == p.Id && m.HandedOut))
             {
-                PlayerRecord o = ctx.Players.Get(m.Opponent);
-                if (o == null)
+                string[] c = WaitingRow(ctx, p, m);
+                if (c != null)
                 {
-                    continue;
+                    rows.Add(c);
                 }
-                string[] c = Enumerable.Repeat("0", 30).ToArray();
-                c[0] = m.Id.ToString();
-                c[1] = UnixSeconds(m.Start.AddHours(MatchHours)).ToString();
-                c[2] = UnixSeconds(ctx.Now).ToString();
-                HistoryBlock(c, 0, p, m.CostMode, m.PlayerEnd, m.PlayerScore);
-                HistoryBlock(c, 13, o, m.CostMode, m.OpponentEnd, m.OpponentScore);
-                rows.Add(c);
             }
             return ctx.Rows(30, rows);
+        }
+
+        /// <summary>A match's 30-column row (GetAllPvpWaitingInfo); null when its opponent is gone.</summary>
+        private static string[] WaitingRow(RequestContext ctx, PlayerRecord p, NinjaWarMatch m)
+        {
+            PlayerRecord o = ctx.Players.Get(m.Opponent);
+            if (o == null)
+            {
+                return null;
+            }
+            string[] c = Enumerable.Repeat("0", 30).ToArray();
+            c[0] = m.Id.ToString();
+            c[1] = UnixSeconds(m.Start.AddHours(MatchHours)).ToString();
+            c[2] = UnixSeconds(ctx.Now).ToString();
+            HistoryBlock(c, 0, p, m.CostMode, m.PlayerEnd, m.PlayerScore);
+            HistoryBlock(c, 13, o, m.CostMode, m.OpponentEnd, m.OpponentScore);
+            return c;
+        }
+
+        /// <summary>
+        /// [id, match id] -> the match's row as in GetAllPvpWaitingInfo (CSNinjaWarEnd reads it);
+        /// with no such match of the player, [1, 0, seconds until the domain week closes and until
+        /// it opens again] (as GetPlayerDomainRankStatus's first row).
+        /// </summary>
+        private Table GetOnePvpWaitingInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            NinjaWarMatch m = NinjaWarMatches.Find(x => x.Id.ToString() == ctx.Cell(1) && x.Player == p.Id && x.HandedOut);
+            string[] c = m != null ? WaitingRow(ctx, p, m) : null;
+            string week = SecondsUntil(ctx.Now, NextMonday(ctx.Now));
+            return c != null ? ctx.Ok(c) : ctx.Ok("1", "0", week, week);
+        }
+
+        /// <summary>
+        /// A run's end (FinishGame4, as MenuHandlers books it): a ninja-war run (the match id in
+        /// cell 93) also ends the player's side of its match with the run's score; the opponent,
+        /// who is not playing, is given its recorded run (its best), so the match is over.
+        /// </summary>
+        private Table FinishRun(RequestContext ctx)
+        {
+            Table reply = FinishGame4(ctx);
+            PlayerRecord p = ctx.Player;
+            NinjaWarMatch m = p == null ? null : NinjaWarMatches.Find(x => x.Id.ToString() == ctx.Cell(93) && x.Player == p.Id && x.HandedOut);
+            if (m != null && m.PlayerEnd == DateTime.MinValue && reply.Signal == DataSignal.Normal && reply.Value[0][0] == "0")
+            {
+                uint score;
+                uint.TryParse(ctx.Cell(4), out score);
+                m.PlayerEnd = ctx.Now;
+                m.PlayerScore = score;
+                PlayerRecord o = ctx.Players.Get(m.Opponent);
+                if (m.OpponentEnd == DateTime.MinValue && o != null)
+                {
+                    m.OpponentEnd = ctx.Now;
+                    m.OpponentScore = o.TotalBestScore;
+                }
+            }
+            return reply;
         }
 
         /// <summary>Cups a ninja-war win brings.</summary>

@@ -409,8 +409,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, tutorial] -> [result, fame, title, jade, coins]: result 0 on the first pass, 1 when
-        /// it was passed before, -1 for an index outside the six tutorials and four exams.
+        /// [id, tutorial] -> [result, fame, title, jade, coins]: result 0 on the first pass (which
+        /// books the tutorial's jade and fame from the game's level data and raises the title,
+        /// RaiseTitle), 1 when it was passed before, -1 for an index outside the six tutorials and
+        /// four exams.
         /// </summary>
         private static Table PassTutorial(RequestContext ctx)
         {
@@ -433,12 +435,75 @@ namespace GameServer
                 {
                     p.UnlockedTutorials.Add(index + 1);
                 }
+                int[] bonus = TutorialBonus(index);
+                p.Jade += (ulong)bonus[0];
+                p.Fame += (uint)bonus[1];
+                RaiseTitle(p, index);
             }
             else
             {
                 result = "1";
             }
             return ctx.Ok(result, p.Fame.ToString(), p.Title.ToString(), p.Jade.ToString(), p.Coins.ToString());
+        }
+
+        /// <summary>Fame from which a ninja student is a XiaRen (level 5 in CSGlobalData's listOfLevelWithFame).</summary>
+        public const uint XiaRenFame = 40;
+
+        /// <summary>The title each title exam (tutorials 6-9) gives: XiaRen, ZhongRen, ShangRen, KuangRen.</summary>
+        private static readonly int[] ExamTitles = { 2, 3, 5, 7 };
+
+        /// <summary>
+        /// The title a pass leaves: a passed tutorial makes a ninja student (RenSheng); a student
+        /// whose fame reaches level 5 is a XiaRen (the rule CSGlobalData's TitleSystem applies to a
+        /// title that lags its level); a passed title exam gives its title.
+        /// </summary>
+        private static void RaiseTitle(PlayerRecord p, int index)
+        {
+            if (p.Title < 1)
+            {
+                p.Title = 1;
+            }
+            if (p.Title == 1 && p.Fame >= XiaRenFame)
+            {
+                p.Title = 2;
+            }
+            if (index >= 6 && index < 10)
+            {
+                p.Title = Math.Max(p.Title, ExamTitles[index - 6]);
+            }
+        }
+
+        private static List<int[]> sTutorialBonus;
+
+        /// <summary>
+        /// [jade, fame] of a tutorial or exam: its line of the [TutorialGame] section of the game's
+        /// level data (Resources/LevelData.txt beside the assembly: name,jade,fame,...).
+        /// </summary>
+        private static int[] TutorialBonus(int index)
+        {
+            lock (typeof(RequestHandlers))
+            {
+                if (sTutorialBonus == null)
+                {
+                    sTutorialBonus = new List<int[]>();
+                    bool inSection = false;
+                    foreach (string raw in System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "LevelData.txt")))
+                    {
+                        string line = raw.Trim();
+                        if (line.StartsWith("["))
+                        {
+                            inSection = line == "[TutorialGame]";
+                        }
+                        else if (inSection && line.Length > 0 && !line.StartsWith("#"))
+                        {
+                            string[] f = line.Split('@')[0].Split(',');
+                            sTutorialBonus.Add(new[] { int.Parse(f[1], CultureInfo.InvariantCulture), int.Parse(f[2], CultureInfo.InvariantCulture) });
+                        }
+                    }
+                }
+                return index < sTutorialBonus.Count ? sTutorialBonus[index] : new[] { 0, 0 };
+            }
         }
 
         /// <summary>[id, ip, device model, ...] -> ["0"]; keeps the device model.</summary>

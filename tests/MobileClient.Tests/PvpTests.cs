@@ -82,11 +82,9 @@ namespace MobileClient.Tests
             CSNinja ninja = CSNinja.singleNinja;
             Assert.Equal(0, ninja.SelectedTP.Index);
             Assert.True(ninja.isFirstPlayGame);
-            mHost.Frames(30);
 
-            // The level's last step (CSNinja.CheckTutorialHint, case 9) shows the result: passed.
-            ninja.csTutorialHint.ShowResult(false);
-            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSFirstPassTutorial>() != null, 120));
+            // The ninja runs into the level's last hint mark (CSNinja.CheckTutorialHint, case 9), which shows the result: passed.
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSFirstPassTutorial>() != null, 1800));
             Tap("CSFirstPassTutorial.ClickFinishFirstTutorial");
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.GameMenu, 300));
 
@@ -96,6 +94,60 @@ namespace MobileClient.Tests
             Assert.Contains(0, mPlayer.PassedTutorials);
             Assert.Equal(TutorialState.Passed, Global.Tutorial.ListOfTutorials[0].State);
             Assert.Null(UnityEngine.Object.FindObjectOfType<CSFirstPassTutorial>());
+            // The pass booked the tutorial's jade and fame (the level data's first tutorial) and made a ninja student.
+            Assert.Equal(20u, mPlayer.Fame);
+            Assert.Equal((int)TitleName.RenSheng, mPlayer.Title);
+        }
+
+        /// <summary>
+        /// A returning player who passed the first tutorial (a ninja student with its fame) opens
+        /// the school and starts the second tutorial from its row; the ninja meets the level's
+        /// last hint mark, the bonus is claimed (PassTutorial) and the stand-in books the
+        /// tutorial's fame and jade: level 5 reached, the student is a XiaRen.
+        /// </summary>
+        [Fact]
+        public void TheSecondTutorialFromTheSchoolMakesTheStudentAXiaRen()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.UnlockedTutorials.Add(1);
+            mPlayer.Fame = 20;
+            mPlayer.Title = (int)TitleName.RenSheng;
+            ulong jade = mPlayer.Jade;
+            StartGame();
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickTutorialOnMenu");
+            Assert.True(mHost.FramesUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CSTutorialUnit>(), r => r.iTutorialIndex == 1), 120));
+            mHost.Frames(45);
+            Array.Find(UnityEngine.Object.FindObjectsOfType<CSTutorialUnit>(), r => r.iTutorialIndex == 1).btnStartTutorial.Tap();
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
+            Assert.Equal(1, CSNinja.singleNinja.SelectedTP.Index);
+
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 1800));
+            Tap("CSTutorialHint.ClickAcceptBonus");
+            Assert.True(mHost.FramesUntil(() => Global.Tutorial.ListOfTutorials[1].State == TutorialState.Passed, 300));
+
+            Assert.Equal("1", mHost.Server.WaitForRequest(PassTutorial, 0).Cells[1]);
+            Assert.Equal(60u, mPlayer.Fame);
+            Assert.Equal(jade + 10, mPlayer.Jade);
+            Assert.Equal((int)TitleName.XiaRen, mPlayer.Title);
+        }
+
+        /// <summary>Leaving the school shows the menu again with the player's title.</summary>
+        [Fact]
+        public void LeavingTheSchoolShowsTheMenuWithTheTitle()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.Title = (int)TitleName.RenSheng;
+            StartGame();
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickTutorialOnMenu");
+            Assert.True(mHost.FramesUntil(() => CSBtnManager.singleBtnManager.theSchool != null, 120));
+            mHost.Frames(45);
+            Tap("CSBtnManager.ClickSchoolBackToMenu");
+
+            Assert.Equal(GameMode.Normal, Global.theGameMode);
+            Assert.True(CSBtnManager.singleBtnManager.TrMenu_1D.parent.gameObject.activeSelf);
+            Assert.Equal("1", CSNinja.singleNinja.TrMenuTitle.GetComponent<UnityEngine.UI.Image>().sprite.name);
         }
 
         /// <summary>
@@ -223,6 +275,8 @@ namespace MobileClient.Tests
             Assert.Equal(GameMode.RealTimePVP, Global.theGameMode);
             mHost.Frames(30);
             Tap("CSBtnManager.ClickPlayBtn");
+            // The lobby's match panel shows while the room is made.
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<MatchUI>() != null, 300));
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
         }
 
@@ -231,9 +285,8 @@ namespace MobileClient.Tests
         {
             // Health runs out at 1 a second.
             Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 1200));
-            // The engine stand-in has no physics: the dead ninja's fall is placed where gravity takes it.
-            CSNinja.singleNinja.transform.position = new Vector3(CSNinja.singleNinja.transform.position.x, -401f, 0f);
-            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame5, 0) != null, 100));
+            // The dead ninja falls (gravity) below the screen: the race is over for him.
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame5, 0) != null, 600));
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(GetRealPvpWaitingInfo, 0) != null, 300));
             mHost.Frames(30);
         }
@@ -244,7 +297,7 @@ namespace MobileClient.Tests
             return end.transform.Find("ResultImage").GetComponent<UnityEngine.UI.Image>().sprite.name;
         }
 
-        [Fact(Skip = "timing-dependent in the full suite: the race time it checks follows the frames run while the stand-in answers on other threads")]
+        [Fact]
         public void AJadeEntryMatchesARoomRacesTheStoredRivalAndFinishesFirst()
         {
             // A returning player with a title (more health than a fresh ninja) and another stored player.
@@ -252,7 +305,12 @@ namespace MobileClient.Tests
             mPlayer.Title = 1;
             PlayerRecord rival = AddRival(0);
             OpenJadeWarAllDay();
+            ulong jade = mPlayer.Jade;
             EnterJadeMatch();
+
+            // The entry was paid at the game's jade price (StartGame2 of a real-time race).
+            Assert.Equal(jade - (ulong)SystemEnv.GetInstance().GetManager<TableManager>().GetTable<MobileClient.PvpCostTable>().GetRecordByIndex(1).con_num, mPlayer.Jade);
+            Assert.Equal(mPlayer.Jade, Global.Bank.Jades);
 
             // The room: the player, the rival, two machines; the lobby has played and the race is on.
             ReceivedRequest ask = mHost.Server.WaitForRequest(GetPvpRoomInfo, 0);
@@ -262,18 +320,29 @@ namespace MobileClient.Tests
             Assert.Equal(3, Global.playerMap.Count);
             Assert.False(Global.playerMap[rival.Id].isMachine);
             PvpSeat rivalSeat = room.Seats.Find(s => s.Id == rival.Id);
+            PvpSeat mine = room.Seats.Find(s => s.Id == mPlayer.Id);
 
-            // Every 6 s the player reports his health and the rival runs on to the report's time.
+            // Every 6 s the player reports his health and the rival runs on to the report's time
+            // (read once the stand-in has answered every report sent).
             Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 1200));
-            int reports = mHost.Server.Received.FindAll(r => r.FuncId == GetOtherPlayerData).Count;
+            int reports = 0;
+            float raceTime = 0f;
+            Assert.True(mHost.FramesUntil(() =>
+            {
+                lock (mHost.Server.Players.SyncRoot)
+                {
+                    reports = mHost.Server.Received.FindAll(r => r.FuncId == GetOtherPlayerData).Count;
+                    raceTime = rivalSeat.RaceTime;
+                    return mine.Reports == reports;
+                }
+            }, 30));
             Assert.True(reports >= 4);
-            Assert.Equal((reports - 1) * RequestHandlers.PvpReportSeconds, (int)rivalSeat.RaceTime);
+            Assert.Equal((reports - 1) * RequestHandlers.PvpReportSeconds, (int)raceTime);
             RunOutAndFall();
 
             // The rival ran out of health (he lasted its seconds); the player lasted longest (his
             // title's health): first of the four, and the end screen shows the race over.
             ReceivedRequest finish = mHost.Server.WaitForRequest(FinishGame5, 0);
-            PvpSeat mine = room.Seats.Find(s => s.Id == mPlayer.Id);
             Assert.True(rivalSeat.Finished);
             Assert.Equal((int)rivalSeat.MaxHp, rivalSeat.Time);
             Assert.Equal(finish.Records[0][112], mine.Time.ToString());

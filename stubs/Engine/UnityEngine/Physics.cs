@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): colliders, Rigidbody and Physics queries against collider boxes, and trigger events from box overlaps; there is no physics simulation (nothing falls or bounces).
+// Stand-in for the Unity engine (not rebuilt): colliders, Rigidbody and Physics queries against collider boxes, trigger events from box overlaps, and a body with gravity falling in the fixed update (nothing collides or bounces).
 using System;
 using System.Collections.Generic;
 
@@ -59,7 +59,27 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
+        bool m_Kinematic;
+
+        // A body made kinematic stops (as PhysX clears its velocity).
+        public bool isKinematic
+        {
+            get { return m_Kinematic; }
+            set
+            {
+                m_Kinematic = value;
+                if (value) velocity = Vector3.zero;
+            }
+        }
+
+        // One fixed step: a body the physics moves (not kinematic) gains gravity's speed if it uses
+        // gravity and moves by its velocity.
+        internal void Step(float dt)
+        {
+            if (isKinematic) return;
+            if (useGravity) velocity += Physics.gravity * dt;
+            transform.position += velocity * dt;
+        }
     }
 
     public struct RaycastHit
@@ -235,6 +255,12 @@ namespace UnityEngine
         // trigger and at least one moves with a Rigidbody, OnTriggerEnter when they start to overlap,
         // OnTriggerStay while they do and OnTriggerExit when they part (boxes stand for every shape).
         static Dictionary<long, KeyValuePair<Collider, Collider>> s_Touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+
+        internal static void StepBodies(float dt)
+        {
+            foreach (Object o in Engine.FindObjects(typeof(Rigidbody)))
+                ((Rigidbody)o).Step(dt);
+        }
 
         internal static void StepTriggers()
         {
