@@ -72,6 +72,14 @@ namespace MobileClient.Tests
             mHost.Frames(1);
         }
 
+        /// <summary>A finger on that object's button, found by its path as the Launcher's `press` does.</summary>
+        private void Press(Component button)
+        {
+            string error;
+            Assert.True(mHost.Press(Host.PathOf(button.transform), out error), error);
+            mHost.Frames(1);
+        }
+
         [Fact]
         public void ANewPlayerRunsTheFirstTutorialAndItsPassIsBooked()
         {
@@ -118,7 +126,7 @@ namespace MobileClient.Tests
             Tap("CSBtnManager.ClickTutorialOnMenu");
             Assert.True(mHost.FramesUntil(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<CSTutorialUnit>(), r => r.iTutorialIndex == 1), 120));
             mHost.Frames(45);
-            Array.Find(UnityEngine.Object.FindObjectsOfType<CSTutorialUnit>(), r => r.iTutorialIndex == 1).btnStartTutorial.Tap();
+            Press(Array.Find(UnityEngine.Object.FindObjectsOfType<CSTutorialUnit>(), r => r.iTutorialIndex == 1).btnStartTutorial);
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
             Assert.Equal(1, CSNinja.singleNinja.SelectedTP.Index);
 
@@ -179,7 +187,7 @@ namespace MobileClient.Tests
             // The menu's buttons wait a second after the school opens; the exam's row shows its name.
             mHost.Frames(45);
             CSTitleMission row = Array.Find(UnityEngine.Object.FindObjectsOfType<CSTitleMission>(), r => r.STTitleMissionName.Text == exam.Name);
-            row.Btn_startTitleMission.Tap();
+            Press(row.Btn_startTitleMission);
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
             Assert.Same(exam, CSNinja.singleNinja.SelectedTP);
             mHost.Frames(30);
@@ -353,7 +361,7 @@ namespace MobileClient.Tests
             Assert.NotNull(Array.Find(end.GetComponentsInChildren<RealPvpRoleInfo>(true), r => r.PlayerId == mPlayer.Id));
 
             // Leaving the end screen opens the result, which collects the winner's cups, fish and hammer.
-            end.transform.Find("ExitBtn").GetComponent<EventTriggerListener>().OnPointerClick();
+            Press(end.transform.Find("ExitBtn"));
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(GetRealPvpResult, 0) != null, 300));
             mHost.Frames(30);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<NinjaPVPResult>());
