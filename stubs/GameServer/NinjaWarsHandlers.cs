@@ -124,9 +124,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [kind] -> the ten players with the most cups, one row of 14 columns each: id, -, first
-        /// domain name, best score, nickname, cups, ninja, ninja level, weapon id, 0, 0, dragon, -,
-        /// skin.
+        /// [kind] -> the ten players with the most cups, one row of 14 columns each: rank (1 the
+        /// most), -, first domain name, id, nickname, cups, ninja, ninja level, weapon id, 0, 0,
+        /// dragon, -, skin (CSNinjaWarsInterface.OnGetBestPlayers hands columns 0 and 3 on as the
+        /// rank and the id).
         /// </summary>
         private static Table GetBestPlayers(RequestContext ctx)
         {
@@ -137,7 +138,7 @@ namespace GameServer
                 WeaponRecord w = s.FindWeapon(n.WeaponInstId);
                 rows.Add(new[]
                 {
-                    s.Id.ToString(), string.Empty, s.DomainNames[0], s.BestScore.ToString(), s.NickName, s.Cups.ToString(),
+                    (rows.Count + 1).ToString(), string.Empty, s.DomainNames[0], s.Id.ToString(), s.NickName, s.Cups.ToString(),
                     s.NinjaInUse.ToString(), n.Level.ToString(), w != null ? w.WeaponId.ToString() : "501", "0", "0",
                     s.DragonInUse.ToString(), string.Empty, n.Skin.ToString()
                 });

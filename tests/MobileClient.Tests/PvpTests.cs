@@ -371,6 +371,54 @@ namespace MobileClient.Tests
             Assert.Equal(mPlayer.Cups, Global.Bank.Cups);
         }
 
+        /// <summary>The ninja wars from the menu (their domain status and the player's domains asked).</summary>
+        private CSNinjaWarsInterface OpenNinjaWars()
+        {
+            StartGame();
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWarsInterface>() != null, 300));
+            mHost.Frames(30);
+            return UnityEngine.Object.FindObjectOfType<CSNinjaWarsInterface>();
+        }
+
+        /// <summary>
+        /// A player with no domain yet takes the one for the unlocated (GetMarsInfo 128), which the
+        /// game sets (SetPlayerDomainInfo 83) and then shows its city's rank list (84).
+        /// </summary>
+        [Fact]
+        public void AnUnlocatedPlayerTakesTheMarsDomainAndSeesItsRankList()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickToMars");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(84, 0) != null, 120));
+
+            Assert.NotNull(mHost.Server.WaitForRequest(128, 0));
+            Assert.Equal(RequestHandlers.MarsDomain, mPlayer.DomainNames);
+            Assert.Equal("火星省", Global.DoSystem.SecondName);
+            mHost.Frames(10);
+            Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfThirdDomain[0].ID);
+        }
+
+        /// <summary>The best ninjas of the whole country (GetBestPlayers 86) fill the country list, most cups first.</summary>
+        [Fact]
+        public void TheCountrysBestNinjasAreListed()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.Cups = 3;
+            AddRival(0).Cups = 9;
+            CSNinjaWarsInterface wars = OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickGetLastNinjaKing");
+            Assert.True(mHost.FramesUntil(() => wars.TrCountryBest.gameObject.activeInHierarchy && wars.SLCountryBest.GetComponentsInChildren<CSFriend_CountryBest>().Length > 0, 120));
+
+            // The first (the rival, most cups) is the banner's ninja king; the list holds the rest.
+            Assert.NotNull(mHost.Server.WaitForRequest(86, 0));
+            Assert.Equal(9u, Global.DoSystem.No1Player.Cup);
+            Assert.Single(Global.DoSystem.ListOfCountryRank);
+            Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfCountryRank[0].ID);
+        }
+
         [Fact]
         public void ARivalWhoLastsLongerWinsAndTheEndScreenWaitsForHim()
         {
