@@ -15,6 +15,30 @@ namespace GameServer
             Add(83, SetPlayerDomainInfo);
             Add(84, GetPlayerDomainRankList);
             Add(86, GetBestPlayers);
+            Add(128, GetMarsInfo);
+        }
+
+        /// <summary>The domain of a player the game could not locate: its second name is the game's "火星省".</summary>
+        public static readonly string[] MarsDomain = { "火星", "火星省", "火星市", "火星区" };
+
+        /// <summary>
+        /// [id] -> the four names of the domain for a player the game could not locate (the client
+        /// then sets them, SetPlayerDomainInfo): the Mars domain, the player's own first name kept
+        /// when it has one.
+        /// </summary>
+        private static Table GetMarsInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            string[] names = (string[])MarsDomain.Clone();
+            if (p.DomainNames[0].Length > 0)
+            {
+                names[0] = p.DomainNames[0];
+            }
+            return ctx.Ok(names);
         }
 
         private static string SecondsUntil(DateTime now, DateTime then)
@@ -100,9 +124,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [kind] -> the ten players with the most cups, one row of 14 columns each: id, -, first
-        /// domain name, best score, nickname, cups, ninja, ninja level, weapon id, 0, 0, dragon, -,
-        /// skin.
+        /// [kind] -> the ten players with the most cups, one row of 14 columns each: rank (1 the
+        /// most), -, first domain name, id, nickname, cups, ninja, ninja level, weapon id, 0, 0,
+        /// dragon, -, skin (CSNinjaWarsInterface.OnGetBestPlayers hands columns 0 and 3 on as the
+        /// rank and the id).
         /// </summary>
         private static Table GetBestPlayers(RequestContext ctx)
         {
@@ -113,7 +138,7 @@ namespace GameServer
                 WeaponRecord w = s.FindWeapon(n.WeaponInstId);
                 rows.Add(new[]
                 {
-                    s.Id.ToString(), string.Empty, s.DomainNames[0], s.BestScore.ToString(), s.NickName, s.Cups.ToString(),
+                    (rows.Count + 1).ToString(), string.Empty, s.DomainNames[0], s.Id.ToString(), s.NickName, s.Cups.ToString(),
                     s.NinjaInUse.ToString(), n.Level.ToString(), w != null ? w.WeaponId.ToString() : "501", "0", "0",
                     s.DragonInUse.ToString(), string.Empty, n.Skin.ToString()
                 });
