@@ -40,6 +40,11 @@ namespace Launcher
             { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
             { "CSBtnManager.ObjSetting", new[] { typeof(CSSetting) } },
             { "CSSetting.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The first login's nickname dialog: the same prefab, copied by the login pop-ups.
+            { "CSNinja.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The SDK sign-in's dialogs: the signed-in account plays here already / takes the guest's data.
+            { "CSNinja.ObjChangeToYixin", new[] { typeof(CSChangeToYixinDialog) } },
+            { "CSNinja.ObjTransferGuestToYixin", new[] { typeof(CSTransferGuestToYixin) } },
             { "CSNinja.ObjShareForFriend", new[] { typeof(CSShareLogic) } },
             // The gear menus: the character, dragon and weapon panels are prefabs the code copies and asks for their screen.
             { "CSBtnManager.ObjCharacter", new[] { typeof(CSCharacterControl) } },
@@ -231,6 +236,7 @@ namespace Launcher
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
             "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission", "CSBtnManager.p_buyEnergy", "CSBtnManager.ObjBuyCoin",
             "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
+            "CSNinja.ObjNameNinja", "CSNinja.Obj7DaysReward", "CSNinja.ObjChangeToYixin", "CSNinja.ObjTransferGuestToYixin", "CSNinja.ObjWaitChange",
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
@@ -297,6 +303,8 @@ namespace Launcher
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
+            // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor).
+            { typeof(CSShareLogic), c => Part(c.gameObject, "p_black(Clone)") },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
@@ -511,6 +519,14 @@ namespace Launcher
             // The two tracks the ninja runs on: the ground (-32) and, flipped, its underside (-78).
             ninja.flUpYvalue = -32f;
             ninja.flDownYvalue = -78f;
+            // The ninja's after-images: two cameras that follow it and show what they see on their
+            // display quads (three photos a second apart; four fading copies of one live picture).
+            TakePhoto photo = NewChild("PhotoCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<TakePhoto>();
+            photo.TrTarget = ninjaObj.transform;
+            photo.TrShowObj = Quads("Photo", 3, world.transform);
+            CSTakePhoto afterImage = NewChild("AfterImageCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<CSTakePhoto>();
+            afterImage.TrTarget = ninjaObj.transform;
+            afterImage.TrShowObj = Quads("AfterImage", 4, world.transform);
 
             GameObject enemyObj = NewChild("EnemyInit", world.transform);
             CSEnemyInit enemyInit = enemyObj.AddComponent<CSEnemyInit>();
@@ -613,6 +629,18 @@ namespace Launcher
             go.AddComponent(screen);
             FillPlaceholders(go);
             return go;
+        }
+
+        // Drawn quads in the world, named name0, name1 ...
+        static Transform[] Quads(string name, int count, Transform parent)
+        {
+            Transform[] quads = new Transform[count];
+            for (int i = 0; i < count; i++)
+            {
+                quads[i] = NewChild(name + i, parent).transform;
+                quads[i].gameObject.AddComponent<MeshRenderer>();
+            }
+            return quads;
         }
 
         static GameObject NewInactive(string name, Transform parent)
