@@ -19,6 +19,8 @@ namespace GameServer
         public string SN;
         public string AccessToken;
         public string RefreshToken;
+        /// <summary>The one-time code the phone's sign-in handed the app (PhoneSdk), until a session login takes it.</summary>
+        public string AuthCode;
     }
 
     public partial class RequestHandlers
@@ -53,25 +55,22 @@ namespace GameServer
 
         /// <summary>
         /// [game, host, channel, platform, ip, user name, session, sdk version, udid, app channel]
-        /// -> one cell of JSON: code 200 with the account's aid, SN, user name and, in "message",
-        /// its tokens and user info (the account is made on its first login); 400 with subcode 1
-        /// when the user name or session is missing.
+        /// -> one cell of JSON: code 200 with the aid, SN, user name and, in "message", new tokens
+        /// and the user info of the account the session (the auth code the phone's sign-in issued)
+        /// was issued for; the code is then used up. 400 with subcode 1 when the user name or
+        /// session is missing or the session is no code issued.
         /// </summary>
         private static Table SdkSessionLogin(RequestContext ctx)
         {
             string user = ctx.Cell(5);
-            if (user.Length == 0 || ctx.Cell(6).Length == 0)
+            string code = ctx.Cell(6);
+            SignInAccount a = code.Length == 0 ? null : ctx.Server.SignIns.Find(s => s.AuthCode == code);
+            if (user.Length == 0 || a == null)
             {
                 return ctx.Ok(Json(new Dictionary<string, string> { { "code", "400" }, { "subcode", "1" } }));
             }
-            SignInAccount a = ctx.Server.SignIns.Find(s => s.UserName == user);
-            bool isNew = a == null;
-            if (isNew)
-            {
-                int n = ctx.Server.SignIns.Count + 1;
-                a = new SignInAccount { UserName = user, AccountId = "acc" + n, Aid = n.ToString(), SN = "sn" + n };
-                ctx.Server.SignIns.Add(a);
-            }
+            bool isNew = a.RefreshToken == null;
+            a.AuthCode = null;
             a.AccessToken = NewToken();
             a.RefreshToken = NewToken();
             return ctx.Ok(Json(new Dictionary<string, string>
@@ -104,7 +103,7 @@ namespace GameServer
             return JsonSerializer.Serialize(fields);
         }
 
-        private static string NewToken()
+        internal static string NewToken()
         {
             return Guid.NewGuid().ToString("N");
         }

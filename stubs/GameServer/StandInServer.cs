@@ -28,6 +28,7 @@ namespace GameServer
         {
             Players = new PlayerStore();
             Handlers = new RequestHandlers();
+            Phone = new PhoneSdk(this);
         }
 
         public PlayerStore Players { get; private set; }
@@ -37,6 +38,9 @@ namespace GameServer
 
         /// <summary>Accounts of the sign-in platform (SDK logins 20000/20001).</summary>
         public readonly List<SignInAccount> SignIns = new List<SignInAccount>();
+
+        /// <summary>The sign-in SDK on the phone: the Android bridge hands its calls here while this server runs.</summary>
+        public PhoneSdk Phone { get; private set; }
 
         /// <summary>The notice board (GetCurrentOnlineNoticeInfo): each entry is [notice, title].</summary>
         public readonly List<string[]> Notices = new List<string[]>();
@@ -73,6 +77,7 @@ namespace GameServer
             mGate.Start();
             GatePort = ((IPEndPoint)mGate.LocalEndpoint).Port;
             mRunning = true;
+            UnityEngine.AndroidJavaObject.Native = Phone.Call;
             StartThread("gate", GateLoop);
             StartThread("router", RouterLoop);
             Write("gate 127.0.0.1:" + GatePort + ", router 127.0.0.1:" + RouterPort);
@@ -82,6 +87,7 @@ namespace GameServer
         public void Stop()
         {
             mRunning = false;
+            if (UnityEngine.AndroidJavaObject.Native == (System.Action<string, object[]>)Phone.Call) UnityEngine.AndroidJavaObject.Native = null;
             try { if (mGate != null) mGate.Stop(); } catch (SocketException) { }
             try { if (mRouter != null) mRouter.Stop(); } catch (SocketException) { }
             List<RouterSession> sessions;

@@ -15,6 +15,7 @@ namespace GameServer
         private void AddStartHandlers()
         {
             Add(38, CheckAccount);
+            Add(39, SwitchAccount);
             Add(1, PlayerLogin);
             Add(2, InitSystem);
             Add(3, GetFriendInfo);
@@ -46,6 +47,25 @@ namespace GameServer
                 return ctx.Fail("bad account");
             }
             return ctx.Ok(ctx.Players.Find(snType, ctx.Cell(1)) != null ? "0" : "1");
+        }
+
+        /// <summary>
+        /// [guest device id, snType, snId] -> ["0"]: the guest account of that device becomes the
+        /// account of that sign-in (its data goes with it). Fails when the device has no guest or
+        /// the sign-in already has an account.
+        /// </summary>
+        private static Table SwitchAccount(RequestContext ctx)
+        {
+            PlayerRecord guest = ctx.Players.Find(0, ctx.Cell(0));
+            int snType = ctx.Int(1);
+            string snId = ctx.Cell(2);
+            if (guest == null || snType <= 0 || snId.Length == 0 || ctx.Players.Find(snType, snId) != null)
+            {
+                return ctx.Fail("no guest account to move");
+            }
+            guest.SnType = snType;
+            guest.SnId = snId;
+            return ctx.Ok("0");
         }
 
         /// <summary>

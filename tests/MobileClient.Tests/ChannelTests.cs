@@ -8,11 +8,12 @@ using Xunit;
 namespace MobileClient.Tests
 {
     /// <summary>
-    /// The channel code on the sign-in and billing stand-ins (issue 10; jobs 2, 3, 23 and the
+    /// The channel code on the sign-in and billing stand-ins (issues 10, 17; jobs 2, 3, 23 and the
     /// real-money part of 18): the Launcher's scenes, the channel the game picks on this desktop
     /// player (Yixin), the SDK logins answered by the game-server stand-in and the pay-server
-    /// stand-in. The phone's native side does not exist here: where it would call back into the
-    /// game (UnitySendMessage to a named object), the test delivers that message itself.
+    /// stand-in. The phone's SDK sign-in is played by the stand-in (PhoneSdk) behind the Android
+    /// bridge, as in the Launcher; the native payment screen does not exist here: where it would
+    /// call back into the game (UnitySendMessage to a named object), the test delivers that message.
     /// </summary>
     public class ChannelTests : IDisposable
     {
@@ -44,6 +45,7 @@ namespace MobileClient.Tests
             }
             mHost.Dispose();
             Engine.Reset();
+            Engine.Log = null;
             Engine.PlayerPrefsPath = mOldPrefs;
             File.Delete(mPrefs);
         }
@@ -151,11 +153,11 @@ namespace MobileClient.Tests
             Assert.NotNull(player);
             Assert.Equal(player.Id, Gd.myId);
         }
-            /// <summary>
+        /// <summary>
         /// A saved refresh token the sign-in platform no longer knows (401): the channel starts the
-        /// SDK's own login; when the native side hands back the auth code, the session login
-        /// (20001) makes the account on the stand-in, the channel saves its tokens and the game
-        /// logs in as that new account.
+        /// SDK's own login; the phone's sign-in hands back an auth code, the session login (20001)
+        /// takes it for the account the phone signed in to, the channel saves its tokens and the
+        /// game logs in as that new account.
         /// </summary>
         [Fact]
         public void AnUnknownRefreshTokenSignsInAgainThroughTheSdkLogin()
@@ -165,23 +167,95 @@ namespace MobileClient.Tests
             mHost.Start();
             Assert.True(mHost.FramesUntil(Host.LoadingWaits, 300), "the policy screen did not show");
             Tap("CSCustomerPolicy.ClickAgreePolicy");
-            Assert.NotNull(mHost.Server.WaitForRequest(SdkOauthLogin, 2000));
-            mHost.Frames(10);
-            Assert.Equal("Loading", Engine.LoadedLevel);
-            Assert.Empty(mHost.Server.SignIns);
-
-            NativeMessage("PublishChannelHandler", "OnGetAuthCode", "auth-code-1");
             Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game", 900), "the game scene was not reached");
 
+            Assert.NotNull(mHost.Server.WaitForRequest(SdkOauthLogin, 0));
             ReceivedRequest session = mHost.Server.WaitForRequest(SdkSessionLogin, 0);
             Assert.NotNull(session);
-            Assert.Equal("auth-code-1", session.Cells[6]);
             SignInAccount made = Assert.Single(mHost.Server.SignIns);
+            Assert.Same(made, mHost.Server.Phone.Account);
+            Assert.NotEmpty(session.Cells[6]);
+            Assert.Null(made.AuthCode);
             Assert.Equal(made.AccountId, Channel.PlayerInfo.ID);
             Assert.Equal(made.RefreshToken, PlayerPrefs.GetString(RefreshTokenKey, string.Empty));
             Assert.Equal((byte)1, Gd.mySnType);
             Assert.Equal(made.AccountId, Gd.mySnId);
             Assert.NotNull(mHost.Server.Players.Find(1, made.AccountId));
+        }
+
+        /// <summary>
+        /// A guest signs in with the SDK from the settings: the phone's sign-in answers, the session
+        /// login (20001) makes the account, the server does not know it (CheckAccount 38), the guest
+        /// agrees to take the data along (SwitchAccount 39) and the game starts again as that
+        /// account, on the menu, with the guest's player.
+        /// </summary>
+        [Fact]
+        public void AGuestSignsInFromTheSettingsAndKeepsTheData()
+        {
+            PlayerRecord guest;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                guest = mHost.Server.Players.Create(0, SystemInfo.deviceUniqueIdentifier.Trim(), string.Empty);
+                guest.NickName = "Kage";
+                guest.PassedTutorials.Add(0);
+            }
+            StartToTheMenu();
+            Assert.Equal((byte)0, Gd.mySnType);
+
+            Tap("CSBtnManager.ClickSetting");
+            Assert.True(mHost.FramesUntil(() => Live<CSSetting>() != null, 60), "the settings did not open");
+            // The menu's buttons rest for 0.2 s after a tap.
+            mHost.Frames(10);
+            Tap("CSSetting.ClickYixinLogin");
+            CSTransferGuestToYixin transfer = null;
+            Assert.True(mHost.FramesUntil(() => (transfer = Live<CSTransferGuestToYixin>()) != null, 300), "the transfer dialog did not show");
+            SignInAccount made = Assert.Single(mHost.Server.SignIns);
+            ReceivedRequest check = mHost.Server.WaitForRequest(38, 0);
+            Assert.Equal(new[] { "1", made.AccountId }, new[] { check.Cells[0], check.Cells[1] });
+
+            Tap(transfer, "ClickTransferSure");
+            Assert.NotNull(mHost.Server.WaitForRequest(39, 2000));
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Loading", 300), "the loading did not start again");
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game" && Gd != null && Gd.theGameState == GameState.GameMenu, 900),
+                "the menu was not reached again");
+            Assert.Equal((byte)1, Gd.mySnType);
+            Assert.Equal(made.AccountId, Gd.mySnId);
+            Assert.Equal(guest.Id, Gd.myId);
+            Assert.Equal("Kage", Gd.myNickName);
+            Assert.Equal(made.AccountId, guest.SnId);
+        }
+
+        /// <summary>
+        /// An auth code the sign-in platform never issued is refused by the session login (400):
+        /// the game's handler takes the failure and does nothing more; the guest stays on the menu
+        /// and no account is checked (38).
+        /// </summary>
+        [Fact]
+        public void AnAuthCodeThePlatformNeverIssuedIsRefused()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mHost.Server.Players.Create(0, SystemInfo.deviceUniqueIdentifier.Trim(), string.Empty).PassedTutorials.Add(0);
+            }
+            StartToTheMenu();
+            bool refused = false;
+            PublishChannelHandler.Singleton.EventOnLoginProgressCallBack += (status, descrp) => refused = status == CCChannelLoginStatus.Status_ValidateFailFromGAS;
+            // A native side whose code the platform does not know.
+            AndroidJavaObject.Native = (method, args) => AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", "not-issued");
+
+            Tap("CSBtnManager.ClickSetting");
+            Assert.True(mHost.FramesUntil(() => Live<CSSetting>() != null, 60), "the settings did not open");
+            // The menu's buttons rest for 0.2 s after a tap.
+            mHost.Frames(10);
+            Tap("CSSetting.ClickYixinLogin");
+            Assert.True(mHost.FramesUntil(() => refused, 300), "the refusal did not reach the game");
+            mHost.Frames(30);
+
+            Assert.Equal("not-issued", mHost.Server.WaitForRequest(SdkSessionLogin, 0).Cells[6]);
+            Assert.Null(mHost.Server.WaitForRequest(38, 0));
+            Assert.Empty(mHost.Server.SignIns);
+            Assert.Equal((byte)0, Gd.mySnType);
+            Assert.Equal(GameState.GameMenu, Gd.theGameState);
         }
 
         // ---- job 3: settings ----
@@ -276,6 +350,8 @@ namespace MobileClient.Tests
             CaptureScreenRequestType ended = CaptureScreenRequestType.CSRT_None;
             PublishChannelHandler.Singleton.EventOnStartCaptureScreenEvent += t => started = t;
             PublishChannelHandler.Singleton.EventOnEndCaptureScreenEvent += t => ended = t;
+            StringWriter log = new StringWriter();
+            Engine.Log = log;
 
             Tap("CSNinja.ClickShareBtn");
             CSShareLogic share = null;
@@ -300,6 +376,30 @@ namespace MobileClient.Tests
             Tap("CSShareLogic.ClickCloseShareBtn");
             mHost.Frames(2);
             Assert.True(share == null);
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+
+        /// <summary>
+        /// The ninja's after-images: the photo camera of the Game scene moves onto the ninja and
+        /// puts its picture (a render texture) on the next display quad, where the ninja stood;
+        /// the after-image camera follows the ninja and renders live onto its fading quads.
+        /// </summary>
+        [Fact]
+        public void ThePhotoCamerasFollowTheNinja()
+        {
+            SignedInBefore("yx7007");
+            PlayedBefore("yx7007");
+            StartToTheMenu();
+            TakePhoto photo = Live<TakePhoto>();
+            CSTakePhoto afterImage = Live<CSTakePhoto>();
+            Vector3 ninja = CSNinja.singleNinja.transform.position;
+
+            Assert.Equal(ninja.x, photo.transform.position.x);
+            Assert.Equal(ninja.y, photo.transform.position.y);
+            Assert.Equal(ninja.x, afterImage.transform.position.x);
+            Assert.IsType<RenderTexture>(photo.TrShowObj[0].renderer.material.mainTexture);
+            Assert.Equal(ninja.x, photo.TrShowObj[0].position.x);
+            Assert.IsType<RenderTexture>(afterImage.TrShowObj[0].renderer.material.mainTexture);
         }
 
         // ---- job 18, real money: a jade pack in the shop ----

@@ -10,7 +10,8 @@ namespace MobileClient.Tests
     /// <summary>
     /// The start (job 1) as the Launcher runs it: scene "Loading" with CSLoading, the customer
     /// policy, PublicHolder.InitHolder, the guest login chain against the game-server stand-in,
-    /// then scene "Game" and CSNinja.Start; and the frozen account the server refuses.
+    /// then scene "Game" and CSNinja.Start; a new player's first login with its pop-ups; and the
+    /// frozen account the server refuses.
     /// </summary>
     public class StartTests : IDisposable
     {
@@ -83,6 +84,45 @@ namespace MobileClient.Tests
             Assert.Equal(3, weapon.curLevel);
             Assert.NotNull(CSNinja.singleNinja);
             Assert.NotNull(mHost.Server.WaitForRequest(GetGameItemList, 0));
+        }
+
+        /// <summary>
+        /// A new player's first login: the tutorial run starts at once; leaving it for the menu
+        /// opens the nickname dialog; an empty name is not sent, a typed one is (SetNickname 22)
+        /// and becomes the player's; then the seven-day reward of the login record (43) shows.
+        /// </summary>
+        [Fact]
+        public void ANewPlayerNamesTheNinjaThenSeesTheLoginReward()
+        {
+            StartAndAgree();
+            Assert.True(mHost.FramesUntil(() => Engine.LoadedLevel == "Game" && PublicHolder.Instance.GlobalData.theGameState == GameState.Gaming, 900));
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickPauseBtn");
+            mHost.Frames(10);
+            Tap("CSBtnManager.ClickResumeSceneToMenu");
+            CSNameNinja naming = null;
+            Assert.True(mHost.FramesUntil(() => (naming = (CSNameNinja)Host.FindLive("CSNameNinja")) != null, 120), "no nickname dialog");
+            string field = Host.PathOf(naming.IFNickName.transform);
+            string error;
+
+            Assert.True(mHost.Type(field, string.Empty, out error), error);
+            Tap("CSNameNinja.ClickConfirmName");
+            mHost.Frames(10);
+            Assert.Null(mHost.Server.WaitForRequest(22, 0));
+            Assert.True(mHost.Type(field, "Raiden", out error), error);
+            Tap("CSNameNinja.ClickConfirmName");
+            Assert.True(mHost.FramesUntil(() => GameObject.Find("CSNinja.Obj7DaysReward(Clone)") != null, 120), "no login reward");
+
+            Assert.Equal("Raiden", PublicHolder.Instance.GlobalData.myNickName);
+            Assert.Equal("Raiden", mHost.Server.Players.Get(PublicHolder.Instance.GlobalData.myId).NickName);
+            Assert.True(naming == null);
+        }
+
+        private void Tap(string target)
+        {
+            string error;
+            Assert.True(mHost.Tap(target, out error), error);
+            mHost.Frames(1);
         }
 
         [Fact]
