@@ -117,6 +117,7 @@ namespace Launcher
             { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
             { "CSMsgControl.ObjReward", new[] { typeof(CSRewardDialog) } },
             { "CCScrollList.ItemPrefab", new[] { typeof(CCListItem) } },
+            { "SLMsg/ItemPrefab", new[] { typeof(CSMsgUnit) } },
             { "CSNinja.SLFriendsList", new[] { typeof(BoxCollider) } },
             { "SLFriendsList/ItemPrefab", new[] { typeof(CSFriend) } },
             { "CSFriend.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
@@ -220,7 +221,7 @@ namespace Launcher
         {
             "CSBtnManager.ObjMessage",
             "CSMsgControl.ObjReward", "CSDragonControl.ObjReward", "CSRewardDialog.ObjRewardTreasure", "CSRewardDialog.ObjRewardWeapon",
-            "CCScrollList.ItemPrefab",
+            "CCScrollList.ItemPrefab", "SLMsg/ItemPrefab",
             "CSCharacterControl.ObjCharacterWeapon", "SLFriendsList/ItemPrefab", "SLWeaponList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
             "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
@@ -295,6 +296,11 @@ namespace Launcher
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
+            // The inbox's list and the add-friend panel's invite list are shown with their screens (each list makes its mover child when it wakes).
+            { typeof(CSMsgControl), c => ((CSMsgControl)c).SLMsg.gameObject.SetActive(true) },
+            { typeof(CSAddFriend), c => ((CSAddFriend)c).SLYixinInvite.gameObject.SetActive(true) },
+            // The inbox's row is a button that calls its own OnClicked when tapped.
+            { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.

@@ -99,6 +99,14 @@ namespace MobileClient.Tests
             return Host.FindLive(typeof(T).Name) as T;
         }
 
+        /// <summary>A finger on that button, found by its path as the Launcher's "press" finds it.</summary>
+        private void Press(Component button)
+        {
+            string error;
+            Assert.True(mHost.Press(Host.PathOf(button.transform), out error), error);
+            mHost.Frames(1);
+        }
+
         // ---- job 20: friends ----
 
         /// <summary>The friend list's row showing that player (the list is on screen).</summary>
@@ -121,7 +129,7 @@ namespace MobileClient.Tests
             Tap("CSNinja.UpdateFriendList");
             Assert.True(Until(() => FriendRow(mOther.Id) != null), "the friend list shows no row for the friend" + Dump());
 
-            FriendRow(mOther.Id).btnSend.Tap();
+            Press(FriendRow(mOther.Id).btnSend);
             Assert.NotNull(mHost.Server.WaitForRequest(7, 3000));
             Assert.True(Until(() => mOther.Messages.Count == 1));
             Assert.Equal(RequestHandlers.EnergyMessage, mOther.Messages[0].Type);
@@ -144,7 +152,7 @@ namespace MobileClient.Tests
             Tap("CSNinja.UpdateFriendList");
             Assert.True(Until(() => FriendRow(mOther.Id) != null), "the friend list shows no row for the friend" + Dump());
 
-            FriendRow(mOther.Id).btnFriend.Tap();
+            Press(FriendRow(mOther.Id).btnFriend);
             Assert.True(Until(() => Live<CSFriendWindow>() != null && Live<CSFriendWindow>().gameObject.activeInHierarchy), "the friend window did not open" + Dump());
             Assert.NotNull(mHost.Server.WaitForRequest(109, 0));
             Assert.Equal("Other", Live<CSFriendWindow>().STFriName.Text);
@@ -166,6 +174,8 @@ namespace MobileClient.Tests
             Tap("CSBtnManager.ClickAddFriendWithID");
             Assert.True(Until(() => Live<CSAddFriend>() != null && Live<CSAddFriend>().gameObject.activeInHierarchy), "the add-friend panel did not open" + Dump());
             Assert.Equal(mMe.Id.ToString(), mHost.Server.WaitForRequest(33, 0).Cells[0]);
+            // Its invite list woke with the panel and scrolls its rows on its mover.
+            Assert.NotNull(Live<CSAddFriend>().SLYixinInvite.transform.Find("Mover"));
             UnityEngine.Object.Destroy(Live<CSAddFriend>().gameObject);
             mHost.Frames(2);
             Tap("CSBtnManager.ClickAddFriendWithID");
@@ -258,6 +268,14 @@ namespace MobileClient.Tests
             get { return Gd.MsgControl != null && Gd.MsgControl.gameObject.activeInHierarchy ? Gd.MsgControl : null; }
         }
 
+        /// <summary>A finger on the inbox's row showing the open tab's message at that index.</summary>
+        private void PressMsgRow(int idx)
+        {
+            CSMsgUnit row = Array.Find(UnityEngine.Object.FindObjectsOfType<CSMsgUnit>(), r => r.gameObject.activeInHierarchy && r.MsgUnit != null && r.Idx == idx);
+            Assert.True(row != null, "the inbox shows no row " + idx + Dump());
+            Press(row);
+        }
+
         /// <summary>
         /// Another player's gift of energy waits as a message; the inbox reads it from the server,
         /// executing it books one energy on the server and in CSGlobalData, and the message is gone.
@@ -277,7 +295,7 @@ namespace MobileClient.Tests
             Assert.True(Until(() => Inbox != null && Gd.MsgSystem.ListOfFanTuan.Count == 1), "the inbox did not open with the message" + Dump());
             Assert.Equal(MsgType.Energy, Gd.MsgSystem.ListOfFanTuan[0].MsgType);
 
-            Inbox.ClickReadMsg(0);
+            PressMsgRow(0);
             Assert.True(Until(() => Gd.Energy.Energy == 4), "energy in CSGlobalData: " + Gd.Energy.Energy);
             Assert.Equal(4, mMe.Energy);
             Assert.Empty(mMe.Messages);
@@ -303,7 +321,7 @@ namespace MobileClient.Tests
             Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
             Tap("CSMsgControl.ClickFriendInfo");
             Assert.Single(Gd.MsgSystem.ListOfFriendInfo);
-            Inbox.ClickReadMsg(0);
+            PressMsgRow(0);
             Assert.True(Inbox.TrAddFriendConfirm.gameObject.activeSelf, "no confirm dialog");
 
             Tap("CSMsgControl.ClickAgreeAddFriend");
@@ -361,7 +379,7 @@ namespace MobileClient.Tests
             Assert.Equal(4, mMe.Energy);
             int energyShown = Gd.Energy.Energy;
 
-            Inbox.ClickReadMsg(0);
+            PressMsgRow(0);
             Assert.NotNull(mHost.Server.WaitForRequest(10, 3000));
             Assert.True(Until(() => Gd.MsgSystem.ListOfFanTuan.Count == 0), "the stale message stayed" + Dump());
             Assert.Equal(energyShown, Gd.Energy.Energy);
