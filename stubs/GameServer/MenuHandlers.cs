@@ -19,7 +19,12 @@ namespace GameServer
         public const int DragonFeedsPerDay = 3;
         /// <summary>The game's MsgType numbers.</summary>
         public const int EnergyMessage = 4;
+        public const int AddFriendBonusMessage = 6;
         public const int AddFriendConfirmMessage = 11;
+        public const int ContinueBonusMessage = 12;
+        /// <summary>The stand-in's coins for a friend-bonus message and for a continue-bonus message.</summary>
+        public const int FriendBonusCoins = 100;
+        public const int ContinueBonusCoins = 100;
 
         private static readonly Random sRandom = new Random();
 
@@ -231,8 +236,9 @@ namespace GameServer
         /// [id, udid, token, task amount, score, coins, distance, ...] -> [result, best score, jade,
         /// coins, feathers, iron hammers, fame, title, the daily mission (index, missions a day,
         /// type, current, target, status, emergency time, fame, reward type, reward, accepted),
-        /// timed gift (0)]. Result 0 books the run's coins and score; -100 when the token is not
-        /// the one StartGame2 gave out.
+        /// timed gift (0)]. Result 0 books the run's coins and score (and a continue-bonus message
+        /// for the player whose ninja the run continued with); -100 when the token is not the one
+        /// StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
@@ -256,6 +262,14 @@ namespace GameServer
                 p.TotalBestScore = Math.Max(p.TotalBestScore, score);
                 NewDailyDay(p, ctx.Now);
                 p.DailyDistance += distance;
+                // A run continued with another player's ninja (continue type, that player's id)
+                // leaves them a continue-bonus message.
+                uint helperId;
+                PlayerRecord helper = ctx.Int(62) > 0 && uint.TryParse(ctx.Cell(63), out helperId) ? ctx.Players.Get(helperId) : null;
+                if (helper != null && helper != p)
+                {
+                    AddMessage(helper, ContinueBonusMessage, p.Id, p.NickName, ctx.Now);
+                }
                 result = "0";
             }
             List<string> c = new List<string>
@@ -1332,7 +1346,8 @@ namespace GameServer
 
         /// <summary>
         /// [id, friend id] -> [result]: 0 when that player's add-friend message was there (both
-        /// become friends), -1 when it was not.
+        /// become friends, and the one who asked gets a friend-bonus message that counts their
+        /// friends), -1 when it was not.
         /// </summary>
         private static Table ConfirmToMakeFriend(RequestContext ctx)
         {
@@ -1356,6 +1371,7 @@ namespace GameServer
             {
                 f.Friends.Add(p.Id);
             }
+            AddMessage(f, AddFriendBonusMessage, p.Id, f.Friends.Count.ToString(), ctx.Now);
             return ctx.Ok("0");
         }
 
@@ -1432,8 +1448,10 @@ namespace GameServer
         /// <summary>
         /// [id, message type, begin, end, gift code] -> takes the message with that type and
         /// validity: an energy message gives one energy, [0, 1, energy, seconds since recovery
-        /// began]; another kind is just removed, [0, 0, coins, 0]. A single column [-1] when there is
-        /// no such message, [-2] when energy is at the cap.
+        /// began]; a friend bonus (gift code: the friends it counts) gives coins, [1 (coins), coins
+        /// given, coins]; a continue bonus gives coins, [0, coins given, coins, 0]; another kind is
+        /// just removed, [0, 0, coins, 0]. A single column [-1] when there is no such message, [-2]
+        /// when energy is at the cap.
         /// </summary>
         private static Table ExecMessage(RequestContext ctx)
         {
@@ -1448,6 +1466,22 @@ namespace GameServer
             if (m == null)
             {
                 return ctx.Ok("-1");
+            }
+            if (type == AddFriendBonusMessage)
+            {
+                if (m.Content != ctx.Cell(4))
+                {
+                    return ctx.Ok("-1");
+                }
+                p.Messages.Remove(m);
+                p.Coins += FriendBonusCoins;
+                return ctx.Ok("1", FriendBonusCoins.ToString(), p.Coins.ToString());
+            }
+            if (type == ContinueBonusMessage)
+            {
+                p.Messages.Remove(m);
+                p.Coins += ContinueBonusCoins;
+                return ctx.Ok("0", ContinueBonusCoins.ToString(), p.Coins.ToString(), "0");
             }
             if (type != EnergyMessage)
             {

@@ -139,6 +139,41 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
+        /// The player's own row in the friend list (there once the list is read again, here after
+        /// agreeing to a friend request) opens the accept-energy dialog, which turns friends'
+        /// energy off (SetRejectEnergyStatus 1): a friend's gift is then refused (-3). The own row
+        /// turns it back on (0).
+        /// </summary>
+        [Fact]
+        public void RefusingEnergyFromTheOwnRowStopsFriendsGifts()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+            }
+            Assert.Equal("0", ServerCall(5, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickFriendInfo");
+            PressMsgRow(0);
+            Tap("CSMsgControl.ClickAgreeAddFriend");
+            Tap("CSNinja.UpdateFriendList");
+            Assert.True(Until(() => FriendRow(mMe.Id) != null), "the friend list shows no row for the player" + Dump());
+            Press(FriendRow(mMe.Id).btnSend);
+            Assert.True(Until(() => Live<CSAcceptEnergy>() != null && Live<CSAcceptEnergy>().gameObject.activeInHierarchy), "the accept-energy dialog did not open" + Dump());
+
+            Tap("CSAcceptEnergy.ClickRejectEnergy");
+            Assert.True(Until(() => mMe.RejectEnergy), "the stand-in still takes energy for the player" + Dump());
+            Assert.True(Gd.isRejectReceiveEnergy);
+            Assert.Equal("-3", ServerCall(7, mOther.Id.ToString(), mMe.Id.ToString())[0]);
+
+            Press(FriendRow(mMe.Id).btnSend);
+            Assert.True(Until(() => !mMe.RejectEnergy), "receiving energy was not turned back on" + Dump());
+            Assert.False(Gd.isRejectReceiveEnergy);
+        }
+
+        /// <summary>
         /// A friend's row opens the friend window with the details the server gives
         /// (GetPlayerDetailInfo); deleting the friend there ends the friendship on both sides and
         /// drops them from CSGlobalData's friend list.
@@ -330,6 +365,96 @@ namespace MobileClient.Tests
             Assert.Contains(mMe.Id, stranger.Friends);
             Assert.Empty(mMe.Messages);
             Assert.Empty(Gd.MsgSystem.ListOfFriendInfo);
+            // The one who asked is told with a friend bonus that counts their friends.
+            MessageRecord bonus = Assert.Single(stranger.Messages);
+            Assert.Equal(RequestHandlers.AddFriendBonusMessage, bonus.Type);
+            Assert.Equal("1", bonus.Content);
+        }
+
+        /// <summary>
+        /// Refusing a friend request (CancelToMakeFriend) drops it on the stand-in and in the
+        /// inbox; nobody becomes a friend.
+        /// </summary>
+        [Fact]
+        public void RefusingAFriendRequestDropsIt()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+            }
+            Assert.Equal("0", ServerCall(5, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickFriendInfo");
+            PressMsgRow(0);
+
+            Tap("CSMsgControl.ClickRejectAddFriend");
+            Assert.True(Until(() => Gd.MsgSystem.ListOfFriendInfo.Count == 0), "the request stayed in the inbox" + Dump());
+            Assert.Equal(stranger.Id.ToString(), mHost.Server.WaitForRequest(47, 0).Cells[1]);
+            Assert.Empty(mMe.Messages);
+            Assert.DoesNotContain(stranger.Id, mMe.Friends);
+            Assert.Empty(stranger.Friends);
+        }
+
+        /// <summary>
+        /// The friend bonus a player gets when their request is agreed to pays coins when opened
+        /// from the friend tab (the code sent is the number of friends it counts): the reward
+        /// dialog shows and the coins rise on the stand-in and in CSGlobalData.
+        /// </summary>
+        [Fact]
+        public void TheFriendBonusOfAnAgreedRequestPaysCoins()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+            }
+            Assert.Equal("0", ServerCall(5, mMe.Id.ToString(), stranger.Id.ToString())[0]);
+            Assert.Equal("0", ServerCall(46, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+            ulong coins = mMe.Coins;
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickFriendInfo");
+            Assert.Equal(MsgType.AddFriendBonus, Assert.Single(Gd.MsgSystem.ListOfFriendInfo).MsgType);
+            PressMsgRow(0);
+            Assert.True(Until(() => Gd.MsgSystem.ListOfFriendInfo.Count == 0), "the bonus stayed in the inbox" + Dump());
+            Assert.Equal("2", mHost.Server.WaitForRequest(10, 0).Cells[4]);
+            Assert.Equal(coins + RequestHandlers.FriendBonusCoins, mMe.Coins);
+            Assert.Equal(mMe.Coins, Gd.Bank.Coins);
+            Assert.True(Live<CSRewardDialog>() != null && Live<CSRewardDialog>().gameObject.activeInHierarchy, "no reward dialog");
+            Assert.Empty(mMe.Messages);
+        }
+
+        /// <summary>
+        /// Another player's run continued with this player's ninja (FinishGame4 names them): a
+        /// continue bonus waits on the continue tab and opening it pays its coins.
+        /// </summary>
+        [Fact]
+        public void AContinueWithThePlayersNinjaLeavesThemAContinueBonus()
+        {
+            string[] start = ServerCall(102, mOther.Id.ToString(), "other-device", "1", "0", "0", "0", "0");
+            Assert.Equal("0", start[0]);
+            string[] finish = new string[64];
+            for (int i = 0; i < finish.Length; i++)
+                finish[i] = "0";
+            finish[0] = mOther.Id.ToString();
+            finish[2] = start[1];
+            // The first continue, with a friend's ninja: continue type 1 and that friend's id.
+            finish[62] = "1";
+            finish[63] = mMe.Id.ToString();
+            Assert.Equal("0", ServerCall(90, finish)[0]);
+            ulong coins = mMe.Coins;
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickContinueInfo");
+            Assert.Equal(MsgType.ContinueBonus, Assert.Single(Gd.MsgSystem.ListOfContinueInfo).MsgType);
+            PressMsgRow(0);
+            Assert.True(Until(() => Gd.MsgSystem.ListOfContinueInfo.Count == 0), "the bonus stayed in the inbox" + Dump());
+            Assert.Equal(coins + RequestHandlers.ContinueBonusCoins, mMe.Coins);
+            Assert.Equal(mMe.Coins, Gd.Bank.Coins);
         }
 
         /// <summary>
