@@ -133,7 +133,9 @@ namespace Launcher
             { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
             { "CSMsgControl.ObjReward", new[] { typeof(CSRewardDialog) } },
             { "CCScrollList.ItemPrefab", new[] { typeof(CCListItem) } },
+            { "SLMsg/ItemPrefab", new[] { typeof(CSMsgUnit) } },
             { "CSNinja.SLFriendsList", new[] { typeof(BoxCollider) } },
+            { "CSNinja.ObjAcceptEnergy", new[] { typeof(CSAcceptEnergy) } },
             { "SLFriendsList/ItemPrefab", new[] { typeof(CSFriend) } },
             { "CSFriend.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.SLRankList", new[] { typeof(BoxCollider) } },
@@ -249,9 +251,9 @@ namespace Launcher
         {
             "CSBtnManager.ObjMessage",
             "CSMsgControl.ObjReward", "CSDragonControl.ObjReward", "CSRewardDialog.ObjRewardTreasure", "CSRewardDialog.ObjRewardWeapon",
-            "CCScrollList.ItemPrefab",
+            "CCScrollList.ItemPrefab", "SLMsg/ItemPrefab",
             "CSCharacterControl.ObjCharacterWeapon", "SLFriendsList/ItemPrefab", "SLWeaponList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
-            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab",
+            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab", "CSNinja.ObjAcceptEnergy",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
             "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
@@ -384,6 +386,11 @@ namespace Launcher
             { typeof(CSLimitGift), c => ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" } },
             // The purchase rewards' progress bar is saved with its bar.
             { typeof(CSPurchasedJadeReward), c => FillPlaceholders(((CSPurchasedJadeReward)c).purchaseProgress.gameObject) },
+            // The inbox's list and the add-friend panel's invite list are shown with their screens (each list makes its mover child when it wakes).
+            { typeof(CSMsgControl), c => ((CSMsgControl)c).SLMsg.gameObject.SetActive(true) },
+            { typeof(CSAddFriend), c => ((CSAddFriend)c).SLYixinInvite.gameObject.SetActive(true) },
+            // The inbox's row is a button that calls its own OnClicked when tapped.
+            { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             { typeof(CSEnemyInit), c => ArrangeTutorialHint(((CSEnemyInit)c).ObjTutorialHint) },
