@@ -225,8 +225,8 @@ namespace Launcher
 
         /// <summary>
         /// A finger on the button of the object at that path: an EZGUI button (or list row) gets a
-        /// tap, a Unity UI button a click, an EventTriggerListener a pointer click; each reaches
-        /// what the button is wired to, with the arguments that button passes.
+        /// tap, a Unity UI button a click, an EventTriggerListener a pointer click (each that the
+        /// object has); each reaches what it is wired to, with the arguments that button passes.
         /// </summary>
         public bool Press(string path, out string error)
         {
@@ -240,14 +240,15 @@ namespace Launcher
             UIButton ezButton = go.GetComponent<UIButton>();
             UnityEngine.UI.Button uiButton = go.GetComponent<UnityEngine.UI.Button>();
             EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
-            if (ezButton != null) Logged(ezButton.Tap);
-            else if (uiButton != null && uiButton.interactable) Logged(uiButton.onClick.Invoke);
-            else if (listener != null) Logged(listener.OnPointerClick);
-            else
+            if (ezButton == null && uiButton == null && listener == null)
             {
                 error = path + " has no button";
                 return false;
             }
+            // As under Unity, the click reaches every click handler on the object.
+            if (ezButton != null) Logged(ezButton.Tap);
+            if (uiButton != null && uiButton.interactable) Logged(uiButton.onClick.Invoke);
+            if (listener != null) Logged(listener.OnPointerClick);
             return true;
         }
 

@@ -184,7 +184,8 @@ namespace MobileClient.Tests
             // The offer (138) is asked for when the screen shows; its button turns on inside the offer's day.
             Assert.True(mHost.FramesUntil(() => lottery.BtnLottery5.GetComponent<UnityEngine.UI.Button>().interactable, 60), "the five-draw offer was not opened");
             Assert.Equal("Canvas", lottery.BtnLottery5.transform.parent.name);
-            lottery.BtnLottery5.GetComponent<EventTriggerListener>().OnPointerClick();
+            string error;
+            Assert.True(mHost.Press(Host.PathOf(lottery.BtnLottery5.transform), out error), error);
             Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
             Assert.NotNull(mHost.Server.WaitForRequest(139, 1000));
             Assert.True(mHost.FramesUntil(() => Prizes() == 5, 30), "the five prizes were not shown");
