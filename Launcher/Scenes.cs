@@ -40,6 +40,11 @@ namespace Launcher
             { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
             { "CSBtnManager.ObjSetting", new[] { typeof(CSSetting) } },
             { "CSSetting.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The first login's nickname dialog: the same prefab, copied by the login pop-ups.
+            { "CSNinja.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The SDK sign-in's dialogs: the signed-in account plays here already / takes the guest's data.
+            { "CSNinja.ObjChangeToYixin", new[] { typeof(CSChangeToYixinDialog) } },
+            { "CSNinja.ObjTransferGuestToYixin", new[] { typeof(CSTransferGuestToYixin) } },
             { "CSNinja.ObjShareForFriend", new[] { typeof(CSShareLogic) } },
             // The gear menus: the character, dragon and weapon panels are prefabs the code copies and asks for their screen.
             { "CSBtnManager.ObjCharacter", new[] { typeof(CSCharacterControl) } },
@@ -78,6 +83,8 @@ namespace Launcher
             { "BanUIController.prefab_EvoluteFXView", new[] { typeof(BanEvoluteFXView) } },
             { "CSLineMove.parBG0", new[] { typeof(CSParBG0) } },
             { "CSEnemyInit.ObjEndObject", new[] { typeof(CSEndObject) } },
+            // A tutorial level's hint mark: the box the running ninja meets carries the hint it reads.
+            { "CSEnemyInit.ObjTutorialHint", new[] { typeof(CSEndObject), typeof(BoxCollider) } },
             // The run's things: each prefab CSEnemyInit copies carries its script (and the box that meets the ninja).
             { "CSEnemyInit.ObjCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjBigCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
@@ -133,7 +140,9 @@ namespace Launcher
             { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
             { "CSMsgControl.ObjReward", new[] { typeof(CSRewardDialog) } },
             { "CCScrollList.ItemPrefab", new[] { typeof(CCListItem) } },
+            { "SLMsg/ItemPrefab", new[] { typeof(CSMsgUnit) } },
             { "CSNinja.SLFriendsList", new[] { typeof(BoxCollider) } },
+            { "CSNinja.ObjAcceptEnergy", new[] { typeof(CSAcceptEnergy) } },
             { "SLFriendsList/ItemPrefab", new[] { typeof(CSFriend) } },
             { "CSFriend.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.SLRankList", new[] { typeof(BoxCollider) } },
@@ -198,6 +207,7 @@ namespace Launcher
             { "CSNinja.ObjTutorial", new[] { typeof(CSTutorialHint), typeof(CSOnEnable) } },
             { "CSNinja.theShadow", new[] { typeof(CSNinjaShadowBehaviour) } },
             { "CSBtnManager.TrMenu", new[] { typeof(CSOnEnable) } },
+            { "CSNinja.TrMenuTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             // The real-time match: the lobby's controller, its match panel, the rivals' trails.
             { "CSBtnManager.ObjRealTimePVPController", new[] { typeof(RealTimePVPController) } },
             { "RealTimePVPController.ObjMatchUI", new[] { typeof(MatchUI) } },
@@ -231,6 +241,7 @@ namespace Launcher
             "CSNinja.csTutorialHint",
             "CSBtnManager.theSchool",
             "CSBtnManager.realTimePVPController",
+            "RealTimePVPController.matchUIControl",
             // The run's copies: the shield, the water blade, the horn countdown, the continue board, the guides.
             "CSNinja.theProShield", "CSNinja.TheWaterBlade", "CSNinja.theHornCD", "CSNinja.theContinueBoard",
             "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn", "CSNinja.FireBuff",
@@ -247,12 +258,12 @@ namespace Launcher
         {
             "CSBtnManager.ObjMessage",
             "CSMsgControl.ObjReward", "CSDragonControl.ObjReward", "CSRewardDialog.ObjRewardTreasure", "CSRewardDialog.ObjRewardWeapon",
-            "CCScrollList.ItemPrefab",
+            "CCScrollList.ItemPrefab", "SLMsg/ItemPrefab",
             "CSCharacterControl.ObjLackMaterial", "CSCharacterControl.ObjQuickLooking", "CSBtnManager.ObjDialog",
             "CSDragonControl.TipDlg", "CSDragonControl.ObjLackMaterial", "CSDragonControl.ObjLowLevel",
             "BanWeaponSystemScroll.prefab_Cube", "BanWeaponUpgradeScroll.prefab_Cube", "BanWeaponEvoluteScroll.prefab_Cube",
             "CSCharacterControl.ObjCharacterWeapon", "SLFriendsList/ItemPrefab", "SLWeaponList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
-            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab",
+            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab", "CSNinja.ObjAcceptEnergy",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
             "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
@@ -264,10 +275,12 @@ namespace Launcher
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
             "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission", "CSBtnManager.p_buyEnergy", "CSBtnManager.ObjBuyCoin",
             "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
+            "CSNinja.ObjNameNinja", "CSNinja.Obj7DaysReward", "CSNinja.ObjChangeToYixin", "CSNinja.ObjTransferGuestToYixin", "CSNinja.ObjWaitChange",
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
             "CSEnemyInit.ObjBoomerang",
+            "CSEnemyInit.ObjTutorialHint",
             "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult", "CSTutorialHint.ObjRunningProgress",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
@@ -388,8 +401,18 @@ namespace Launcher
             { typeof(CSLimitGift), c => ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" } },
             // The purchase rewards' progress bar is saved with its bar.
             { typeof(CSPurchasedJadeReward), c => FillPlaceholders(((CSPurchasedJadeReward)c).purchaseProgress.gameObject) },
+            // The inbox's list and the add-friend panel's invite list are shown with their screens (each list makes its mover child when it wakes).
+            { typeof(CSMsgControl), c => ((CSMsgControl)c).SLMsg.gameObject.SetActive(true) },
+            { typeof(CSAddFriend), c => ((CSAddFriend)c).SLYixinInvite.gameObject.SetActive(true) },
+            // The inbox's row is a button that calls its own OnClicked when tapped.
+            { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
+            { typeof(CSEnemyInit), c => ArrangeTutorialHint(((CSEnemyInit)c).ObjTutorialHint) },
+            // The ninja wars' best-country list is part of its panel, shown with it.
+            { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
+            // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor).
+            { typeof(CSShareLogic), c => Part(c.gameObject, "p_black(Clone)") },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
@@ -425,6 +448,21 @@ namespace Launcher
             menu.TrMenu_1D.parent = menu.TrMenu;
             // The real-time lobby's controller is a live object of the scene.
             menu.ObjRealTimePVPController.SetActive(true);
+        }
+
+        // The hint mark is tagged for the ninja's trigger and spans both tracks (it is met up or down).
+        static void ArrangeTutorialHint(GameObject hint)
+        {
+            hint.tag = "tutorialHint";
+            BoxCollider box = hint.GetComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(20f, 400f, 400f);
+        }
+
+        static void InPanel(Component list, Transform panel)
+        {
+            list.transform.parent = panel;
+            list.gameObject.SetActive(true);
         }
 
         // The real-time lobby's four places: each ninja drops from above to its stand in 10 frames,
@@ -644,12 +682,23 @@ namespace Launcher
             GameObject ninjaObj = NewChild("Ninja", world.transform);
             // The ninja is a drawn, physical body.
             ninjaObj.AddComponent<MeshRenderer>();
-            ninjaObj.AddComponent<Rigidbody>();
+            // Held kinematic, without gravity, until a death lets it fall.
+            Rigidbody body = ninjaObj.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
             CSNinja ninja = ninjaObj.AddComponent<CSNinja>();
             ninja.csCamera = mainCamera;
             // The two tracks the ninja runs on: the ground (-32) and, flipped, its underside (-78).
             ninja.flUpYvalue = -32f;
             ninja.flDownYvalue = -78f;
+            // The ninja's after-images: two cameras that follow it and show what they see on their
+            // display quads (three photos a second apart; four fading copies of one live picture).
+            TakePhoto photo = NewChild("PhotoCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<TakePhoto>();
+            photo.TrTarget = ninjaObj.transform;
+            photo.TrShowObj = Quads("Photo", 3, world.transform);
+            CSTakePhoto afterImage = NewChild("AfterImageCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<CSTakePhoto>();
+            afterImage.TrTarget = ninjaObj.transform;
+            afterImage.TrShowObj = Quads("AfterImage", 4, world.transform);
 
             GameObject enemyObj = NewChild("EnemyInit", world.transform);
             CSEnemyInit enemyInit = enemyObj.AddComponent<CSEnemyInit>();
@@ -805,6 +854,18 @@ namespace Launcher
                 FillPlaceholders(go);
             });
             return Resources.Load<GameObject>("Ban/" + screen.Name);
+        }
+
+        // Drawn quads in the world, named name0, name1 ...
+        static Transform[] Quads(string name, int count, Transform parent)
+        {
+            Transform[] quads = new Transform[count];
+            for (int i = 0; i < count; i++)
+            {
+                quads[i] = NewChild(name + i, parent).transform;
+                quads[i].gameObject.AddComponent<MeshRenderer>();
+            }
+            return quads;
         }
 
         static GameObject NewInactive(string name, Transform parent)

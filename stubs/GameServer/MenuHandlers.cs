@@ -21,7 +21,12 @@ namespace GameServer
         public const int MeatAndMilkForDrops = 20;
         /// <summary>The game's MsgType numbers.</summary>
         public const int EnergyMessage = 4;
+        public const int AddFriendBonusMessage = 6;
         public const int AddFriendConfirmMessage = 11;
+        public const int ContinueBonusMessage = 12;
+        /// <summary>The stand-in's coins for a friend-bonus message and for a continue-bonus message.</summary>
+        public const int FriendBonusCoins = 100;
+        public const int ContinueBonusCoins = 100;
 
         private static readonly Random sRandom = new Random();
 
@@ -33,7 +38,7 @@ namespace GameServer
             Add(15, AddCoinByJade);
             Add(62, FillEnergy4Running);
             Add(102, StartGame2);
-            Add(90, FinishGame4);
+            Add(90, FinishRun);
             Add(17, SelectNinja);
             Add(89, UnlockNinja);
             Add(19, SelectDragon);
@@ -193,7 +198,9 @@ namespace GameServer
         /// <summary>
         /// [id, udid, use energy, weapon item, bonus item, mode, purgatory] -> on success [0, run
         /// token, energy, seconds since recovery began, jade, coins, fame, title, server time, skip
-        /// (0)]; [-5, energy, seconds] when a run needs energy and none is left.
+        /// (0)]; [-5, energy, seconds] when a run needs energy and none is left; a real-time race
+        /// (mode 2, the jade entry) pays the entry's jade at the game's PvpCostTable price, [-6]
+        /// when the jade is short.
         /// </summary>
         private static Table StartGame2(RequestContext ctx)
         {
@@ -208,6 +215,11 @@ namespace GameServer
             {
                 return ctx.Ok("-7");
             }
+            ulong entry = ctx.Int(5) == 2 ? (ulong)Math.Max(0, PvpCostOf(2).con_num) : 0;
+            if (p.Jade < entry)
+            {
+                return ctx.Ok("-6");
+            }
             if (ctx.Int(2) == 1)
             {
                 if (p.Energy <= 0)
@@ -221,6 +233,7 @@ namespace GameServer
             {
                 p.PurgatoryLeft--;
             }
+            p.Jade -= entry;
             lock (sRandom)
             {
                 p.GameToken = (uint)sRandom.Next(1, int.MaxValue);
@@ -235,7 +248,8 @@ namespace GameServer
         /// hammers, fame, title, the daily mission (index, missions a day, type, current, target,
         /// status, emergency time, fame, reward type, reward, accepted), a limit gift still on sale
         /// (1) or none (0)]. Result 0 books the run's coins, score and picked item (meat, milk, a
-        /// skin item ...); -100 when the token is not the one StartGame2 gave out.
+        /// skin item ...) (and a continue-bonus message for the player whose ninja the run continued
+        /// with); -100 when the token is not the one StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
@@ -263,6 +277,14 @@ namespace GameServer
                 p.TotalBestScore = Math.Max(p.TotalBestScore, score);
                 NewDailyDay(p, ctx.Now);
                 p.DailyDistance += distance;
+                // A run continued with another player's ninja (continue type, that player's id)
+                // leaves them a continue-bonus message.
+                uint helperId;
+                PlayerRecord helper = ctx.Int(62) > 0 && uint.TryParse(ctx.Cell(63), out helperId) ? ctx.Players.Get(helperId) : null;
+                if (helper != null && helper != p)
+                {
+                    AddMessage(helper, ContinueBonusMessage, p.Id, p.NickName, ctx.Now);
+                }
                 result = "0";
             }
             List<string> c = new List<string>
@@ -1411,7 +1433,8 @@ namespace GameServer
 
         /// <summary>
         /// [id, friend id] -> [result]: 0 when that player's add-friend message was there (both
-        /// become friends), -1 when it was not.
+        /// become friends, and the one who asked gets a friend-bonus message that counts their
+        /// friends), -1 when it was not.
         /// </summary>
         private static Table ConfirmToMakeFriend(RequestContext ctx)
         {
@@ -1435,6 +1458,7 @@ namespace GameServer
             {
                 f.Friends.Add(p.Id);
             }
+            AddMessage(f, AddFriendBonusMessage, p.Id, f.Friends.Count.ToString(), ctx.Now);
             return ctx.Ok("0");
         }
 
@@ -1511,8 +1535,10 @@ namespace GameServer
         /// <summary>
         /// [id, message type, begin, end, gift code] -> takes the message with that type and
         /// validity: an energy message gives one energy, [0, 1, energy, seconds since recovery
-        /// began]; another kind is just removed, [0, 0, coins, 0]. A single column [-1] when there is
-        /// no such message, [-2] when energy is at the cap.
+        /// began]; a friend bonus (gift code: the friends it counts) gives coins, [1 (coins), coins
+        /// given, coins]; a continue bonus gives coins, [0, coins given, coins, 0]; another kind is
+        /// just removed, [0, 0, coins, 0]. A single column [-1] when there is no such message, [-2]
+        /// when energy is at the cap.
         /// </summary>
         private static Table ExecMessage(RequestContext ctx)
         {
@@ -1527,6 +1553,22 @@ namespace GameServer
             if (m == null)
             {
                 return ctx.Ok("-1");
+            }
+            if (type == AddFriendBonusMessage)
+            {
+                if (m.Content != ctx.Cell(4))
+                {
+                    return ctx.Ok("-1");
+                }
+                p.Messages.Remove(m);
+                p.Coins += FriendBonusCoins;
+                return ctx.Ok("1", FriendBonusCoins.ToString(), p.Coins.ToString());
+            }
+            if (type == ContinueBonusMessage)
+            {
+                p.Messages.Remove(m);
+                p.Coins += ContinueBonusCoins;
+                return ctx.Ok("0", ContinueBonusCoins.ToString(), p.Coins.ToString(), "0");
             }
             if (type != EnergyMessage)
             {
