@@ -80,16 +80,49 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
-        /// What a collision does: the ninja's trigger meets a collider with that tag (there is no
-        /// physics engine; the engine's trigger message is sent as a collision would send it).
+        /// The developers' build plays one group again and again, the one the group editor left in
+        /// the player's prefs (CSEnemyInit.isInitSingle): the run meets what that group places.
         /// </summary>
-        private static void Meet(string tag)
+        private void PlayingTheGroup(string group)
         {
-            GameObject thing = new GameObject(tag);
-            thing.tag = tag;
-            BoxCollider box = thing.AddComponent<BoxCollider>();
-            thing.transform.position = CSNinja.singleNinja.transform.position;
-            CSNinja.singleNinja.SendMessage("OnTriggerEnter", box);
+            mHost.Scenes.EditorBuild = true;
+            PlayerPrefs.SetString("TestScriptEnemy", group);
+        }
+
+        /// <summary>Coins on the ground line, where the running ninja picks them up.</summary>
+        private const string GroundCoins = "coins@JB,30,-32,1;JB,20,-32,1;JB,20,-32,1;?40";
+
+        /// <summary>A blade standing on the ground (direction 1, height 2): the running ninja runs into it.</summary>
+        private const string GroundBlade = "blade@DC,40,1,2,1,0;?300";
+
+        /// <summary>
+        /// What a user watching the way ahead does: a blade or bamboo coming on the side the ninja
+        /// runs on (direction 1 stands on the ground, 2 hangs under it) is dodged with a flip to the
+        /// other side (a touch on the left half on the ground, on the right half under it).
+        /// </summary>
+        private void Dodge()
+        {
+            CSNinja ninja = CSNinja.singleNinja;
+            float x = ninja.transform.position.x, y = ninja.transform.position.y;
+            if (y != ninja.flUpYvalue && y != ninja.flDownYvalue) return;
+            bool onGround = y == ninja.flUpYvalue;
+            foreach (CSEnemy_Blade blade in UnityEngine.Object.FindObjectsOfType<CSEnemy_Blade>())
+                if (Ahead(blade.transform, x) && (blade.Direction == 1) == onGround)
+                {
+                    Touch(Screen.width * (onGround ? 0.25f : 0.75f), Screen.height * 0.5f);
+                    return;
+                }
+            foreach (CSBamboo bamboo in UnityEngine.Object.FindObjectsOfType<CSBamboo>())
+                if (Ahead(bamboo.transform, x) && (bamboo.Direction == 1) == onGround)
+                {
+                    Touch(Screen.width * (onGround ? 0.25f : 0.75f), Screen.height * 0.5f);
+                    return;
+                }
+        }
+
+        private static bool Ahead(Transform thing, float x)
+        {
+            return thing.gameObject.activeInHierarchy && thing.position.x > x - 10f && thing.position.x < x + 150f;
         }
 
         [Fact]
@@ -115,13 +148,13 @@ namespace MobileClient.Tests
         [Fact]
         public void DeathWithNoContinueEndsTheRunAndFinishGame4BooksTheScore()
         {
+            PlayingTheGroup(GroundBlade);
             PlayFromMenu();
-            mHost.Frames(60);
             uint token = mPlayer.GameToken;
             ulong coinsBefore = mPlayer.Coins;
 
-            Meet("enemy_saw");
-            Assert.True(CSNinja.singleNinja.isDying);
+            // The ninja runs into the blade.
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 300));
             // No stranger to continue with and no rank for a paid continue: the board is skipped.
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame4, 0) != null, 300));
             // The reply reaches OnFinishGame a frame or so later.
@@ -138,11 +171,18 @@ namespace MobileClient.Tests
             Assert.Equal(coinsBefore + coins, mPlayer.Coins);
             Assert.Equal(score, Global.myBestScore);
             Assert.Equal(mPlayer.Coins, Global.Bank.Coins);
+            Assert.True(CSNinja.singleNinja.TrFinalBoard.gameObject.activeSelf);
 
             Tap("CSNinja.ClickScoreDetail");
             CSScoreDetail detail = UnityEngine.Object.FindObjectOfType<CSScoreDetail>();
             Assert.NotNull(detail);
             Assert.Equal(score.ToString(), detail.STTotal.Text);
+
+            // Back to the menu, which shows the coins with the run's added.
+            Tap("CSBtnManager.ClickEndSceneToMenu");
+            mHost.Frames(30);
+            Assert.Equal(GameState.GameMenu, Global.theGameState);
+            Assert.Equal(mPlayer.Coins.ToString(), CSNinja.singleNinja.STCoin.Text);
         }
 
         [Fact]
@@ -154,11 +194,12 @@ namespace MobileClient.Tests
                 stranger = mHost.Server.Players.Create(0, "stranger", "stranger");
                 stranger.NickName = "Tobi";
             }
+            PlayingTheGroup(GroundBlade);
             PlayFromMenu();
             mHost.Frames(60);
             Assert.Single(Global.ListOfContinueNinja);
 
-            Meet("enemy_saw");
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 300));
             // The continue board opens a second after the death and the game waits on it.
             Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.theContinueBoard != null, 120));
             Assert.Equal(0f, Time.timeScale);
@@ -176,8 +217,9 @@ namespace MobileClient.Tests
         }
 
         [Fact]
-        public void MagnetBallDrawsTheLevelsCoinsInWhileTheRunGainsDistanceAndScore()
+        public void TheCoinsOnTheNinjasWayAreCollectedWhileTheRunGainsDistanceAndScore()
         {
+            PlayingTheGroup(GroundCoins);
             PlayFromMenu();
             mHost.Frames(30);
             CSNinja ninja = CSNinja.singleNinja;
@@ -186,9 +228,8 @@ namespace MobileClient.Tests
             float distance = ninja.flDistance;
             float score = ninja.Score_Total;
 
-            Meet("item_autoCoin");
-            Assert.True(Global.isAutoGetCoin);
-            mHost.Frames(120);
+            // A coin near the ninja flies to it, and its trail pays it in.
+            Assert.True(mHost.FramesUntil(() => ninja.CoinNum > coins, 300));
 
             Assert.True(ninja.CoinCount > picked);
             Assert.True(ninja.CoinNum > coins);
@@ -240,9 +281,10 @@ namespace MobileClient.Tests
             Engine.SetTouches();
         }
 
-        [Fact(Skip = "passes alone and beside each other test class, but not in the full suite's order: some state an earlier test leaves in-process is still to be found")]
+        [Fact]
         public void ATouchOnTheRightHalfJumpsAndOnTheLeftHalfFlipsToTheOtherSide()
         {
+            PlayingTheGroup(GroundCoins);
             PlayFromMenu();
             mHost.Frames(60);
             Transform ninja = CSNinja.singleNinja.transform;
@@ -263,6 +305,7 @@ namespace MobileClient.Tests
         [Fact]
         public void AFullGaugeFiresTheWeaponSkillOfTheHeldSword()
         {
+            PlayingTheGroup(GroundCoins);
             PlayFromMenu();
             mHost.Frames(30);
             CSNinja ninja = CSNinja.singleNinja;
@@ -297,6 +340,10 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
             Assert.True(CSNinja.isOpenRush);
             Assert.Equal(0, Global.Treasure.TreasureAmount(TreasureName.OpenRush));
+
+            // The rush carries the ninja its distance and ends.
+            Assert.True(mHost.FramesUntil(() => !CSNinja.isOpenRush, 1800));
+            Assert.Equal(GameState.Gaming, Global.theGameState);
         }
 
         [Fact]
@@ -309,13 +356,20 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => (horn = UnityEngine.Object.FindObjectOfType<CSI_horn>()) != null, 300));
             horn.Distance = 5;
 
-            // It flies into the ninja, the dragon's countdown runs out and the dragon carries the ninja off.
-            Assert.True(mHost.FramesUntil(() => ninja.theHornCD != null, 300));
-            Assert.True(mHost.FramesUntil(() => CSNinja.isChangingBG, 300));
+            // It flies into the ninja, the dragon's countdown runs out and the dragon carries the ninja off
+            // (the blades and bamboos on the way are dodged).
+            Assert.True(mHost.FramesUntil(() => { Dodge(); return ninja.theHornCD != null; }, 300));
+            Assert.True(mHost.FramesUntil(() => { Dodge(); return CSNinja.isChangingBG; }, 300));
             Assert.True(ninja.TrDragon.gameObject.activeSelf);
             Assert.Equal(ninja.transform, ninja.TrDragon.parent);
             Assert.True(mHost.FramesUntil(() => !CSNinja.isChangingBG, 1800));
             Assert.Equal(GameState.Gaming, Global.theGameState);
+
+            // On the new scene the run goes on at the rate it had.
+            Assert.Equal(1.5f, Global.flmoveRate);
+            float distance = ninja.flDistance;
+            mHost.Frames(10);
+            Assert.True(ninja.flDistance > distance);
         }
 
         /// <summary>
@@ -327,6 +381,7 @@ namespace MobileClient.Tests
             mPlayer.Title = (int)TitleName.ZhongRen;
             mPlayer.Ninjas[1].Level = 1;
             mPlayer.Jade = jade;
+            PlayingTheGroup(GroundBlade);
             StartAtMenu();
             Tap("CSBtnManager.ClickTutorialOnMenu");
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSTitleMission>() != null, 120));
@@ -335,9 +390,8 @@ namespace MobileClient.Tests
             Array.Find(UnityEngine.Object.FindObjectsOfType<CSTitleMission>(), r => r.STTitleMissionName.Text == exam.Name).Btn_startTitleMission.Tap();
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
             Assert.False(Global.Tutorial.CheckIfTutorial());
-            mHost.Frames(30);
 
-            Meet("enemy_saw");
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 300));
             Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.theContinueBoard != null, 120));
             Tap("CSContinueNinjaLogic.ClickCtuCharacter0");
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(PayContinueFee, 0) != null, 60));
@@ -373,10 +427,11 @@ namespace MobileClient.Tests
             // Speed mode opens at a total best score of 500000.
             mPlayer.TotalBestScore = 600000;
             StartAtMenu();
-            // The first visit shows the mode's opening screen; the next one enters it.
+            // The first visit shows the mode's opening screen; its button enters the mode.
             Tap("CSBtnManager.ClickWindNextBtn");
             mHost.Frames(20);
-            Tap("CSBtnManager.ClickWindNextBtn");
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<CSUnlockSpeedMode>());
+            Tap("CSUnlockSpeedMode.ClickOpenSpeedMode");
             Assert.Equal(PlayGameMode.Speed, Global.playGameMode);
             // The mode buttons hold the menu for half a second.
             mHost.Frames(20);
@@ -400,10 +455,10 @@ namespace MobileClient.Tests
             mPlayer.PurgatoryLeft = 1;
             StartAtMenu();
             Assert.Equal(1, Global.purgatoryCount);
-            // The first visit of the day shows the mode's opening screen; the next one enters it.
+            // The first visit of the day shows the mode's entrance; its button enters the mode.
             Tap("CSBtnManager.ClickPurgatoryModeBtn");
             mHost.Frames(20);
-            Tap("CSBtnManager.ClickPurgatoryModeBtn");
+            Tap("FristEnterPurgatoryMode.ClickSure");
             Assert.Equal(PlayGameMode.Purgatory, Global.playGameMode);
             mHost.Frames(20);
             Tap("CSBtnManager.ClickPlayBtn");
@@ -417,6 +472,7 @@ namespace MobileClient.Tests
         {
             // The swipe control chosen in the settings.
             PlayerPrefs.SetInt("iOperationMode", 1);
+            PlayingTheGroup(GroundCoins);
             PlayFromMenu();
             mHost.Frames(60);
             Transform ninja = CSNinja.singleNinja.transform;

@@ -294,6 +294,12 @@ namespace UnityEngine
             s_Touching.Clear();
         }
 
+        internal static void ClearLayers()
+        {
+            s_IgnoredLayerPairs.Clear();
+            LayerMask.ClearNames();
+        }
+
         static readonly HashSet<int> s_IgnoredLayerPairs = new HashSet<int>();
 
         static bool IgnoredLayers(int a, int b)
@@ -339,6 +345,12 @@ namespace UnityEngine
         // Unity's built-in layers; any other name the game asks for gets the next free user layer (8-31),
         // as the project's layer settings would have given it.
         static readonly List<string> s_Layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+        // A new start of the program knows only the built-in layers.
+        internal static void ClearNames()
+        {
+            s_Layers.RemoveRange(8, s_Layers.Count - 8);
+        }
 
         public static int NameToLayer(string layerName)
         {
