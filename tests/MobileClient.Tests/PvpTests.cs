@@ -214,6 +214,10 @@ namespace MobileClient.Tests
         /// <summary>From the menu: the ninja wars, the jade entry, play; runs until the race is on.</summary>
         private void EnterJadeMatch()
         {
+            // The developers' build plays one group, coins on the ground: nothing on the way hits,
+            // so the race lasts the ninja's health.
+            mHost.Scenes.EditorBuild = true;
+            PlayerPrefs.SetString("TestScriptEnemy", "coins@JB,30,-32,1;JB,20,-32,1;JB,20,-32,1;?40");
             StartGame();
             mHost.Frames(30);
             Tap("CSBtnManager.ClickNinjaWars");
