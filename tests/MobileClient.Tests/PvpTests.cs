@@ -159,12 +159,15 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
-        /// A returning player whose title (XiaRen) opens the first title exam; the exams are not set
-        /// up yet (the login tells the client so).
+        /// A returning player who passed the first two tutorials, as the stand-in keeps him (their
+        /// fame, the title XiaRen they gave, which opens the first title exam); the exams are not
+        /// set up yet (the login tells the client so).
         /// </summary>
         private void GiveFirstTitleExam()
         {
             mPlayer.PassedTutorials.Add(0);
+            mPlayer.PassedTutorials.Add(1);
+            mPlayer.Fame = 60;
             mPlayer.Title = (int)TitleName.XiaRen;
         }
 
@@ -200,9 +203,8 @@ namespace MobileClient.Tests
             GiveFirstTitleExam();
             CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
 
-            // The level's last step shows the result: passed; the bonus is claimed.
-            CSNinja.singleNinja.csTutorialHint.ShowResult(false);
-            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 120));
+            // The ninja runs into the level's last hint mark, which shows the result: passed; the bonus is claimed.
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 2400));
             Tap("CSTutorialHint.ClickAcceptBonus");
             Assert.True(mHost.FramesUntil(() => exam.State == TutorialState.Passed, 300));
 
@@ -220,8 +222,7 @@ namespace MobileClient.Tests
         {
             GiveFirstTitleExam();
             CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
-            CSNinja.singleNinja.csTutorialHint.ShowResult(false);
-            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 120));
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 2400));
             // Meanwhile the exam was passed on another device: the server's tag is even.
             byte passed = (byte)(mPlayer.TitleMissions[0] + 1);
             mPlayer.TitleMissions[0] = passed;
