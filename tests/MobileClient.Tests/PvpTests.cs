@@ -420,6 +420,22 @@ namespace MobileClient.Tests
             Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfCountryRank[0].ID);
         }
 
+        /// <summary>Short of the entry's jade, the jade entry offers jade to buy and starts nothing.</summary>
+        [Fact]
+        public void WithoutTheJadeTheJadeEntryOffersThePurchase()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.Jade = 5;
+            OpenJadeWarAllDay();
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickJadeEntry");
+            mHost.Frames(10);
+
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<CSBuyCoin>());
+            Assert.NotEqual(GameMode.RealTimePVP, Global.theGameMode);
+            Assert.Equal(5UL, mPlayer.Jade);
+        }
+
         [Fact]
         public void ARivalWhoLastsLongerWinsAndTheEndScreenWaitsForHim()
         {
