@@ -40,6 +40,11 @@ namespace Launcher
             { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
             { "CSBtnManager.ObjSetting", new[] { typeof(CSSetting) } },
             { "CSSetting.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The first login's nickname dialog: the same prefab, copied by the login pop-ups.
+            { "CSNinja.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The SDK sign-in's dialogs: the signed-in account plays here already / takes the guest's data.
+            { "CSNinja.ObjChangeToYixin", new[] { typeof(CSChangeToYixinDialog) } },
+            { "CSNinja.ObjTransferGuestToYixin", new[] { typeof(CSTransferGuestToYixin) } },
             { "CSNinja.ObjShareForFriend", new[] { typeof(CSShareLogic) } },
             // The gear menus: the character, dragon and weapon panels are prefabs the code copies and asks for their screen.
             { "CSBtnManager.ObjCharacter", new[] { typeof(CSCharacterControl) } },
@@ -94,6 +99,15 @@ namespace Launcher
             { "CSEnemyInit.ObjToiletPaper", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjUpgradeTool", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.TrDistanceMark", new[] { typeof(CSOnEnable) } },
+            // The rush's speed lines, the score a kill shows, the results board.
+            { "CSNinja.ObjParLine", new[] { typeof(ParticleSystem) } },
+            { "CSNinja.EnemyToScore", new[] { typeof(CSEnemyToScore) } },
+            { "CSNinja.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
+            { "CSNinja.TrFinalBoard", new[] { typeof(CSOnEnable) } },
+            // The speed mode's unlock and opening screens and the purgatory entrance: prefabs the menu copies.
+            { "CSBtnManager.ObjUnlockSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
+            { "CSBtnManager.ObjOpenSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
+            { "CSBtnManager.ObjPurgatoryModeEntrance", new[] { typeof(FristEnterPurgatoryMode) } },
             { "CSNinja.Transporter", new[] { typeof(CSDragonMove) } },
             { "CSEnemy_bat.ObjBat", new[] { typeof(PackedSprite) } },
             { "CSCoin.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
@@ -119,7 +133,9 @@ namespace Launcher
             { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
             { "CSMsgControl.ObjReward", new[] { typeof(CSRewardDialog) } },
             { "CCScrollList.ItemPrefab", new[] { typeof(CCListItem) } },
+            { "SLMsg/ItemPrefab", new[] { typeof(CSMsgUnit) } },
             { "CSNinja.SLFriendsList", new[] { typeof(BoxCollider) } },
+            { "CSNinja.ObjAcceptEnergy", new[] { typeof(CSAcceptEnergy) } },
             { "SLFriendsList/ItemPrefab", new[] { typeof(CSFriend) } },
             { "CSFriend.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.SLRankList", new[] { typeof(BoxCollider) } },
@@ -153,6 +169,8 @@ namespace Launcher
             { "CSBtnManager.ObjLotteryInterface", new[] { typeof(CSLottery) } },
             { "CSLottery.ObjLotteryResult", new[] { typeof(CSLotteryResult) } },
             { "CSLottery.ObjExchangeResult", new[] { typeof(CSLotteryResult) } },
+            { "CSLotteryResult.Obj10LotterReward", new[] { typeof(CS10LotterRewardItem) } },
+            { "CSBtnManager.ObjBuyFishDialog", new[] { typeof(CSBuyCoin) } },
             { "CSLottery.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
             { "CSLottery.ObjExchangeFishByMaterial", new[] { typeof(ExchangeFishByMaterial) } },
             { "CSLottery.ExchangeRewardList", new[] { typeof(CSExchangeItemList) } },
@@ -169,6 +187,15 @@ namespace Launcher
             { "CSBtnManager.p_DailyMission", new[] { typeof(CSDailyMission) } },
             { "CSBtnManager.p_buyEnergy", new[] { typeof(CSEnergyControl) } },
             { "CSBtnManager.ObjBuyCoin", new[] { typeof(CSBuyCoin) } },
+            // The daily missions' progress bar, reward icon and activity list; the shop's first-exchange badge and purchase rewards; the limit gift's button and screen.
+            { "CSDailyMission.TrMissionProgress", new[] { typeof(CSProgress) } },
+            { "CSDailyMission.ObjReward", new[] { typeof(CSReuseablePicture) } },
+            { "CSDailyMission.SLActivityList", new[] { typeof(BoxCollider) } },
+            { "CSBuyDialog.ObjFirstChangeCoin", new[] { typeof(CSFirstChangeCoin) } },
+            { "CSBuyDialog.ObjPurchasedJadeReward", new[] { typeof(CSPurchasedJadeReward) } },
+            { "CSNinja.ObjLimitBtn", new[] { typeof(CSTimeLimitGift) } },
+            { "CSTimeLimitGift.ObjLimitGiftInterface", new[] { typeof(CSLimitGift) } },
+            { "CSLimitGift.ObjReward", new[] { typeof(CSRewardDialog) } },
             // The tutorial: its hint screen (copied for each tutorial run) with the first-pass and exam result panels, and the school with its two lists.
             { "CSNinja.ObjTutorial", new[] { typeof(CSTutorialHint), typeof(CSOnEnable) } },
             { "CSNinja.theShadow", new[] { typeof(CSNinjaShadowBehaviour) } },
@@ -224,27 +251,73 @@ namespace Launcher
         {
             "CSBtnManager.ObjMessage",
             "CSMsgControl.ObjReward", "CSDragonControl.ObjReward", "CSRewardDialog.ObjRewardTreasure", "CSRewardDialog.ObjRewardWeapon",
-            "CCScrollList.ItemPrefab",
+            "CCScrollList.ItemPrefab", "SLMsg/ItemPrefab",
             "CSCharacterControl.ObjCharacterWeapon", "SLFriendsList/ItemPrefab", "SLWeaponList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
-            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab",
+            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab", "CSNinja.ObjAcceptEnergy",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
             "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
+            "CSLotteryResult.Obj10LotterReward", "CSBtnManager.ObjBuyFishDialog",
+            "CSDailyMission.ObjReward", "CSBuyDialog.ObjFirstChangeCoin", "CSBuyDialog.ObjPurchasedJadeReward",
+            "CSNinja.ObjLimitBtn", "CSTimeLimitGift.ObjLimitGiftInterface", "CSLimitGift.ObjReward",
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
             "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission", "CSBtnManager.p_buyEnergy", "CSBtnManager.ObjBuyCoin",
             "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
+            "CSNinja.ObjNameNinja", "CSNinja.Obj7DaysReward", "CSNinja.ObjChangeToYixin", "CSNinja.ObjTransferGuestToYixin", "CSNinja.ObjWaitChange",
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
+            "CSEnemyInit.ObjBoomerang",
             "CSEnemyInit.ObjTutorialHint",
             "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult", "CSTutorialHint.ObjRunningProgress",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
+            "CSEnemyInit.ObjGroundBamboo", "CSNinja.EnemyToScore", "CSNinja.p_coinTrail",
+            "CSBtnManager.ObjUnlockSpeedMode", "CSBtnManager.ObjOpenSpeedMode", "CSBtnManager.ObjPurgatoryModeEntrance",
             "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
+
+        /// <summary>
+        /// The tags the run's prefabs are saved with (the ninja tells what it met by them,
+        /// CSNinja.8.cs) and the trigger box each carries, in the prefab's own units. Keyed
+        /// "Component.field".
+        /// </summary>
+        public static readonly Dictionary<string, KeyValuePair<string, Vector3>> Tagged = new Dictionary<string, KeyValuePair<string, Vector3>>
+        {
+            { "CSEnemyInit.ObjBigCoin", new KeyValuePair<string, Vector3>("item_bigCoin", new Vector3(40f, 40f, 10f)) },
+            { "CSEnemyInit.ObjBlade", new KeyValuePair<string, Vector3>("enemy_blade", new Vector3(7.6f, 78f, 10f)) },
+            { "CSEnemyInit.ObjBat", new KeyValuePair<string, Vector3>("enemy_bat", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjGroundBamboo", new KeyValuePair<string, Vector3>("enemy_grandBam", new Vector3(10f, 0f, 10f)) },
+            { "CSEnemyInit.ObjRoadBone", new KeyValuePair<string, Vector3>("enemy_bone", new Vector3(30f, 20f, 10f)) },
+            { "CSEnemyInit.ObjMagma", new KeyValuePair<string, Vector3>("enemy_magma", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjHammer", new KeyValuePair<string, Vector3>("enemy_hammer", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjToiletPaper", new KeyValuePair<string, Vector3>("item_roll", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjUpgradeTool", new KeyValuePair<string, Vector3>("item_upgradeTool", new Vector3(30f, 30f, 10f)) },
+        };
+
+        /// <summary>
+        /// The inspector values of a prefab that its scripts' defaults do not give: the level's
+        /// coins are single coins placed at the height the level sets, the big coin is one, and
+        /// the blade and the bamboo size the box of their own object. Keyed "Component.field".
+        /// </summary>
+        public static readonly Dictionary<string, Action<GameObject>> Dressed = new Dictionary<string, Action<GameObject>>
+        {
+            { "CSEnemyInit.ObjCoin", go => go.GetComponent<CSCoin>().isSingleCoin = true },
+            { "CSEnemyInit.ObjBigCoin", go => go.GetComponent<CSCoin>().isBigCoin = true },
+            { "CSEnemyInit.ObjBlade", go => go.GetComponent<CSEnemy_Blade>().myCollider = OwnBox(go.GetComponent<CSEnemy_Blade>().myCollider) },
+            { "CSEnemyInit.ObjGroundBamboo", go => go.GetComponent<CSBamboo>().myCollider = OwnBox(go.GetComponent<CSBamboo>().myCollider) },
+        };
+
+        // The box on the prefab's own object, in place of the blank one wired as a child.
+        static BoxCollider OwnBox(BoxCollider placeholder)
+        {
+            GameObject root = placeholder.transform.parent.gameObject;
+            UnityEngine.Object.DestroyImmediate(placeholder.gameObject);
+            return root.GetComponent<BoxCollider>();
+        }
 
         /// <summary>
         /// Transform fields the editor points at one of the scene's own objects, whatever component
@@ -276,8 +349,15 @@ namespace Launcher
             // One per seat of the room.
             { "PvPUIController.playerInfo", 4 },
             { "CSNinja.CCOpenItems", 7 },
+            // One per tier of the shop's pages (CSGlobalData's exchanges count six).
+            { "CSBuyDialog.PSBuyOutLook", 6 },
+            { "CSBuyDialog.STBuyNum", 6 },
+            { "CSBuyDialog.STBuyCost", 6 },
             // The group editor's placed elements: none until the user places some.
             { "GroupEditor.allItems", 0 },
+            // The element settings panel's fields: as many as the element with the most settings has (CSElementPar.Init).
+            { "CSElementPar.dess", 8 },
+            { "CSElementPar.values", 8 },
         };
 
         /// <summary>
@@ -300,11 +380,24 @@ namespace Launcher
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
+            { typeof(CSLottery), c => ArrangeLottery((CSLottery)c) },
+            // The daily missions' activity list is shown with the screen; its two mission states and the limit gift's six notices are inspector words (not in this source: blank).
+            { typeof(CSDailyMission), c => { ShownList(((CSDailyMission)c).SLActivityList); ((CSDailyMission)c).StrMission = new[] { "", "" }; } },
+            { typeof(CSLimitGift), c => ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" } },
+            // The purchase rewards' progress bar is saved with its bar.
+            { typeof(CSPurchasedJadeReward), c => FillPlaceholders(((CSPurchasedJadeReward)c).purchaseProgress.gameObject) },
+            // The inbox's list and the add-friend panel's invite list are shown with their screens (each list makes its mover child when it wakes).
+            { typeof(CSMsgControl), c => ((CSMsgControl)c).SLMsg.gameObject.SetActive(true) },
+            { typeof(CSAddFriend), c => ((CSAddFriend)c).SLYixinInvite.gameObject.SetActive(true) },
+            // The inbox's row is a button that calls its own OnClicked when tapped.
+            { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             { typeof(CSEnemyInit), c => ArrangeTutorialHint(((CSEnemyInit)c).ObjTutorialHint) },
             // The ninja wars' best-country list is part of its panel, shown with it.
             { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
+            // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor).
+            { typeof(CSShareLogic), c => Part(c.gameObject, "p_black(Clone)") },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
@@ -315,6 +408,22 @@ namespace Launcher
             foreach (GameObject banner in new[] { ninja.ObjSkillName, ninja.ObjSkillNameSkip })
                 if (banner != null && banner.transform.Find("SkillNameAnim") == null)
                     FillPlaceholders(NewChild("SkillNameAnim", banner.transform).AddComponent<CSSkillNameControl>().gameObject);
+            // The ninja's body is the trigger that meets the run's things (the code sizes it as it runs).
+            ninja.NinjaColider.isTrigger = true;
+            ninja.NinjaColider.radius = 5f;
+            ninja.NinjaColider.height = 60f;
+            // The container of the ground's things is part of the world, not of the ninja's body.
+            ninja.TrLinesContainer.parent = ninja.transform.parent;
+            // The score label is part of the run's UI, shown with it.
+            ninja.STScore.transform.parent = ninja.TrGameUI;
+            ninja.STScore.gameObject.SetActive(true);
+        }
+
+        // The five-draw button is a shown Unity UI button on the lottery's canvas (where the code looks for it).
+        static void ArrangeLottery(CSLottery lottery)
+        {
+            lottery.BtnLottery5.transform.parent = Part(lottery.gameObject, "Canvas").transform;
+            lottery.BtnLottery5.SetActive(true);
         }
 
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
@@ -493,6 +602,10 @@ namespace Launcher
             globalData.mySpecialIp = ServerIp;
             globalData.mySpecialPort = ServerPort;
             globalData.mySpecialPayUrl = PayUrl;
+            // The limit gift and the card offers are switched on in this build.
+            globalData.isShowGiftBox = true;
+            // The limit gifts are kept in four slots, one per gift tab.
+            globalData.AllTimerGift.AllGiftData = new GiftData[(int)LIMIT_GIFT_BUTTON_TIMER.MAX];
 
             GameObject loadingObj = NewInactive("Loading", null);
             CSLoading loading = loadingObj.AddComponent<CSLoading>();
@@ -537,6 +650,14 @@ namespace Launcher
             // The two tracks the ninja runs on: the ground (-32) and, flipped, its underside (-78).
             ninja.flUpYvalue = -32f;
             ninja.flDownYvalue = -78f;
+            // The ninja's after-images: two cameras that follow it and show what they see on their
+            // display quads (three photos a second apart; four fading copies of one live picture).
+            TakePhoto photo = NewChild("PhotoCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<TakePhoto>();
+            photo.TrTarget = ninjaObj.transform;
+            photo.TrShowObj = Quads("Photo", 3, world.transform);
+            CSTakePhoto afterImage = NewChild("AfterImageCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<CSTakePhoto>();
+            afterImage.TrTarget = ninjaObj.transform;
+            afterImage.TrShowObj = Quads("AfterImage", 4, world.transform);
 
             GameObject enemyObj = NewChild("EnemyInit", world.transform);
             CSEnemyInit enemyInit = enemyObj.AddComponent<CSEnemyInit>();
@@ -592,14 +713,64 @@ namespace Launcher
             NinjaEditorMain menu = canvas.AddComponent<NinjaEditorMain>();
             menu.main = NewChild("Main", canvas.transform);
             menu.grp = NewInactive("GroupEditor", canvas.transform);
-            menu.grp.AddComponent<GroupEditor>();
-            NewInactive("ElementPar", menu.grp.transform).AddComponent<CSElementPar>();
+            GroupEditor group = menu.grp.AddComponent<GroupEditor>();
+            // The element prefabs are assets the group editor copies, not scene objects.
+            foreach (FieldInfo f in typeof(GroupEditor).GetFields())
+                if (f.Name.EndsWith("_p"))
+                    f.SetValue(group, f.FieldType.IsArray ? (object)ElementPrefabs(f.Name) : ElementPrefab(f.Name));
+            // The item panel: a Unity UI button per element kind, its click wired to AddElement with the kind's number.
+            group.itemS = NewInactive("itemS", menu.grp.transform);
+            foreach (ElementS kind in Enum.GetValues(typeof(ElementS)))
+                if (kind != ElementS.Null)
+                    NewChild(kind.ToString(), group.itemS.transform).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => group.AddElement((int)kind));
+            CSElementPar par = NewInactive("ElementPar", menu.grp.transform).AddComponent<CSElementPar>();
             menu.lev = NewInactive("LevelEditor", canvas.transform);
             menu.lev.AddComponent<LevelEditor>();
             menu.gam = NewInactive("GameEditor", canvas.transform);
             menu.gam.AddComponent<NinjaGameEditor>();
             FillPlaceholders(canvas);
+            // The settings fields are saved hidden: Init shows as many as the element has.
+            foreach (UnityEngine.UI.InputField field in par.values)
+                field.gameObject.SetActive(false);
             canvas.SetActive(true);
+        }
+
+        /// <summary>
+        /// What the group editor's Create* looks up on an element prefab: the enemy's script (set
+        /// up and then switched off), or the drawn first child (a knife's sprite, a bamboo's mesh).
+        /// </summary>
+        static readonly Dictionary<string, Action<GameObject>> ElementParts = new Dictionary<string, Action<GameObject>>
+        {
+            { "knife_p", p => Part(p, "knife", typeof(PackedSprite)) },
+            { "bamboo_p", p => Part(p, "bamboo", typeof(MeshRenderer)) },
+            { "boomerang_p", p => p.AddComponent<Enemy_Boomerang>() },
+            { "gear_p", p => p.AddComponent<Enemy_Gear>() },
+            { "magma_p", p => p.AddComponent<Enemy_Magma>() },
+            { "shackle_p", p => p.AddComponent<Enemy_Shackle>() },
+            { "hammer_p", p => p.AddComponent<Enemy_Hammer>() },
+            { "dog_p", p => p.AddComponent<Enemy_Dog>() },
+        };
+
+        // An element prefab of the group editor (an asset Resources builds), with what its Create* looks up, wired.
+        static Transform ElementPrefab(string name)
+        {
+            Action<GameObject> parts;
+            ElementParts.TryGetValue(name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), out parts);
+            Engine.RegisterPrefab("Prefabs/GroupEditor." + name, root =>
+            {
+                if (parts != null) parts(root);
+                FillPlaceholders(root);
+            });
+            return Resources.Load<Transform>("Prefabs/GroupEditor." + name);
+        }
+
+        // One per kind the element's type number picks.
+        static Transform[] ElementPrefabs(string name)
+        {
+            Transform[] prefabs = new Transform[PlaceholderCount];
+            for (int i = 0; i < prefabs.Length; i++)
+                prefabs[i] = ElementPrefab(name + i);
+            return prefabs;
         }
 
         // ---- wiring ----
@@ -639,6 +810,18 @@ namespace Launcher
             go.AddComponent(screen);
             FillPlaceholders(go);
             return go;
+        }
+
+        // Drawn quads in the world, named name0, name1 ...
+        static Transform[] Quads(string name, int count, Transform parent)
+        {
+            Transform[] quads = new Transform[count];
+            for (int i = 0; i < count; i++)
+            {
+                quads[i] = NewChild(name + i, parent).transform;
+                quads[i].gameObject.AddComponent<MeshRenderer>();
+            }
+            return quads;
         }
 
         static GameObject NewInactive(string name, Transform parent)
@@ -704,7 +887,7 @@ namespace Launcher
                     if (current != null || Unwired.Contains(owner.GetType().Name + "." + f.Name)) continue;
                     if (ft == typeof(GameObject) && Prefabs.Contains(Key(owner, f)))
                     {
-                        f.SetValue(owner, MakePrefab(Key(owner, f), CarriedBy(owner, f), scene, gameTypes, depth));
+                        f.SetValue(owner, MakePrefab(Key(owner, f), "", CarriedBy(owner, f), scene, gameTypes, depth));
                         continue;
                     }
                     UnityEngine.Object made = Wire(owner.transform, f.Name, ft, CarriedBy(owner, f), scene, gameTypes, depth);
@@ -724,7 +907,10 @@ namespace Launcher
                 else list = (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < count; i++)
                 {
-                    UnityEngine.Object item = MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);
+                    // A list of prefabs (one per kind the code picks by number, the ground bamboos by kind): each entry a prefab of its own.
+                    UnityEngine.Object item = element == typeof(GameObject) && Prefabs.Contains(Key(owner, f))
+                        ? MakePrefab(Key(owner, f), i.ToString(), CarriedBy(owner, f), scene, gameTypes, depth)
+                        : MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);
                     if (item != null && !element.IsInstanceOfType(item)) item = null;
                     if (ft.IsArray) list[i] = item;
                     else list.Add(item);
@@ -804,12 +990,25 @@ namespace Launcher
         }
 
         // A prefab is an asset outside the scene (Resources builds it): what it carries is added and wired there.
-        static GameObject MakePrefab(string key, Type[] carries, List<Component> scene, bool gameTypes, int depth)
+        static GameObject MakePrefab(string key, string index, Type[] carries, List<Component> scene, bool gameTypes, int depth)
         {
             // A prefab is an asset of its own: its wiring starts afresh, one level in (the rows of a
             // list inside a copied screen are wired like the screen).
-            Engine.RegisterPrefab("Prefabs/" + key, root => Dress(root, carries, scene, gameTypes, Math.Min(depth, 1)));
-            return Resources.Load<GameObject>("Prefabs/" + key);
+            Engine.RegisterPrefab("Prefabs/" + key + index, root =>
+            {
+                Dress(root, carries, scene, gameTypes, Math.Min(depth, 1));
+                KeyValuePair<string, Vector3> tagged;
+                if (Tagged.TryGetValue(key, out tagged))
+                {
+                    root.tag = tagged.Key;
+                    BoxCollider box = root.GetComponent<BoxCollider>();
+                    box.isTrigger = true;
+                    box.size = tagged.Value;
+                }
+                Action<GameObject> dress;
+                if (Dressed.TryGetValue(key, out dress)) dress(root);
+            });
+            return Resources.Load<GameObject>("Prefabs/" + key + index);
         }
 
         // A blank scene object is a drawn, animated thing (sprite, trail, effect, panel), and carries

@@ -99,6 +99,14 @@ namespace MobileClient.Tests
             return Host.FindLive(typeof(T).Name) as T;
         }
 
+        /// <summary>A finger on that button, found by its path as the Launcher's "press" finds it.</summary>
+        private void Press(Component button)
+        {
+            string error;
+            Assert.True(mHost.Press(Host.PathOf(button.transform), out error), error);
+            mHost.Frames(1);
+        }
+
         // ---- job 20: friends ----
 
         /// <summary>The friend list's row showing that player (the list is on screen).</summary>
@@ -121,13 +129,48 @@ namespace MobileClient.Tests
             Tap("CSNinja.UpdateFriendList");
             Assert.True(Until(() => FriendRow(mOther.Id) != null), "the friend list shows no row for the friend" + Dump());
 
-            FriendRow(mOther.Id).btnSend.Tap();
+            Press(FriendRow(mOther.Id).btnSend);
             Assert.NotNull(mHost.Server.WaitForRequest(7, 3000));
             Assert.True(Until(() => mOther.Messages.Count == 1));
             Assert.Equal(RequestHandlers.EnergyMessage, mOther.Messages[0].Type);
             Assert.Equal(mMe.Id, mOther.Messages[0].SenderId);
             CSGlobalData.FriendProperty friend = Gd.AllFriends.ListAllFriend.Find(f => f.id == mOther.Id);
             Assert.True(friend.nextGiveEnergy > Gd.ServerTime, "the friend's send button did not cool down");
+        }
+
+        /// <summary>
+        /// The player's own row in the friend list (there once the list is read again, here after
+        /// agreeing to a friend request) opens the accept-energy dialog, which turns friends'
+        /// energy off (SetRejectEnergyStatus 1): a friend's gift is then refused (-3). The own row
+        /// turns it back on (0).
+        /// </summary>
+        [Fact]
+        public void RefusingEnergyFromTheOwnRowStopsFriendsGifts()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+            }
+            Assert.Equal("0", ServerCall(5, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickFriendInfo");
+            PressMsgRow(0);
+            Tap("CSMsgControl.ClickAgreeAddFriend");
+            Tap("CSNinja.UpdateFriendList");
+            Assert.True(Until(() => FriendRow(mMe.Id) != null), "the friend list shows no row for the player" + Dump());
+            Press(FriendRow(mMe.Id).btnSend);
+            Assert.True(Until(() => Live<CSAcceptEnergy>() != null && Live<CSAcceptEnergy>().gameObject.activeInHierarchy), "the accept-energy dialog did not open" + Dump());
+
+            Tap("CSAcceptEnergy.ClickRejectEnergy");
+            Assert.True(Until(() => mMe.RejectEnergy), "the stand-in still takes energy for the player" + Dump());
+            Assert.True(Gd.isRejectReceiveEnergy);
+            Assert.Equal("-3", ServerCall(7, mOther.Id.ToString(), mMe.Id.ToString())[0]);
+
+            Press(FriendRow(mMe.Id).btnSend);
+            Assert.True(Until(() => !mMe.RejectEnergy), "receiving energy was not turned back on" + Dump());
+            Assert.False(Gd.isRejectReceiveEnergy);
         }
 
         /// <summary>
@@ -144,7 +187,7 @@ namespace MobileClient.Tests
             Tap("CSNinja.UpdateFriendList");
             Assert.True(Until(() => FriendRow(mOther.Id) != null), "the friend list shows no row for the friend" + Dump());
 
-            FriendRow(mOther.Id).btnFriend.Tap();
+            Press(FriendRow(mOther.Id).btnFriend);
             Assert.True(Until(() => Live<CSFriendWindow>() != null && Live<CSFriendWindow>().gameObject.activeInHierarchy), "the friend window did not open" + Dump());
             Assert.NotNull(mHost.Server.WaitForRequest(109, 0));
             Assert.Equal("Other", Live<CSFriendWindow>().STFriName.Text);
@@ -166,6 +209,8 @@ namespace MobileClient.Tests
             Tap("CSBtnManager.ClickAddFriendWithID");
             Assert.True(Until(() => Live<CSAddFriend>() != null && Live<CSAddFriend>().gameObject.activeInHierarchy), "the add-friend panel did not open" + Dump());
             Assert.Equal(mMe.Id.ToString(), mHost.Server.WaitForRequest(33, 0).Cells[0]);
+            // Its invite list woke with the panel and scrolls its rows on its mover.
+            Assert.NotNull(Live<CSAddFriend>().SLYixinInvite.transform.Find("Mover"));
             UnityEngine.Object.Destroy(Live<CSAddFriend>().gameObject);
             mHost.Frames(2);
             Tap("CSBtnManager.ClickAddFriendWithID");
@@ -258,6 +303,14 @@ namespace MobileClient.Tests
             get { return Gd.MsgControl != null && Gd.MsgControl.gameObject.activeInHierarchy ? Gd.MsgControl : null; }
         }
 
+        /// <summary>A finger on the inbox's row showing the open tab's message at that index.</summary>
+        private void PressMsgRow(int idx)
+        {
+            CSMsgUnit row = Array.Find(UnityEngine.Object.FindObjectsOfType<CSMsgUnit>(), r => r.gameObject.activeInHierarchy && r.MsgUnit != null && r.Idx == idx);
+            Assert.True(row != null, "the inbox shows no row " + idx + Dump());
+            Press(row);
+        }
+
         /// <summary>
         /// Another player's gift of energy waits as a message; the inbox reads it from the server,
         /// executing it books one energy on the server and in CSGlobalData, and the message is gone.
@@ -277,7 +330,7 @@ namespace MobileClient.Tests
             Assert.True(Until(() => Inbox != null && Gd.MsgSystem.ListOfFanTuan.Count == 1), "the inbox did not open with the message" + Dump());
             Assert.Equal(MsgType.Energy, Gd.MsgSystem.ListOfFanTuan[0].MsgType);
 
-            Inbox.ClickReadMsg(0);
+            PressMsgRow(0);
             Assert.True(Until(() => Gd.Energy.Energy == 4), "energy in CSGlobalData: " + Gd.Energy.Energy);
             Assert.Equal(4, mMe.Energy);
             Assert.Empty(mMe.Messages);
@@ -303,7 +356,7 @@ namespace MobileClient.Tests
             Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
             Tap("CSMsgControl.ClickFriendInfo");
             Assert.Single(Gd.MsgSystem.ListOfFriendInfo);
-            Inbox.ClickReadMsg(0);
+            PressMsgRow(0);
             Assert.True(Inbox.TrAddFriendConfirm.gameObject.activeSelf, "no confirm dialog");
 
             Tap("CSMsgControl.ClickAgreeAddFriend");
@@ -312,6 +365,96 @@ namespace MobileClient.Tests
             Assert.Contains(mMe.Id, stranger.Friends);
             Assert.Empty(mMe.Messages);
             Assert.Empty(Gd.MsgSystem.ListOfFriendInfo);
+            // The one who asked is told with a friend bonus that counts their friends.
+            MessageRecord bonus = Assert.Single(stranger.Messages);
+            Assert.Equal(RequestHandlers.AddFriendBonusMessage, bonus.Type);
+            Assert.Equal("1", bonus.Content);
+        }
+
+        /// <summary>
+        /// Refusing a friend request (CancelToMakeFriend) drops it on the stand-in and in the
+        /// inbox; nobody becomes a friend.
+        /// </summary>
+        [Fact]
+        public void RefusingAFriendRequestDropsIt()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+            }
+            Assert.Equal("0", ServerCall(5, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickFriendInfo");
+            PressMsgRow(0);
+
+            Tap("CSMsgControl.ClickRejectAddFriend");
+            Assert.True(Until(() => Gd.MsgSystem.ListOfFriendInfo.Count == 0), "the request stayed in the inbox" + Dump());
+            Assert.Equal(stranger.Id.ToString(), mHost.Server.WaitForRequest(47, 0).Cells[1]);
+            Assert.Empty(mMe.Messages);
+            Assert.DoesNotContain(stranger.Id, mMe.Friends);
+            Assert.Empty(stranger.Friends);
+        }
+
+        /// <summary>
+        /// The friend bonus a player gets when their request is agreed to pays coins when opened
+        /// from the friend tab (the code sent is the number of friends it counts): the reward
+        /// dialog shows and the coins rise on the stand-in and in CSGlobalData.
+        /// </summary>
+        [Fact]
+        public void TheFriendBonusOfAnAgreedRequestPaysCoins()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+            }
+            Assert.Equal("0", ServerCall(5, mMe.Id.ToString(), stranger.Id.ToString())[0]);
+            Assert.Equal("0", ServerCall(46, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+            ulong coins = mMe.Coins;
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickFriendInfo");
+            Assert.Equal(MsgType.AddFriendBonus, Assert.Single(Gd.MsgSystem.ListOfFriendInfo).MsgType);
+            PressMsgRow(0);
+            Assert.True(Until(() => Gd.MsgSystem.ListOfFriendInfo.Count == 0), "the bonus stayed in the inbox" + Dump());
+            Assert.Equal("2", mHost.Server.WaitForRequest(10, 0).Cells[4]);
+            Assert.Equal(coins + RequestHandlers.FriendBonusCoins, mMe.Coins);
+            Assert.Equal(mMe.Coins, Gd.Bank.Coins);
+            Assert.True(Live<CSRewardDialog>() != null && Live<CSRewardDialog>().gameObject.activeInHierarchy, "no reward dialog");
+            Assert.Empty(mMe.Messages);
+        }
+
+        /// <summary>
+        /// Another player's run continued with this player's ninja (FinishGame4 names them): a
+        /// continue bonus waits on the continue tab and opening it pays its coins.
+        /// </summary>
+        [Fact]
+        public void AContinueWithThePlayersNinjaLeavesThemAContinueBonus()
+        {
+            string[] start = ServerCall(102, mOther.Id.ToString(), "other-device", "1", "0", "0", "0", "0");
+            Assert.Equal("0", start[0]);
+            string[] finish = new string[64];
+            for (int i = 0; i < finish.Length; i++)
+                finish[i] = "0";
+            finish[0] = mOther.Id.ToString();
+            finish[2] = start[1];
+            // The first continue, with a friend's ninja: continue type 1 and that friend's id.
+            finish[62] = "1";
+            finish[63] = mMe.Id.ToString();
+            Assert.Equal("0", ServerCall(90, finish)[0]);
+            ulong coins = mMe.Coins;
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null), "the inbox did not open" + Dump());
+            Tap("CSMsgControl.ClickContinueInfo");
+            Assert.Equal(MsgType.ContinueBonus, Assert.Single(Gd.MsgSystem.ListOfContinueInfo).MsgType);
+            PressMsgRow(0);
+            Assert.True(Until(() => Gd.MsgSystem.ListOfContinueInfo.Count == 0), "the bonus stayed in the inbox" + Dump());
+            Assert.Equal(coins + RequestHandlers.ContinueBonusCoins, mMe.Coins);
+            Assert.Equal(mMe.Coins, Gd.Bank.Coins);
         }
 
         /// <summary>
@@ -361,7 +504,7 @@ namespace MobileClient.Tests
             Assert.Equal(4, mMe.Energy);
             int energyShown = Gd.Energy.Energy;
 
-            Inbox.ClickReadMsg(0);
+            PressMsgRow(0);
             Assert.NotNull(mHost.Server.WaitForRequest(10, 3000));
             Assert.True(Until(() => Gd.MsgSystem.ListOfFanTuan.Count == 0), "the stale message stayed" + Dump());
             Assert.Equal(energyShown, Gd.Energy.Energy);
