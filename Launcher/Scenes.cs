@@ -296,6 +296,8 @@ namespace Launcher
             { "CSEnemyInit.ObjHammer", new KeyValuePair<string, Vector3>("enemy_hammer", new Vector3(30f, 30f, 10f)) },
             { "CSEnemyInit.ObjToiletPaper", new KeyValuePair<string, Vector3>("item_roll", new Vector3(30f, 30f, 10f)) },
             { "CSEnemyInit.ObjUpgradeTool", new KeyValuePair<string, Vector3>("item_upgradeTool", new Vector3(30f, 30f, 10f)) },
+            // A tutorial hint mark spans both tracks (it is met up or down).
+            { "CSEnemyInit.ObjTutorialHint", new KeyValuePair<string, Vector3>("tutorialHint", new Vector3(20f, 400f, 10f)) },
         };
 
         /// <summary>
@@ -393,7 +395,6 @@ namespace Launcher
             { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
-            { typeof(CSEnemyInit), c => ArrangeTutorialHint(((CSEnemyInit)c).ObjTutorialHint) },
             // The ninja wars' best-country list is part of its panel, shown with it.
             { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
             // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor).
@@ -433,15 +434,6 @@ namespace Launcher
             menu.TrMenu_1D.parent = menu.TrMenu;
             // The real-time lobby's controller is a live object of the scene.
             menu.ObjRealTimePVPController.SetActive(true);
-        }
-
-        // The hint mark is tagged for the ninja's trigger and spans both tracks (it is met up or down).
-        static void ArrangeTutorialHint(GameObject hint)
-        {
-            hint.tag = "tutorialHint";
-            BoxCollider box = hint.GetComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(20f, 400f, 400f);
         }
 
         static void InPanel(Component list, Transform panel)
