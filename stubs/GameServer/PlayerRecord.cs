@@ -62,6 +62,8 @@ namespace GameServer
         public int GiftLooking;
         public uint Total;
         public uint Current;
+        /// <summary>Sent to the client by a read already.</summary>
+        public bool Sent;
     }
 
     /// <summary>

@@ -201,7 +201,9 @@ namespace GameServer
         /// <summary>
         /// [id, mode] -> one row of 11 columns per message still valid, as
         /// CSGlobalData.OnReadMessage reads them: type, sender, begin, end (yyyyMMddHHmmss),
-        /// content, gift id (empty = no gift), gift look, message id, 0, total, current.
+        /// content, gift id (empty = no gift), gift look, message id, 0, total, current. A full
+        /// read (mode 0) sends every message; a partial read (4), after which the client keeps
+        /// the players' messages it holds, only those not sent before.
         /// </summary>
         private static Table ReadMessage(RequestContext ctx)
         {
@@ -212,8 +214,14 @@ namespace GameServer
             }
             p.Messages.RemoveAll(m => m.EndValid < ctx.Now);
             List<string[]> rows = new List<string[]>();
+            bool partial = ctx.Int(1) != 0;
             foreach (MessageRecord m in p.Messages)
             {
+                if (partial && m.Sent)
+                {
+                    continue;
+                }
+                m.Sent = true;
                 rows.Add(new[]
                 {
                     m.Type.ToString(), m.SenderId.ToString(), Reply.Time(m.BeginValid), Reply.Time(m.EndValid), m.Content,

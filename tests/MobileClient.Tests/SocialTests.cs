@@ -372,6 +372,31 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
+        /// The inbox opened again reads only what came since (a partial read keeps the messages
+        /// the client holds): a waiting friend request is listed once.
+        /// </summary>
+        [Fact]
+        public void TheInboxOpenedAgainListsAWaitingMessageOnce()
+        {
+            PlayerRecord stranger;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                stranger = mHost.Server.Players.Create(0, "stranger-device", "stranger-device");
+            }
+            Assert.Equal("0", ServerCall(5, stranger.Id.ToString(), mMe.Id.ToString())[0]);
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null && Gd.MsgSystem.ListOfFriendInfo.Count == 1), "the inbox did not open with the request" + Dump());
+            Tap("CSMsgControl.ClickCloseMsg");
+            // The menu reads the messages again at most every 10 s.
+            mHost.Frames(11 * 30);
+
+            Tap("CSBtnManager.ClickMessage");
+            Assert.True(Until(() => Inbox != null && mHost.Server.Received.Count(r => r.FuncId == 9) == 3), "the inbox did not read again" + Dump());
+            mHost.Frames(30);
+            Assert.Single(Gd.MsgSystem.ListOfFriendInfo);
+        }
+
+        /// <summary>
         /// Refusing a friend request (CancelToMakeFriend) drops it on the stand-in and in the
         /// inbox; nobody becomes a friend.
         /// </summary>
