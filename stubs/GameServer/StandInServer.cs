@@ -29,6 +29,7 @@ namespace GameServer
         {
             Players = new PlayerStore();
             Handlers = new RequestHandlers();
+            Phone = new PhoneSdk(this);
         }
 
         public PlayerStore Players { get; private set; }
@@ -36,8 +37,24 @@ namespace GameServer
         /// <summary>Activities running on this server (ReadSystemActivity); none unless added.</summary>
         public readonly List<ActivityRecord> Activities = new List<ActivityRecord>();
 
+        /// <summary>
+        /// Limit gifts on sale (GetShopPackage): a timer gift of pre-run items until the end of the day,
+        /// for jade or (unpaid) money.
+        /// </summary>
+        public readonly List<ShopPackageRecord> ShopPackages = new List<ShopPackageRecord>
+        {
+            new ShopPackageRecord
+            {
+                Slot = 1, EndValid = DateTime.Today.AddDays(1), OldPrice = 60, Jade = 30, CashPayType = 1, Cash = 18,
+                PayKey = "giftpackage18", Items = new[] { 101, 2, 102, 2, 103, 2 }
+            }
+        };
+
         /// <summary>Accounts of the sign-in platform (SDK logins 20000/20001).</summary>
         public readonly List<SignInAccount> SignIns = new List<SignInAccount>();
+
+        /// <summary>The sign-in SDK on the phone: the Android bridge hands its calls here while this server runs.</summary>
+        public PhoneSdk Phone { get; private set; }
 
         /// <summary>The notice board (GetCurrentOnlineNoticeInfo): each entry is [notice, title].</summary>
         public readonly List<string[]> Notices = new List<string[]>();
@@ -77,6 +94,7 @@ namespace GameServer
             mGate.Start();
             GatePort = ((IPEndPoint)mGate.LocalEndpoint).Port;
             mRunning = true;
+            UnityEngine.AndroidJavaObject.Native = Phone.Call;
             StartThread("gate", GateLoop);
             StartThread("router", RouterLoop);
             Write("gate 127.0.0.1:" + GatePort + ", router 127.0.0.1:" + RouterPort);
@@ -86,6 +104,7 @@ namespace GameServer
         public void Stop()
         {
             mRunning = false;
+            if (UnityEngine.AndroidJavaObject.Native == (System.Action<string, object[]>)Phone.Call) UnityEngine.AndroidJavaObject.Native = null;
             try { if (mGate != null) mGate.Stop(); } catch (SocketException) { }
             try { if (mRouter != null) mRouter.Stop(); } catch (SocketException) { }
             List<RouterSession> sessions;
