@@ -311,9 +311,9 @@ namespace MobileClient.Tests
         }
 
         [Fact]
-        public void AJadeEntryMatchesARoomRacesTheStoredRivalAndPaysThePlayersPlace()
+        public void AJadeEntryMatchesARoomRacesTheStoredRivalAndFinishesFirst()
         {
-            // A returning player with a title and another stored player.
+            // A returning player with a title (more health than a fresh ninja) and another stored player.
             mPlayer.PassedTutorials.Add(0);
             mPlayer.Title = 1;
             PlayerRecord rival = AddRival(0);
@@ -335,37 +335,44 @@ namespace MobileClient.Tests
             PvpSeat rivalSeat = room.Seats.Find(s => s.Id == rival.Id);
             PvpSeat mine = room.Seats.Find(s => s.Id == mPlayer.Id);
 
-            // The player, who does not dodge, is out (hits and the drain take his health), falls
-            // and reports his finish: the seconds he lasted close his seat, every report of his
-            // health (every 6 s) answered.
-            RunOutAndFall();
-            ReceivedRequest finish = mHost.Server.WaitForRequest(FinishGame5, 0);
-            Assert.Equal(finish.Records[0][112], mine.Time.ToString());
+            // Every 6 s the player reports his health and the rival runs on to the report's time
+            // (read once the stand-in has answered every report sent).
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 1200));
+            int reports = 0;
+            float raceTime = 0f;
             Assert.True(mHost.FramesUntil(() =>
             {
                 lock (mHost.Server.Players.SyncRoot)
                 {
-                    return mine.Reports == mHost.Server.Received.FindAll(r => r.FuncId == GetOtherPlayerData).Count;
+                    reports = mHost.Server.Received.FindAll(r => r.FuncId == GetOtherPlayerData).Count;
+                    raceTime = rivalSeat.RaceTime;
+                    return mine.Reports == reports;
                 }
             }, 30));
-            Assert.True(mine.Reports >= 1);
+            Assert.True(reports >= 4);
+            Assert.Equal((reports - 1) * RequestHandlers.PvpReportSeconds, (int)raceTime);
+            RunOutAndFall();
 
-            // The end screen asks until the stored rival is out too (he lasts his health's seconds),
-            // then shows the race over with the player's place.
-            Assert.True(mHost.FramesUntil(() => rivalSeat.Finished && EndScreenResult() == "End", 1500));
+            // The rival ran out of health (he lasted its seconds); the player lasted longest (his
+            // title's health): first of the four, and the end screen shows the race over.
+            ReceivedRequest finish = mHost.Server.WaitForRequest(FinishGame5, 0);
+            Assert.True(rivalSeat.Finished);
             Assert.Equal((int)rivalSeat.MaxHp, rivalSeat.Time);
+            Assert.Equal(finish.Records[0][112], mine.Time.ToString());
+            Assert.True(mine.Time > rivalSeat.Time);
+            Assert.Equal(1, mine.Rank);
+            Assert.Equal("End", EndScreenResult());
             NinjaPvpEnd end = UnityEngine.Object.FindObjectOfType<NinjaPvpEnd>();
             Assert.NotNull(Array.Find(end.GetComponentsInChildren<RealPvpRoleInfo>(true), r => r.PlayerId == mPlayer.Id));
 
-            // Leaving the end screen opens the result, which collects the cups and fish of the
-            // player's place (and the winner's hammer).
+            // Leaving the end screen opens the result, which collects the winner's cups, fish and hammer.
             Press(end.transform.Find("ExitBtn"));
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(GetRealPvpResult, 0) != null, 300));
             mHost.Frames(30);
             Assert.NotNull(UnityEngine.Object.FindObjectOfType<NinjaPVPResult>());
-            Assert.Equal((ulong)RequestHandlers.PvpRankCups[mine.Rank - 1], mPlayer.Cups);
-            Assert.Equal((ulong)RequestHandlers.PvpRankFish[mine.Rank - 1], mPlayer.Fish);
-            Assert.Equal(mine.Rank == 1 ? 1 : 0, mPlayer.ItemAmount((int)TreasureName.Hammer_Iron));
+            Assert.Equal((ulong)RequestHandlers.PvpRankCups[0], mPlayer.Cups);
+            Assert.Equal((ulong)RequestHandlers.PvpRankFish[0], mPlayer.Fish);
+            Assert.Equal(1, mPlayer.ItemAmount((int)TreasureName.Hammer_Iron));
             Assert.Equal(mPlayer.Cups, Global.Bank.Cups);
         }
 
@@ -448,12 +455,12 @@ namespace MobileClient.Tests
             PvpSeat mine = room.Seats.Find(s => s.Id == mPlayer.Id);
             Assert.False(rivalSeat.Finished);
             Assert.Equal("NoEnd", EndScreenResult());
-            Assert.True(mHost.FramesUntil(() => rivalSeat.Finished, 1500));
+            Assert.True(mHost.FramesUntil(() => rivalSeat.Finished, 400));
             mHost.Frames(30);
 
             Assert.True(rivalSeat.Time > mine.Time);
             Assert.Equal(1, rivalSeat.Rank);
-            Assert.True(mine.Rank > rivalSeat.Rank);
+            Assert.Equal(2, mine.Rank);
             Assert.Equal("End", EndScreenResult());
         }
     }
