@@ -424,6 +424,53 @@ namespace MobileClient.Tests
             Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfCountryRank[0].ID);
         }
 
+        /// <summary>
+        /// A coin match against the other stored player, played to its end: the entry paid, the
+        /// match screen shows him, the run (the ninja does not dodge: hit, the continue skipped)
+        /// books its end with the match's id (FinishGame4), which ends the match against his
+        /// recorded run; back at the battle screen the history bills the win (MakeBillOfPvp) and
+        /// the war result shows it.
+        /// </summary>
+        [Fact]
+        public void ACoinMatchIsPlayedToItsEndAndTheWinIsPaid()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            AddRival(0);
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickCoinEntry");
+            mHost.Frames(20);
+            Tap("CSNinjaWarsChoose.ClickClassicMode");
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPlayBtnEntry");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWars>() != null && UnityEngine.Object.FindObjectOfType<CSNinjaWars>().CoNickName.Text == "Kage", 300));
+            RequestHandlers.NinjaWarMatch match = mHost.Server.Handlers.NinjaWarMatches[0];
+            Assert.Equal(0UL, mPlayer.Coins);
+            Tap("CSNinjaWars.ClickAcceptBtn");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>() != null, 1800));
+            Tap("CSContinueNinjaLogic.ClickSkipBtn");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 300));
+            ReceivedRequest finish = mHost.Server.WaitForRequest(90, 0);
+            Assert.Equal(match.Id.ToString(), finish.Cells[93]);
+            Assert.Equal(finish.Cells[4], match.PlayerScore.ToString());
+            Assert.NotEqual(DateTime.MinValue, match.OpponentEnd);
+            ulong coins = mPlayer.Coins;
+
+            mHost.Frames(60);
+            Tap("CSBtnManager.ClickEndSceneToMenu");
+            mHost.Frames(60);
+            Tap("CSBtnManager.ClickNinjaWars");
+            mHost.Frames(30);
+            Tap("CSNinjaWarsInterface.ClickNinjaWarHistoryBtn");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinjaWarResult>() != null, 300));
+            Assert.Equal(match.Id.ToString(), mHost.Server.WaitForRequest(101, 0).Cells[1]);
+            Assert.Equal(coins + 2000, mPlayer.Coins);
+            Assert.Equal((ulong)RequestHandlers.WinCups, mPlayer.Cups);
+            mHost.Frames(2);
+            Assert.True(UnityEngine.Object.FindObjectOfType<NinjaWarResult>().WinLight.gameObject.activeSelf);
+        }
+
         /// <summary>Short of the entry's jade, the jade entry offers jade to buy and starts nothing.</summary>
         [Fact]
         public void WithoutTheJadeTheJadeEntryOffersThePurchase()
