@@ -115,7 +115,8 @@ namespace Launcher
             { "CSNinja.ObjCloud", new[] { typeof(CSCloudControl), typeof(CSOnEnable) } },
             { "CSCloudControl.ObjCloud", new[] { typeof(CSCloudMove) } },
             // The ninja's guards: the blade ring after a continue and the shields.
-            { "CSNinja.ZhenYuan", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao) } },
+            { "CSNinja.ZhenYuan", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao), typeof(ParticleEmitter) } },
+            { "CSNinja.protectExp", new[] { typeof(CSClearScreen) } },
             { "CSNinja.protectShield", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
             { "CSNinja.protectShield_gold", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
             { "CSNinja.ObjHornCD", new[] { typeof(CSChangeBGCD) } },
@@ -253,7 +254,7 @@ namespace Launcher
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
             "CSEnemyInit.ObjGroundBamboo", "CSNinja.EnemyToScore", "CSNinja.p_coinTrail",
             "CSBtnManager.ObjUnlockSpeedMode", "CSBtnManager.ObjOpenSpeedMode", "CSBtnManager.ObjPurgatoryModeEntrance",
-            "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
+            "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.protectExp", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
 
         /// <summary>
