@@ -98,6 +98,7 @@ namespace Launcher
             { "CSNinja.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
             { "CSNinja.TrFinalBoard", new[] { typeof(CSOnEnable) } },
             { "CSNinja.ObjGameCharacter", new[] { typeof(CSReuseablePicture) } },
+            { "CSCallBackEvent.TrNetConnectedBoard", new[] { typeof(CSOnEnable) } },
             // The speed mode's unlock and opening screens and the purgatory entrance: prefabs the menu copies.
             { "CSBtnManager.ObjUnlockSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
             { "CSBtnManager.ObjOpenSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
@@ -351,6 +352,8 @@ namespace Launcher
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
+            // The lost-connection notice is hidden until the connection drops (the continue's countdown waits while it shows).
+            { typeof(CSCallBackEvent), c => ((CSCallBackEvent)c).TrNetConnectedBoard.gameObject.SetActive(false) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },

@@ -217,6 +217,22 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void AContinueBoardLeftAloneCountsDownAndTheResultsAreBooked()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mHost.Server.Players.Create(0, "stranger", "stranger");
+            }
+            PlayingTheGroup(GroundBlade);
+            PlayFromMenu();
+
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.theContinueBoard != null, 420));
+            // Ten seconds on the board, then the run ends.
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame4, 0) != null, 420));
+            Assert.Equal(0, CSNinja.singleNinja.iContinueNum);
+        }
+
+        [Fact]
         public void TheCoinsOnTheNinjasWayAreCollectedWhileTheRunGainsDistanceAndScore()
         {
             PlayingTheGroup(GroundCoins);
