@@ -40,6 +40,11 @@ namespace Launcher
             { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
             { "CSBtnManager.ObjSetting", new[] { typeof(CSSetting) } },
             { "CSSetting.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The first login's nickname dialog: the same prefab, copied by the login pop-ups.
+            { "CSNinja.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The SDK sign-in's dialogs: the signed-in account plays here already / takes the guest's data.
+            { "CSNinja.ObjChangeToYixin", new[] { typeof(CSChangeToYixinDialog) } },
+            { "CSNinja.ObjTransferGuestToYixin", new[] { typeof(CSTransferGuestToYixin) } },
             { "CSNinja.ObjShareForFriend", new[] { typeof(CSShareLogic) } },
             // The gear menus: the character, dragon and weapon panels are prefabs the code copies and asks for their screen.
             { "CSBtnManager.ObjCharacter", new[] { typeof(CSCharacterControl) } },
@@ -47,6 +52,13 @@ namespace Launcher
             { "CSCharacterControl.ObjCharacterWeapon", new[] { typeof(CSCharacterWeapon) } },
             { "CSCharacterControl.ObjCharacterDetail", new[] { typeof(CSCharacterDetail) } },
             { "CSCharacterControl.TrSkillProgress", new[] { typeof(CSSkillProgress) } },
+            // What a panel copies to say what is lacking or refused: a skin's missing items, the "not enough" dialog,
+            // a dragon's missing food or evolve material, its level too low; and the messaging service's sign-in page.
+            { "CSCharacterControl.ObjLackMaterial", new[] { typeof(CSCharacterLackMaterial) } },
+            { "CSCharacterControl.ObjQuickLooking", new[] { typeof(CSUnlockArchimedes) } },
+            { "CSBtnManager.ObjDialog", new[] { typeof(CSDialog) } },
+            { "CSDragonControl.TipDlg", new[] { typeof(BeastLackMaterialProcess) } },
+            { "CSDragonControl.ObjLackMaterial", new[] { typeof(DragonEvolveHint) } },
             { "CSBtnManager.ObjPurchasedHint", new[] { typeof(CSPurchasedHint) } },
             // The weapon panels' scroll lists: each shows through a UI camera of its own and copies an icon per weapon.
             { "ScrollList.uiCamera", new[] { typeof(RedUICamera) } },
@@ -71,6 +83,8 @@ namespace Launcher
             { "BanUIController.prefab_EvoluteFXView", new[] { typeof(BanEvoluteFXView) } },
             { "CSLineMove.parBG0", new[] { typeof(CSParBG0) } },
             { "CSEnemyInit.ObjEndObject", new[] { typeof(CSEndObject) } },
+            // A tutorial level's hint mark: the box the running ninja meets carries the hint it reads.
+            { "CSEnemyInit.ObjTutorialHint", new[] { typeof(CSEndObject), typeof(BoxCollider) } },
             // The run's things: each prefab CSEnemyInit copies carries its script (and the box that meets the ninja).
             { "CSEnemyInit.ObjCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjBigCoin", new[] { typeof(CSCoin), typeof(BoxCollider) } },
@@ -132,7 +146,9 @@ namespace Launcher
             { "CSMsgControl.SLMsg", new[] { typeof(BoxCollider) } },
             { "CSMsgControl.ObjReward", new[] { typeof(CSRewardDialog) } },
             { "CCScrollList.ItemPrefab", new[] { typeof(CCListItem) } },
+            { "SLMsg/ItemPrefab", new[] { typeof(CSMsgUnit) } },
             { "CSNinja.SLFriendsList", new[] { typeof(BoxCollider) } },
+            { "CSNinja.ObjAcceptEnergy", new[] { typeof(CSAcceptEnergy) } },
             { "SLFriendsList/ItemPrefab", new[] { typeof(CSFriend) } },
             { "CSFriend.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.SLRankList", new[] { typeof(BoxCollider) } },
@@ -166,6 +182,8 @@ namespace Launcher
             { "CSBtnManager.ObjLotteryInterface", new[] { typeof(CSLottery) } },
             { "CSLottery.ObjLotteryResult", new[] { typeof(CSLotteryResult) } },
             { "CSLottery.ObjExchangeResult", new[] { typeof(CSLotteryResult) } },
+            { "CSLotteryResult.Obj10LotterReward", new[] { typeof(CS10LotterRewardItem) } },
+            { "CSBtnManager.ObjBuyFishDialog", new[] { typeof(CSBuyCoin) } },
             { "CSLottery.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
             { "CSLottery.ObjExchangeFishByMaterial", new[] { typeof(ExchangeFishByMaterial) } },
             { "CSLottery.ExchangeRewardList", new[] { typeof(CSExchangeItemList) } },
@@ -182,10 +200,20 @@ namespace Launcher
             { "CSBtnManager.p_DailyMission", new[] { typeof(CSDailyMission) } },
             { "CSBtnManager.p_buyEnergy", new[] { typeof(CSEnergyControl) } },
             { "CSBtnManager.ObjBuyCoin", new[] { typeof(CSBuyCoin) } },
+            // The daily missions' progress bar, reward icon and activity list; the shop's first-exchange badge and purchase rewards; the limit gift's button and screen.
+            { "CSDailyMission.TrMissionProgress", new[] { typeof(CSProgress) } },
+            { "CSDailyMission.ObjReward", new[] { typeof(CSReuseablePicture) } },
+            { "CSDailyMission.SLActivityList", new[] { typeof(BoxCollider) } },
+            { "CSBuyDialog.ObjFirstChangeCoin", new[] { typeof(CSFirstChangeCoin) } },
+            { "CSBuyDialog.ObjPurchasedJadeReward", new[] { typeof(CSPurchasedJadeReward) } },
+            { "CSNinja.ObjLimitBtn", new[] { typeof(CSTimeLimitGift) } },
+            { "CSTimeLimitGift.ObjLimitGiftInterface", new[] { typeof(CSLimitGift) } },
+            { "CSLimitGift.ObjReward", new[] { typeof(CSRewardDialog) } },
             // The tutorial: its hint screen (copied for each tutorial run) with the first-pass and exam result panels, and the school with its two lists.
             { "CSNinja.ObjTutorial", new[] { typeof(CSTutorialHint), typeof(CSOnEnable) } },
             { "CSNinja.theShadow", new[] { typeof(CSNinjaShadowBehaviour) } },
             { "CSBtnManager.TrMenu", new[] { typeof(CSOnEnable) } },
+            { "CSNinja.TrMenuTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             // The real-time match: the lobby's controller, its match panel, the rivals' trails.
             { "CSBtnManager.ObjRealTimePVPController", new[] { typeof(RealTimePVPController) } },
             { "RealTimePVPController.ObjMatchUI", new[] { typeof(MatchUI) } },
@@ -219,6 +247,7 @@ namespace Launcher
             "CSNinja.csTutorialHint",
             "CSBtnManager.theSchool",
             "CSBtnManager.realTimePVPController",
+            "RealTimePVPController.matchUIControl",
             // The run's copies: the shield, the water blade, the horn countdown, the continue board, the guides.
             "CSNinja.theProShield", "CSNinja.TheWaterBlade", "CSNinja.theHornCD", "CSNinja.theContinueBoard",
             "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn", "CSNinja.FireBuff",
@@ -235,20 +264,29 @@ namespace Launcher
         {
             "CSBtnManager.ObjMessage",
             "CSMsgControl.ObjReward", "CSDragonControl.ObjReward", "CSRewardDialog.ObjRewardTreasure", "CSRewardDialog.ObjRewardWeapon",
-            "CCScrollList.ItemPrefab",
+            "CCScrollList.ItemPrefab", "SLMsg/ItemPrefab",
+            "CSCharacterControl.ObjLackMaterial", "CSCharacterControl.ObjQuickLooking", "CSBtnManager.ObjDialog",
+            "CSDragonControl.TipDlg", "CSDragonControl.ObjLackMaterial", "CSDragonControl.ObjLowLevel",
+            "BanWeaponSystemScroll.prefab_Cube", "BanWeaponUpgradeScroll.prefab_Cube", "BanWeaponEvoluteScroll.prefab_Cube",
             "CSCharacterControl.ObjCharacterWeapon", "SLFriendsList/ItemPrefab", "SLWeaponList/ItemPrefab", "CSNinja.ObjNewFriendWindow", "FriendCharList/ItemPrefab", "SLRankList/ItemPrefab",
-            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab",
+            "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab", "CSNinja.ObjAcceptEnergy",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
             "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
+            "CSLotteryResult.Obj10LotterReward", "CSBtnManager.ObjBuyFishDialog",
+            "CSDailyMission.ObjReward", "CSBuyDialog.ObjFirstChangeCoin", "CSBuyDialog.ObjPurchasedJadeReward",
+            "CSNinja.ObjLimitBtn", "CSTimeLimitGift.ObjLimitGiftInterface", "CSLimitGift.ObjReward",
             "ExchangeFishByMaterial.childItem", "ExchangeFishByMaterial.ObjExchangeResult",
             "CSBtnManager.ObjBuyDialog", "CSBtnManager.p_DailyMission", "CSBtnManager.p_buyEnergy", "CSBtnManager.ObjBuyCoin",
             "CSBtnManager.ObjSetting", "CSSetting.ObjNameNinja", "CSNinja.ObjShareForFriend",
+            "CSNinja.ObjNameNinja", "CSNinja.Obj7DaysReward", "CSNinja.ObjChangeToYixin", "CSNinja.ObjTransferGuestToYixin", "CSNinja.ObjWaitChange",
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
+            "CSEnemyInit.ObjBoomerang",
+            "CSEnemyInit.ObjTutorialHint",
             "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult", "CSTutorialHint.ObjRunningProgress",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
@@ -274,6 +312,8 @@ namespace Launcher
             { "CSEnemyInit.ObjHammer", new KeyValuePair<string, Vector3>("enemy_hammer", new Vector3(30f, 30f, 10f)) },
             { "CSEnemyInit.ObjToiletPaper", new KeyValuePair<string, Vector3>("item_roll", new Vector3(30f, 30f, 10f)) },
             { "CSEnemyInit.ObjUpgradeTool", new KeyValuePair<string, Vector3>("item_upgradeTool", new Vector3(30f, 30f, 10f)) },
+            // A tutorial hint mark spans both tracks (it is met up or down).
+            { "CSEnemyInit.ObjTutorialHint", new KeyValuePair<string, Vector3>("tutorialHint", new Vector3(20f, 400f, 10f)) },
         };
 
         /// <summary>
@@ -320,6 +360,11 @@ namespace Launcher
             { "CSCharacterControl.ObjItems", 9 },
             // One per dragon.
             { "CSDragonControl.ObjItems", 5 },
+            // One per item a skin takes (two at most), and the amounts held and needed of each.
+            { "CSCharacterLackMaterial.PSTreasures", 2 },
+            { "CSCharacterLackMaterial.PSTreasureName", 2 },
+            { "CSCharacterLackMaterial.PSLackHint", 2 },
+            { "CSCharacterLackMaterial.STTreasureNum", 4 },
             // One per pre-run item (CSNinja's ListTreasureName).
             { "CSNinja.TrOpenState", 7 },
             // One per rival in a real-time room (RealTimePVPController.ninjaNumber - 1).
@@ -327,8 +372,15 @@ namespace Launcher
             // One per seat of the room.
             { "PvPUIController.playerInfo", 4 },
             { "CSNinja.CCOpenItems", 7 },
+            // One per tier of the shop's pages (CSGlobalData's exchanges count six).
+            { "CSBuyDialog.PSBuyOutLook", 6 },
+            { "CSBuyDialog.STBuyNum", 6 },
+            { "CSBuyDialog.STBuyCost", 6 },
             // The group editor's placed elements: none until the user places some.
             { "GroupEditor.allItems", 0 },
+            // The element settings panel's fields: as many as the element with the most settings has (CSElementPar.Init).
+            { "CSElementPar.dess", 8 },
+            { "CSElementPar.values", 8 },
         };
 
         /// <summary>
@@ -340,10 +392,10 @@ namespace Launcher
         {
             { typeof(CSCharacterControl), c => ArrangeList(((CSCharacterControl)c).ObjItems, ((CSCharacterControl)c).TrItemsContainer, (CSCharacterControl)c) },
             { typeof(CSDragonControl), c => ArrangeDragons((CSDragonControl)c) },
-            // A weapon panel's scroll list is shown with it (not a screen waiting to open).
-            { typeof(BanWeaponSystemScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
-            { typeof(BanWeaponUpgradeScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
-            { typeof(BanWeaponEvoluteScroll), c => ((ScrollSystem)c).scrollList.gameObject.SetActive(true) },
+            // A weapon panel's scroll list is shown with it (not a screen waiting to open), through its UI camera.
+            { typeof(BanWeaponSystemScroll), c => ArrangeScroll((ScrollSystem)c) },
+            { typeof(BanWeaponUpgradeScroll), c => ArrangeScroll((ScrollSystem)c) },
+            { typeof(BanWeaponEvoluteScroll), c => ArrangeScroll((ScrollSystem)c) },
             // The weapon list inside the character panel's weapon screen is wired from the list down (its rows are a prefab).
             { typeof(CSCharacterWeapon), c => ShownList(((CSCharacterWeapon)c).SLWeaponList) },
             // The material screen's row and result panel are prefabs saved with their own labels, images and buttons, wired in full.
@@ -351,10 +403,25 @@ namespace Launcher
             // The school's rows (title exams, tutorials) are prefabs saved with their own labels and buttons, wired in full.
             { typeof(CSNinjaSchool), c => FillPlaceholders(((CSNinjaSchool)c).SLTitleMission.ItemPrefab, ((CSNinjaSchool)c).SLTutorial.ItemPrefab) },
             { typeof(CSBtnManager), c => ArrangeMenu((CSBtnManager)c) },
+            { typeof(CSLottery), c => ArrangeLottery((CSLottery)c) },
+            // The daily missions' activity list is shown with the screen; its two mission states and the limit gift's six notices are inspector words (not in this source: blank).
+            { typeof(CSDailyMission), c => { ShownList(((CSDailyMission)c).SLActivityList); ((CSDailyMission)c).StrMission = new[] { "", "" }; } },
+            { typeof(CSLimitGift), c => ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" } },
+            // The purchase rewards' progress bar is saved with its bar.
+            { typeof(CSPurchasedJadeReward), c => FillPlaceholders(((CSPurchasedJadeReward)c).purchaseProgress.gameObject) },
+            // The inbox's list and the add-friend panel's invite list are shown with their screens (each list makes its mover child when it wakes).
+            { typeof(CSMsgControl), c => ((CSMsgControl)c).SLMsg.gameObject.SetActive(true) },
+            { typeof(CSAddFriend), c => ((CSAddFriend)c).SLYixinInvite.gameObject.SetActive(true) },
+            // The inbox's row is a button that calls its own OnClicked when tapped.
+            { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             // The lost-connection notice is hidden until the connection drops (the continue's countdown waits while it shows).
             { typeof(CSCallBackEvent), c => ((CSCallBackEvent)c).TrNetConnectedBoard.gameObject.SetActive(false) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
+            // The ninja wars' best-country list is part of its panel, shown with it.
+            { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
+            // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor).
+            { typeof(CSShareLogic), c => Part(c.gameObject, "p_black(Clone)") },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
@@ -376,6 +443,13 @@ namespace Launcher
             ninja.STScore.gameObject.SetActive(true);
         }
 
+        // The five-draw button is a shown Unity UI button on the lottery's canvas (where the code looks for it).
+        static void ArrangeLottery(CSLottery lottery)
+        {
+            lottery.BtnLottery5.transform.parent = Part(lottery.gameObject, "Canvas").transform;
+            lottery.BtnLottery5.SetActive(true);
+        }
+
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
         static void ArrangeMenu(CSBtnManager menu)
         {
@@ -383,6 +457,12 @@ namespace Launcher
             menu.TrMenu_1D.parent = menu.TrMenu;
             // The real-time lobby's controller is a live object of the scene.
             menu.ObjRealTimePVPController.SetActive(true);
+        }
+
+        static void InPanel(Component list, Transform panel)
+        {
+            list.transform.parent = panel;
+            list.gameObject.SetActive(true);
         }
 
         // The real-time lobby's four places: each ninja drops from above to its stand in 10 frames,
@@ -413,9 +493,35 @@ namespace Launcher
             lobby.jumpDownOriginPoint = new Vector3(0f, 300f, 0f);
         }
 
+        // The one camera the editor wires into both the panel's scroll system and its list (the list hits
+        // its icons through it), at the standard size, its borders framing the list's five columns.
+        static void ArrangeScroll(ScrollSystem scroll)
+        {
+            scroll.scrollList.gameObject.SetActive(true);
+            scroll.uiCamera = scroll.scrollList.uiCamera;
+            scroll.uiCamera.transform.parent = scroll.transform;
+            scroll.uiCamera.orthographicSize = ScrollSystem.F_StardardCameraSize;
+            float toScene = ScrollSystem.F_StardardCameraSize * 2f / scroll.scrollList.f_HeightInWorld;
+            scroll.rightBorder = scroll.scrollList.f_WidthInWorld / 2f * toScene;
+            scroll.leftBorder = -scroll.rightBorder;
+            scroll.upBorder = ScrollSystem.F_StardardCameraSize;
+            scroll.downBorder = -ScrollSystem.F_StardardCameraSize;
+        }
+
+        // The box a finger drags a panel's list on (the code looks for the "scrollArea" tag under the
+        // finger), in front of the panel.
+        static void ScrollArea(Transform panel, Vector3 size)
+        {
+            GameObject area = NewChild("ScrollArea", panel);
+            area.tag = "scrollArea";
+            area.transform.localPosition = new Vector3(0f, 0f, 10f);
+            area.AddComponent<BoxCollider>().size = size;
+        }
+
         // The ninja list: the items scroll with their container past the show point, 60 apart.
         static void ArrangeList(GameObject[] items, Transform container, CSCharacterControl list)
         {
+            ScrollArea(list.transform, new Vector3(120f, 240f, 1f));
             list.IitemSpace = 60;
             list.intShowDis = 60;
             list.flEnlargeFactor = 0.5f;
@@ -427,6 +533,7 @@ namespace Launcher
         // The dragon list: the items scroll sideways with their container past the show point, 70 apart.
         static void ArrangeDragons(CSDragonControl list)
         {
+            ScrollArea(list.transform, new Vector3(360f, 80f, 1f));
             list.IitemSpace = 70;
             list.intShowDis = 70;
             list.flEnlargeFactor = 0.5f;
@@ -456,12 +563,11 @@ namespace Launcher
             {
                 // Each weapon panel it copies is a prefab of its own, wired from the panel down.
                 BanUIController ui = root.AddComponent<BanUIController>();
-                ui.prefab_WeaponSystem = PanelPrefab(typeof(BanWeaponSystem), root);
-                ui.prefab_WeaponUpgrade = PanelPrefab(typeof(BanWeaponUpgrade), root);
-                ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), root);
+                ui.prefab_WeaponSystem = PanelPrefab(typeof(BanWeaponSystem), false);
+                ui.prefab_WeaponUpgrade = PanelPrefab(typeof(BanWeaponUpgrade), false);
+                ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), false);
                 // The dialog is saved shown: its copies show at once.
-                ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), root);
-                ui.prefab_DialogView.SetActive(true);
+                ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), true);
                 FillPlaceholders(root);
             });
             // The real-time race's end screens: prefabs the code loads by name and reads its parts of by path.
@@ -537,6 +643,10 @@ namespace Launcher
             globalData.mySpecialIp = ServerIp;
             globalData.mySpecialPort = ServerPort;
             globalData.mySpecialPayUrl = PayUrl;
+            // The limit gift and the card offers are switched on in this build.
+            globalData.isShowGiftBox = true;
+            // The limit gifts are kept in four slots, one per gift tab.
+            globalData.AllTimerGift.AllGiftData = new GiftData[(int)LIMIT_GIFT_BUTTON_TIMER.MAX];
 
             GameObject loadingObj = NewInactive("Loading", null);
             CSLoading loading = loadingObj.AddComponent<CSLoading>();
@@ -572,12 +682,23 @@ namespace Launcher
             GameObject ninjaObj = NewChild("Ninja", world.transform);
             // The ninja is a drawn, physical body.
             ninjaObj.AddComponent<MeshRenderer>();
-            ninjaObj.AddComponent<Rigidbody>();
+            // Held kinematic, without gravity, until a death lets it fall.
+            Rigidbody body = ninjaObj.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            body.useGravity = false;
             CSNinja ninja = ninjaObj.AddComponent<CSNinja>();
             ninja.csCamera = mainCamera;
             // The two tracks the ninja runs on: the ground (-32) and, flipped, its underside (-78).
             ninja.flUpYvalue = -32f;
             ninja.flDownYvalue = -78f;
+            // The ninja's after-images: two cameras that follow it and show what they see on their
+            // display quads (three photos a second apart; four fading copies of one live picture).
+            TakePhoto photo = NewChild("PhotoCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<TakePhoto>();
+            photo.TrTarget = ninjaObj.transform;
+            photo.TrShowObj = Quads("Photo", 3, world.transform);
+            CSTakePhoto afterImage = NewChild("AfterImageCamera", world.transform).AddComponent<Camera>().gameObject.AddComponent<CSTakePhoto>();
+            afterImage.TrTarget = ninjaObj.transform;
+            afterImage.TrShowObj = Quads("AfterImage", 4, world.transform);
 
             GameObject enemyObj = NewChild("EnemyInit", world.transform);
             CSEnemyInit enemyInit = enemyObj.AddComponent<CSEnemyInit>();
@@ -633,14 +754,64 @@ namespace Launcher
             NinjaEditorMain menu = canvas.AddComponent<NinjaEditorMain>();
             menu.main = NewChild("Main", canvas.transform);
             menu.grp = NewInactive("GroupEditor", canvas.transform);
-            menu.grp.AddComponent<GroupEditor>();
-            NewInactive("ElementPar", menu.grp.transform).AddComponent<CSElementPar>();
+            GroupEditor group = menu.grp.AddComponent<GroupEditor>();
+            // The element prefabs are assets the group editor copies, not scene objects.
+            foreach (FieldInfo f in typeof(GroupEditor).GetFields())
+                if (f.Name.EndsWith("_p"))
+                    f.SetValue(group, f.FieldType.IsArray ? (object)ElementPrefabs(f.Name) : ElementPrefab(f.Name));
+            // The item panel: a Unity UI button per element kind, its click wired to AddElement with the kind's number.
+            group.itemS = NewInactive("itemS", menu.grp.transform);
+            foreach (ElementS kind in Enum.GetValues(typeof(ElementS)))
+                if (kind != ElementS.Null)
+                    NewChild(kind.ToString(), group.itemS.transform).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => group.AddElement((int)kind));
+            CSElementPar par = NewInactive("ElementPar", menu.grp.transform).AddComponent<CSElementPar>();
             menu.lev = NewInactive("LevelEditor", canvas.transform);
             menu.lev.AddComponent<LevelEditor>();
             menu.gam = NewInactive("GameEditor", canvas.transform);
             menu.gam.AddComponent<NinjaGameEditor>();
             FillPlaceholders(canvas);
+            // The settings fields are saved hidden: Init shows as many as the element has.
+            foreach (UnityEngine.UI.InputField field in par.values)
+                field.gameObject.SetActive(false);
             canvas.SetActive(true);
+        }
+
+        /// <summary>
+        /// What the group editor's Create* looks up on an element prefab: the enemy's script (set
+        /// up and then switched off), or the drawn first child (a knife's sprite, a bamboo's mesh).
+        /// </summary>
+        static readonly Dictionary<string, Action<GameObject>> ElementParts = new Dictionary<string, Action<GameObject>>
+        {
+            { "knife_p", p => Part(p, "knife", typeof(PackedSprite)) },
+            { "bamboo_p", p => Part(p, "bamboo", typeof(MeshRenderer)) },
+            { "boomerang_p", p => p.AddComponent<Enemy_Boomerang>() },
+            { "gear_p", p => p.AddComponent<Enemy_Gear>() },
+            { "magma_p", p => p.AddComponent<Enemy_Magma>() },
+            { "shackle_p", p => p.AddComponent<Enemy_Shackle>() },
+            { "hammer_p", p => p.AddComponent<Enemy_Hammer>() },
+            { "dog_p", p => p.AddComponent<Enemy_Dog>() },
+        };
+
+        // An element prefab of the group editor (an asset Resources builds), with what its Create* looks up, wired.
+        static Transform ElementPrefab(string name)
+        {
+            Action<GameObject> parts;
+            ElementParts.TryGetValue(name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9'), out parts);
+            Engine.RegisterPrefab("Prefabs/GroupEditor." + name, root =>
+            {
+                if (parts != null) parts(root);
+                FillPlaceholders(root);
+            });
+            return Resources.Load<Transform>("Prefabs/GroupEditor." + name);
+        }
+
+        // One per kind the element's type number picks.
+        static Transform[] ElementPrefabs(string name)
+        {
+            Transform[] prefabs = new Transform[PlaceholderCount];
+            for (int i = 0; i < prefabs.Length; i++)
+                prefabs[i] = ElementPrefab(name + i);
+            return prefabs;
         }
 
         // ---- wiring ----
@@ -673,13 +844,28 @@ namespace Launcher
             list.gameObject.SetActive(true);
         }
 
-        // A prefab of one of the game's screens: an inactive object with the screen, its fields wired.
-        static GameObject PanelPrefab(Type screen, GameObject under)
+        // A prefab of one of the game's screens: an asset outside the scene with the screen, its fields wired.
+        static GameObject PanelPrefab(Type screen, bool shown)
         {
-            GameObject go = NewInactive(screen.Name, under.transform);
-            go.AddComponent(screen);
-            FillPlaceholders(go);
-            return go;
+            Engine.RegisterPrefab("Ban/" + screen.Name, go =>
+            {
+                go.SetActive(shown);
+                go.AddComponent(screen);
+                FillPlaceholders(go);
+            });
+            return Resources.Load<GameObject>("Ban/" + screen.Name);
+        }
+
+        // Drawn quads in the world, named name0, name1 ...
+        static Transform[] Quads(string name, int count, Transform parent)
+        {
+            Transform[] quads = new Transform[count];
+            for (int i = 0; i < count; i++)
+            {
+                quads[i] = NewChild(name + i, parent).transform;
+                quads[i].gameObject.AddComponent<MeshRenderer>();
+            }
+            return quads;
         }
 
         static GameObject NewInactive(string name, Transform parent)
@@ -765,7 +951,7 @@ namespace Launcher
                 else list = (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < count; i++)
                 {
-                    // An array of prefabs (the ground bamboos by kind) holds assets, not scene objects.
+                    // A list of prefabs (one per kind the code picks by number, the ground bamboos by kind): each entry a prefab of its own.
                     UnityEngine.Object item = element == typeof(GameObject) && Prefabs.Contains(Key(owner, f))
                         ? MakePrefab(Key(owner, f), i.ToString(), CarriedBy(owner, f), scene, gameTypes, depth)
                         : MakePlaceholder(owner.transform, f.Name + i, element, CarriedBy(owner, f), scene, gameTypes, depth);

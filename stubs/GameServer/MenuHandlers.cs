@@ -17,9 +17,16 @@ namespace GameServer
         public const int FillEnergyJade = 20;
         public const int EnergyCap = 99;
         public const int DragonFeedsPerDay = 3;
+        /// <summary>Runs drop meat and milk (InitSystem column 89) while the player holds fewer than this of both.</summary>
+        public const int MeatAndMilkForDrops = 20;
         /// <summary>The game's MsgType numbers.</summary>
         public const int EnergyMessage = 4;
+        public const int AddFriendBonusMessage = 6;
         public const int AddFriendConfirmMessage = 11;
+        public const int ContinueBonusMessage = 12;
+        /// <summary>The stand-in's coins for a friend-bonus message and for a continue-bonus message.</summary>
+        public const int FriendBonusCoins = 100;
+        public const int ContinueBonusCoins = 100;
 
         private static readonly Random sRandom = new Random();
 
@@ -31,7 +38,7 @@ namespace GameServer
             Add(15, AddCoinByJade);
             Add(62, FillEnergy4Running);
             Add(102, StartGame2);
-            Add(90, FinishGame4);
+            Add(90, FinishRun);
             Add(17, SelectNinja);
             Add(89, UnlockNinja);
             Add(19, SelectDragon);
@@ -191,7 +198,9 @@ namespace GameServer
         /// <summary>
         /// [id, udid, use energy, weapon item, bonus item, mode, purgatory] -> on success [0, run
         /// token, energy, seconds since recovery began, jade, coins, fame, title, server time, skip
-        /// (0)]; [-5, energy, seconds] when a run needs energy and none is left.
+        /// (0)]; [-5, energy, seconds] when a run needs energy and none is left; a real-time race
+        /// (mode 2, the jade entry) pays the entry's jade at the game's PvpCostTable price, [-6]
+        /// when the jade is short.
         /// </summary>
         private static Table StartGame2(RequestContext ctx)
         {
@@ -206,6 +215,11 @@ namespace GameServer
             {
                 return ctx.Ok("-7");
             }
+            ulong entry = ctx.Int(5) == 2 ? (ulong)Math.Max(0, PvpCostOf(2).con_num) : 0;
+            if (p.Jade < entry)
+            {
+                return ctx.Ok("-6");
+            }
             if (ctx.Int(2) == 1)
             {
                 if (p.Energy <= 0)
@@ -219,6 +233,7 @@ namespace GameServer
             {
                 p.PurgatoryLeft--;
             }
+            p.Jade -= entry;
             lock (sRandom)
             {
                 p.GameToken = (uint)sRandom.Next(1, int.MaxValue);
@@ -228,11 +243,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, udid, token, task amount, score, coins, distance, ...] -> [result, best score, jade,
-        /// coins, feathers, iron hammers, fame, title, the daily mission (index, missions a day,
-        /// type, current, target, status, emergency time, fame, reward type, reward, accepted),
-        /// timed gift (0)]. Result 0 books the run's coins and score; -100 when the token is not
-        /// the one StartGame2 gave out.
+        /// [id, udid, token, task amount, score, coins, distance, ..., the item picked up in the run
+        /// and its amount (cells 110, 111)] -> [result, best score, jade, coins, feathers, iron
+        /// hammers, fame, title, the daily mission (index, missions a day, type, current, target,
+        /// status, emergency time, fame, reward type, reward, accepted), a limit gift still on sale
+        /// (1) or none (0)]. Result 0 books the run's coins, score and picked item (meat, milk, a
+        /// skin item ...) (and a continue-bonus message for the player whose ninja the run continued
+        /// with); -100 when the token is not the one StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
@@ -252,10 +269,22 @@ namespace GameServer
                 uint.TryParse(ctx.Cell(5), out coins);
                 uint.TryParse(ctx.Cell(6), out distance);
                 p.Coins += coins;
+                if (ctx.Int(110) > 0 && ctx.Int(111) > 0)
+                {
+                    Give(p, ctx.Int(110), ctx.Int(111));
+                }
                 p.BestScore = Math.Max(p.BestScore, score);
                 p.TotalBestScore = Math.Max(p.TotalBestScore, score);
                 NewDailyDay(p, ctx.Now);
                 p.DailyDistance += distance;
+                // A run continued with another player's ninja (continue type, that player's id)
+                // leaves them a continue-bonus message.
+                uint helperId;
+                PlayerRecord helper = ctx.Int(62) > 0 && uint.TryParse(ctx.Cell(63), out helperId) ? ctx.Players.Get(helperId) : null;
+                if (helper != null && helper != p)
+                {
+                    AddMessage(helper, ContinueBonusMessage, p.Id, p.NickName, ctx.Now);
+                }
                 result = "0";
             }
             List<string> c = new List<string>
@@ -264,11 +293,13 @@ namespace GameServer
                 p.ItemAmount(201).ToString(), p.Fame.ToString(), p.Title.ToString()
             };
             c.AddRange(DailyMission(p, ctx.Now));
-            c.Add("0");
+            // A limit gift still on sale for the player is shown after the run.
+            c.Add(Reply.Flag(ctx.Server.ShopPackages.Exists(g => PackageOnSale(ctx, p, g.Slot) == g)));
             return ctx.Ok(c.ToArray());
         }
 
         public const int DailyRewardCoins = 500;
+        public const int DailyRewardFame = 10;
 
         private static void NewDailyDay(PlayerRecord p, DateTime now)
         {
@@ -291,7 +322,7 @@ namespace GameServer
             return new[]
             {
                 p.DailyMissionIndex.ToString(), "5", "0", p.DailyDistance.ToString(), p.DailyTarget.ToString(),
-                Reply.Flag(p.DailyDistance >= p.DailyTarget), "0", "0", "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
+                Reply.Flag(p.DailyDistance >= p.DailyTarget), "0", DailyRewardFame.ToString(), "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
             };
         }
 
@@ -328,6 +359,7 @@ namespace GameServer
             {
                 p.DailyRewardTaken = true;
                 p.Coins += DailyRewardCoins;
+                p.Fame += DailyRewardFame;
                 result = "0";
             }
             List<string> c = new List<string>
@@ -762,8 +794,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, sign-in type, account] -> [result]: 0 gives the second ninja (AJMD) to an account
-        /// signed in with a channel (type 1 or 2), -1 it is owned already, -2 a guest account.
+        /// [id, sign-in type, account] -> [result]: 0 gives the second ninja (AJMD), asked once the
+        /// player has signed in on the channel's page (CSUnlockArchimedes); -1 it is owned already.
         /// </summary>
         private static Table UnlockArchimedes(RequestContext ctx)
         {
@@ -771,10 +803,6 @@ namespace GameServer
             if (p == null)
             {
                 return ctx.Fail("no such player");
-            }
-            if (p.SnType != 1 && p.SnType != 2)
-            {
-                return ctx.Ok("-2");
             }
             if (p.Ninjas[1].Level > 0)
             {
@@ -875,26 +903,97 @@ namespace GameServer
             return ctx.Ok("0", p.ActivityProgress[activity].ToString());
         }
 
+        /// <summary>The limit gift of that tab the player can still buy, or null.</summary>
+        private static ShopPackageRecord PackageOnSale(RequestContext ctx, PlayerRecord p, int slot)
+        {
+            return ctx.Server.ShopPackages.Find(g => g.Slot == slot && g.EndValid > ctx.Now && !p.PackagesBought.Contains(slot));
+        }
+
         /// <summary>
-        /// [id] -> one row of 15 columns per limited-time package on sale; this stand-in puts none
-        /// on sale, so no rows.
+        /// [id] -> one row per limit gift the player can still buy: [tab, kind, seconds left, old
+        /// price, jade, cash pay type, cash, then four item and amount pairs].
         /// </summary>
         private static Table GetShopPackage(RequestContext ctx)
         {
-            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Rows(15, new string[0][]);
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            List<string[]> rows = new List<string[]>();
+            foreach (ShopPackageRecord g in ctx.Server.ShopPackages)
+            {
+                if (PackageOnSale(ctx, p, g.Slot) != g)
+                {
+                    continue;
+                }
+                List<string> c = new List<string>
+                {
+                    g.Slot.ToString(), g.Kind.ToString(), ((long)(g.EndValid - ctx.Now).TotalSeconds).ToString(), g.OldPrice.ToString(),
+                    g.Jade.ToString(), g.CashPayType.ToString(), g.Cash.ToString()
+                };
+                for (int i = 0; i < 8; i++)
+                {
+                    c.Add(i < g.Items.Length ? g.Items[i].ToString() : "0");
+                }
+                rows.Add(c.ToArray());
+            }
+            return ctx.Rows(15, rows);
         }
 
-        /// <summary>[id, package, system] -> [-1 (no such package on sale), jade, coins].</summary>
+        /// <summary>
+        /// [id, tab, system] -> [result, jade, coins, then per item: its number, the amount given,
+        /// the amount now held]: 0 sells the gift (once), -1 no such gift on sale for jade, -2 not
+        /// enough jade.
+        /// </summary>
         private static Table BuyShopPackageByJade(RequestContext ctx)
         {
             PlayerRecord p = ctx.Player;
-            return p == null ? ctx.Fail("no such player") : ctx.Ok("-1", p.Jade.ToString(), p.Coins.ToString());
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            ShopPackageRecord g = PackageOnSale(ctx, p, ctx.Int(1));
+            if (g == null || g.Jade <= 0)
+            {
+                return ctx.Ok("-1", p.Jade.ToString(), p.Coins.ToString());
+            }
+            if (p.Jade < (ulong)g.Jade)
+            {
+                return ctx.Ok("-2", p.Jade.ToString(), p.Coins.ToString());
+            }
+            p.Jade -= (ulong)g.Jade;
+            p.PackagesBought.Add(g.Slot);
+            List<string> c = new List<string> { "0", p.Jade.ToString(), p.Coins.ToString() };
+            for (int i = 0; i + 1 < g.Items.Length; i += 2)
+            {
+                p.AddItem(g.Items[i], g.Items[i + 1]);
+                c.Add(g.Items[i].ToString());
+                c.Add(g.Items[i + 1].ToString());
+                c.Add(p.ItemAmount(g.Items[i]).ToString());
+            }
+            return ctx.Ok(c.ToArray());
         }
 
-        /// <summary>[id, package, system] -> [-1 (no such package on sale), no order, no pay key].</summary>
+        private static int sNextPackageOrder = 1;
+
+        /// <summary>
+        /// [id, tab, system] -> [result, order, pay key]: 0 opens an order for the gift's goods on the
+        /// pay server (which stays unpaid), -1 no such gift on sale for money.
+        /// </summary>
         private static Table BuyShopPackageByCash(RequestContext ctx)
         {
-            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Ok("-1", "0", string.Empty);
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            ShopPackageRecord g = PackageOnSale(ctx, p, ctx.Int(1));
+            if (g == null || g.CashPayType == 0)
+            {
+                return ctx.Ok("-1", "0", string.Empty);
+            }
+            return ctx.Ok("0", (sNextPackageOrder++).ToString(), g.PayKey);
         }
 
         /// <summary>
@@ -1099,7 +1198,7 @@ namespace GameServer
 
         /// <summary>
         /// [id, dragon] -> [result, dragon, level, material, -, material held]: 0 evolves a dragon at
-        /// level 10 for its material (up1-up4), -4 the material is short, -5 evolved already, -6
+        /// level 10 for its material (up1-up4) and takes it to level 11, -4 the material is short, -5 evolved already, -6
         /// below level 10 (or not owned), -7 this dragon does not evolve.
         /// </summary>
         private static Table EvolveDragon(RequestContext ctx)
@@ -1137,7 +1236,9 @@ namespace GameServer
             else
             {
                 p.AddItem(material, -need);
+                // The client reads a level above 10 as evolved (DragonProperty.isEvolve).
                 d.Evolved = true;
+                d.Level++;
                 result = "0";
             }
             return ctx.Ok(result, dragon.ToString(), d.Level.ToString(), material.ToString(), string.Empty, p.ItemAmount(material).ToString());
@@ -1332,7 +1433,8 @@ namespace GameServer
 
         /// <summary>
         /// [id, friend id] -> [result]: 0 when that player's add-friend message was there (both
-        /// become friends), -1 when it was not.
+        /// become friends, and the one who asked gets a friend-bonus message that counts their
+        /// friends), -1 when it was not.
         /// </summary>
         private static Table ConfirmToMakeFriend(RequestContext ctx)
         {
@@ -1356,6 +1458,7 @@ namespace GameServer
             {
                 f.Friends.Add(p.Id);
             }
+            AddMessage(f, AddFriendBonusMessage, p.Id, f.Friends.Count.ToString(), ctx.Now);
             return ctx.Ok("0");
         }
 
@@ -1432,8 +1535,10 @@ namespace GameServer
         /// <summary>
         /// [id, message type, begin, end, gift code] -> takes the message with that type and
         /// validity: an energy message gives one energy, [0, 1, energy, seconds since recovery
-        /// began]; another kind is just removed, [0, 0, coins, 0]. A single column [-1] when there is
-        /// no such message, [-2] when energy is at the cap.
+        /// began]; a friend bonus (gift code: the friends it counts) gives coins, [1 (coins), coins
+        /// given, coins]; a continue bonus gives coins, [0, coins given, coins, 0]; another kind is
+        /// just removed, [0, 0, coins, 0]. A single column [-1] when there is no such message, [-2]
+        /// when energy is at the cap.
         /// </summary>
         private static Table ExecMessage(RequestContext ctx)
         {
@@ -1448,6 +1553,22 @@ namespace GameServer
             if (m == null)
             {
                 return ctx.Ok("-1");
+            }
+            if (type == AddFriendBonusMessage)
+            {
+                if (m.Content != ctx.Cell(4))
+                {
+                    return ctx.Ok("-1");
+                }
+                p.Messages.Remove(m);
+                p.Coins += FriendBonusCoins;
+                return ctx.Ok("1", FriendBonusCoins.ToString(), p.Coins.ToString());
+            }
+            if (type == ContinueBonusMessage)
+            {
+                p.Messages.Remove(m);
+                p.Coins += ContinueBonusCoins;
+                return ctx.Ok("0", ContinueBonusCoins.ToString(), p.Coins.ToString(), "0");
             }
             if (type != EnergyMessage)
             {

@@ -15,6 +15,7 @@ namespace GameServer
         private void AddStartHandlers()
         {
             Add(38, CheckAccount);
+            Add(39, SwitchAccount);
             Add(1, PlayerLogin);
             Add(2, InitSystem);
             Add(3, GetFriendInfo);
@@ -46,6 +47,25 @@ namespace GameServer
                 return ctx.Fail("bad account");
             }
             return ctx.Ok(ctx.Players.Find(snType, ctx.Cell(1)) != null ? "0" : "1");
+        }
+
+        /// <summary>
+        /// [guest device id, snType, snId] -> ["0"]: the guest account of that device becomes the
+        /// account of that sign-in (its data goes with it). Fails when the device has no guest or
+        /// the sign-in already has an account.
+        /// </summary>
+        private static Table SwitchAccount(RequestContext ctx)
+        {
+            PlayerRecord guest = ctx.Players.Find(0, ctx.Cell(0));
+            int snType = ctx.Int(1);
+            string snId = ctx.Cell(2);
+            if (guest == null || snType <= 0 || snId.Length == 0 || ctx.Players.Find(snType, snId) != null)
+            {
+                return ctx.Fail("no guest account to move");
+            }
+            guest.SnType = snType;
+            guest.SnId = snId;
+            return ctx.Ok("0");
         }
 
         /// <summary>
@@ -134,7 +154,8 @@ namespace GameServer
             c[85] = "30";
             c[87] = p.UpgradeBenefitTaken ? "0" : "1";
             c[88] = string.Empty;
-            c[89] = (p.ItemAmount(1001) + p.ItemAmount(1002)).ToString();
+            // Meat and milk a run may still drop (CSEnemyInit): while fewer than MeatAndMilkForDrops are held.
+            c[89] = Math.Max(0, RequestHandlers.MeatAndMilkForDrops - p.ItemAmount(1001) - p.ItemAmount(1002)).ToString();
             c[90] = Enumerable.Range(201, 6).Sum(h => p.ItemAmount(h)).ToString();
             // "0": that jade pack's first purchase (doubled) is still open.
             for (int i = 0; i < p.JadePackBought.Length; i++)
@@ -153,7 +174,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id] -> one row of 22 columns per friend, as CSGlobalData.OnGetFriendInfo hands them to
+        /// [id] -> one row of 22 columns for the player and each friend, as CSGlobalData.OnGetFriendInfo hands them to
         /// Friend.AddFriend: 0 id, 1 next time energy may be given (yyyyMMddHHmmss), 2 nickname,
         /// 3 fame, 4 last week's best, 5 this week's best, 6 ninja, 7 ninja level, 8 weapon id,
         /// 9 weapon level, 10 dragon (zero-based), 11 dragon level (0 = none), 12 energy
@@ -167,6 +188,8 @@ namespace GameServer
             {
                 return ctx.Fail("no such player");
             }
+            // Friends only: the client adds the player's own row itself (Friend.AddMyRecordAndRerange,
+            // which also numbers the rows; a row of its own from here would stay unnumbered, Idx -1).
             List<string[]> rows = new List<string[]>();
             foreach (uint fid in p.Friends)
             {
@@ -201,7 +224,9 @@ namespace GameServer
         /// <summary>
         /// [id, mode] -> one row of 11 columns per message still valid, as
         /// CSGlobalData.OnReadMessage reads them: type, sender, begin, end (yyyyMMddHHmmss),
-        /// content, gift id (empty = no gift), gift look, message id, 0, total, current.
+        /// content, gift id (empty = no gift), gift look, message id, 0, total, current. A full
+        /// read (mode 0) sends every message; a partial read (4), after which the client keeps
+        /// the players' messages it holds, only those not sent before.
         /// </summary>
         private static Table ReadMessage(RequestContext ctx)
         {
@@ -212,8 +237,14 @@ namespace GameServer
             }
             p.Messages.RemoveAll(m => m.EndValid < ctx.Now);
             List<string[]> rows = new List<string[]>();
+            bool partial = ctx.Int(1) != 0;
             foreach (MessageRecord m in p.Messages)
             {
+                if (partial && m.Sent)
+                {
+                    continue;
+                }
+                m.Sent = true;
                 rows.Add(new[]
                 {
                     m.Type.ToString(), m.SenderId.ToString(), Reply.Time(m.BeginValid), Reply.Time(m.EndValid), m.Content,
@@ -410,8 +441,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, tutorial] -> [result, fame, title, jade, coins]: result 0 on the first pass, 1 when
-        /// it was passed before, -1 for an index outside the six tutorials and four exams.
+        /// [id, tutorial] -> [result, fame, title, jade, coins]: result 0 on the first pass (which
+        /// books the tutorial's jade and fame from the game's level data and raises the title,
+        /// RaiseTitle), 1 when it was passed before, -1 for an index outside the six tutorials and
+        /// four exams.
         /// </summary>
         private static Table PassTutorial(RequestContext ctx)
         {
@@ -434,12 +467,75 @@ namespace GameServer
                 {
                     p.UnlockedTutorials.Add(index + 1);
                 }
+                int[] bonus = TutorialBonus(index);
+                p.Jade += (ulong)bonus[0];
+                p.Fame += (uint)bonus[1];
+                RaiseTitle(p, index);
             }
             else
             {
                 result = "1";
             }
             return ctx.Ok(result, p.Fame.ToString(), p.Title.ToString(), p.Jade.ToString(), p.Coins.ToString());
+        }
+
+        /// <summary>Fame from which a ninja student is a XiaRen (level 5 in CSGlobalData's listOfLevelWithFame).</summary>
+        public const uint XiaRenFame = 40;
+
+        /// <summary>The title each title exam (tutorials 6-9) gives: XiaRen, ZhongRen, ShangRen, KuangRen.</summary>
+        private static readonly int[] ExamTitles = { 2, 3, 5, 7 };
+
+        /// <summary>
+        /// The title a pass leaves: a passed tutorial makes a ninja student (RenSheng); a student
+        /// whose fame reaches level 5 is a XiaRen (the rule CSGlobalData's TitleSystem applies to a
+        /// title that lags its level); a passed title exam gives its title.
+        /// </summary>
+        private static void RaiseTitle(PlayerRecord p, int index)
+        {
+            if (p.Title < 1)
+            {
+                p.Title = 1;
+            }
+            if (p.Title == 1 && p.Fame >= XiaRenFame)
+            {
+                p.Title = 2;
+            }
+            if (index >= 6 && index < 10)
+            {
+                p.Title = Math.Max(p.Title, ExamTitles[index - 6]);
+            }
+        }
+
+        private static List<int[]> sTutorialBonus;
+
+        /// <summary>
+        /// [jade, fame] of a tutorial or exam: its line of the [TutorialGame] section of the game's
+        /// level data (Resources/LevelData.txt beside the assembly: name,jade,fame,...).
+        /// </summary>
+        private static int[] TutorialBonus(int index)
+        {
+            lock (typeof(RequestHandlers))
+            {
+                if (sTutorialBonus == null)
+                {
+                    sTutorialBonus = new List<int[]>();
+                    bool inSection = false;
+                    foreach (string raw in System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "LevelData.txt")))
+                    {
+                        string line = raw.Trim();
+                        if (line.StartsWith("["))
+                        {
+                            inSection = line == "[TutorialGame]";
+                        }
+                        else if (inSection && line.Length > 0 && !line.StartsWith("#"))
+                        {
+                            string[] f = line.Split('@')[0].Split(',');
+                            sTutorialBonus.Add(new[] { int.Parse(f[1], CultureInfo.InvariantCulture), int.Parse(f[2], CultureInfo.InvariantCulture) });
+                        }
+                    }
+                }
+                return index < sTutorialBonus.Count ? sTutorialBonus[index] : new[] { 0, 0 };
+            }
         }
 
         /// <summary>[id, ip, device model, ...] -> ["0"]; keeps the device model.</summary>
