@@ -438,6 +438,11 @@ namespace Launcher
             ninja.NinjaColider.height = 60f;
             // The container of the ground's things is part of the world, not of the ninja's body.
             ninja.TrLinesContainer.parent = ninja.transform.parent;
+            // The best-score mark sits on the results board in a holder of its own that the code
+            // hides (scale 0) and animates.
+            GameObject bestScore = NewChild("BestScore", ninja.TrFinalBoard);
+            bestScore.AddComponent<Animation>();
+            ninja.PSBestScore.transform.parent = bestScore.transform;
             // The score label is part of the run's UI, shown with it.
             ninja.STScore.transform.parent = ninja.TrGameUI;
             ninja.STScore.gameObject.SetActive(true);
