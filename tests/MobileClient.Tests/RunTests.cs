@@ -106,23 +106,36 @@ namespace MobileClient.Tests
             float x = ninja.transform.position.x, y = ninja.transform.position.y;
             if (y != ninja.flUpYvalue && y != ninja.flDownYvalue) return;
             bool onGround = y == ninja.flUpYvalue;
-            foreach (CSEnemy_Blade blade in UnityEngine.Object.FindObjectsOfType<CSEnemy_Blade>())
-                if (Ahead(blade.transform, x) && (blade.Direction == 1) == onGround)
-                {
-                    Touch(Screen.width * (onGround ? 0.25f : 0.75f), Screen.height * 0.5f);
-                    return;
-                }
-            foreach (CSBamboo bamboo in UnityEngine.Object.FindObjectsOfType<CSBamboo>())
-                if (Ahead(bamboo.transform, x) && (bamboo.Direction == 1) == onGround)
-                {
-                    Touch(Screen.width * (onGround ? 0.25f : 0.75f), Screen.height * 0.5f);
-                    return;
-                }
+            // The nearest one on this side is coming and the other side is clear further on.
+            float here = Nearest(x, onGround), there = Nearest(x, !onGround);
+            if (here < 150f && there > here + 60f)
+            {
+                Touch(Screen.width * (onGround ? 0.25f : 0.75f), Screen.height * 0.5f);
+            }
         }
 
-        private static bool Ahead(Transform thing, float x)
+        /// <summary>As a user plays on: dodges, and takes the continue the board offers after a hit that kills.</summary>
+        private void PlayOn()
         {
-            return thing.gameObject.activeInHierarchy && thing.position.x > x - 10f && thing.position.x < x + 150f;
+            if (CSNinja.singleNinja.theContinueBoard != null && CSNinja.singleNinja.isContinuePause)
+            {
+                Tap("CSContinueNinjaLogic.ClickCtuCharacter0");
+                return;
+            }
+            Dodge();
+        }
+
+        // How far ahead the nearest blade or bamboo on that side is (direction 1 stands on the ground).
+        private static float Nearest(float x, bool ground)
+        {
+            float nearest = float.MaxValue;
+            foreach (CSEnemy_Blade blade in UnityEngine.Object.FindObjectsOfType<CSEnemy_Blade>())
+                if ((blade.Direction == 1) == ground && blade.transform.position.x > x - 10f)
+                    nearest = Math.Min(nearest, blade.transform.position.x - x);
+            foreach (CSBamboo bamboo in UnityEngine.Object.FindObjectsOfType<CSBamboo>())
+                if ((bamboo.Direction == 1) == ground && bamboo.transform.position.x > x - 10f)
+                    nearest = Math.Min(nearest, bamboo.transform.position.x - x);
+            return nearest;
         }
 
         [Fact]
@@ -365,6 +378,11 @@ namespace MobileClient.Tests
         [Fact]
         public void TheHornsCountdownRunOutCarriesTheNinjaOnItsDragonToTheNextScene()
         {
+            // Another player of the stand-in, whose ninja the continue board offers.
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mHost.Server.Players.Create(0, "stranger", "stranger");
+            }
             PlayFromMenu();
             CSNinja ninja = CSNinja.singleNinja;
             // The level's horn (its "-2@300" segment), shortened to 5 of distance as a level may set it.
@@ -373,9 +391,9 @@ namespace MobileClient.Tests
             horn.Distance = 5;
 
             // It flies into the ninja, the dragon's countdown runs out and the dragon carries the ninja off
-            // (the blades and bamboos on the way are dodged).
-            Assert.True(mHost.FramesUntil(() => { Dodge(); return ninja.theHornCD != null; }, 300));
-            Assert.True(mHost.FramesUntil(() => { Dodge(); return CSNinja.isChangingBG; }, 300));
+            // (the blades and bamboos on the way are dodged, a hit that kills is continued).
+            Assert.True(mHost.FramesUntil(() => { PlayOn(); return ninja.theHornCD != null; }, 600));
+            Assert.True(mHost.FramesUntil(() => { PlayOn(); return CSNinja.isChangingBG; }, 600));
             Assert.True(ninja.TrDragon.gameObject.activeSelf);
             Assert.Equal(ninja.transform, ninja.TrDragon.parent);
             Assert.True(mHost.FramesUntil(() => !CSNinja.isChangingBG, 1800));
