@@ -112,6 +112,7 @@ namespace Launcher
             { "CSNinja.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
             { "CSNinja.TrFinalBoard", new[] { typeof(CSOnEnable) } },
             { "CSNinja.ObjGameCharacter", new[] { typeof(CSReuseablePicture) } },
+            { "CSCallBackEvent.TrNetConnectedBoard", new[] { typeof(CSOnEnable) } },
             // The speed mode's unlock and opening screens and the purgatory entrance: prefabs the menu copies.
             { "CSBtnManager.ObjUnlockSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
             { "CSBtnManager.ObjOpenSpeedMode", new[] { typeof(CSUnlockSpeedMode) } },
@@ -129,7 +130,8 @@ namespace Launcher
             { "CSNinja.ObjCloud", new[] { typeof(CSCloudControl), typeof(CSOnEnable) } },
             { "CSCloudControl.ObjCloud", new[] { typeof(CSCloudMove) } },
             // The ninja's guards: the blade ring after a continue and the shields.
-            { "CSNinja.ZhenYuan", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao) } },
+            { "CSNinja.ZhenYuan", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao), typeof(ParticleEmitter) } },
+            { "CSNinja.protectExp", new[] { typeof(CSClearScreen) } },
             { "CSNinja.protectShield", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
             { "CSNinja.protectShield_gold", new[] { typeof(CSFollowPos), typeof(CSProShield) } },
             { "CSNinja.ObjHornCD", new[] { typeof(CSChangeBGCD) } },
@@ -291,7 +293,7 @@ namespace Launcher
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
             "CSEnemyInit.ObjGroundBamboo", "CSNinja.EnemyToScore", "CSNinja.p_coinTrail",
             "CSBtnManager.ObjUnlockSpeedMode", "CSBtnManager.ObjOpenSpeedMode", "CSBtnManager.ObjPurgatoryModeEntrance",
-            "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
+            "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.protectExp", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
         };
 
         /// <summary>
@@ -413,6 +415,8 @@ namespace Launcher
             // The inbox's row is a button that calls its own OnClicked when tapped.
             { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
+            // The lost-connection notice is hidden until the connection drops (the continue's countdown waits while it shows).
+            { typeof(CSCallBackEvent), c => ((CSCallBackEvent)c).TrNetConnectedBoard.gameObject.SetActive(false) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             // The ninja wars' best-country list is part of its panel, shown with it.
             { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
@@ -434,6 +438,11 @@ namespace Launcher
             ninja.NinjaColider.height = 60f;
             // The container of the ground's things is part of the world, not of the ninja's body.
             ninja.TrLinesContainer.parent = ninja.transform.parent;
+            // The best-score mark sits on the results board in a holder of its own that the code
+            // hides (scale 0) and animates.
+            GameObject bestScore = NewChild("BestScore", ninja.TrFinalBoard);
+            bestScore.AddComponent<Animation>();
+            ninja.PSBestScore.transform.parent = bestScore.transform;
             // The score label is part of the run's UI, shown with it.
             ninja.STScore.transform.parent = ninja.TrGameUI;
             ninja.STScore.gameObject.SetActive(true);
