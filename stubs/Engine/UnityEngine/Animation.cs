@@ -17,6 +17,12 @@ namespace UnityEngine
             s_All.Add(this);
         }
 
+        // A new start of the player knows no animations (the prefab templates' ones go with their cache).
+        internal static void Clear()
+        {
+            s_All.Clear();
+        }
+
         internal static void StepAll(float dt)
         {
             s_All.RemoveAll(a => a.m_Destroyed);
