@@ -426,12 +426,16 @@ namespace Launcher
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
 
-        // The weapon skill's name banners hold their animated name (found by name when shown).
+        // The weapon skill's name banners hold their animated name (found by name when shown, its animation played).
         static void ArrangeNinja(CSNinja ninja)
         {
             foreach (GameObject banner in new[] { ninja.ObjSkillName, ninja.ObjSkillNameSkip })
                 if (banner != null && banner.transform.Find("SkillNameAnim") == null)
-                    FillPlaceholders(NewChild("SkillNameAnim", banner.transform).AddComponent<CSSkillNameControl>().gameObject);
+                {
+                    GameObject name = NewChild("SkillNameAnim", banner.transform);
+                    name.AddComponent<Animation>();
+                    FillPlaceholders(name.AddComponent<CSSkillNameControl>().gameObject);
+                }
             // The ninja's body is the trigger that meets the run's things (the code sizes it as it runs).
             ninja.NinjaColider.isTrigger = true;
             ninja.NinjaColider.radius = 5f;
