@@ -1,4 +1,4 @@
-// Stand-in for the channel SDK's native side on the phone (not rebuilt): its sign-in, answered as by a user who signs in, and its sign-out, reached through the Android bridge.
+// Stand-in for the channel SDK's native side on the phone (not rebuilt): its sign-in, answered as by a user who signs in, its sign-out and its payment screen (left unpaid), reached through the Android bridge.
 using UnityEngine;
 
 namespace GameServer
@@ -8,7 +8,10 @@ namespace GameServer
     /// the platform's sign-in; the user signs in to the account the phone holds (a new account of
     /// the sign-in platform when it holds none) and the plugin hands the app a one-time auth code,
     /// UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", code), which the session login
-    /// (20001) then takes for that account. "LogOut" signs the phone out. Other calls do nothing.
+    /// (20001) then takes for that account. "LogOut" signs the phone out. "StartTrading" shows the
+    /// payment screen, which no money passes through here: the user leaves it unpaid and the plugin
+    /// says so, UnitySendMessage("PublishChannelHandler", "NativePayCallBack", "1"); the game then
+    /// asks the pay server, which decides. Other calls do nothing.
     /// </summary>
     public class PhoneSdk
     {
@@ -39,6 +42,10 @@ namespace GameServer
                     Account.AuthCode = code;
                 }
                 AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", code);
+            }
+            else if (method == "StartTrading")
+            {
+                AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "NativePayCallBack", "1");
             }
             else if (method == "LogOut")
             {

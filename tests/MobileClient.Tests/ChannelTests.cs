@@ -11,9 +11,8 @@ namespace MobileClient.Tests
     /// The channel code on the sign-in and billing stand-ins (issues 10, 17; jobs 2, 3, 23 and the
     /// real-money part of 18): the Launcher's scenes, the channel the game picks on this desktop
     /// player (Yixin), the SDK logins answered by the game-server stand-in and the pay-server
-    /// stand-in. The phone's SDK sign-in is played by the stand-in (PhoneSdk) behind the Android
-    /// bridge, as in the Launcher; the native payment screen does not exist here: where it would
-    /// call back into the game (UnitySendMessage to a named object), the test delivers that message.
+    /// stand-in. The phone's SDK sign-in and payment screen are played by the stand-in (PhoneSdk)
+    /// behind the Android bridge, as in the Launcher.
     /// </summary>
     public class ChannelTests : IDisposable
     {
@@ -112,14 +111,6 @@ namespace MobileClient.Tests
         private void Tap(MonoBehaviour component, string method)
         {
             Tap(component.GetType().Name + "." + method);
-        }
-
-        /// <summary>What the phone's native side does to answer: UnitySendMessage(object, method, text).</summary>
-        private static void NativeMessage(string objectName, string method, string text)
-        {
-            GameObject target = GameObject.Find(objectName);
-            Assert.NotNull(target);
-            target.SendMessage(method, text);
         }
 
         private T Live<T>() where T : MonoBehaviour
@@ -430,8 +421,8 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
-        /// The native payment screen reports back ("0": the user went through it); the game then
-        /// asks the pay server, which has no payment for the order: PayFail, no jade. A month
+        /// The phone's payment screen closes unpaid (the stand-in's native side answers); the game
+        /// then asks the pay server, which has no payment for the order: PayFail, no jade. A month
         /// card, also bought with real money, ends the same way: no card is held.
         /// </summary>
         [Fact]
@@ -442,7 +433,6 @@ namespace MobileClient.Tests
             ulong jade = Gd.Bank.Jades;
             int bankQueries = mHost.Server.Received.FindAll(r => r.FuncId == GetBankInfo).Count;
 
-            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
             Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result");
             mHost.Frames(5);
 
@@ -460,7 +450,6 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => Channel.CurrentOrder != null && !string.IsNullOrEmpty(Channel.CurrentOrder.OrderGUID), 300),
                 "no order was made for the card");
             Assert.Equal("yue30", mHost.Pay.Orders.Find(o => o.TradeId == Channel.CurrentOrder.OrderGUID).GoodsName);
-            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
             Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result for the card");
             Assert.Equal(CCChannelPayStatus.PayStatus_PayFail, result);
             Assert.Equal(0, Gd.TheMonthlyCard.GetMonlyCardState());
@@ -508,7 +497,6 @@ namespace MobileClient.Tests
             Assert.Equal("0", Gd.FirstBuyJadeTag[0]);
             Assert.True(mHost.Pay.MarkPaid(order.TradeId));
 
-            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
             Assert.True(mHost.FramesUntil(() => result != CCChannelPayStatus.PayStatus_Unknow, 300), "no pay result");
             Assert.True(mHost.FramesUntil(() => Gd.Bank.Jades == jade + 120, 300), "jade in CSGlobalData: " + Gd.Bank.Jades);
             Assert.Equal(CCChannelPayStatus.PayStatus_PaySuccess, result);
@@ -523,7 +511,6 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => Channel.CurrentOrder != null && !string.IsNullOrEmpty(Channel.CurrentOrder.OrderGUID), 300),
                 "no second order was made");
             Assert.True(mHost.Pay.MarkPaid(Channel.CurrentOrder.OrderGUID));
-            NativeMessage("PublishChannelHandler", "NativePayCallBack", "0");
             Assert.True(mHost.FramesUntil(() => Gd.Bank.Jades == jade + 180, 300), "jade in CSGlobalData: " + Gd.Bank.Jades);
             Assert.Equal(CCChannelPayStatus.PayStatus_PaySuccess, result);
         }
