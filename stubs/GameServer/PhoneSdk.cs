@@ -8,8 +8,8 @@ namespace GameServer
     /// the platform's sign-in; the user signs in to the account the phone holds (a new account of
     /// the sign-in platform when it holds none) and the plugin hands the app a one-time auth code,
     /// UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", code), which the session login
-    /// (20001) then takes for that account. "LogOut" signs the phone out. "StartTrading" shows the
-    /// payment screen, which no money passes through here: the user leaves it unpaid and the plugin
+    /// (20001) then takes for that account. "LogOut" signs the phone out. "StartTrading" (or the other
+    /// channel's "DoCheckOrder") shows the payment screen, which no money passes through here: the user leaves it unpaid and the plugin
     /// says so, UnitySendMessage("PublishChannelHandler", "NativePayCallBack", "1"); the game then
     /// asks the pay server, which decides. Other calls do nothing.
     /// </summary>
@@ -43,7 +43,7 @@ namespace GameServer
                 }
                 AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", code);
             }
-            else if (method == "StartTrading")
+            else if (method == "StartTrading" || method == "DoCheckOrder")
             {
                 AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "NativePayCallBack", "1");
             }

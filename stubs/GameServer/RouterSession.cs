@@ -100,7 +100,19 @@ namespace GameServer
             question[0] = (byte)DataSignal.Ask;
             Send(question);
             byte[] answer = new byte[AnswerLength];
-            return ReadExactly(answer, AnswerLength) && answer[0] == (byte)DataSignal.Ans;
+            // The client's send thread does not wait for the handshake: on loopback the connection is
+            // up before that thread runs, so a request it queued can reach the wire before the answer.
+            // Such a frame (its length's high byte is never the Ans signal) is skipped: the client sends
+            // a request that waits for its reply again once connected (ClientAssistant.StartLocalWork).
+            while (ReadExactly(answer, 0, 1) && answer[0] != (byte)DataSignal.Ans)
+            {
+                int length = ReadExactly(answer, 1, 2) ? answer[0] * 65536 + answer[1] * 256 + answer[2] : 0;
+                if (length <= 0 || length > MaxPackageLength || !ReadExactly(new byte[length], 0, length))
+                {
+                    return false;
+                }
+            }
+            return answer[0] == (byte)DataSignal.Ans && ReadExactly(answer, 1, AnswerLength - 1);
         }
 
         /// <summary>
@@ -145,10 +157,15 @@ namespace GameServer
 
         private bool ReadExactly(byte[] buffer, int count)
         {
+            return ReadExactly(buffer, 0, count);
+        }
+
+        private bool ReadExactly(byte[] buffer, int offset, int count)
+        {
             int read = 0;
             while (read < count)
             {
-                int n = mSocket.Receive(buffer, read, count - read, SocketFlags.None);
+                int n = mSocket.Receive(buffer, offset + read, count - read, SocketFlags.None);
                 if (n <= 0)
                 {
                     return false;
