@@ -436,6 +436,10 @@ namespace MobileClient.Tests
         {
             mPlayer.PassedTutorials.Add(0);
             AddRival(0);
+            // The developers' build plays one group, a blade standing on the ground: the run ends
+            // on it, whatever the level's random groups would have done.
+            mHost.Scenes.EditorBuild = true;
+            PlayerPrefs.SetString("TestScriptEnemy", "blade@DC,40,1,2,1,0;?300");
             OpenNinjaWars();
             Tap("CSNinjaWarsInterface.ClickCoinEntry");
             mHost.Frames(20);
