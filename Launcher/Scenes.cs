@@ -36,6 +36,8 @@ namespace Launcher
             { "CSNinja.theSelectedTrailRender", new[] { typeof(TrailRenderer) } },
             { "CSNinja.TrLines", new[] { typeof(CSLineMove) } },
             { "CSNinja.TrGameUI", new[] { typeof(CSOnEnable) } },
+            // The run's pre-run item buttons show with their container's animation.
+            { "CSNinja.ObjOpenBtnContainer", new[] { typeof(CSOnEnable) } },
             // The shop, the settings (with the nickname dialog) and the share screen: prefabs the code copies.
             { "CSBtnManager.ObjBuyDialog", new[] { typeof(CSBuyDialog) } },
             { "CSBtnManager.ObjSetting", new[] { typeof(CSSetting) } },
