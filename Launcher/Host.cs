@@ -161,32 +161,27 @@ namespace Launcher
         public void Touch(float x, float y)
         {
             Vector2 at = new Vector2(x, y);
-            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = at, phase = TouchPhase.Began, tapCount = 1 });
-            Engine.SetMouse(at, true);
-            Frames(1);
-            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = at, phase = TouchPhase.Ended, tapCount = 1 });
-            Engine.SetMouse(at, false);
-            Frames(1);
-            Engine.SetTouches();
+            Finger(at, TouchPhase.Began);
+            Finger(at, TouchPhase.Ended);
         }
 
         /// <summary>A finger put down at one point, moved to another over DragFrames frames and lifted there.</summary>
         public void Drag(Vector2 from, Vector2 to)
         {
-            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = from, phase = TouchPhase.Began, tapCount = 1 });
-            Engine.SetMouse(from, true);
-            Frames(1);
+            Finger(from, TouchPhase.Began);
             for (int i = 1; i <= DragFrames; i++)
-            {
-                Vector2 at = Vector2.Lerp(from, to, (float)i / DragFrames);
-                Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = at, phase = TouchPhase.Moved, tapCount = 1 });
-                Engine.SetMouse(at, true);
-                Frames(1);
-            }
-            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = to, phase = TouchPhase.Ended, tapCount = 1 });
-            Engine.SetMouse(to, false);
+                Finger(Vector2.Lerp(from, to, (float)i / DragFrames), TouchPhase.Moved);
+            Finger(to, TouchPhase.Ended);
+        }
+
+        // One frame of the finger at that point, as a touch in that phase and as the mouse's button
+        // (held until the touch ends); once lifted no touch is left.
+        void Finger(Vector2 at, TouchPhase phase)
+        {
+            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = at, phase = phase, tapCount = 1 });
+            Engine.SetMouse(at, phase != TouchPhase.Ended);
             Frames(1);
-            Engine.SetTouches();
+            if (phase == TouchPhase.Ended) Engine.SetTouches();
         }
 
         /// <summary>Frames a drag takes from its first point to its last.</summary>

@@ -110,7 +110,7 @@ namespace MobileClient.Tests
             float here = Nearest(x, onGround), there = Nearest(x, !onGround);
             if (here < 150f && there > here + 60f)
             {
-                Touch(Screen.width * (onGround ? 0.25f : 0.75f), Screen.height * 0.5f);
+                mHost.Touch(Screen.width * (onGround ? 0.25f : 0.75f), Screen.height * 0.5f);
             }
         }
 
@@ -300,16 +300,6 @@ namespace MobileClient.Tests
             Assert.NotEqual(ninja.CoinTotalNum, rawCount);
         }
 
-        /// <summary>A finger put down on the screen for one frame, then lifted.</summary>
-        private void Touch(float x, float y)
-        {
-            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = new Vector2(x, y), phase = TouchPhase.Began, tapCount = 1 });
-            mHost.Frames(1);
-            Engine.SetTouches(new UnityEngine.Touch { fingerId = 0, position = new Vector2(x, y), phase = TouchPhase.Ended, tapCount = 1 });
-            mHost.Frames(1);
-            Engine.SetTouches();
-        }
-
         [Fact]
         public void ATouchOnTheRightHalfJumpsAndOnTheLeftHalfFlipsToTheOtherSide()
         {
@@ -321,12 +311,12 @@ namespace MobileClient.Tests
 
             Assert.Equal(CSNinja.singleNinja.flUpYvalue, ground);
 
-            Touch(Screen.width * 0.75f, Screen.height * 0.5f);
+            mHost.Touch(Screen.width * 0.75f, Screen.height * 0.5f);
             mHost.Frames(5);
             Assert.True(ninja.position.y > ground);
             Assert.True(mHost.FramesUntil(() => ninja.position.y == ground, 120));
 
-            Touch(Screen.width * 0.25f, Screen.height * 0.5f);
+            mHost.Touch(Screen.width * 0.25f, Screen.height * 0.5f);
             mHost.Frames(30);
             Assert.True(ninja.position.y < ground);
         }
@@ -511,14 +501,9 @@ namespace MobileClient.Tests
             mHost.Frames(60);
             Transform ninja = CSNinja.singleNinja.transform;
             float ground = ninja.position.y;
-            Vector3 at = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+            Vector2 at = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 
-            Engine.SetMouse(at, true);
-            mHost.Frames(1);
-            Engine.SetMouse(at + new Vector3(0f, 40f, 0f), true);
-            mHost.Frames(1);
-            Engine.SetMouse(at + new Vector3(0f, 40f, 0f), false);
-            mHost.Frames(5);
+            mHost.Drag(at, at + new Vector2(0f, 40f));
             Assert.True(ninja.position.y > ground);
 
             Assert.True(mHost.FramesUntil(() => ninja.position.y == ground, 120));
@@ -527,14 +512,10 @@ namespace MobileClient.Tests
                 CSNinja.singleNinja.CoinSupplySkill(1);
             }
             Assert.True(Global.isSkillReady);
-            Engine.SetMouse(at, true);
-            mHost.Frames(1);
-            Engine.SetMouse(at, false);
-            mHost.Frames(1);
+            // Two touches in a row: the second, within 0.3 s of the first, is the double tap.
+            mHost.Touch(at.x, at.y);
             Assert.True(Global.isSkillReady);
-            Engine.SetMouse(at, true);
-            mHost.Frames(1);
-            Engine.SetMouse(at, false);
+            mHost.Touch(at.x, at.y);
             Assert.False(Global.isSkillReady);
             Assert.True(CSNinja.singleNinja.inWeaponTime);
         }
