@@ -16,7 +16,7 @@ public class CSMsgUnit : CCListItem
 
 	public void UpdateView()
 	{
-		CSGlobalData.MsgUnit data = mDataHold as CSGlobalData.MsgUnit;
+		CSGlobalData.MsgUnit data = MsgUnit;
 		if (data == null)
 		{
 			return;
