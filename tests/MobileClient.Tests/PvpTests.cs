@@ -428,8 +428,8 @@ namespace MobileClient.Tests
         /// A coin match against the other stored player, played to its end: the entry paid, the
         /// match screen shows him, the run (the ninja does not dodge: hit, the continue skipped)
         /// books its end with the match's id (FinishGame4), which ends the match against his
-        /// recorded run; back at the battle screen the history bills the win (MakeBillOfPvp) and
-        /// the war result shows it.
+        /// recorded run; back at the menu the war's end screen asks for the match (GetOnePvpWaitingInfo),
+        /// bills the win (MakeBillOfPvp) and the war result shows it; its accept opens the ninja wars.
         /// </summary>
         [Fact]
         public void ACoinMatchIsPlayedToItsEndAndTheWinIsPaid()
@@ -463,16 +463,19 @@ namespace MobileClient.Tests
 
             mHost.Frames(60);
             Tap("CSBtnManager.ClickEndSceneToMenu");
-            mHost.Frames(60);
-            Tap("CSBtnManager.ClickNinjaWars");
-            mHost.Frames(30);
-            Tap("CSNinjaWarsInterface.ClickNinjaWarHistoryBtn");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWarEnd>() != null, 60));
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinjaWarResult>() != null, 300));
+            Assert.Equal(match.Id.ToString(), mHost.Server.WaitForRequest(99, 0).Cells[1]);
             Assert.Equal(match.Id.ToString(), mHost.Server.WaitForRequest(101, 0).Cells[1]);
             Assert.Equal(coins + 2000, mPlayer.Coins);
             Assert.Equal((ulong)RequestHandlers.WinCups, mPlayer.Cups);
             mHost.Frames(2);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<CSNinjaWarEnd>());
             Assert.True(UnityEngine.Object.FindObjectOfType<NinjaWarResult>().WinLight.gameObject.activeSelf);
+
+            Tap("NinjaWarResult.ClickAcceptBtn");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<NinjaWarResult>());
+            Assert.True(CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy);
         }
 
         /// <summary>Short of the entry's jade, the jade entry offers jade to buy and starts nothing.</summary>
