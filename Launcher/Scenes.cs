@@ -180,6 +180,8 @@ namespace Launcher
             { "CSNinjaWarEnd.ObjNinjaWarResult", new[] { typeof(NinjaWarResult) } },
             { "CSNinjaWarEnd.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWarEnd.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            // A jade-paid win's reward screen, copied from the war result's reward button.
+            { "NinjaWarResult.jadereward", new[] { typeof(BattleWinReward) } },
             { "CSNinjaWars.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWars.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.ObjNewFriendWindow", new[] { typeof(CSFriendWindow) } },
@@ -280,7 +282,7 @@ namespace Launcher
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
             "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
-            "CSBtnManager.ObjNinjaWarsEnd", "CSNinjaWarEnd.ObjNinjaWarResult", "CSNinjaWarEnd.VsFireEnd", "CSNinjaWarEnd.ObjOvertime",
+            "CSBtnManager.ObjNinjaWarsEnd", "CSNinjaWarEnd.ObjNinjaWarResult", "CSNinjaWarEnd.VsFireEnd", "CSNinjaWarEnd.ObjOvertime", "NinjaWarResult.jadereward",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
             "CSLotteryResult.Obj10LotterReward", "CSBtnManager.ObjBuyFishDialog",

@@ -478,6 +478,46 @@ namespace MobileClient.Tests
             Assert.True(CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy);
         }
 
+        /// <summary>
+        /// Inside the jade war's hours the coin entry is paid in jade: the war's end screen bills
+        /// the won match, the war result offers its reward screen (BattleWinReward), whose accept
+        /// closes both and opens the ninja wars.
+        /// </summary>
+        [Fact]
+        public void AJadePaidWarWinShowsItsRewardScreen()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.Jade = 30;
+            AddRival(0);
+            OpenJadeWarAllDay();
+            mHost.Scenes.EditorBuild = true;
+            PlayerPrefs.SetString("TestScriptEnemy", "blade@DC,40,1,2,1,0;?300");
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickCoinEntry");
+            mHost.Frames(20);
+            Tap("CSNinjaWarsChoose.ClickClassicMode");
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPlayBtnEntry");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>() != null, 1800));
+            Tap("CSContinueNinjaLogic.ClickSkipBtn");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 300));
+            mHost.Frames(60);
+            Tap("CSBtnManager.ClickEndSceneToMenu");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinjaWarResult>() != null, 300));
+            mHost.Frames(2);
+            NinjaWarResult result = UnityEngine.Object.FindObjectOfType<NinjaWarResult>();
+            Assert.True(result.btnGreen.activeSelf);
+            Assert.Equal(mPlayer.Jade, Global.Bank.Jades);
+
+            Tap("NinjaWarResult.ClickRewardBtn");
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<BattleWinReward>());
+            Tap("BattleWinReward.ClickAccept");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<BattleWinReward>());
+            Assert.Null(UnityEngine.Object.FindObjectOfType<NinjaWarResult>());
+            Assert.True(CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy);
+        }
+
         /// <summary>Short of the entry's jade, the jade entry offers jade to buy and starts nothing.</summary>
         [Fact]
         public void WithoutTheJadeTheJadeEntryOffersThePurchase()
