@@ -425,6 +425,7 @@ namespace Launcher
             // The inbox's row is a button that calls its own OnClicked when tapped.
             { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
+            { typeof(CSTutorialHint), c => ArrangeTutorialHint((CSTutorialHint)c) },
             // The lost-connection notice is hidden until the connection drops (the continue's countdown waits while it shows).
             { typeof(CSCallBackEvent), c => ((CSCallBackEvent)c).TrNetConnectedBoard.gameObject.SetActive(false) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
@@ -460,6 +461,17 @@ namespace Launcher
             // The score label is part of the run's UI, shown with it.
             ninja.STScore.transform.parent = ninja.TrGameUI;
             ninja.STScore.gameObject.SetActive(true);
+        }
+
+        // The tutorial's result panels (failed, passed, first pass or not, the exam's failure note) are
+        // saved hidden: the result shows its own. The passed panel holds the button that claims the bonus.
+        static void ArrangeTutorialHint(CSTutorialHint hint)
+        {
+            foreach (Component panel in new Component[] { hint.TrFail, hint.TrSuccess, hint.TrFirstPass, hint.TrNoFirstPass, hint.STExamFail })
+                panel.gameObject.SetActive(false);
+            UIButton accept = NewChild("BtnAcceptBonus", hint.TrSuccess).AddComponent<UIButton>();
+            accept.scriptWithMethodToInvoke = hint;
+            accept.methodToInvoke = "ClickAcceptBonus";
         }
 
         // The five-draw button is a shown Unity UI button on the lottery's canvas (where the code looks for it).
@@ -730,6 +742,8 @@ namespace Launcher
             // The run's taps land on a box in front of the camera that covers the screen.
             GameObject screenArea = NewChild("screenArea", cameraObj.transform);
             screenArea.tag = "screenArea";
+            // It lies on its own layer, which the run's touch ray (CSNinja.Update) leaves in its mask.
+            screenArea.layer = LayerMask.NameToLayer("screenArea");
             screenArea.transform.localPosition = new Vector3(0f, 0f, 100f);
             screenArea.AddComponent<BoxCollider>().size = new Vector3(4000f, 4000f, 1f);
 

@@ -72,6 +72,43 @@ namespace MobileClient.Tests
             mHost.Frames(1);
         }
 
+        /// <summary>
+        /// Plays the run as a user watching it until the result shows passed: once the game shows
+        /// the touch buttons, a blade or bamboo standing on the ground is jumped (a touch on the right
+        /// half) as it comes within a jump's reach.
+        /// </summary>
+        private bool PlayUntilPassed(int maxFrames)
+        {
+            CSNinja ninja = CSNinja.singleNinja;
+            return mHost.FramesUntil(() =>
+            {
+                if (ninja.ObjPressRight.activeInHierarchy && ninja.transform.position.y == ninja.flUpYvalue && GroundObstacleAhead(ninja) < 45f)
+                {
+                    mHost.Touch(Screen.width * 0.75f, Screen.height * 0.5f);
+                }
+                return ninja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy;
+            }, maxFrames);
+        }
+
+        // How far ahead of the ninja's box the nearest blade or bamboo standing on the ground (direction 1) begins.
+        private static float GroundObstacleAhead(CSNinja ninja)
+        {
+            Bounds me = ninja.GetComponentInChildren<Collider>().bounds;
+            float ahead = float.MaxValue;
+            foreach (CSEnemy_Blade blade in UnityEngine.Object.FindObjectsOfType<CSEnemy_Blade>())
+                if (blade.Direction == 1) ahead = Math.Min(ahead, Gap(me, blade.collider));
+            foreach (CSBamboo bamboo in UnityEngine.Object.FindObjectsOfType<CSBamboo>())
+                if (bamboo.Direction == 1) ahead = Math.Min(ahead, Gap(me, bamboo.collider));
+            return ahead;
+        }
+
+        private static float Gap(Bounds me, Collider it)
+        {
+            Bounds b = it.bounds;
+            float front = me.center.x + me.size.x / 2f;
+            return b.center.x + b.size.x / 2f < front ? float.MaxValue : b.center.x - b.size.x / 2f - front;
+        }
+
         /// <summary>A finger on that object's button, found by its path as the Launcher's `press` does.</summary>
         private void Press(Component button)
         {
@@ -130,8 +167,11 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 300));
             Assert.Equal(1, CSNinja.singleNinja.SelectedTP.Index);
 
-            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 1800));
-            Tap("CSTutorialHint.ClickAcceptBonus");
+            // The level's hint gives the ninja to the player (both touch buttons show); the ninja
+            // jumps the blade, meets the last hint mark and the result shows passed; the bonus is claimed.
+            Assert.False(CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy);
+            Assert.True(PlayUntilPassed(1800));
+            Press(CSNinja.singleNinja.csTutorialHint.TrSuccess.GetComponentInChildren<UIButton>());
             Assert.True(mHost.FramesUntil(() => Global.Tutorial.ListOfTutorials[1].State == TutorialState.Passed, 300));
 
             Assert.Equal("1", mHost.Server.WaitForRequest(PassTutorial, 0).Cells[1]);
@@ -203,9 +243,11 @@ namespace MobileClient.Tests
             GiveFirstTitleExam();
             CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
 
-            // The ninja runs into the level's last hint mark, which shows the result: passed; the bonus is claimed.
-            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 2400));
-            Tap("CSTutorialHint.ClickAcceptBonus");
+            // The ninja, jumping what stands on its way, runs into the level's last hint mark, which
+            // shows the result: passed; the bonus is claimed.
+            Assert.False(CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy);
+            Assert.True(PlayUntilPassed(2400));
+            Press(CSNinja.singleNinja.csTutorialHint.TrSuccess.GetComponentInChildren<UIButton>());
             Assert.True(mHost.FramesUntil(() => exam.State == TutorialState.Passed, 300));
 
             ReceivedRequest pass = mHost.Server.WaitForRequest(PassTitleMission, 0);
@@ -222,13 +264,13 @@ namespace MobileClient.Tests
         {
             GiveFirstTitleExam();
             CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
-            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy, 2400));
+            Assert.True(PlayUntilPassed(2400));
             // Meanwhile the exam was passed on another device: the server's tag is even.
             byte passed = (byte)(mPlayer.TitleMissions[0] + 1);
             mPlayer.TitleMissions[0] = passed;
             int asked = mHost.Server.Received.FindAll(r => r.FuncId == GetTitleMissionInfo).Count;
 
-            Tap("CSTutorialHint.ClickAcceptBonus");
+            Press(CSNinja.singleNinja.csTutorialHint.TrSuccess.GetComponentInChildren<UIButton>());
             Assert.True(mHost.FramesUntil(() => exam.State == TutorialState.Passed, 300));
 
             // The claim is refused (-2): the exams are read again from the server and show it passed.
