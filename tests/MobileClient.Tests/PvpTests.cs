@@ -90,23 +90,20 @@ namespace MobileClient.Tests
             }, maxFrames);
         }
 
-        // How far ahead of the ninja's box the nearest blade or bamboo standing on the ground (direction 1) begins.
+        // How far ahead of the ninja's box the nearest blade or bamboo on its track begins (those
+        // hanging under the ground stay below its feet).
         private static float GroundObstacleAhead(CSNinja ninja)
         {
             Bounds me = ninja.GetComponentInChildren<Collider>().bounds;
-            float ahead = float.MaxValue;
-            foreach (CSEnemy_Blade blade in UnityEngine.Object.FindObjectsOfType<CSEnemy_Blade>())
-                if (blade.Direction == 1) ahead = Math.Min(ahead, Gap(me, blade.collider));
-            foreach (CSBamboo bamboo in UnityEngine.Object.FindObjectsOfType<CSBamboo>())
-                if (bamboo.Direction == 1) ahead = Math.Min(ahead, Gap(me, bamboo.collider));
+            float front = me.center.x + me.size.x / 2f, feet = me.center.y - me.size.y / 2f, ahead = float.MaxValue;
+            foreach (Collider it in UnityEngine.Object.FindObjectsOfType<Collider>())
+            {
+                Bounds b = it.bounds;
+                if (it.enabled && it.gameObject.activeInHierarchy && (it.tag.Contains("blade") || it.tag.Contains("grandBam"))
+                    && b.center.y + b.size.y / 2f > feet && b.center.x + b.size.x / 2f >= front)
+                    ahead = Math.Min(ahead, b.center.x - b.size.x / 2f - front);
+            }
             return ahead;
-        }
-
-        private static float Gap(Bounds me, Collider it)
-        {
-            Bounds b = it.bounds;
-            float front = me.center.x + me.size.x / 2f;
-            return b.center.x + b.size.x / 2f < front ? float.MaxValue : b.center.x - b.size.x / 2f - front;
         }
 
         /// <summary>A finger on that object's button, found by its path as the Launcher's `press` does.</summary>
