@@ -16,7 +16,7 @@ namespace Launcher
     /// The host: points the game at the game-server stand-in (started here on free loopback ports,
     /// or one given as host:port), registers the scenes, loads "Loading" and runs frames. Input is
     /// delivered as commands: "tap Component.Method", "touch X Y", "drag X1 Y1 X2 Y2",
-    /// "press Path/To/Object", "type Path/To/Object TEXT", "frames N", "screen", "quit".
+    /// "press Path/To/Object", "type Path/To/Object TEXT", "frames N", "screen", "page TEXT", "quit".
     /// </summary>
     public class Host : IDisposable
     {
@@ -419,10 +419,33 @@ namespace Launcher
                     output.Write(Screen());
                     output.WriteLine(PlayerLine());
                     return true;
+                case "page":
+                    // The user's part on the web page the game opened (there is no browser): the page sends TEXT.
+                    string message = line.Trim().Substring(parts[0].Length).Trim();
+                    UniWebView view = OpenWebView();
+                    if (parts.Length < 2) output.WriteLine("usage: page TEXT");
+                    else if (view == null) output.WriteLine("no web page is open");
+                    else
+                    {
+                        output.WriteLine("page " + view.currentUrl + " sends " + message);
+                        Logged(() => view.ReceiveMessage(message));
+                        Frames(1);
+                    }
+                    return true;
                 default:
-                    output.WriteLine("commands: tap Component.Method | touch X Y | drag X1 Y1 X2 Y2 | press Path/To/Object | type Path/To/Object TEXT | frames N | screen | quit");
+                    output.WriteLine("commands: tap Component.Method | touch X Y | drag X1 Y1 X2 Y2 | press Path/To/Object | type Path/To/Object TEXT | frames N | screen | page TEXT | quit");
                     return true;
             }
+        }
+
+        /// <summary>The web view on an active object that has loaded a page (the one on screen), or null.</summary>
+        public static UniWebView OpenWebView()
+        {
+            foreach (GameObject root in Engine.Roots)
+                foreach (Component c in root.GetComponentsInChildren(typeof(UniWebView), true))
+                    if (c != null && c.gameObject.activeInHierarchy && !string.IsNullOrEmpty(((UniWebView)c).currentUrl))
+                        return (UniWebView)c;
+            return null;
         }
 
         public void Dispose()

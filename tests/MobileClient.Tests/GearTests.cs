@@ -401,6 +401,31 @@ namespace MobileClient.Tests
             Assert.Null(Live("CSCharacterControl.ObjQuickLooking"));
         }
 
+        [Fact]
+        public void TheChannelsPageCallingBackWithoutACodeIsRefusedAndGivesNothing()
+        {
+            StartAtMenu();
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(5);
+            CSCharacterControl panel = (CSCharacterControl)Host.FindLive("CSCharacterControl");
+            Tap("CSCharacterControl.ClickCharacter2");
+            Assert.True(FramesUntil(() => !panel.isTreasureMove));
+            Tap("CSCharacterControl.ClickChooseNinja");
+            mHost.Frames(2);
+
+            // The page sends the user back to the callback with an empty code.
+            StringWriter output = new StringWriter();
+            mHost.Command("page uniwebview://back?url=http://127.0.0.1/oauth2_callback.html?code=", output);
+            Assert.Contains(" sends ", output.ToString());
+            SpriteText word = CSReceiveRewardDialog.Instance.STWords;
+            Assert.True(word.gameObject.activeInHierarchy);
+            Assert.Equal(PublicHolder.Instance.WordsInNinja.StrWordsInCharacterControl[8], word.Text);
+            Assert.NotNull(Live("CSCharacterControl.ObjQuickLooking"));
+            Assert.Null(mHost.Server.WaitForRequest(UnlockArchimedes, 200));
+            Assert.True(Global.NinjaList[(int)NinjaName.AJMD].IsLocked);
+            Assert.Equal(0, mPlayer.Ninjas[(int)NinjaName.AJMD].Level);
+        }
+
         /// <summary>Opens the dragon panel and waits until it shows.</summary>
         private void OpenDragons()
         {
