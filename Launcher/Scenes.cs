@@ -579,6 +579,8 @@ namespace Launcher
                 ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), false);
                 // The dialog is saved shown: its copies show at once.
                 ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), true);
+                // So is the evolve's success view, which the code only copies and fills.
+                ui.prefab_EvoluteFXView = PanelPrefab(typeof(BanEvoluteFXView), true);
                 FillPlaceholders(root);
             });
             // The real-time race's end screens: prefabs the code loads by name and reads its parts of by path.

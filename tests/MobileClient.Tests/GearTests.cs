@@ -611,6 +611,12 @@ namespace MobileClient.Tests
             Assert.DoesNotContain(Global.list_BanWeaponTemp, w => w.instID == twin.InstId);
             Assert.Equal(1000UL, mPlayer.Coins);
             Assert.Equal(1000UL, Global.Bank.Coins);
+
+            // The success view shows the new weapon; its yes button closes it and the panel stays (503 evolves further).
+            Assert.True(FramesUntil(() => Host.FindLive("BanEvoluteFXView") != null && Host.FindLive("BanEvoluteFXView").gameObject.activeInHierarchy));
+            Tap("BanEvoluteFXView.BtnYes");
+            Assert.True(FramesUntil(() => Host.FindLive("BanEvoluteFXView") == null));
+            Assert.NotNull(Host.FindLive("BanWeaponEvolute"));
         }
 
         [Fact]
