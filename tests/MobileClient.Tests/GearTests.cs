@@ -214,6 +214,40 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void AStrengtheningThatReachesTheTopLevelStopsThereOnBothSides()
+        {
+            WeaponRecord held = mPlayer.Weapons[0];
+            held.WeaponId = 502;
+            held.Level = 17;
+            held.Exp = 1750;
+            // One strengthening material (201: 100 exp), more than the last 50 the top level (18) needs.
+            mPlayer.AddItem(201, 1);
+            StartAtMenu();
+
+            Tap("CSBtnManager.ClickNewWeapon");
+            Assert.True(FramesUntil(() => Host.FindLive("BanWeaponSystem") != null && ((BanWeaponSystem)Host.FindLive("BanWeaponSystem")).list_Weapon.Count > 0));
+            Tap("BanWeaponSystem.BtnUpgrade");
+            BanWeaponUpgrade upgrade = null;
+            Assert.True(FramesUntil(() => (upgrade = (BanWeaponUpgrade)Host.FindLive("BanWeaponUpgrade")) != null && upgrade.list_Weapon.Count == 1));
+            mHost.Frames(5);
+            mHost.Touch(FirstIconX, FirstIconY);
+            Tap("BanWeaponUpgrade.BtnUpgrade");
+
+            ReceivedRequest strengthen = mHost.Server.WaitForRequest(StrengthenWeapon, 2000);
+            Assert.NotNull(strengthen);
+            Assert.Equal(new[] { "2", "201" }, new[] { strengthen.Cells[2], strengthen.Cells[3] });
+            BanWeaponTemp weapon = Global.list_BanWeaponTemp.Find(w => w.instID == held.InstId);
+            // What is left over the top level is lost, on both sides, and the panel offers no more strengthening.
+            Assert.True(FramesUntil(() => weapon.curLevel == 18 && !upgrade.go_BtnUpgrade.activeSelf));
+            Assert.Equal(0, weapon.curExp);
+            Assert.True(upgrade.go_BtnAlreadyMax.activeSelf);
+            Assert.Equal(18, held.Level);
+            Assert.Equal(0, held.Exp);
+            Assert.Equal(0, mPlayer.ItemAmount(201));
+            Assert.Equal(900UL, mPlayer.Coins);
+        }
+
+        [Fact]
         public void EquippingAWeaponFromTheCharacterPanelPutsItInTheNinjasHandOnBothSides()
         {
             WeaponRecord held = mPlayer.Weapons[0];
