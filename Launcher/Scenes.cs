@@ -165,6 +165,7 @@ namespace Launcher
             { "CSNinjaWarsInterface.SLArea", new[] { typeof(BoxCollider) } },
             { "SLArea/ItemPrefab", new[] { typeof(CSFriend_Country) } },
             { "CSFriend_Country.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSFriend_CountryBest.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWarsInterface.SLCountryBest", new[] { typeof(BoxCollider) } },
             { "SLCountryBest/ItemPrefab", new[] { typeof(CSFriend_CountryBest) } },
             { "CSNinjaWarsInterface.ObjNinjaWarChoose", new[] { typeof(CSNinjaWarsChoose) } },

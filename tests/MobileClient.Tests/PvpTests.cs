@@ -413,6 +413,10 @@ namespace MobileClient.Tests
             mPlayer.PassedTutorials.Add(0);
             mPlayer.Cups = 3;
             AddRival(0).Cups = 9;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mHost.Server.Players.Create(0, "third-device", "third-device").Cups = 1;
+            }
             CSNinjaWarsInterface wars = OpenNinjaWars();
             Tap("CSNinjaWarsInterface.ClickGetLastNinjaKing");
             Assert.True(mHost.FramesUntil(() => wars.TrCountryBest.gameObject.activeInHierarchy && wars.SLCountryBest.GetComponentsInChildren<CSFriend_CountryBest>().Length > 0, 120));
@@ -420,8 +424,10 @@ namespace MobileClient.Tests
             // The first (the rival, most cups) is the banner's ninja king; the list holds the rest.
             Assert.NotNull(mHost.Server.WaitForRequest(86, 0));
             Assert.Equal(9u, Global.DoSystem.No1Player.Cup);
-            Assert.Single(Global.DoSystem.ListOfCountryRank);
+            Assert.Equal(2, Global.DoSystem.ListOfCountryRank.Count);
             Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfCountryRank[0].ID);
+            // Another player's row shows his title and cups.
+            Assert.Contains(wars.SLCountryBest.GetComponentsInChildren<CSFriend_CountryBest>(), r => r.STCup.Text == "1");
         }
 
         /// <summary>
