@@ -444,6 +444,13 @@ namespace Launcher
             ninja.NinjaColider.height = 60f;
             // The container of the ground's things is part of the world, not of the ninja's body.
             ninja.TrLinesContainer.parent = ninja.transform.parent;
+            // The dragons wait in the world, hidden below it, where the code puts them back after each ride.
+            foreach (Transform dragon in ninja.Transporter)
+            {
+                dragon.parent = ninja.transform.parent;
+                dragon.localPosition = new Vector3(0f, -300f, 0f);
+                dragon.gameObject.SetActive(false);
+            }
             // The best-score mark sits on the results board in a holder of its own that the code
             // hides (scale 0) and animates.
             GameObject bestScore = NewChild("BestScore", ninja.TrFinalBoard);

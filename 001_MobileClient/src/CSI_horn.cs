@@ -46,7 +46,9 @@ public class CSI_horn : MonoBehaviour {
 			
 			//飞去击中暗石人
 			if(isToNinja){
-				if((TrHorn.position-TrNinja.position).magnitude>=20){
+				// A ninja riding the dragon (the rush) is reached only once the dragon has left
+				// it: the horn calls that same dragon, which the rush's end would send away.
+				if((TrHorn.position-TrNinja.position).magnitude>=20 || TrNinja.GetComponent<CSNinja>().isOnDragon()){
 					TrHorn.position+=(TrNinja.position-TrHorn.position).normalized*CSNinja.adjustDeltaTime*500;
 					// The horn's x is locked to the ninja's, so only height and depth close in, at
 					// up to 500 units per second.

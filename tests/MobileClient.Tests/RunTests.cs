@@ -363,6 +363,16 @@ namespace MobileClient.Tests
             // The rush carries the ninja its distance and ends.
             Assert.True(mHost.FramesUntil(() => !CSNinja.isOpenRush, 1800));
             Assert.Equal(GameState.Gaming, Global.theGameState);
+
+            // The level's horn, passed on the way, reaches the ninja once the rush's dragon has left
+            // it; its countdown calls that dragon, which carries the ninja to the next scene from
+            // near the track (it fell far below the run while the dragon flew in from the world's start).
+            Transform ninja = CSNinja.singleNinja.transform;
+            float lowest = ninja.position.y;
+            Assert.True(mHost.FramesUntil(() => CSNinja.isChangingBG, 1200));
+            Assert.True(mHost.FramesUntil(() => { lowest = Math.Min(lowest, ninja.position.y); return !CSNinja.isChangingBG; }, 900));
+            Assert.True(lowest > CSNinja.singleNinja.flDownYvalue, "the ninja fell to " + lowest);
+            Assert.Equal(GameState.Gaming, Global.theGameState);
         }
 
         [Fact]
