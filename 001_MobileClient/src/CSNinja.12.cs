@@ -274,6 +274,7 @@ public partial class CSNinja : MonoBehaviour
         this.isRushing = false;
         this.isRushEnding = false;
         this.isRushInputCtl = false;
+        this.isInDragon = false;
         this.isScreenAction = false;
         this.isJump = false;
         this.isDown = false;
