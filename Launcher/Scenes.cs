@@ -113,6 +113,8 @@ namespace Launcher
             { "CSNinja.EnemyToScore", new[] { typeof(CSEnemyToScore) } },
             { "CSNinja.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
             { "CSNinja.TrFinalBoard", new[] { typeof(CSOnEnable) } },
+            // The results board's note of who carried the run on after a continue.
+            { "CSNinja.ObjContinueInfo", new[] { typeof(CSContinueInfo) } },
             { "CSNinja.ObjGameCharacter", new[] { typeof(CSReuseablePicture) } },
             { "CSCallBackEvent.TrNetConnectedBoard", new[] { typeof(CSOnEnable) } },
             // The speed mode's unlock and opening screens and the purgatory entrance: prefabs the menu copies.
@@ -293,6 +295,7 @@ namespace Launcher
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
+            "CSNinja.ObjContinueInfo",
             "CSEnemyInit.ObjGroundBamboo", "CSNinja.EnemyToScore", "CSNinja.p_coinTrail",
             "CSBtnManager.ObjUnlockSpeedMode", "CSBtnManager.ObjOpenSpeedMode", "CSBtnManager.ObjPurgatoryModeEntrance",
             "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.protectExp", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",

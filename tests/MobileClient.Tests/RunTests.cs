@@ -227,6 +227,13 @@ namespace MobileClient.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(GameState.Gaming, Global.theGameState);
             Assert.Null(mHost.Server.WaitForRequest(FinishGame4, 0));
+
+            // The next blade ends the run (the stranger's ninja was the one continue): the results
+            // board names who carried the run on.
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame4, 0) != null, 900));
+            mHost.Frames(30);
+            Assert.True(CSNinja.singleNinja.TrFinalBoard.gameObject.activeSelf);
+            Assert.Equal("Tobi", UnityEngine.Object.FindObjectOfType<CSContinueInfo>().STContinueName.Text);
         }
 
         [Fact]
