@@ -113,6 +113,8 @@ namespace Launcher
             { "CSNinja.EnemyToScore", new[] { typeof(CSEnemyToScore) } },
             { "CSNinja.p_coinTrail", new[] { typeof(CSCoin_Trail) } },
             { "CSNinja.TrFinalBoard", new[] { typeof(CSOnEnable) } },
+            // The results board's note of who carried the run on after a continue.
+            { "CSNinja.ObjContinueInfo", new[] { typeof(CSContinueInfo) } },
             { "CSNinja.ObjGameCharacter", new[] { typeof(CSReuseablePicture) } },
             { "CSCallBackEvent.TrNetConnectedBoard", new[] { typeof(CSOnEnable) } },
             // The speed mode's unlock and opening screens and the purgatory entrance: prefabs the menu copies.
@@ -165,6 +167,7 @@ namespace Launcher
             { "CSNinjaWarsInterface.SLArea", new[] { typeof(BoxCollider) } },
             { "SLArea/ItemPrefab", new[] { typeof(CSFriend_Country) } },
             { "CSFriend_Country.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSFriend_CountryBest.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWarsInterface.SLCountryBest", new[] { typeof(BoxCollider) } },
             { "SLCountryBest/ItemPrefab", new[] { typeof(CSFriend_CountryBest) } },
             { "CSNinjaWarsInterface.ObjNinjaWarChoose", new[] { typeof(CSNinjaWarsChoose) } },
@@ -301,6 +304,7 @@ namespace Launcher
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
             "RealTimePVPController.ObjMatchUI",
             "CSCoin.p_coinTrail", "CSNinja.ObjScoreDetail", "CSNinja.ObjContinueLogic", "CSNinja.ObjHornCD",
+            "CSNinja.ObjContinueInfo",
             "CSEnemyInit.ObjGroundBamboo", "CSNinja.EnemyToScore", "CSNinja.p_coinTrail",
             "CSBtnManager.ObjUnlockSpeedMode", "CSBtnManager.ObjOpenSpeedMode", "CSBtnManager.ObjPurgatoryModeEntrance",
             "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.protectExp", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
@@ -453,6 +457,13 @@ namespace Launcher
             ninja.NinjaColider.height = 60f;
             // The container of the ground's things is part of the world, not of the ninja's body.
             ninja.TrLinesContainer.parent = ninja.transform.parent;
+            // The dragons wait in the world, hidden below it, where the code puts them back after each ride.
+            foreach (Transform dragon in ninja.Transporter)
+            {
+                dragon.parent = ninja.transform.parent;
+                dragon.localPosition = new Vector3(0f, -300f, 0f);
+                dragon.gameObject.SetActive(false);
+            }
             // The best-score mark sits on the results board in a holder of its own that the code
             // hides (scale 0) and animates.
             GameObject bestScore = NewChild("BestScore", ninja.TrFinalBoard);
@@ -599,6 +610,8 @@ namespace Launcher
                 ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), false);
                 // The dialog is saved shown: its copies show at once.
                 ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), true);
+                // So is the evolve's success view, which the code only copies and fills.
+                ui.prefab_EvoluteFXView = PanelPrefab(typeof(BanEvoluteFXView), true);
                 FillPlaceholders(root);
             });
             // The real-time race's end screens: prefabs the code loads by name and reads its parts of by path.
