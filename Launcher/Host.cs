@@ -232,6 +232,12 @@ namespace Launcher
                 error = "no object " + path;
                 return false;
             }
+            // A finger reaches only what is shown.
+            if (!go.activeInHierarchy)
+            {
+                error = path + " is not shown";
+                return false;
+            }
             UIButton ezButton = go.GetComponent<UIButton>();
             UnityEngine.UI.Button uiButton = go.GetComponent<UnityEngine.UI.Button>();
             EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
