@@ -468,6 +468,29 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void ARunsDistanceFinishesTheMissionAndItsRewardIsPaid()
+        {
+            StartAtMenu(p => p.DailyDistance = 990);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 1200), "the run did not end");
+            uint distance = uint.Parse(mHost.Server.WaitForRequest(90, 0).Records[0][6]);
+            Assert.Equal(990 + distance, Server(p => p.DailyDistance));
+            Assert.True(mHost.FramesUntil(() => Global.CurrentDailyMission.CurrentAmount == 990 + distance, 60), "the results did not book the mission");
+            ulong coins = Server(p => p.Coins);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickEndSceneToMenu");
+            mHost.Frames(60);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission was not shown");
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickNormalReward");
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Coins == coins + RequestHandlers.DailyRewardCoins, 100), "the reward was not paid");
+            Assert.True(Server(p => p.DailyRewardTaken));
+        }
+
+        [Fact]
         public void ActivityTabListsTheMonthlyCardOffer()
         {
             StartAtMenu(null);
