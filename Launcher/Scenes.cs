@@ -165,6 +165,7 @@ namespace Launcher
             { "CSNinjaWarsInterface.SLArea", new[] { typeof(BoxCollider) } },
             { "SLArea/ItemPrefab", new[] { typeof(CSFriend_Country) } },
             { "CSFriend_Country.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSFriend_CountryBest.TrYourTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWarsInterface.SLCountryBest", new[] { typeof(BoxCollider) } },
             { "SLCountryBest/ItemPrefab", new[] { typeof(CSFriend_CountryBest) } },
             { "CSNinjaWarsInterface.ObjNinjaWarChoose", new[] { typeof(CSNinjaWarsChoose) } },
@@ -175,6 +176,13 @@ namespace Launcher
             { "NinjaWarResult.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "NinjaWarResult.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWars.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
+            // The war's end screen a battle run's return to the menu copies: it waits for both runs, then copies the war result.
+            { "CSBtnManager.ObjNinjaWarsEnd", new[] { typeof(CSNinjaWarEnd) } },
+            { "CSNinjaWarEnd.ObjNinjaWarResult", new[] { typeof(NinjaWarResult) } },
+            { "CSNinjaWarEnd.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            { "CSNinjaWarEnd.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
+            // A jade-paid win's reward screen, copied from the war result's reward button.
+            { "NinjaWarResult.jadereward", new[] { typeof(BattleWinReward) } },
             { "CSNinjaWars.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinjaWars.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "CSNinja.ObjNewFriendWindow", new[] { typeof(CSFriendWindow) } },
@@ -275,6 +283,7 @@ namespace Launcher
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
             "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
+            "CSBtnManager.ObjNinjaWarsEnd", "CSNinjaWarEnd.ObjNinjaWarResult", "CSNinjaWarEnd.VsFireEnd", "CSNinjaWarEnd.ObjOvertime", "NinjaWarResult.jadereward",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",
             "CSLotteryResult.Obj10LotterReward", "CSBtnManager.ObjBuyFishDialog",
@@ -579,6 +588,8 @@ namespace Launcher
                 ui.prefab_WeaponEvolute = PanelPrefab(typeof(BanWeaponEvolute), false);
                 // The dialog is saved shown: its copies show at once.
                 ui.prefab_DialogView = PanelPrefab(typeof(BanDialogView), true);
+                // So is the evolve's success view, which the code only copies and fills.
+                ui.prefab_EvoluteFXView = PanelPrefab(typeof(BanEvoluteFXView), true);
                 FillPlaceholders(root);
             });
             // The real-time race's end screens: prefabs the code loads by name and reads its parts of by path.

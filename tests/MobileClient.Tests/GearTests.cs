@@ -214,6 +214,40 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void AStrengtheningThatReachesTheTopLevelStopsThereOnBothSides()
+        {
+            WeaponRecord held = mPlayer.Weapons[0];
+            held.WeaponId = 502;
+            held.Level = 17;
+            held.Exp = 1750;
+            // One strengthening material (201: 100 exp), more than the last 50 the top level (18) needs.
+            mPlayer.AddItem(201, 1);
+            StartAtMenu();
+
+            Tap("CSBtnManager.ClickNewWeapon");
+            Assert.True(FramesUntil(() => Host.FindLive("BanWeaponSystem") != null && ((BanWeaponSystem)Host.FindLive("BanWeaponSystem")).list_Weapon.Count > 0));
+            Tap("BanWeaponSystem.BtnUpgrade");
+            BanWeaponUpgrade upgrade = null;
+            Assert.True(FramesUntil(() => (upgrade = (BanWeaponUpgrade)Host.FindLive("BanWeaponUpgrade")) != null && upgrade.list_Weapon.Count == 1));
+            mHost.Frames(5);
+            mHost.Touch(FirstIconX, FirstIconY);
+            Tap("BanWeaponUpgrade.BtnUpgrade");
+
+            ReceivedRequest strengthen = mHost.Server.WaitForRequest(StrengthenWeapon, 2000);
+            Assert.NotNull(strengthen);
+            Assert.Equal(new[] { "2", "201" }, new[] { strengthen.Cells[2], strengthen.Cells[3] });
+            BanWeaponTemp weapon = Global.list_BanWeaponTemp.Find(w => w.instID == held.InstId);
+            // What is left over the top level is lost, on both sides, and the panel offers no more strengthening.
+            Assert.True(FramesUntil(() => weapon.curLevel == 18 && !upgrade.go_BtnUpgrade.activeSelf));
+            Assert.Equal(0, weapon.curExp);
+            Assert.True(upgrade.go_BtnAlreadyMax.activeSelf);
+            Assert.Equal(18, held.Level);
+            Assert.Equal(0, held.Exp);
+            Assert.Equal(0, mPlayer.ItemAmount(201));
+            Assert.Equal(900UL, mPlayer.Coins);
+        }
+
+        [Fact]
         public void EquippingAWeaponFromTheCharacterPanelPutsItInTheNinjasHandOnBothSides()
         {
             WeaponRecord held = mPlayer.Weapons[0];
@@ -401,6 +435,31 @@ namespace MobileClient.Tests
             Assert.Null(Live("CSCharacterControl.ObjQuickLooking"));
         }
 
+        [Fact]
+        public void TheChannelsPageCallingBackWithoutACodeIsRefusedAndGivesNothing()
+        {
+            StartAtMenu();
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(5);
+            CSCharacterControl panel = (CSCharacterControl)Host.FindLive("CSCharacterControl");
+            Tap("CSCharacterControl.ClickCharacter2");
+            Assert.True(FramesUntil(() => !panel.isTreasureMove));
+            Tap("CSCharacterControl.ClickChooseNinja");
+            mHost.Frames(2);
+
+            // The page sends the user back to the callback with an empty code.
+            StringWriter output = new StringWriter();
+            mHost.Command("page uniwebview://back?url=http://127.0.0.1/oauth2_callback.html?code=", output);
+            Assert.Contains(" sends ", output.ToString());
+            SpriteText word = CSReceiveRewardDialog.Instance.STWords;
+            Assert.True(word.gameObject.activeInHierarchy);
+            Assert.Equal(PublicHolder.Instance.WordsInNinja.StrWordsInCharacterControl[8], word.Text);
+            Assert.NotNull(Live("CSCharacterControl.ObjQuickLooking"));
+            Assert.Null(mHost.Server.WaitForRequest(UnlockArchimedes, 200));
+            Assert.True(Global.NinjaList[(int)NinjaName.AJMD].IsLocked);
+            Assert.Equal(0, mPlayer.Ninjas[(int)NinjaName.AJMD].Level);
+        }
+
         /// <summary>Opens the dragon panel and waits until it shows.</summary>
         private void OpenDragons()
         {
@@ -586,6 +645,12 @@ namespace MobileClient.Tests
             Assert.DoesNotContain(Global.list_BanWeaponTemp, w => w.instID == twin.InstId);
             Assert.Equal(1000UL, mPlayer.Coins);
             Assert.Equal(1000UL, Global.Bank.Coins);
+
+            // The success view shows the new weapon; its yes button closes it and the panel stays (503 evolves further).
+            Assert.True(FramesUntil(() => Host.FindLive("BanEvoluteFXView") != null && Host.FindLive("BanEvoluteFXView").gameObject.activeInHierarchy));
+            Tap("BanEvoluteFXView.BtnYes");
+            Assert.True(FramesUntil(() => Host.FindLive("BanEvoluteFXView") == null));
+            Assert.NotNull(Host.FindLive("BanWeaponEvolute"));
         }
 
         [Fact]

@@ -413,6 +413,10 @@ namespace MobileClient.Tests
             mPlayer.PassedTutorials.Add(0);
             mPlayer.Cups = 3;
             AddRival(0).Cups = 9;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mHost.Server.Players.Create(0, "third-device", "third-device").Cups = 1;
+            }
             CSNinjaWarsInterface wars = OpenNinjaWars();
             Tap("CSNinjaWarsInterface.ClickGetLastNinjaKing");
             Assert.True(mHost.FramesUntil(() => wars.TrCountryBest.gameObject.activeInHierarchy && wars.SLCountryBest.GetComponentsInChildren<CSFriend_CountryBest>().Length > 0, 120));
@@ -420,16 +424,18 @@ namespace MobileClient.Tests
             // The first (the rival, most cups) is the banner's ninja king; the list holds the rest.
             Assert.NotNull(mHost.Server.WaitForRequest(86, 0));
             Assert.Equal(9u, Global.DoSystem.No1Player.Cup);
-            Assert.Single(Global.DoSystem.ListOfCountryRank);
+            Assert.Equal(2, Global.DoSystem.ListOfCountryRank.Count);
             Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfCountryRank[0].ID);
+            // Another player's row shows his title and cups.
+            Assert.Contains(wars.SLCountryBest.GetComponentsInChildren<CSFriend_CountryBest>(), r => r.STCup.Text == "1");
         }
 
         /// <summary>
         /// A coin match against the other stored player, played to its end: the entry paid, the
         /// match screen shows him, the run (the ninja does not dodge: hit, the continue skipped)
         /// books its end with the match's id (FinishGame4), which ends the match against his
-        /// recorded run; back at the battle screen the history bills the win (MakeBillOfPvp) and
-        /// the war result shows it.
+        /// recorded run; back at the menu the war's end screen asks for the match (GetOnePvpWaitingInfo),
+        /// bills the win (MakeBillOfPvp) and the war result shows it; its accept opens the ninja wars.
         /// </summary>
         [Fact]
         public void ACoinMatchIsPlayedToItsEndAndTheWinIsPaid()
@@ -463,16 +469,59 @@ namespace MobileClient.Tests
 
             mHost.Frames(60);
             Tap("CSBtnManager.ClickEndSceneToMenu");
-            mHost.Frames(60);
-            Tap("CSBtnManager.ClickNinjaWars");
-            mHost.Frames(30);
-            Tap("CSNinjaWarsInterface.ClickNinjaWarHistoryBtn");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWarEnd>() != null, 60));
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinjaWarResult>() != null, 300));
+            Assert.Equal(match.Id.ToString(), mHost.Server.WaitForRequest(99, 0).Cells[1]);
             Assert.Equal(match.Id.ToString(), mHost.Server.WaitForRequest(101, 0).Cells[1]);
             Assert.Equal(coins + 2000, mPlayer.Coins);
             Assert.Equal((ulong)RequestHandlers.WinCups, mPlayer.Cups);
             mHost.Frames(2);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<CSNinjaWarEnd>());
             Assert.True(UnityEngine.Object.FindObjectOfType<NinjaWarResult>().WinLight.gameObject.activeSelf);
+
+            Tap("NinjaWarResult.ClickAcceptBtn");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<NinjaWarResult>());
+            Assert.True(CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy);
+        }
+
+        /// <summary>
+        /// Inside the jade war's hours the coin entry is paid in jade: the war's end screen bills
+        /// the won match, the war result offers its reward screen (BattleWinReward), whose accept
+        /// closes both and opens the ninja wars.
+        /// </summary>
+        [Fact]
+        public void AJadePaidWarWinShowsItsRewardScreen()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mPlayer.Jade = 30;
+            AddRival(0);
+            OpenJadeWarAllDay();
+            mHost.Scenes.EditorBuild = true;
+            PlayerPrefs.SetString("TestScriptEnemy", "blade@DC,40,1,2,1,0;?300");
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickCoinEntry");
+            mHost.Frames(20);
+            Tap("CSNinjaWarsChoose.ClickClassicMode");
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPlayBtnEntry");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>() != null, 1800));
+            Tap("CSContinueNinjaLogic.ClickSkipBtn");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 300));
+            mHost.Frames(60);
+            Tap("CSBtnManager.ClickEndSceneToMenu");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinjaWarResult>() != null, 300));
+            mHost.Frames(2);
+            NinjaWarResult result = UnityEngine.Object.FindObjectOfType<NinjaWarResult>();
+            Assert.True(result.btnGreen.activeSelf);
+            Assert.Equal(mPlayer.Jade, Global.Bank.Jades);
+
+            Tap("NinjaWarResult.ClickRewardBtn");
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<BattleWinReward>());
+            Tap("BattleWinReward.ClickAccept");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<BattleWinReward>());
+            Assert.Null(UnityEngine.Object.FindObjectOfType<NinjaWarResult>());
+            Assert.True(CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy);
         }
 
         /// <summary>Short of the entry's jade, the jade entry offers jade to buy and starts nothing.</summary>
