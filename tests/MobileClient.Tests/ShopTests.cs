@@ -40,11 +40,17 @@ namespace MobileClient.Tests
         /// Starts the game for this machine's guest account, arranged first on the stand-in, and
         /// runs frames until the menu of the Game scene is up.
         /// </summary>
-        private void StartAtMenu(Action<PlayerRecord> arrange)
+        /// <param name="group">With a group, the developers' build plays that group again and again (CSEnemyInit.isInitSingle).</param>
+        private void StartAtMenu(Action<PlayerRecord> arrange, string group = null)
         {
             Engine.Reset();
             Engine.PlayerPrefsPath = mPrefs;
             mHost = Host.WithStandIn();
+            if (group != null)
+            {
+                mHost.Scenes.EditorBuild = true;
+                PlayerPrefs.SetString("TestScriptEnemy", group);
+            }
             string device = SystemInfo.deviceUniqueIdentifier;
             mPlayer = mHost.Server.Players.Create(0, device, device);
             lock (mHost.Server.Players.SyncRoot)
@@ -470,7 +476,8 @@ namespace MobileClient.Tests
         [Fact]
         public void ARunsDistanceFinishesTheMissionAndItsRewardIsPaid()
         {
-            StartAtMenu(p => p.DailyDistance = 990);
+            // A blade on the ground ends the run soon.
+            StartAtMenu(p => p.DailyDistance = 990, "blade@DC,40,1,2,1,0;?300");
             UntilButtonsWork();
             Tap("CSBtnManager.ClickPlayBtn");
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 1200), "the run did not end");
