@@ -486,8 +486,8 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => Time.frameCount % 5 == 1, 5));
             int shown = int.Parse(ninja.STScore.Text);
             Assert.True(shown > 0);
-            // The label is set every fifth frame; the score has run on a frame since.
-            Assert.InRange(shown, (int)(ninja.Score_Total * 0.5f) - 60, (int)(ninja.Score_Total * 0.5f));
+            // The label is set every fifth frame; the score has run on since (a pick-up adds at once).
+            Assert.InRange(shown, (int)(ninja.Score_Total * 0.45f), (int)(ninja.Score_Total * 0.5f));
         }
 
         [Fact]
