@@ -111,12 +111,12 @@ namespace MobileClient.Tests
             return go != null && go.activeInHierarchy ? go : null;
         }
 
-        /// <summary>Opens the character panel, brings ninja 3 (TieJia) to the show point and chooses it.</summary>
-        private void ChooseTieJia()
+        /// <summary>Opens the character panel, brings a ninja to the show point with its row's button and chooses it.</summary>
+        private void ChooseNinja(string rowButton)
         {
             Tap("CSBtnManager.ClickCharacter");
             mHost.Frames(5);
-            Tap("CSCharacterControl.ClickCharacter3");
+            Tap(rowButton);
             CSCharacterControl panel = (CSCharacterControl)Host.FindLive("CSCharacterControl");
             Assert.True(FramesUntil(() => !panel.isTreasureMove));
             Tap("CSCharacterControl.ClickChooseNinja");
@@ -128,7 +128,7 @@ namespace MobileClient.Tests
             mPlayer.Coins = 40000;
             StartAtMenu();
 
-            ChooseTieJia();
+            ChooseNinja("CSCharacterControl.ClickCharacter3");
             Assert.NotNull(mHost.Server.WaitForRequest(UnlockNinja, 2000));
             Assert.True(FramesUntil(() => !Global.NinjaList[(int)NinjaName.TieJia].IsLocked));
             // TieJia costs 30000 coins: the stand-in took them and the game shows what it holds.
@@ -313,7 +313,7 @@ namespace MobileClient.Tests
             mPlayer.Coins = 20000;
             StartAtMenu();
 
-            ChooseTieJia();
+            ChooseNinja("CSCharacterControl.ClickCharacter3");
             // The game checks the price itself: with no level-ups to sync first, it offers coins
             // at once and asks the server for nothing.
             Assert.True(FramesUntil(() => Host.FindLive("CSBuyCoin") != null && Host.FindLive("CSBuyCoin").gameObject.activeInHierarchy));
@@ -411,12 +411,7 @@ namespace MobileClient.Tests
         public void ArchimedesIsGivenOnceTheGuestHasSignedInOnTheChannelsPage()
         {
             StartAtMenu();
-            Tap("CSBtnManager.ClickCharacter");
-            mHost.Frames(5);
-            CSCharacterControl panel = (CSCharacterControl)Host.FindLive("CSCharacterControl");
-            Tap("CSCharacterControl.ClickCharacter2");
-            Assert.True(FramesUntil(() => !panel.isTreasureMove));
-            Tap("CSCharacterControl.ClickChooseNinja");
+            ChooseNinja("CSCharacterControl.ClickCharacter2");
 
             // A guest on the messaging channel is sent to the channel's sign-in page first.
             GameObject page = Live("CSCharacterControl.ObjQuickLooking");
@@ -439,12 +434,7 @@ namespace MobileClient.Tests
         public void TheChannelsPageCallingBackWithoutACodeIsRefusedAndGivesNothing()
         {
             StartAtMenu();
-            Tap("CSBtnManager.ClickCharacter");
-            mHost.Frames(5);
-            CSCharacterControl panel = (CSCharacterControl)Host.FindLive("CSCharacterControl");
-            Tap("CSCharacterControl.ClickCharacter2");
-            Assert.True(FramesUntil(() => !panel.isTreasureMove));
-            Tap("CSCharacterControl.ClickChooseNinja");
+            ChooseNinja("CSCharacterControl.ClickCharacter2");
             mHost.Frames(2);
 
             // The page sends the user back to the callback with an empty code.

@@ -470,6 +470,32 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
+        /// From the menu: the ninja wars, the coin entry, the classic mode, play. The developers'
+        /// build plays one group, a blade standing on the ground: the run ends on it, whatever the
+        /// level's random groups would have done.
+        /// </summary>
+        private void EnterCoinMatchOnTheBlade()
+        {
+            mHost.Scenes.EditorBuild = true;
+            PlayerPrefs.SetString("TestScriptEnemy", "blade@DC,40,1,2,1,0;?300");
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickCoinEntry");
+            mHost.Frames(20);
+            Tap("CSNinjaWarsChoose.ClickClassicMode");
+            mHost.Frames(20);
+            Tap("CSBtnManager.ClickPlayBtnEntry");
+        }
+
+        /// <summary>The ninja runs into the blade, the continue is skipped; returns the run's end (FinishGame4) as the stand-in read it.</summary>
+        private ReceivedRequest RunIntoTheBladeAndEnd()
+        {
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>() != null, 1800));
+            Tap("CSContinueNinjaLogic.ClickSkipBtn");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 300));
+            return mHost.Server.WaitForRequest(90, 0);
+        }
+
+        /// <summary>
         /// A coin match against the other stored player, played to its end: the entry paid, the
         /// match screen shows him, the run (the ninja does not dodge: hit, the continue skipped)
         /// books its end with the match's id (FinishGame4), which ends the match against his
@@ -481,26 +507,14 @@ namespace MobileClient.Tests
         {
             mPlayer.PassedTutorials.Add(0);
             AddRival(0);
-            // The developers' build plays one group, a blade standing on the ground: the run ends
-            // on it, whatever the level's random groups would have done.
-            mHost.Scenes.EditorBuild = true;
-            PlayerPrefs.SetString("TestScriptEnemy", "blade@DC,40,1,2,1,0;?300");
-            OpenNinjaWars();
-            Tap("CSNinjaWarsInterface.ClickCoinEntry");
-            mHost.Frames(20);
-            Tap("CSNinjaWarsChoose.ClickClassicMode");
-            mHost.Frames(20);
-            Tap("CSBtnManager.ClickPlayBtnEntry");
+            EnterCoinMatchOnTheBlade();
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWars>() != null && UnityEngine.Object.FindObjectOfType<CSNinjaWars>().CoNickName.Text == "Kage", 300));
             RequestHandlers.NinjaWarMatch match = mHost.Server.Handlers.NinjaWarMatches[0];
             Assert.Equal(0UL, mPlayer.Coins);
             Tap("CSNinjaWars.ClickAcceptBtn");
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
 
-            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>() != null, 1800));
-            Tap("CSContinueNinjaLogic.ClickSkipBtn");
-            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 300));
-            ReceivedRequest finish = mHost.Server.WaitForRequest(90, 0);
+            ReceivedRequest finish = RunIntoTheBladeAndEnd();
             Assert.Equal(match.Id.ToString(), finish.Cells[93]);
             Assert.Equal(finish.Cells[4], match.PlayerScore.ToString());
             Assert.NotEqual(DateTime.MinValue, match.OpponentEnd);
@@ -535,18 +549,9 @@ namespace MobileClient.Tests
             mPlayer.Jade = 30;
             AddRival(0);
             OpenJadeWarAllDay();
-            mHost.Scenes.EditorBuild = true;
-            PlayerPrefs.SetString("TestScriptEnemy", "blade@DC,40,1,2,1,0;?300");
-            OpenNinjaWars();
-            Tap("CSNinjaWarsInterface.ClickCoinEntry");
-            mHost.Frames(20);
-            Tap("CSNinjaWarsChoose.ClickClassicMode");
-            mHost.Frames(20);
-            Tap("CSBtnManager.ClickPlayBtnEntry");
+            EnterCoinMatchOnTheBlade();
             Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
-            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>() != null, 1800));
-            Tap("CSContinueNinjaLogic.ClickSkipBtn");
-            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(90, 0) != null, 300));
+            RunIntoTheBladeAndEnd();
             mHost.Frames(60);
             Tap("CSBtnManager.ClickEndSceneToMenu");
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinjaWarResult>() != null, 300));
