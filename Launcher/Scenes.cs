@@ -44,6 +44,8 @@ namespace Launcher
             { "CSSetting.ObjNameNinja", new[] { typeof(CSNameNinja) } },
             // The first login's nickname dialog: the same prefab, copied by the login pop-ups.
             { "CSNinja.ObjNameNinja", new[] { typeof(CSNameNinja) } },
+            // The seven-day login reward, copied by the login pop-ups after the nickname.
+            { "CSNinja.Obj7DaysReward", new[] { typeof(CS7DaysReward) } },
             // The SDK sign-in's dialogs: the signed-in account plays here already / takes the guest's data.
             { "CSNinja.ObjChangeToYixin", new[] { typeof(CSChangeToYixinDialog) } },
             { "CSNinja.ObjTransferGuestToYixin", new[] { typeof(CSTransferGuestToYixin) } },
@@ -390,6 +392,10 @@ namespace Launcher
             { "CSBuyDialog.PSBuyOutLook", 6 },
             { "CSBuyDialog.STBuyNum", 6 },
             { "CSBuyDialog.STBuyCost", 6 },
+            // One per day of the login reward's round (DailyRewardSystem's seven units).
+            { "CS7DaysReward.PSRewards", 7 },
+            { "CS7DaysReward.STRewards", 7 },
+            { "CS7DaysReward.TrReceived", 7 },
             // The group editor's placed elements: none until the user places some.
             { "GroupEditor.allItems", 0 },
             // The element settings panel's fields: as many as the element with the most settings has (CSElementPar.Init).
@@ -430,6 +436,7 @@ namespace Launcher
             { typeof(CSMsgUnit), c => { ((CSMsgUnit)c).scriptWithMethodToInvoke = (CSMsgUnit)c; ((CSMsgUnit)c).methodToInvoke = "OnClicked"; } },
             { typeof(CSNinja), c => ArrangeNinja((CSNinja)c) },
             { typeof(CSTutorialHint), c => ArrangeTutorialHint((CSTutorialHint)c) },
+            { typeof(CS7DaysReward), c => ArrangeSevenDays((CS7DaysReward)c) },
             // The lost-connection notice is hidden until the connection drops (the continue's countdown waits while it shows).
             { typeof(CSCallBackEvent), c => ((CSCallBackEvent)c).TrNetConnectedBoard.gameObject.SetActive(false) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
@@ -483,6 +490,16 @@ namespace Launcher
             UIButton accept = NewChild("BtnAcceptBonus", hint.TrSuccess).AddComponent<UIButton>();
             accept.scriptWithMethodToInvoke = hint;
             accept.methodToInvoke = "ClickAcceptBonus";
+        }
+
+        // The login reward's day icons are shown; its take button calls ClickTakeReward.
+        static void ArrangeSevenDays(CS7DaysReward reward)
+        {
+            foreach (CSReuseablePicture icon in reward.PSRewards)
+                icon.gameObject.SetActive(true);
+            UIButton take = NewChild("BtnTake", reward.transform).AddComponent<UIButton>();
+            take.scriptWithMethodToInvoke = reward;
+            take.methodToInvoke = "ClickTakeReward";
         }
 
         // The five-draw button is a shown Unity UI button on the lottery's canvas (where the code looks for it).

@@ -271,10 +271,8 @@ namespace GameServer
             List<string[]> rows = new List<string[]>();
             if (p.LastLoginReward.Date != ctx.Now.Date)
             {
-                List<string> c = new List<string>
-                {
-                    p.LoginRewardCount.ToString(), LoginRewards.GetLength(0).ToString(), NextLoginRewardDay(p, ctx.Now).ToString()
-                };
+                int day = NextLoginRewardDay(p, ctx.Now);
+                List<string> c = new List<string> { (day - 1).ToString(), LoginRewards.GetLength(0).ToString(), day.ToString() };
                 for (int i = 0; i < LoginRewards.GetLength(0); i++)
                 {
                     c.Add(LoginRewards[i, 0].ToString());

@@ -118,6 +118,50 @@ namespace MobileClient.Tests
             Assert.True(naming == null);
         }
 
+        /// <summary>
+        /// A named player's login the day after the first reward: the seven-day dialog shows the
+        /// round with day 1 taken and day 2 as today's; take sends TakeLoginReward 44, the coins
+        /// reach both sides, the dialog closes and the login pop-ups go on (GetDomainRankRewardInfo 125).
+        /// </summary>
+        [Fact]
+        public void TheNextDaysLoginRewardIsTakenAndThePopUpsGoOn()
+        {
+            PlayerRecord player;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                player = mHost.Server.Players.Create(0, mDevice, mDevice);
+                player.NickName = "Kage";
+                player.PassedTutorials.Add(0);
+                player.LastLoginReward = DateTime.Now.AddDays(-1);
+                player.LoginRewardCount = 1;
+            }
+
+            StartAndAgree();
+            CS7DaysReward dialog = null;
+            Assert.True(mHost.FramesUntil(() => (dialog = (CS7DaysReward)Host.FindLive("CS7DaysReward")) != null && dialog.gameObject.activeInHierarchy, 900), "no login reward");
+            mHost.Frames(2);
+            for (int i = 0; i < 7; i++)
+            {
+                Assert.EndsWith("x" + RequestHandlers.LoginRewards[i, 1], dialog.STRewards[i].Text);
+            }
+            Assert.True(dialog.TrReceived[0].gameObject.activeSelf);
+            Assert.False(dialog.TrReceived[1].gameObject.activeSelf);
+            Assert.Equal(dialog.STRewards[1].transform, dialog.TrToday.parent);
+            Assert.Null(mHost.Server.WaitForRequest(125, 0));
+            ulong coins = PublicHolder.Instance.GlobalData.Bank.Coins;
+
+            string error;
+            Assert.True(mHost.Press(Host.PathOf(dialog.transform) + "/BtnTake", out error), error);
+            Assert.True(mHost.FramesUntil(() => dialog == null, 120), "the dialog stays");
+
+            Assert.NotNull(mHost.Server.WaitForRequest(44, 0));
+            ulong expected = coins + (ulong)RequestHandlers.LoginRewards[1, 1];
+            Assert.Equal(expected, PublicHolder.Instance.GlobalData.Bank.Coins);
+            Assert.Equal(expected, mHost.Server.Players.Get(player.Id).Coins);
+            Assert.False(PublicHolder.Instance.GlobalData.DailyRewardSingleton.HasDailyReward);
+            Assert.NotNull(mHost.Server.WaitForRequest(125, 2000));
+        }
+
         private void Tap(string target)
         {
             string error;
