@@ -38,21 +38,37 @@ namespace Launcher
             int port = server.Start();
             PayServer pay = new PayServer(server);
             string payUrl = pay.Start();
-            Host host = new Host("127.0.0.1", port, payUrl);
+            Host host = new Host("127.0.0.1", port, payUrl, server.SignInWeb.Url);
             host.Server = server;
             host.Pay = pay;
             return host;
         }
 
-        /// <summary>Uses a game server already running at ip:port (and a pay server at payUrl).</summary>
-        public Host(string ip, int port, string payUrl)
+        /// <summary>
+        /// Uses a game server already running at ip:port (a pay server at payUrl, the sign-in
+        /// platform's web side at signInUrl, none when null), with the phone's native side.
+        /// </summary>
+        public Host(string ip, int port, string payUrl, string signInUrl = null)
         {
             Scenes = new Scenes(ip, port, payUrl);
             // NetMgr only opens a connection to the login platform: it is pointed at the stand-in's
             // address on this machine, never at the fixed one the channel names.
             MobileClient.NetMgr.PlatformHost = ip;
             MobileClient.NetMgr.PlatformPort = port;
+            // The platform's web API the channel asks at its fixed https addresses: the sign-in stand-in.
+            WWW.OutsideHttps = signInUrl;
+            // The phone's native side, behind the Android bridge: the sign-in SDK and the location service.
+            Phone = new PhoneSdk(signInUrl);
+            Location = new PhoneLocation();
+            AndroidJavaObject.Native = Phone.Call;
+            AndroidJavaObject.Native += Location.Call;
         }
+
+        /// <summary>The sign-in SDK's native side on this phone.</summary>
+        public PhoneSdk Phone { get; private set; }
+
+        /// <summary>The phone's location service (its Place: where the phone is, none by default).</summary>
+        public PhoneLocation Location { get; private set; }
 
         /// <summary>Registers the scenes and loads "Loading", as the player does on launch.</summary>
         public void Start()
@@ -456,6 +472,8 @@ namespace Launcher
 
         public void Dispose()
         {
+            AndroidJavaObject.Native = null;
+            WWW.OutsideHttps = null;
             if (Pay != null) Pay.Stop();
             if (Server != null) Server.Stop();
             Pay = null;

@@ -66,6 +66,7 @@ namespace GameServer
             Add(46, ConfirmToMakeFriend);
             Add(109, GetPlayerDetailInfo);
             Add(32, IniviteFriendToOurGame);
+            Add(4, AddFriendWithSocialNetwork);
             Add(33, GetInvitedFriendId);
             Add(47, CancelToMakeFriend);
             Add(7, GiveEnergy);
@@ -1392,9 +1393,14 @@ namespace GameServer
             return ctx.Ok(c.ToArray());
         }
 
+        /// <summary>Invitations that are rewarded (the client's notice: no reward after 60).</summary>
+        private const int RewardedInvites = 60;
+
         /// <summary>
         /// [id, sign-in type, sign-in id] -> [result, jade, coins, energy, seconds since recovery
-        /// began]: 0 the invitation is recorded, 1 that person was invited already.
+        /// began]: 0 the invitation is recorded and rewarded (500 coins and one energy, as the
+        /// client tells the player), 1 that person was invited already, 2 that person plays already,
+        /// 4 recorded without reward (RewardedInvites reached).
         /// </summary>
         private static Table IniviteFriendToOurGame(RequestContext ctx)
         {
@@ -1405,16 +1411,48 @@ namespace GameServer
             }
             string invited = ctx.Cell(2);
             string result = "1";
-            if (invited.Length > 0 && !p.Invited.Contains(invited))
+            p.SettleEnergy(ctx.Now);
+            if (invited.Length > 0 && ctx.Players.Find(ctx.Int(1), invited) != null)
+            {
+                result = "2";
+            }
+            else if (invited.Length > 0 && !p.Invited.Contains(invited))
             {
                 p.Invited.Add(invited);
-                result = "0";
+                result = p.Invited.Count > RewardedInvites ? "4" : "0";
+                if (result == "0")
+                {
+                    p.Coins += 500;
+                    p.Energy++;
+                }
             }
-            p.SettleEnergy(ctx.Now);
             return ctx.Ok(result, p.Jade.ToString(), p.Coins.ToString(), p.Energy.ToString(), EnergySeconds(p, ctx.Now));
         }
 
-        /// <summary>[id] -> one row per sign-in id this player invited.</summary>
+        /// <summary>
+        /// [id, sign-in type, sign-in id of a contact] -> [result]: 0 the contact's player and this
+        /// one are friends on both sides (added through the contacts: add method 1 in the friend
+        /// list), -1 no player of that account, -3 already friends, -5 oneself.
+        /// </summary>
+        private static Table AddFriendWithSocialNetwork(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            PlayerRecord f = ctx.Players.Find(ctx.Int(1), ctx.Cell(2));
+            string result = f == null ? "-1" : f == p ? "-5" : p.Friends.Contains(f.Id) ? "-3" : "0";
+            if (result == "0")
+            {
+                p.Friends.Add(f.Id);
+                f.Friends.Add(p.Id);
+                p.NetworkFriends.Add(f.Id);
+                f.NetworkFriends.Add(p.Id);
+            }
+            return ctx.Ok(result);
+        }
+
         private static Table GetInvitedFriendId(RequestContext ctx)
         {
             PlayerRecord p = ctx.Player;
@@ -1486,10 +1524,12 @@ namespace GameServer
             uint fid;
             uint.TryParse(ctx.Cell(1), out fid);
             bool removed = p.Friends.Remove(fid);
+            p.NetworkFriends.Remove(fid);
             PlayerRecord f = ctx.Players.Get(fid);
             if (f != null)
             {
                 f.Friends.Remove(p.Id);
+                f.NetworkFriends.Remove(p.Id);
             }
             return ctx.Ok(removed ? "0" : "-1");
         }

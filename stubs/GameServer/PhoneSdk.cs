@@ -1,47 +1,43 @@
-// Stand-in for the channel SDK's native side on the phone (not rebuilt): its sign-in, answered as by a user who signs in, its sign-out and its payment screen (left unpaid), reached through the Android bridge.
+// Stand-in for the channel SDK's native side on the phone (not rebuilt): its sign-in at the sign-in platform over loopback, answered as by a user who signs in, its sign-out and its payment screen (left unpaid), reached through the Android bridge.
+using System;
+using System.Net.Http;
+using System.Text.Json;
+using System.Threading.Tasks;
 using UnityEngine;
 
 namespace GameServer
 {
     /// <summary>
-    /// The sign-in SDK's Android plugin as the game calls it (AndroidJavaObject.Call): "Login" shows
-    /// the platform's sign-in; the user signs in to the account the phone holds (a new account of
-    /// the sign-in platform when it holds none) and the plugin hands the app a one-time auth code,
-    /// UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", code), which the session login
-    /// (20001) then takes for that account. "LogOut" signs the phone out. "StartTrading" (or the other
-    /// channel's "DoCheckOrder") shows the payment screen, which no money passes through here: the user leaves it unpaid and the plugin
-    /// says so, UnitySendMessage("PublishChannelHandler", "NativePayCallBack", "1"); the game then
-    /// asks the pay server, which decides. Other calls do nothing.
+    /// The sign-in SDK's Android plugin as the game calls it (AndroidJavaObject.Call), running on the
+    /// phone (the Launcher's process): "Login" shows the platform's sign-in; the user signs in to the
+    /// account the phone holds (a new account of the sign-in platform when it holds none) at the
+    /// platform's web side (SignInWeb, /sdk/login) and the plugin hands the app the one-time auth
+    /// code it got, UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", code), which the
+    /// session login (20001) then takes for that account; when the platform cannot be reached it
+    /// says so, "HandleFailedOauthCode" "-1". "LogOut" signs the phone out. "StartTrading" (or the
+    /// other channel's "DoCheckOrder") shows the payment screen, which no money passes through here:
+    /// the user leaves it unpaid and the plugin says so, UnitySendMessage("PublishChannelHandler",
+    /// "NativePayCallBack", "1"); the game then asks the pay server, which decides. Other calls do nothing.
     /// </summary>
     public class PhoneSdk
     {
-        private readonly StandInServer mServer;
+        private static readonly HttpClient sClient = new HttpClient();
+        private readonly string mSignInUrl;
 
-        public PhoneSdk(StandInServer server)
+        /// <param name="signInUrl">The sign-in platform's web address on this machine (null: none to reach).</param>
+        public PhoneSdk(string signInUrl)
         {
-            mServer = server;
+            mSignInUrl = signInUrl;
         }
 
         /// <summary>The account of the sign-in platform the phone is signed in to (null: none).</summary>
-        public SignInAccount Account;
+        public string AccountId;
 
         public void Call(string method, object[] args)
         {
             if (method == "Login")
             {
-                string code;
-                lock (mServer.Players.SyncRoot)
-                {
-                    if (Account == null)
-                    {
-                        int n = mServer.SignIns.Count + 1;
-                        Account = new SignInAccount { UserName = "acc" + n, AccountId = "acc" + n, Aid = n.ToString(), SN = "sn" + n };
-                        mServer.SignIns.Add(Account);
-                    }
-                    code = RequestHandlers.NewToken();
-                    Account.AuthCode = code;
-                }
-                AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", code);
+                Task.Run(() => SignIn());
             }
             else if (method == "StartTrading" || method == "DoCheckOrder")
             {
@@ -49,7 +45,22 @@ namespace GameServer
             }
             else if (method == "LogOut")
             {
-                Account = null;
+                AccountId = null;
+            }
+        }
+
+        private void SignIn()
+        {
+            try
+            {
+                string url = mSignInUrl + "/sdk/login?account=" + Uri.EscapeDataString(AccountId ?? string.Empty);
+                JsonElement answer = JsonDocument.Parse(sClient.GetStringAsync(url).Result).RootElement;
+                AccountId = answer.GetProperty("account").GetString();
+                AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "OnGetAuthCode", answer.GetProperty("code").GetString());
+            }
+            catch (Exception)
+            {
+                AndroidJavaObject.UnitySendMessage("PublishChannelHandler", "HandleFailedOauthCode", "-1");
             }
         }
     }

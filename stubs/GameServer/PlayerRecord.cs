@@ -148,6 +148,8 @@ namespace GameServer
         /// <summary>Item amounts by the game's TreasureName number.</summary>
         public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
         public List<uint> Friends = new List<uint>();
+        /// <summary>The friends added through the sign-in platform's contacts (AddFriendWithSocialNetwork).</summary>
+        public List<uint> NetworkFriends = new List<uint>();
         /// <summary>When this player last gave energy to each friend.</summary>
         public Dictionary<uint, DateTime> EnergyGivenAt = new Dictionary<uint, DateTime>();
         public List<MessageRecord> Messages = new List<MessageRecord>();

@@ -29,7 +29,7 @@ namespace GameServer
         {
             Players = new PlayerStore();
             Handlers = new RequestHandlers();
-            Phone = new PhoneSdk(this);
+            SignInWeb = new SignInWeb(this);
         }
 
         public PlayerStore Players { get; private set; }
@@ -53,8 +53,8 @@ namespace GameServer
         /// <summary>Accounts of the sign-in platform (SDK logins 20000/20001).</summary>
         public readonly List<SignInAccount> SignIns = new List<SignInAccount>();
 
-        /// <summary>The sign-in SDK on the phone: the Android bridge hands its calls here while this server runs.</summary>
-        public PhoneSdk Phone { get; private set; }
+        /// <summary>The sign-in platform's web side (the phone SDK's sign-in, contacts, invites), started with the server.</summary>
+        public SignInWeb SignInWeb { get; private set; }
 
         /// <summary>The notice board (GetCurrentOnlineNoticeInfo): each entry is [notice, title].</summary>
         public readonly List<string[]> Notices = new List<string[]>();
@@ -94,17 +94,17 @@ namespace GameServer
             mGate.Start();
             GatePort = ((IPEndPoint)mGate.LocalEndpoint).Port;
             mRunning = true;
-            UnityEngine.AndroidJavaObject.Native = Phone.Call;
+            SignInWeb.Start();
             StartThread("gate", GateLoop);
             StartThread("router", RouterLoop);
-            Write("gate 127.0.0.1:" + GatePort + ", router 127.0.0.1:" + RouterPort);
+            Write("gate 127.0.0.1:" + GatePort + ", router 127.0.0.1:" + RouterPort + ", sign-in platform " + SignInWeb.Url);
             return GatePort;
         }
 
         public void Stop()
         {
             mRunning = false;
-            if (UnityEngine.AndroidJavaObject.Native == (System.Action<string, object[]>)Phone.Call) UnityEngine.AndroidJavaObject.Native = null;
+            SignInWeb.Stop();
             try { if (mGate != null) mGate.Stop(); } catch (SocketException) { }
             try { if (mRouter != null) mRouter.Stop(); } catch (SocketException) { }
             List<RouterSession> sessions;

@@ -178,7 +178,7 @@ namespace GameServer
         /// Friend.AddFriend: 0 id, 1 next time energy may be given (yyyyMMddHHmmss), 2 nickname,
         /// 3 fame, 4 last week's best, 5 this week's best, 6 ninja, 7 ninja level, 8 weapon id,
         /// 9 weapon level, 10 dragon (zero-based), 11 dragon level (0 = none), 12 energy
-        /// recovery time, 13 sn type, 14 sn id, 15 rejects energy, 17 title, 18 add method,
+        /// recovery time, 13 sn type, 14 sn id, 15 rejects energy, 17 title, 18 add method (1 through the contacts),
         /// 20 special title, 21 skin.
         /// </summary>
         private static Table GetFriendInfo(RequestContext ctx)
@@ -217,7 +217,7 @@ namespace GameServer
                 ninja.Level.ToString(), weapon != null ? weapon.WeaponId.ToString() : "501",
                 weapon != null ? weapon.Level.ToString() : "1", f.DragonInUse.ToString(), dragon.Level.ToString(),
                 Reply.Time(f.EnergyRecoveryStart), f.SnType.ToString(), f.SnId, Reply.Flag(f.RejectEnergy), string.Empty,
-                f.Title.ToString(), "0", string.Empty, "0", ninja.Skin.ToString()
+                f.Title.ToString(), me.NetworkFriends.Contains(f.Id) ? "1" : "0", string.Empty, "0", ninja.Skin.ToString()
             };
         }
 

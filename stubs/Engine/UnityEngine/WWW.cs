@@ -26,6 +26,13 @@ namespace UnityEngine
             Send(url, form == null ? null : form.data);
         }
 
+        /// <summary>
+        /// The base address on this machine that the host points the https addresses outside it at
+        /// (the sign-in platform's web API the channel names): their path and query go there. Null:
+        /// they are unreachable, as every other host outside this machine.
+        /// </summary>
+        public static string OutsideHttps;
+
         // GET, or POST when there is data; a file:// address is read from the disk at once; other hosts than this machine are unreachable.
         void Send(string url, byte[] postData)
         {
@@ -40,9 +47,11 @@ namespace UnityEngine
                 }
                 // This headless player is offline but for this machine: no request leaves it.
                 Uri target = new Uri(url);
+                if (!target.IsLoopback && target.Scheme == Uri.UriSchemeHttps && OutsideHttps != null)
+                    target = new Uri(OutsideHttps + target.PathAndQuery);
                 if (!target.IsLoopback)
                     throw new HttpRequestException("no network outside this machine: " + target.Host);
-                HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, target);
                 if (postData != null)
                 {
                     req.Content = new ByteArrayContent(postData);
