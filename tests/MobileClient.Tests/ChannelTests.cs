@@ -164,7 +164,7 @@ namespace MobileClient.Tests
             ReceivedRequest session = mHost.Server.WaitForRequest(SdkSessionLogin, 0);
             Assert.NotNull(session);
             SignInAccount made = Assert.Single(mHost.Server.SignIns);
-            Assert.Same(made, mHost.Server.Phone.Account);
+            Assert.Equal(made.AccountId, mHost.Phone.AccountId);
             Assert.NotEmpty(session.Cells[6]);
             Assert.Null(made.AuthCode);
             Assert.Equal(made.AccountId, Channel.PlayerInfo.ID);
@@ -247,6 +247,47 @@ namespace MobileClient.Tests
             Assert.Empty(mHost.Server.SignIns);
             Assert.Equal((byte)0, Gd.mySnType);
             Assert.Equal(GameState.GameMenu, Gd.theGameState);
+        }
+
+        /// <summary>
+        /// The sign-in platform's contacts of a player signed in with the SDK (issue 32): the login's
+        /// sync makes the contact who plays a friend on both sides (AddFriendWithSocialNetwork 4, then
+        /// the friend list 3 lists him); the add-friend panel lists the contact who does not play,
+        /// whose invite (InviteFriend 32) is rewarded and sent as the platform's invite message, and
+        /// the row shows invited.
+        /// </summary>
+        [Fact]
+        public void TheContactWhoPlaysBecomesAFriendAndTheOtherIsInvited()
+        {
+            mHost.Server.SignIns.Add(new SignInAccount { UserName = "Aoi", AccountId = "yx5001", Aid = "51", SN = "sn51" });
+            mHost.Server.SignIns.Add(new SignInAccount { UserName = "Ren", AccountId = "yx5002", Aid = "52", SN = "sn52" });
+            PlayerRecord playing = PlayedBefore("yx5001");
+            SignedInBefore("yx5003");
+            PlayerRecord me = PlayedBefore("yx5003");
+            StartToTheMenu();
+
+            ReceivedRequest add = mHost.Server.WaitForRequest(4, 2000);
+            Assert.NotNull(add);
+            Assert.Equal(new[] { me.Id.ToString(), "1", "yx5001" }, add.Cells);
+            Assert.True(mHost.FramesUntil(() => Gd.AllFriends.ListAllFriend.Exists(f => f.id == playing.Id), 300), "the friend list did not list the contact");
+            Assert.Contains(me.Id, playing.Friends);
+
+            Tap("CSBtnManager.ClickAddFriendWithID");
+            CSFriend_Invite row = null;
+            Assert.True(mHost.FramesUntil(() => (row = Live<CSFriend_Invite>()) != null && row.gameObject.activeInHierarchy, 300), "the panel lists no contact");
+            Assert.Equal("Ren", row.STName.Text);
+            string error;
+            Assert.True(mHost.Press(Host.PathOf(row.btnSendInvite.transform), out error), error);
+            ReceivedRequest invite = mHost.Server.WaitForRequest(32, 2000);
+            Assert.NotNull(invite);
+            Assert.Equal("yx5002", invite.Cells[2]);
+            Assert.True(mHost.FramesUntil(() => row.CSSocialGuyInfo.IsInvited, 120), "the row was not marked invited");
+            // The platform's invite message has its answer by now (a failed one shows the button again).
+            mHost.Frames(60);
+            Assert.Equal(Vector3.one, row.TrInvited.localScale);
+            Assert.Equal(Vector3.zero, row.btnSendInvite.transform.localScale);
+            Assert.Equal(1500ul, me.Coins);
+            Assert.Equal(me.Coins, Gd.Bank.Coins);
         }
 
         // ---- job 3: settings ----

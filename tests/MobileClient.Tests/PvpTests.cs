@@ -445,6 +445,25 @@ namespace MobileClient.Tests
             Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfThirdDomain[0].ID);
         }
 
+        /// <summary>
+        /// A phone whose location service knows where it is: locating asks it, the game sets that
+        /// place as the player's domain (SetPlayerDomainInfo 83) and shows its city's rank list (84).
+        /// </summary>
+        [Fact]
+        public void ALocatedPlayerTakesThePlacesDomainAndSeesItsRankList()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            mHost.Location.Place = "Zhejiang|Hangzhou|Xihu";
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickLocate");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(84, 0) != null, 120), "no rank list was asked");
+
+            Assert.Equal(mHost.Location.Place, string.Join("|", mHost.Server.WaitForRequest(83, 0).Cells, 2, 3));
+            Assert.Equal("Hangzhou", mPlayer.DomainNames[2]);
+            mHost.Frames(10);
+            Assert.Equal(mPlayer.Id, Global.DoSystem.ListOfThirdDomain[0].ID);
+        }
+
         /// <summary>The best ninjas of the whole country (GetBestPlayers 86) fill the country list, most cups first.</summary>
         [Fact]
         public void TheCountrysBestNinjasAreListed()
