@@ -174,6 +174,8 @@ namespace Launcher
             { "CSNinjaWarsInterface.ObjNinjaWarError", new[] { typeof(CsNinjaWarError) } },
             { "CSBtnManager.ObjNinjaWars", new[] { typeof(CSNinjaWars) } },
             { "CSBtnManager.ObjNinjawarRankRewardTable", new[] { typeof(RankRewardTable) } },
+            // A finished week's rank reward screen, copied by the login pop-ups (125).
+            { "NinWarDataManager.myRankRward", new[] { typeof(NinwarShowMyReward) } },
             { "CSNinjaWarsInterface.ObjNinjaWarResult", new[] { typeof(NinjaWarResult) } },
             { "NinjaWarResult.TrMyTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
             { "NinjaWarResult.TrCoTitle", new[] { typeof(CSTitleControl), typeof(UnityEngine.UI.Image) } },
@@ -284,7 +286,7 @@ namespace Launcher
             "CSBtnManager.ObjAddFriend", "SLYixinInvite/ItemPrefab", "CSNinja.ObjAcceptEnergy",
             "CSBtnManager.ObjNinjaWarsInterface", "SLArea/ItemPrefab", "SLCountryBest/ItemPrefab",
             "CSNinjaWarsInterface.ObjNinjaWarChoose", "CSNinjaWarsInterface.ObjNinjaWarError", "CSBtnManager.ObjNinjaWars", "CSNinjaWars.ObjNinjaWarError",
-            "CSBtnManager.ObjNinjawarRankRewardTable", "CSNinjaWarsInterface.ObjNinjaWarResult",
+            "CSBtnManager.ObjNinjawarRankRewardTable", "NinWarDataManager.myRankRward", "CSNinjaWarsInterface.ObjNinjaWarResult",
             "CSBtnManager.ObjNinjaWarsEnd", "CSNinjaWarEnd.ObjNinjaWarResult", "CSNinjaWarEnd.VsFireEnd", "CSNinjaWarEnd.ObjOvertime", "NinjaWarResult.jadereward",
             "CSBtnManager.ObjLotteryInterface", "CSLottery.ObjLotteryResult", "CSLottery.ObjExchangeResult", "CSLottery.ObjNinjaWarError",
             "CSLottery.ObjExchangeFishByMaterial",

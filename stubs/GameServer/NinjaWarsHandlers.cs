@@ -72,8 +72,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, four domain names] -> [result, jade, coins]: 0 set, 1 when the last three names are
-        /// all empty.
+        /// [id, four domain names] -> [result, jade, coins]: 0 set (a first domain's rank belongs to
+        /// this week), 1 when the last three names are all empty.
         /// </summary>
         private static Table SetPlayerDomainInfo(RequestContext ctx)
         {
@@ -86,9 +86,14 @@ namespace GameServer
             {
                 return ctx.Ok("1", p.Jade.ToString(), p.Coins.ToString());
             }
+            SettleWeeks(ctx);
             for (int i = 0; i < 4; i++)
             {
                 p.DomainNames[i] = ctx.Cell(1 + i).Trim();
+            }
+            if (p.RankWeek == DateTime.MinValue)
+            {
+                p.RankWeek = WeekStart(ctx.Now);
             }
             return ctx.Ok("0", p.Jade.ToString(), p.Coins.ToString());
         }

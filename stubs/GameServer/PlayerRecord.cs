@@ -137,6 +137,8 @@ namespace GameServer
         public uint Fame;
         public int Title;
         public uint TotalBestScore;
+        /// <summary>The distance of the run that set TotalBestScore (a ninja-war opponent's recorded run).</summary>
+        public uint BestRunDistance;
         public uint LastWeekScore;
         public uint BestScore;
         public int NinjaInUse;
@@ -191,6 +193,10 @@ namespace GameServer
         public List<string> Invited = new List<string>();
         /// <summary>The ninja-wars domain names, from the widest to the narrowest.</summary>
         public string[] DomainNames = { string.Empty, string.Empty, string.Empty, string.Empty };
+        /// <summary>The Monday (local) starting the week the player's domain rank belongs to; MinValue until it has a domain.</summary>
+        public DateTime RankWeek = DateTime.MinValue;
+        /// <summary>The rank of a settled week whose reward waits to be taken; 0 when none.</summary>
+        public int RankRewardRank;
 
         /// <summary>A frozen account is refused at PlayerLogin with these two strings.</summary>
         public bool IsFrozen;

@@ -32,7 +32,7 @@ namespace GameServer
         }
 
         /// <summary>One side's 13-column block of a history row, from column at.</summary>
-        private static void HistoryBlock(string[] c, int at, PlayerRecord s, int costMode, DateTime end, uint score)
+        private static void HistoryBlock(string[] c, int at, PlayerRecord s, int costMode, DateTime end, uint score, uint distance)
         {
             NinjaRecord n = s.Ninjas[s.NinjaInUse];
             WeaponRecord w = s.FindWeapon(n.WeaponInstId);
@@ -40,7 +40,7 @@ namespace GameServer
             c[at + 4] = costMode.ToString();
             c[at + 5] = end == DateTime.MinValue ? "0" : UnixSeconds(end).ToString();
             c[at + 6] = score.ToString();
-            c[at + 7] = "0";
+            c[at + 7] = distance.ToString();
             c[at + 8] = s.NinjaInUse.ToString();
             c[at + 9] = n.Skin.ToString();
             c[at + 10] = w != null ? w.WeaponId.ToString() : "501";
@@ -52,10 +52,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id] -> one row of 30 columns per match of the player handed out, as
+        /// [id] -> one row of 30 columns per match of the player handed out and not billed yet (the
+        /// client bills a finished one, waits for the others), as
         /// CSNinjaWarsInterface.OnGetAllPvpWaitingInfo reads them: match id, expiry and server time
         /// (Unix seconds), then the player's block from column 3 and the opponent's from 16 (id,
-        /// cost mode, when the run ended (0 not yet), score, -, ninja, skin, weapon, its level,
+        /// cost mode, when the run ended (0 not yet), score, distance, ninja, skin, weapon, its level,
         /// title, cups, -, nickname), and 0.
         /// </summary>
         private Table GetAllPvpWaitingInfo(RequestContext ctx)
@@ -66,7 +67,7 @@ namespace GameServer
                 return ctx.Fail("no such player");
             }
             List<string[]> rows = new List<string[]>();
-            foreach (NinjaWarMatch m in NinjaWarMatches.Where(m => m.Player == p.Id && m.HandedOut))
+            foreach (NinjaWarMatch m in NinjaWarMatches.Where(m => m.Player == p.Id && m.HandedOut && !m.Billed))
             {
                 string[] c = WaitingRow(ctx, p, m);
                 if (c != null)
@@ -89,8 +90,8 @@ namespace GameServer
             c[0] = m.Id.ToString();
             c[1] = UnixSeconds(m.Start.AddHours(MatchHours)).ToString();
             c[2] = UnixSeconds(ctx.Now).ToString();
-            HistoryBlock(c, 0, p, m.CostMode, m.PlayerEnd, m.PlayerScore);
-            HistoryBlock(c, 13, o, m.CostMode, m.OpponentEnd, m.OpponentScore);
+            HistoryBlock(c, 0, p, m.CostMode, m.PlayerEnd, m.PlayerScore, m.PlayerDistance);
+            HistoryBlock(c, 13, o, m.CostMode, m.OpponentEnd, m.OpponentScore, m.OpponentDistance);
             return c;
         }
 
@@ -113,14 +114,21 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A run's end (FinishGame4, as MenuHandlers books it): a ninja-war run (the match id in
-        /// cell 93) also ends the player's side of its match with the run's score; the opponent,
-        /// who is not playing, is given its recorded run (its best), so the match is over.
+        /// A run's end (FinishGame4, as MenuHandlers books it): a run that raises the player's
+        /// best keeps its distance (cell 6) as its recorded run's; a ninja-war run (the match id in
+        /// cell 93) also ends the player's side of its match with the run's score and distance; the
+        /// opponent, who is not playing, is given its recorded run (its best), so the match is over.
         /// </summary>
         private Table FinishRun(RequestContext ctx)
         {
-            Table reply = FinishGame4(ctx);
             PlayerRecord p = ctx.Player;
+            uint best = p == null ? 0 : p.TotalBestScore, distance;
+            uint.TryParse(ctx.Cell(6), out distance);
+            Table reply = FinishGame4(ctx);
+            if (p != null && p.TotalBestScore > best)
+            {
+                p.BestRunDistance = distance;
+            }
             NinjaWarMatch m = p == null ? null : NinjaWarMatches.Find(x => x.Id.ToString() == ctx.Cell(93) && x.Player == p.Id && x.HandedOut);
             if (m != null && m.PlayerEnd == DateTime.MinValue && reply.Signal == DataSignal.Normal && reply.Value[0][0] == "0")
             {
@@ -128,11 +136,13 @@ namespace GameServer
                 uint.TryParse(ctx.Cell(4), out score);
                 m.PlayerEnd = ctx.Now;
                 m.PlayerScore = score;
+                m.PlayerDistance = distance;
                 PlayerRecord o = ctx.Players.Get(m.Opponent);
                 if (m.OpponentEnd == DateTime.MinValue && o != null)
                 {
                     m.OpponentEnd = ctx.Now;
                     m.OpponentScore = o.TotalBestScore;
+                    m.OpponentDistance = o.BestRunDistance;
                 }
             }
             return reply;
@@ -164,6 +174,7 @@ namespace GameServer
                 return ctx.Ok("-1");
             }
             m.Billed = true;
+            SettleWeeks(ctx);
             bool won = m.PlayerEnd != DateTime.MinValue && m.PlayerScore > m.OpponentScore;
             PvpCost cost = PvpCostOf(m.CostMode);
             int coins = 0, jade = 0, fish = 0, cups = 0;
@@ -203,18 +214,49 @@ namespace GameServer
             new[] { 101, 99999, 2, 1000 },
         };
 
-        /// <summary>The player's rank (1-based) by cups among the players of its first domain.</summary>
-        private static int DomainRank(RequestContext ctx, PlayerRecord p)
+        /// <summary>The player's rank (1-based) by cups among those players of its first domain.</summary>
+        private static int DomainRank(IEnumerable<PlayerRecord> players, PlayerRecord p)
         {
             string domain = p.DomainNames[0];
-            return ctx.Players.All().Where(s => s.DomainNames[0] == domain)
+            return players.Where(s => s.DomainNames[0] == domain)
                 .Count(s => s.Cups > p.Cups || (s.Cups == p.Cups && s.Id < p.Id)) + 1;
+        }
+
+        /// <summary>The Monday (local midnight) starting the week of now.</summary>
+        private static DateTime WeekStart(DateTime now)
+        {
+            return NextMonday(now).AddDays(-7);
+        }
+
+        /// <summary>
+        /// Settles the weeks ended by the local clock: each player whose domain rank belongs to an
+        /// earlier week gets the rank it held then (among the players of that week) as a reward to
+        /// take, replacing one not taken, and its rank belongs to this week from then on. A player
+        /// with a domain and no week yet (an older players file) is in this week.
+        /// </summary>
+        private static void SettleWeeks(RequestContext ctx)
+        {
+            DateTime week = WeekStart(ctx.Now);
+            List<PlayerRecord> ranked = ctx.Players.All().Where(s => s.DomainNames[0].Length > 0).ToList();
+            ranked.Where(s => s.RankWeek == DateTime.MinValue).ToList().ForEach(s => s.RankWeek = week);
+            List<PlayerRecord> ended = ranked.Where(s => s.RankWeek < week).ToList();
+            foreach (PlayerRecord s in ended)
+            {
+                s.RankRewardRank = DomainRank(ended.Where(o => o.RankWeek == s.RankWeek), s);
+            }
+            ended.ForEach(s => s.RankWeek = week);
+        }
+
+        /// <summary>The reward tier of a rank (DomainRankRewards' row), null when none.</summary>
+        private static int[] RewardTier(int rank)
+        {
+            return DomainRankRewards.FirstOrDefault(t => rank >= t[0] && rank <= t[1]);
         }
 
         /// <summary>The reward row of a rank: rank, then pairs (item, amount) up to count, "0" "0" after.</summary>
         private static List<string> RewardPairs(int rank, int count)
         {
-            int[] tier = DomainRankRewards.FirstOrDefault(t => rank >= t[0] && rank <= t[1]);
+            int[] tier = RewardTier(rank);
             List<string> c = new List<string>();
             for (int i = 0; i < count; i++)
             {
@@ -253,25 +295,63 @@ namespace GameServer
             {
                 return ctx.Ok("1");
             }
-            int rank = DomainRank(ctx, p);
+            SettleWeeks(ctx);
+            int rank = DomainRank(ctx.Players.All(), p);
             List<string> c = new List<string> { "0", rank.ToString() };
             c.AddRange(RewardPairs(rank, 4));
             return ctx.Ok(c.ToArray());
         }
 
         /// <summary>
-        /// [id] -> [1]: no reward of a finished week waits (this stand-in's week has not turned
-        /// since it started), as NinWarDataManager.GetMyRankReward reads a non-zero status.
+        /// [id] -> the reward of a finished week (SettleWeeks first) as NinWarDataManager.GetMyRankReward
+        /// reads it: [0, 1 (a reward waits), the rank held, seven (item, amount) pairs]; [1] when none waits.
         /// </summary>
         private static Table GetDomainRankRewardInfo(RequestContext ctx)
         {
-            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Ok("1");
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            SettleWeeks(ctx);
+            if (RewardTier(p.RankRewardRank) == null)
+            {
+                return ctx.Ok("1");
+            }
+            List<string> c = new List<string> { "0", "1", p.RankRewardRank.ToString() };
+            c.AddRange(RewardPairs(p.RankRewardRank, 7));
+            return ctx.Ok(c.ToArray());
         }
 
-        /// <summary>[id] -> [-1]: there is no finished week's reward to take.</summary>
+        /// <summary>
+        /// [id] -> takes the waiting reward of a finished week: [0, then (item, amount held now) per
+        /// item of it], as NinWarDataManager.GetAcceptRewardResult resets them; [-1] when none waits
+        /// (taken already).
+        /// </summary>
         private static Table GetDomainRankReward(RequestContext ctx)
         {
-            return ctx.Player == null ? ctx.Fail("no such player") : ctx.Ok("-1");
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            SettleWeeks(ctx);
+            int[] tier = RewardTier(p.RankRewardRank);
+            if (tier == null)
+            {
+                return ctx.Ok("-1");
+            }
+            p.RankRewardRank = 0;
+            List<string> c = new List<string> { "0" };
+            for (int i = 2; i + 1 < tier.Length; i += 2)
+            {
+                Give(p, tier[i], tier[i + 1]);
+                int item = tier[i];
+                ulong held = item == 1 ? p.Jade : item == 2 ? p.Coins : item == 3 ? p.Fame : item == 4 ? p.Fish : (ulong)p.ItemAmount(item);
+                c.Add(item.ToString());
+                c.Add(held.ToString());
+            }
+            return ctx.Ok(c.ToArray());
         }
 
         // ---- ninja wars: the asynchronous match ----
@@ -291,11 +371,13 @@ namespace GameServer
             public bool HandedOut;
             /// <summary>When it was handed out; it runs for a day (MatchHours).</summary>
             public DateTime Start;
-            /// <summary>When each side ended its run (MinValue until then) and its score.</summary>
+            /// <summary>When each side ended its run (MinValue until then), its score and distance.</summary>
             public DateTime PlayerEnd = DateTime.MinValue;
             public uint PlayerScore;
+            public uint PlayerDistance;
             public DateTime OpponentEnd = DateTime.MinValue;
             public uint OpponentScore;
+            public uint OpponentDistance;
             public bool Billed;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameServer;
 using Launcher;
 using UnityEngine;
@@ -500,13 +501,15 @@ namespace MobileClient.Tests
         /// match screen shows him, the run (the ninja does not dodge: hit, the continue skipped)
         /// books its end with the match's id (FinishGame4), which ends the match against his
         /// recorded run; back at the menu the war's end screen asks for the match (GetOnePvpWaitingInfo),
-        /// bills the win (MakeBillOfPvp) and the war result shows it; its accept opens the ninja wars.
+        /// bills the win (MakeBillOfPvp) and the war result shows it with both runs' distances; its
+        /// accept opens the ninja wars.
         /// </summary>
         [Fact]
         public void ACoinMatchIsPlayedToItsEndAndTheWinIsPaid()
         {
             mPlayer.PassedTutorials.Add(0);
-            AddRival(0);
+            // His recorded run went 25 m.
+            AddRival(0).BestRunDistance = 25;
             EnterCoinMatchOnTheBlade();
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWars>() != null && UnityEngine.Object.FindObjectOfType<CSNinjaWars>().CoNickName.Text == "Kage", 300));
             RequestHandlers.NinjaWarMatch match = mHost.Server.Handlers.NinjaWarMatches[0];
@@ -530,11 +533,65 @@ namespace MobileClient.Tests
             Assert.Equal((ulong)RequestHandlers.WinCups, mPlayer.Cups);
             mHost.Frames(2);
             Assert.Null(UnityEngine.Object.FindObjectOfType<CSNinjaWarEnd>());
-            Assert.True(UnityEngine.Object.FindObjectOfType<NinjaWarResult>().WinLight.gameObject.activeSelf);
+            NinjaWarResult result = UnityEngine.Object.FindObjectOfType<NinjaWarResult>();
+            Assert.True(result.WinLight.gameObject.activeSelf);
+            Assert.Equal(finish.Cells[6], result.myDistance.Text);
+            Assert.Equal("25", result.coDistance.Text);
+            // The run raised the player's best: its distance is his recorded run's from now on.
+            Assert.Equal(finish.Cells[6], mPlayer.BestRunDistance.ToString());
 
             Tap("NinjaWarResult.ClickAcceptBtn");
             Assert.Null(UnityEngine.Object.FindObjectOfType<NinjaWarResult>());
             Assert.True(CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy);
+        }
+
+        /// <summary>
+        /// A domain rank held in a week that has ended (kept in the players' records) is settled at
+        /// the next login: the login's pop-ups ask for the week's reward (GetDomainRankRewardInfo
+        /// 125) and show it for the rank held then; its take (GetDomainRankReward 126) books that
+        /// rank's reward, and a second take is refused.
+        /// </summary>
+        [Fact]
+        public void ADomainRankOfAnEndedWeekBringsItsRewardAtTheNextLogin()
+        {
+            string[] domain = { "East", "Hill", "River", "Town" };
+            PlayerRecord rival = AddRival(0);
+            ulong jade, coins, fish;
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mPlayer.PassedTutorials.Add(0);
+                mPlayer.NickName = "Me";
+                // The seven-day reward was taken today, so the login's pop-ups go on to the week's.
+                mPlayer.LastLoginReward = DateTime.Now;
+                mPlayer.DomainNames = (string[])domain.Clone();
+                rival.DomainNames = (string[])domain.Clone();
+                mPlayer.RankWeek = rival.RankWeek = DateTime.Today.AddDays(-7);
+                mPlayer.Cups = 3;
+                rival.Cups = 9;
+                jade = mPlayer.Jade;
+                coins = mPlayer.Coins;
+                fish = mPlayer.Fish;
+            }
+            StartGame();
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinwarShowMyReward>() != null, 300));
+            mHost.Frames(1);
+            Assert.Equal("2", UnityEngine.Object.FindObjectOfType<NinwarShowMyReward>().rank.text);
+            Assert.Equal(1, rival.RankRewardRank);
+
+            Tap("NinwarShowMyReward.AcceptReward");
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(126, 0) != null, 120));
+            mHost.Frames(5);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<NinwarShowMyReward>());
+            // Rank 2 is in the second tier: 50 jade, 20000 coins, 10 fish.
+            Assert.Equal(jade + 50, mPlayer.Jade);
+            Assert.Equal(coins + 20000, mPlayer.Coins);
+            Assert.Equal(fish + 10, mPlayer.Fish);
+
+            Global.client.GetDomainRankReward(Global.myId, true);
+            Assert.True(mHost.FramesUntil(() => mHost.Server.Received.Count(r => r.FuncId == 126) == 2, 120));
+            mHost.Frames(5);
+            Assert.Equal(jade + 50, mPlayer.Jade);
+            Assert.Equal(coins + 20000, mPlayer.Coins);
         }
 
         /// <summary>

@@ -649,11 +649,21 @@ namespace MobileClient.Tests
         /// <summary>
         /// A match made earlier (through the stand-in, as the match screen does) waits for the
         /// runs: the battle screen's history (GetAllPvpWaitingInfo) lists it with the opponent and
-        /// the history panel opens.
+        /// the history panel opens; a match played and billed before it is neither listed nor
+        /// billed again.
         /// </summary>
         [Fact]
         public void TheNinjaWarHistoryListsAMatchWaitingForItsRuns()
         {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.Coins = 5000;
+            }
+            Assert.Equal("0", ServerCall(10000, mMe.Id.ToString(), "1", "0", "0")[0]);
+            Assert.Equal(30, ServerCall(100, mMe.Id.ToString(), "1").Length);
+            RequestHandlers.NinjaWarMatch billed = mHost.Server.Handlers.NinjaWarMatches.Single();
+            billed.PlayerEnd = billed.OpponentEnd = DateTime.Now;
+            Assert.Equal(12, ServerCall(101, mMe.Id.ToString(), billed.Id.ToString()).Length);
             Assert.Equal("0", ServerCall(10000, mMe.Id.ToString(), "1", "0", "0")[0]);
             Assert.Equal(30, ServerCall(100, mMe.Id.ToString(), "1").Length);
             Tap("CSBtnManager.ClickNinjaWars");
@@ -663,9 +673,9 @@ namespace MobileClient.Tests
             Assert.True(Until(() => Live<NinjaPVPHistory>() != null && Live<NinjaPVPHistory>().gameObject.activeInHierarchy), "the history did not open" + Dump());
             Assert.NotNull(mHost.Server.WaitForRequest(98, 0));
             mHost.Frames(2);
-            WarHistoryDetail row = Live<WarHistoryDetail>();
-            Assert.NotNull(row);
+            WarHistoryDetail row = Assert.Single(UnityEngine.Object.FindObjectsOfType<WarHistoryDetail>(), r => r.gameObject.activeInHierarchy);
             Assert.Equal("Other", row.transform.Find("STMyname").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Null(mHost.Server.WaitForRequest(101, 0));
         }
 
         /// <summary>
