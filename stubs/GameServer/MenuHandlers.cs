@@ -243,13 +243,16 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, udid, token, task amount, score, coins, distance, ..., the item picked up in the run
-        /// and its amount (cells 110, 111)] -> [result, best score, jade, coins, feathers, iron
-        /// hammers, fame, title, the daily mission (index, missions a day, type, current, target,
-        /// status, emergency time, fame, reward type, reward, accepted), a limit gift still on sale
-        /// (1) or none (0)]. Result 0 books the run's coins, score and picked item (meat, milk, a
-        /// skin item ...) (and a continue-bonus message for the player whose ninja the run continued
-        /// with); -100 when the token is not the one StartGame2 gave out.
+        /// [id, udid, token, task amount, score, coins, distance, ..., the pre-run items used
+        /// (UsedItemCells), the gathered ones (49-55, 105), ..., continue type, helper id (62, 63),
+        /// ..., match id (93), ...] -> [result, best score, jade, coins, feathers, iron hammers,
+        /// fame, title, the daily mission (index, missions a day, type, current, target, status,
+        /// emergency time, fame, reward type, reward, accepted), a limit gift still on sale (1) or
+        /// none (0)]. Result 0 books the run's coins and score, takes the pre-run items it used,
+        /// gives what it gathered and kept (the iron hammer, cell 55, and the tool's treasure,
+        /// cell 54: meat, milk, a skin item ...), charges a stranger's continue (and leaves the
+        /// player whose ninja the run continued with a continue-bonus message); -100 when the
+        /// token is not the one StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
@@ -269,21 +272,39 @@ namespace GameServer
                 uint.TryParse(ctx.Cell(5), out coins);
                 uint.TryParse(ctx.Cell(6), out distance);
                 p.Coins += coins;
-                if (ctx.Int(110) > 0 && ctx.Int(111) > 0)
+                for (int i = 0; i < UsedItemCells.GetLength(0); i++)
                 {
-                    Give(p, ctx.Int(110), ctx.Int(111));
+                    int item = UsedItemCells[i, 1];
+                    p.AddItem(item, -Math.Min(Math.Max(0, ctx.Int(UsedItemCells[i, 0])), p.ItemAmount(item)));
+                }
+                // The skill balls gathered (cells 49-53, 105) were spent in the run; the client keeps
+                // the iron hammer and the tool's treasure (CSNinja.AfterFinalScoreBoardShow), which
+                // cells 110/111 repeat for the last of them.
+                if (ctx.Int(55) == 1)
+                {
+                    Give(p, 201, 1);
+                }
+                if (ctx.Int(54) > 0 && ctx.Int(54) < ToolTagItems.Length)
+                {
+                    Give(p, ToolTagItems[ctx.Int(54)], 1);
                 }
                 p.BestScore = Math.Max(p.BestScore, score);
                 p.TotalBestScore = Math.Max(p.TotalBestScore, score);
                 NewDailyDay(p, ctx.Now);
                 p.DailyDistance += distance;
                 // A run continued with another player's ninja (continue type, that player's id)
-                // leaves them a continue-bonus message.
+                // leaves them a continue-bonus message. A stranger's (not a friend: the ones
+                // GetStrangerToContinue offers) costs the coins the client took for it in a plain
+                // run (CSNinja.ContinueCharacter), not in a ninja-war match (cell 93) or the race (133).
                 uint helperId;
                 PlayerRecord helper = ctx.Int(62) > 0 && uint.TryParse(ctx.Cell(63), out helperId) ? ctx.Players.Get(helperId) : null;
                 if (helper != null && helper != p)
                 {
                     AddMessage(helper, ContinueBonusMessage, p.Id, p.NickName, ctx.Now);
+                    if (!p.Friends.Contains(helper.Id) && ctx.FuncId == 90 && ctx.Cell(93) == "0")
+                    {
+                        p.Coins -= Math.Min(p.Coins, ContinueCoins);
+                    }
                 }
                 result = "0";
             }
@@ -297,6 +318,12 @@ namespace GameServer
             c.Add(Reply.Flag(ctx.Server.ShopPackages.Exists(g => PackageOnSale(ctx, p, g.Slot) == g)));
             return ctx.Ok(c.ToArray());
         }
+
+        /// <summary>The cells of the pre-run items a run used (CSNinja.TriggerOpenItems) and their TreasureName: scroll, rush, wind, fire, thunder, water.</summary>
+        private static readonly int[,] UsedItemCells = { { 44, 102 }, { 45, 101 }, { 46, 105 }, { 47, 104 }, { 48, 103 }, { 104, 107 } };
+
+        /// <summary>The treasure a picked-up tool leaves, by its tag (CSNinja.GetTreasureInGame; tag 0, the iron hammer, has its own cell).</summary>
+        private static readonly int[] ToolTagItems = { 201, 106, 1001, 1002, 202, 203, 204, 205, 1, 4, 1101, 1102, 1103, 1104, 1105, 1106, 1107, 109, 108, 1108 };
 
         public const int DailyRewardCoins = 500;
         public const int DailyRewardFame = 10;
@@ -508,10 +535,15 @@ namespace GameServer
             return TitleMissionTags(ctx, p);
         }
 
+        /// <summary>Fish for a passed title exam, as its pass panel shows them (CSTutorialHint.ShowTutorialResult).</summary>
+        public const int TitleExamFish = 10;
+
         /// <summary>
         /// [id, exam (1-4, or the exam's tutorial index + 1, 7-10)] -> [result, fame, title, iron
-        /// hammers, fish]: 0 marks the given exam passed (its tag becomes even), -1 the exam is not
-        /// given, -2 it was passed already.
+        /// hammers, fish]: 0 marks the given exam passed (its tag becomes even) and books its fame
+        /// (its row of the level data, the odd tag halved, as TutorialProperty reads it) and what
+        /// its pass panel shows: TitleExamFish fish and the exam's index + 2 iron hammers; -1 the
+        /// exam is not given, -2 it was passed already.
         /// </summary>
         private static Table PassTitleMission(RequestContext ctx)
         {
@@ -533,6 +565,9 @@ namespace GameServer
             }
             else
             {
+                p.Fame += (uint)TutorialBonus(p.TitleMissions[slot] / 2)[1];
+                p.Fish += TitleExamFish;
+                p.AddItem(201, slot + 2);
                 p.TitleMissions[slot]++;
                 result = "0";
             }

@@ -244,12 +244,23 @@ namespace MobileClient.Tests
             // shows the result: passed; the bonus is claimed.
             Assert.False(CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy);
             Assert.True(PlayUntilPassed(2400));
-            Press(CSNinja.singleNinja.csTutorialHint.TrSuccess.GetComponentInChildren<UIButton>());
+            // The pass panel shows the exam's fish and iron hammers.
+            CSTutorialHint hint = CSNinja.singleNinja.csTutorialHint;
+            int fish = int.Parse(hint.STBonusOfFame.Text.Substring(1)), hammers = int.Parse(hint.STBonusOfJade.Text.Substring(1));
+            uint fame = mPlayer.Fame;
+            Press(hint.TrSuccess.GetComponentInChildren<UIButton>());
             Assert.True(mHost.FramesUntil(() => exam.State == TutorialState.Passed, 300));
 
             ReceivedRequest pass = mHost.Server.WaitForRequest(PassTitleMission, 0);
             Assert.Equal("1", pass.Cells[1]);
             Assert.Equal(0, mPlayer.TitleMissions[0] % 2);
+            // Booked on both sides: the fame of the exam's row, and what the panel showed.
+            Assert.Equal(fame + (uint)exam.BonusOfFame, mPlayer.Fame);
+            Assert.Equal(mPlayer.Fame, Global.Title.Fame);
+            Assert.Equal(hammers, mPlayer.ItemAmount((int)TreasureName.Hammer_Iron));
+            Assert.Equal(hammers, Global.Treasure.TreasureAmount(TreasureName.Hammer_Iron));
+            Assert.Equal((ulong)fish, mPlayer.Fish);
+            Assert.Equal(fish, Global.Treasure.TreasureAmount(TreasureName.Fish));
             // Back in the school.
             mHost.Frames(30);
             Assert.NotNull(CSBtnManager.singleBtnManager.theSchool);

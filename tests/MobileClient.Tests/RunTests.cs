@@ -162,12 +162,17 @@ namespace MobileClient.Tests
         public void DeathWithNoContinueEndsTheRunAndFinishGame4BooksTheScore()
         {
             PlayingTheGroup(GroundBlade);
-            PlayFromMenu();
+            StartAtMenu();
+            // Two scrolls bought on the menu; the run uses one (it takes the first blade's hit).
+            BuyScroll(1);
+            BuyScroll(2);
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
             uint token = mPlayer.GameToken;
             ulong coinsBefore = mPlayer.Coins;
 
-            // The ninja runs into the blade.
-            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 300));
+            // The ninja runs into the next blade.
+            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.isDying, 600));
             // No stranger to continue with and no rank for a paid continue: the board is skipped.
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame4, 0) != null, 300));
             // The reply reaches OnFinishGame a frame or so later.
@@ -184,6 +189,8 @@ namespace MobileClient.Tests
             Assert.Equal(coinsBefore + coins, mPlayer.Coins);
             Assert.Equal(score, Global.myBestScore);
             Assert.Equal(mPlayer.Coins, Global.Bank.Coins);
+            Assert.Equal(1, mPlayer.ItemAmount((int)TreasureName.Scroll));
+            Assert.Equal(1, Global.Treasure.TreasureAmount(TreasureName.Scroll));
             Assert.True(CSNinja.singleNinja.TrFinalBoard.gameObject.activeSelf);
 
             Tap("CSNinja.ClickScoreDetail");
@@ -196,6 +203,16 @@ namespace MobileClient.Tests
             mHost.Frames(30);
             Assert.Equal(GameState.GameMenu, Global.theGameState);
             Assert.Equal(mPlayer.Coins.ToString(), CSNinja.singleNinja.STCoin.Text);
+            // The one left and the one bought now.
+            BuyScroll(2);
+            Assert.Equal(2, mPlayer.ItemAmount((int)TreasureName.Scroll));
+        }
+
+        /// <summary>Buys a scroll on the menu; the game then holds the amount given.</summary>
+        private void BuyScroll(int held)
+        {
+            Tap("CSNinja.ClickOpenItem1");
+            Assert.True(mHost.FramesUntil(() => Global.Treasure.TreasureAmount(TreasureName.Scroll) == held, 60));
         }
 
         [Fact]
@@ -219,9 +236,11 @@ namespace MobileClient.Tests
             Assert.True(CSNinja.singleNinja.isContinuePause);
             Assert.Equal("Tobi", UnityEngine.Object.FindObjectOfType<CSContinueNinjaLogic>().STContinueFnName[0].Text);
 
+            ulong coinsBefore = mPlayer.Coins;
             Tap("CSContinueNinjaLogic.ClickCtuCharacter0");
             Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.iContinueNum == 1, 60));
             mHost.Frames(30);
+            Assert.Equal(coinsBefore - RequestHandlers.ContinueCoins, Global.Bank.Coins);
 
             Assert.False(CSNinja.singleNinja.isDying);
             Assert.Equal(1f, Time.timeScale);
@@ -234,6 +253,10 @@ namespace MobileClient.Tests
             mHost.Frames(30);
             Assert.True(CSNinja.singleNinja.TrFinalBoard.gameObject.activeSelf);
             Assert.Equal("Tobi", UnityEngine.Object.FindObjectOfType<CSContinueInfo>().STContinueName.Text);
+            // The stranger's continue is charged on both sides.
+            ulong runCoins = ulong.Parse(mHost.Server.WaitForRequest(FinishGame4, 0).Records[0][5]);
+            Assert.Equal(coinsBefore + runCoins - RequestHandlers.ContinueCoins, mPlayer.Coins);
+            Assert.Equal(mPlayer.Coins, Global.Bank.Coins);
         }
 
         [Fact]
