@@ -240,6 +240,62 @@ namespace Launcher
             { "CSNinjaSchool.SLTutorial", new[] { typeof(BoxCollider) } },
             { "SLTitleMission/ItemPrefab", new[] { typeof(CSTitleMission) } },
             { "SLTutorial/ItemPrefab", new[] { typeof(CSTutorialUnit) } },
+            // What the code asks each other copied prefab's copy for (GetComponent): the share screens of the
+            // lottery, ninja-war and real-time results and of a jade win's reward, the forced quit, the guest's
+            // switch to the SDK from the limit gift, the panels' other dialogs and rows.
+            { "CSLotteryResult.ObjShareFriend", new[] { typeof(CSShareLogic) } },
+            { "NinjaWarResult.ObjShareFriend", new[] { typeof(CSShareLogic) } },
+            { "NinjaPVPResult.ObjShareFriend", new[] { typeof(CSShareLogic) } },
+            { "BattleWinReward.shareFriend", new[] { typeof(CSShareLogic) } },
+            { "NinjaPVPResult.JadeReward", new[] { typeof(BattleWinReward) } },
+            { "CSBtnManager.ObjForceQuit", new[] { typeof(CSForceQuit) } },
+            { "CSLimitGift.ObjChangeToYixin", new[] { typeof(CSChangeToYixinDialog) } },
+            { "CSDragonControl.ObjLowLevel", new[] { typeof(DragonEvolveHint) } },
+            { "CSCharacterControl.ObjLackMaterial2", new[] { typeof(CSlackMaterial) } },
+            { "CSFishGift.ObjExchangeResult", new[] { typeof(CSLotteryResult) } },
+            { "CSWeaponLotteryResult.ObjWeaponLotteryItem", new[] { typeof(CSWeaponLotteryItem) } },
+            { "CSBuyDialog.Obj_BtnMessagePay", new[] { typeof(UIButton), typeof(CSMessagePayUnit) } },
+            { "BanAllWeaponScroll.prefab_Cube", new[] { typeof(BanWeaponIcon) } },
+            { "CSNinja.ObjPassFriend", new[] { typeof(CSPassFriendLogic) } },
+            { "CSNinja.ObjKillFriend", new[] { typeof(CSKillFriendAnim) } },
+            { "CSNinja.ObjNewWeaponGuide", new[] { typeof(CSWeaponGuide) } },
+            { "CSEnemyInit.ObjShackle", new[] { typeof(Enemy_Shackle), typeof(BoxCollider) } },
+            { "CSEnemyInit.ObjDog", new[] { typeof(Enemy_Dog), typeof(BoxCollider) } },
+            // The weapon and dragon skills' copies: each follows the ninja or flies with its script, and copies its parts.
+            { "CSNinja.zhenYuanMonkey", new[] { typeof(CSFollowPos), typeof(CSBlade_WuMingDao), typeof(ParticleEmitter) } },
+            { "CSNinja.ObjIceSword", new[] { typeof(CSFollowPos), typeof(CSIceSword) } },
+            { "CSIceSword.ObjIceUnit", new[] { typeof(CSIceUnit) } },
+            { "CSIceUnit.ObjIceHolder", new[] { typeof(CSFollowPos) } },
+            { "CSNinja.ObjWaterBlade", new[] { typeof(CSFollowPos), typeof(IceRing) } },
+            { "IceRing.ObjClearScreen", new[] { typeof(CSClearScreen) } },
+            { "IceBladeController.ObjIceBlade", new[] { typeof(CSIceBlade) } },
+            { "CSNinja.PreFireBuff", new[] { typeof(CSFollowPos), typeof(CSSkillFireBuff) } },
+            { "CSNinja.PreFireBuff_Blue", new[] { typeof(CSFollowPos), typeof(CSSkillFireBuff) } },
+            { "CSSkillFireBuff.StartFirePrefab", new[] { typeof(CSSkillFire) } },
+            { "CSSkillFireBuff.FireBallPrefab", new[] { typeof(CSSkillFireBall) } },
+            { "CSNinja.thuShield", new[] { typeof(CSFollowPos), typeof(CSI_thuShield) } },
+            { "CSI_thuShield.thuLine", new[] { typeof(BoxCollider), typeof(LineRenderer) } },
+            { "CSI_thuShield.parShieldCollect", new[] { typeof(ParticleEmitter) } },
+            { "CSNinja.Dragon", new[] { typeof(CSI_Dragon) } },
+            { "CSNinja.Dragon_Gold", new[] { typeof(CSI_Dragon) } },
+            { "CSNinja.TianLun", new[] { typeof(CSFollowPos), typeof(CSTianLun) } },
+            { "CSTianLun.ObjTianLunLinker", new[] { typeof(CSTianLunLinker) } },
+            { "CSTianLunLinker.ObjTianLunLine", new[] { typeof(LineRenderer) } },
+            { "CSNinja.ObjFireRain", new[] { typeof(SkyFireGenerator) } },
+            { "SkyFireGenerator.SkyFirePrefab", new[] { typeof(SkyFire) } },
+            { "SkyFireGenerator.SkyFireForSigui", new[] { typeof(SkyFire) } },
+            { "CSFireRain.p_fire", new[] { typeof(CSFire) } },
+            { "CSNinja.ObjWindBlade", new[] { typeof(CSFollowPos) } },
+            { "CSWindBlade.ObjWindBullet", new[] { typeof(CSWindBullet) } },
+            { "CSNinja.ObjBaiFaAttack", new[] { typeof(CSBaiFaAttack) } },
+            { "FollowDragon.ObjLavaDragonEffect", new[] { typeof(LavaDragonShield) } },
+            { "FollowDragon.ObjThunderDragonEffect", new[] { typeof(ThunderDragonEffect) } },
+            { "FollowDragon.ObjSkyDragonEffect", new[] { typeof(SkyDragonEffect) } },
+            { "FollowDragon.protectShield_gold", new[] { typeof(ShieldDragon) } },
+            { "ShieldDragon.ObjThuLine", new[] { typeof(LineRenderer) } },
+            { "ThunderDragonEffect.ObjGoldLight", new[] { typeof(SkillMonkeyLighting) } },
+            { "SkyDragonEffect.ObjBullet", new[] { typeof(SkyDragonBall) } },
+            { "CSRainControl.ObjRainDrop", new[] { typeof(CSRainDrop) } },
         };
 
         /// <summary>
@@ -265,6 +321,8 @@ namespace Launcher
             "CSNinja.theNewWeaponGuide", "CSNinja.theTimeLimitGift", "CSNinja.theObjLimitBtn", "CSNinja.FireBuff",
             // Loaded from Resources on first use.
             "CSNinja.ObjCoinFollow",
+            // The war result's next result is the same prefab (its copy's field points at the copy).
+            "NinjaWarResult.ObjNinjaWarResult",
         };
 
         /// <summary>
@@ -308,6 +366,20 @@ namespace Launcher
             "CSEnemyInit.ObjGroundBamboo", "CSNinja.EnemyToScore", "CSNinja.p_coinTrail",
             "CSBtnManager.ObjUnlockSpeedMode", "CSBtnManager.ObjOpenSpeedMode", "CSBtnManager.ObjPurgatoryModeEntrance",
             "CSNinja.ZhenYuan", "CSNinja.protectShield", "CSNinja.protectShield_gold", "CSNinja.ObjClearScreen", "CSNinja.protectExp", "CSNinja.ObjClearScreen_Fire", "CSNinja.ObjClearScreen_Fire_Blue", "CSNinja.ObjWaterBladeClear",
+            // The copies the sweep above wired (each prefab saved shown).
+            "CSLotteryResult.ObjShareFriend", "NinjaWarResult.ObjShareFriend", "NinjaPVPResult.ObjShareFriend", "BattleWinReward.shareFriend",
+            "NinjaPVPResult.JadeReward", "CSBtnManager.ObjForceQuit", "CSLimitGift.ObjChangeToYixin", "CSCharacterControl.ObjLackMaterial2",
+            "CSFishGift.ObjExchangeResult", "CSWeaponLotteryResult.ObjWeaponLotteryItem", "CSBuyDialog.Obj_BtnMessagePay", "BanAllWeaponScroll.prefab_Cube",
+            "CSNinja.ObjPassFriend", "CSNinja.ObjKillFriend", "CSNinja.ObjNewWeaponGuide", "CSEnemyInit.ObjShackle", "CSEnemyInit.ObjDog",
+            "CSNinja.zhenYuanMonkey", "CSNinja.ObjIceSword", "CSIceSword.ObjIceUnit", "CSIceUnit.ObjIceHolder", "CSNinja.ObjWaterBlade", "IceRing.ObjClearScreen",
+            "IceBladeController.ObjIceBlade", "CSNinja.PreFireBuff", "CSNinja.PreFireBuff_Blue", "CSSkillFireBuff.StartFirePrefab", "CSSkillFireBuff.FireBallPrefab",
+            "CSNinja.thuShield", "CSI_thuShield.thuLine", "CSI_thuShield.parShieldCollect", "CSNinja.Dragon", "CSNinja.Dragon_Gold", "CSNinja.TianLun", "CSTianLun.ObjTianLunLinker",
+            "CSTianLunLinker.ObjTianLunLine", "CSNinja.ObjFireRain", "SkyFireGenerator.SkyFirePrefab", "SkyFireGenerator.SkyFireForSigui", "CSFireRain.p_fire",
+            "CSNinja.ObjWindBlade", "CSWindBlade.ObjWindBullet", "CSNinja.ObjBaiFaAttack", "FollowDragon.ObjLavaDragonEffect", "FollowDragon.ObjThunderDragonEffect",
+            "FollowDragon.ObjSkyDragonEffect", "FollowDragon.protectShield_gold", "ShieldDragon.ObjThuLine", "ThunderDragonEffect.ObjGoldLight",
+            "SkyDragonEffect.ObjBullet", "CSRainControl.ObjRainDrop",
+            // The blade's drawn sprite, one copied per height, shows on the side the blade stands on.
+            "CSEnemy_Blade.ObjBlade1", "CSEnemy_Blade.ObjBlade2", "CSEnemy_Blade.ObjBlade3",
         };
 
         /// <summary>
@@ -341,6 +413,12 @@ namespace Launcher
             { "CSEnemyInit.ObjBigCoin", go => go.GetComponent<CSCoin>().isBigCoin = true },
             { "CSEnemyInit.ObjBlade", go => go.GetComponent<CSEnemy_Blade>().myCollider = OwnBox(go.GetComponent<CSEnemy_Blade>().myCollider) },
             { "CSEnemyInit.ObjGroundBamboo", go => go.GetComponent<CSBamboo>().myCollider = OwnBox(go.GetComponent<CSBamboo>().myCollider) },
+            // The clear-screen circles the ninja's skills leave on the camera go a second after they show.
+            { "CSNinja.ObjClearScreen", go => go.GetComponent<CSClearScreen>().isDestroy = true },
+            { "CSNinja.ObjClearScreen_Fire", go => go.GetComponent<CSClearScreen>().isDestroy = true },
+            { "CSNinja.ObjClearScreen_Fire_Blue", go => go.GetComponent<CSClearScreen>().isDestroy = true },
+            { "CSNinja.ObjWaterBladeClear", go => go.GetComponent<CSClearScreen>().isDestroy = true },
+            { "IceRing.ObjClearScreen", go => go.GetComponent<CSClearScreen>().isDestroy = true },
         };
 
         // The box on the prefab's own object, in place of the blank one wired as a child.
@@ -435,8 +513,12 @@ namespace Launcher
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             // The ninja wars' best-country list is part of its panel, shown with it.
             { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
-            // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor).
-            { typeof(CSShareLogic), c => Part(c.gameObject, "p_black(Clone)") },
+            // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor);
+            // its download prompt is saved hidden (a share without the SDK shows it).
+            { typeof(CSShareLogic), c => { Part(c.gameObject, "p_black(Clone)"); ((CSShareLogic)c).TrDownloadYixin.gameObject.SetActive(false); } },
+            // The forced quit's four hints are inspector words (not in this source: blank).
+            { typeof(CSForceQuit), c => ((CSForceQuit)c).StrForceHint = new[] { "", "", "", "" } },
+            { typeof(NinjaWarResult), c => ((NinjaWarResult)c).ObjNinjaWarResult = c.gameObject },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
@@ -1055,7 +1137,8 @@ namespace Launcher
             {
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) type = typeof(Transform);
                 // A screen of the game's own is a panel not shown yet: its Awake and Start wait until it is.
-                GameObject go = IsEngineType(type) ? NewChild(name, parent) : NewInactive(name, parent);
+                // The game's number label is drawn with its parent, as the engine's labels are.
+                GameObject go = IsEngineType(type) || type == typeof(CCNumericSprite) ? NewChild(name, parent) : NewInactive(name, parent);
                 Component c = go.AddComponent(type);
                 if (c != null) Fill(c, scene, gameTypes, depth + 1);
                 Dress(go, carries, scene, gameTypes, depth);
