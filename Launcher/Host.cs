@@ -284,27 +284,37 @@ namespace Launcher
             return inactive;
         }
 
-        /// <summary>The active objects, one a line, indented by depth, with the text their labels show.</summary>
+        /// <summary>
+        /// The active objects, one a line, indented by depth, with the text their labels show; in the
+        /// game scene also where each is in the world, (x, y) rounded, where that differs from its parent's.
+        /// </summary>
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("scene ").Append(Engine.LoadedLevel).Append('\n');
             foreach (GameObject root in Engine.Roots)
-                if (root.activeInHierarchy) Describe(root.transform, 0, sb);
+                if (root.activeInHierarchy) Describe(root.transform, 0, sb, Engine.LoadedLevel == "Game" ? "" : null);
             return sb.ToString();
         }
 
-        static void Describe(Transform t, int depth, StringBuilder sb)
+        static void Describe(Transform t, int depth, StringBuilder sb, string parentAt)
         {
             sb.Append(' ', depth * 2).Append(t.name);
             string text = LabelText(t.gameObject);
             if (text != null) sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
+            string at = parentAt == null ? null : At(t.position);
+            if (at != null && at != parentAt) sb.Append(' ').Append(at);
             sb.Append('\n');
             for (int i = 0; i < t.childCount; i++)
             {
                 Transform c = t.GetChild(i);
-                if (c.gameObject.activeInHierarchy) Describe(c, depth + 1, sb);
+                if (c.gameObject.activeInHierarchy) Describe(c, depth + 1, sb, at);
             }
+        }
+
+        static string At(Vector3 p)
+        {
+            return "(" + (int)Math.Round(p.x) + ", " + (int)Math.Round(p.y) + ")";
         }
 
         static string LabelText(GameObject go)
