@@ -86,7 +86,9 @@ namespace Launcher
             { "BanUIController.prefab_WeaponInfoView", new[] { typeof(BanWeaponInfoView) } },
             { "BanUIController.prefab_EvoluteFXView", new[] { typeof(BanEvoluteFXView) } },
             { "CSLineMove.parBG0", new[] { typeof(CSParBG0) } },
-            { "CSEnemyInit.ObjEndObject", new[] { typeof(CSEndObject) } },
+            // The end object is also the copy a ghost ("YH") is made of, asked for its bat script (InitGhost9);
+            // the script is saved switched off (Dressed), so the end object stays an end object.
+            { "CSEnemyInit.ObjEndObject", new[] { typeof(CSEndObject), typeof(CSEnemy_bat) } },
             // A tutorial level's hint mark: the box the running ninja meets carries the hint it reads.
             { "CSEnemyInit.ObjTutorialHint", new[] { typeof(CSEndObject), typeof(BoxCollider) } },
             // The run's things: each prefab CSEnemyInit copies carries its script (and the box that meets the ninja).
@@ -300,6 +302,12 @@ namespace Launcher
             { "ThunderDragonEffect.ObjGoldLight", new[] { typeof(SkillMonkeyLighting) } },
             { "SkyDragonEffect.ObjBullet", new[] { typeof(SkyDragonBall) } },
             { "CSRainControl.ObjRainDrop", new[] { typeof(CSRainDrop) } },
+            // An evolved dragon's companion in a run: one scene object a dragon, each with its follow script.
+            { "CSNinja.dragonFollows", new[] { typeof(FollowDragon) } },
+            // The real-time history row's seconds, drawn in number images.
+            { "NinjaPVPHistoryDetail.NumberTextPanel_1", new[] { typeof(NumberTextPanel) } },
+            { "NinjaPVPHistoryDetail.NumberTextPanel_2", new[] { typeof(NumberTextPanel) } },
+            { "NinjaPVPHistoryDetail.NumberTextPanel_3", new[] { typeof(NumberTextPanel) } },
         };
 
         /// <summary>
@@ -423,6 +431,7 @@ namespace Launcher
             { "CSNinja.ObjClearScreen_Fire_Blue", go => go.GetComponent<CSClearScreen>().isDestroy = true },
             { "CSNinja.ObjWaterBladeClear", go => go.GetComponent<CSClearScreen>().isDestroy = true },
             { "IceRing.ObjClearScreen", go => go.GetComponent<CSClearScreen>().isDestroy = true },
+            { "CSEnemyInit.ObjEndObject", go => go.GetComponent<CSEnemy_bat>().enabled = false },
         };
 
         // The box on the prefab's own object, in place of the blank one wired as a child.
@@ -463,6 +472,8 @@ namespace Launcher
             { "CSCharacterLackMaterial.STTreasureNum", 4 },
             // One per pre-run item (CSNinja's ListTreasureName).
             { "CSNinja.TrOpenState", 7 },
+            // One per dragon that evolves (DragonName 1-5, read at iDragonIndex).
+            { "CSNinja.dragonFollows", 5 },
             // One per rival in a real-time room (RealTimePVPController.ninjaNumber - 1).
             { "CSNinja.otherNinjas", 3 },
             // One per seat of the room.
@@ -521,13 +532,23 @@ namespace Launcher
             { typeof(CSCallBackEvent), c => ((CSCallBackEvent)c).TrNetConnectedBoard.gameObject.SetActive(false) },
             { typeof(RealTimePVPController), c => ArrangeLobby((RealTimePVPController)c) },
             // The ninja wars' best-country list is part of its panel, shown with it.
-            { typeof(CSNinjaWarsInterface), c => InPanel(((CSNinjaWarsInterface)c).SLCountryBest, ((CSNinjaWarsInterface)c).TrCountryBest) },
+            // The real-time modes' two help buttons (jade and coin races) are shown with it.
+            { typeof(CSNinjaWarsInterface), c =>
+                {
+                    CSNinjaWarsInterface wars = (CSNinjaWarsInterface)c;
+                    InPanel(wars.SLCountryBest, wars.TrCountryBest);
+                    wars.Tip.SetActive(true);
+                    wars.TipCoin.SetActive(true);
+                } },
             // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor);
             // its download prompt is saved hidden (a share without the SDK shows it).
             { typeof(CSShareLogic), c => { Part(c.gameObject, "p_black(Clone)"); ((CSShareLogic)c).TrDownloadYixin.gameObject.SetActive(false); } },
             // The forced quit's four hints are inspector words (not in this source: blank).
             { typeof(CSForceQuit), c => ((CSForceQuit)c).StrForceHint = new[] { "", "", "", "" } },
             { typeof(NinjaWarResult), c => ((NinjaWarResult)c).ObjNinjaWarResult = c.gameObject },
+            // An evolved dragon flies in from 250 behind the ninja in a second (30 frames), then follows
+            // 50 behind and 30 above it; it leaves as fast.
+            { typeof(FollowDragon), c => { FollowDragon d = (FollowDragon)c; d.startPoint = new Vector3(250f, 0f, 0f); d.followDistanceX = 50f; d.followDistanceY = 30f; d.enterStep = 30; d.exitStep = 30; } },
             // A collected coin's trail flies to the ninja's coin counter at its inspector speed.
             { typeof(CSCoin_Trail), c => ((CSCoin_Trail)c).speed = 300 },
         };
@@ -591,6 +612,11 @@ namespace Launcher
         {
             lottery.BtnLottery5.transform.parent = Part(lottery.gameObject, "Canvas").transform;
             lottery.BtnLottery5.SetActive(true);
+            // The offered item's picture, tapped for its description, shows with the offer.
+            lottery.ClickGO.transform.parent = lottery.LimitEnable.transform;
+            lottery.ClickGO.SetActive(true);
+            // The lottery's UI camera is live (the description hides it while it shows).
+            lottery.objUICamera.SetActive(true);
         }
 
         // Menu 1's halves sit in the menu root (a new player's tutorial hides that root, not the buttons' manager).
@@ -768,6 +794,20 @@ namespace Launcher
                 Part(root, "Cup", typeof(UnityEngine.UI.RawImage));
                 root.AddComponent<WarHistoryDetail>();
             });
+            // The real-time history's row of a race still on: three rivals' heads, names, seconds, number panels.
+            Engine.RegisterPrefab("RealPvp/NinjaPVPHistoryDetail", root => FillPlaceholders(root.AddComponent<NinjaPVPHistoryDetail>().gameObject));
+            // The real-time modes' help (jade race and coin race styles), the lottery offer's item
+            // description (read by path) and the week card's reward, each on a canvas of its own.
+            Engine.RegisterPrefab("RealPvp/RealPvpModeEntrance", root => FillPlaceholders(root.AddComponent<RealPvpPurgatoryMode>().gameObject));
+            Engine.RegisterPrefab("RealPvp/ItemDesription", root =>
+            {
+                Part(root, "ExitBtn");
+                Part(root, "ItemName", typeof(UnityEngine.UI.RawImage));
+                Part(root, "ItemImage", typeof(UnityEngine.UI.RawImage));
+                Part(root, "Desc", typeof(UnityEngine.UI.Text));
+                root.AddComponent<ItemDescAlert>();
+            });
+            Engine.RegisterPrefab("RealPvp/WeeklyGotConfirm", root => FillPlaceholders(root.AddComponent<WeeklyGotConfirm>().gameObject));
             // The coin magnet's ring, loaded on first use: it follows the ninja.
             Engine.RegisterPrefab("12CoinFollow", root => root.AddComponent<CSFollowPos>());
         }
