@@ -222,6 +222,12 @@ namespace GameServer
                 .Count(s => s.Cups > p.Cups || (s.Cups == p.Cups && s.Id < p.Id)) + 1;
         }
 
+        /// <summary>Whether the player has set a domain (its first name is the game's country word, blank when the scene holds none).</summary>
+        private static bool HasDomain(PlayerRecord p)
+        {
+            return p.DomainNames.Any(n => n.Length > 0);
+        }
+
         /// <summary>The Monday (local midnight) starting the week of now.</summary>
         private static DateTime WeekStart(DateTime now)
         {
@@ -237,7 +243,7 @@ namespace GameServer
         private static void SettleWeeks(RequestContext ctx)
         {
             DateTime week = WeekStart(ctx.Now);
-            List<PlayerRecord> ranked = ctx.Players.All().Where(s => s.DomainNames[0].Length > 0).ToList();
+            List<PlayerRecord> ranked = ctx.Players.All().Where(HasDomain).ToList();
             ranked.Where(s => s.RankWeek == DateTime.MinValue).ToList().ForEach(s => s.RankWeek = week);
             List<PlayerRecord> ended = ranked.Where(s => s.RankWeek < week).ToList();
             foreach (PlayerRecord s in ended)
@@ -291,7 +297,7 @@ namespace GameServer
             {
                 return ctx.Fail("no such player");
             }
-            if (p.DomainNames[0].Length == 0)
+            if (!HasDomain(p))
             {
                 return ctx.Ok("1");
             }
