@@ -105,6 +105,8 @@ namespace Launcher
             { "CSEnemyInit.ObjGear", new[] { typeof(Enemy_Gear), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjHorn", new[] { typeof(CSI_horn), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjSkill", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
+            // The level's skill item of type 5 is a big coin (CSEnemyInit.initSkillBall sets it up as a CSCoin).
+            { "CSEnemyInit.ObjSkill4", new[] { typeof(CSCoin), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjToiletPaper", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.ObjUpgradeTool", new[] { typeof(CSItem_useful), typeof(BoxCollider) } },
             { "CSEnemyInit.TrDistanceMark", new[] { typeof(CSOnEnable) } },
@@ -298,7 +300,7 @@ namespace Launcher
             "CSEnemyInit.ObjCoin", "CSEnemyInit.ObjBigCoin", "CSEnemyInit.ObjBlade", "CSEnemyInit.ObjBat", "CSEnemyInit.ObjFlyBamboo",
             "CSEnemyInit.ObjHorn", "CSEnemyInit.ObjEndObject", "CSEnemyInit.ObjMagma", "CSEnemyInit.ObjHammer", "CSEnemyInit.ObjRoadBone",
             "CSEnemyInit.ObjToiletPaper", "CSEnemyInit.ObjUpgradeTool",
-            "CSEnemyInit.ObjBoomerang",
+            "CSEnemyInit.ObjBoomerang", "CSEnemyInit.ObjSkill",
             "CSEnemyInit.ObjTutorialHint",
             "CSNinja.ObjTutorial", "CSTutorialHint.ObjFirstPassTutorial", "CSTutorialHint.ObjTitleExamResult", "CSTutorialHint.ObjRunningProgress",
             "CSBtnManager.ObjSchool", "SLTitleMission/ItemPrefab", "SLTutorial/ItemPrefab",
@@ -313,7 +315,7 @@ namespace Launcher
         /// <summary>
         /// The tags the run's prefabs are saved with (the ninja tells what it met by them,
         /// CSNinja.8.cs) and the trigger box each carries, in the prefab's own units. Keyed
-        /// "Component.field".
+        /// "Component.field" (an entry of a list of prefabs of different kinds: "Component.field" and its index).
         /// </summary>
         public static readonly Dictionary<string, KeyValuePair<string, Vector3>> Tagged = new Dictionary<string, KeyValuePair<string, Vector3>>
         {
@@ -326,6 +328,13 @@ namespace Launcher
             { "CSEnemyInit.ObjHammer", new KeyValuePair<string, Vector3>("enemy_hammer", new Vector3(30f, 30f, 10f)) },
             { "CSEnemyInit.ObjToiletPaper", new KeyValuePair<string, Vector3>("item_roll", new Vector3(30f, 30f, 10f)) },
             { "CSEnemyInit.ObjUpgradeTool", new KeyValuePair<string, Vector3>("item_upgradeTool", new Vector3(30f, 30f, 10f)) },
+            // The skill items, one per type a level's SK entry names (1-6, the array's index + 1).
+            { "CSEnemyInit.ObjSkill0", new KeyValuePair<string, Vector3>("item_fire", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjSkill1", new KeyValuePair<string, Vector3>("item_boost", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjSkill2", new KeyValuePair<string, Vector3>("item_thunder", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjSkill3", new KeyValuePair<string, Vector3>("item_water", new Vector3(30f, 30f, 10f)) },
+            { "CSEnemyInit.ObjSkill4", new KeyValuePair<string, Vector3>("item_bigCoin", new Vector3(40f, 40f, 10f)) },
+            { "CSEnemyInit.ObjSkill5", new KeyValuePair<string, Vector3>("item_autoCoin", new Vector3(30f, 30f, 10f)) },
             // A tutorial hint mark spans both tracks (it is met up or down).
             { "CSEnemyInit.ObjTutorialHint", new KeyValuePair<string, Vector3>("tutorialHint", new Vector3(20f, 400f, 10f)) },
         };
@@ -339,6 +348,8 @@ namespace Launcher
         {
             { "CSEnemyInit.ObjCoin", go => go.GetComponent<CSCoin>().isSingleCoin = true },
             { "CSEnemyInit.ObjBigCoin", go => go.GetComponent<CSCoin>().isBigCoin = true },
+            // The skill items' big coin: the level does not point it at the ninja (a prefab holds no scene object).
+            { "CSEnemyInit.ObjSkill4", go => { go.GetComponent<CSCoin>().isBigCoin = true; go.GetComponent<CSCoin>().TargetNinja = null; } },
             { "CSEnemyInit.ObjBlade", go => go.GetComponent<CSEnemy_Blade>().myCollider = OwnBox(go.GetComponent<CSEnemy_Blade>().myCollider) },
             { "CSEnemyInit.ObjGroundBamboo", go => go.GetComponent<CSBamboo>().myCollider = OwnBox(go.GetComponent<CSBamboo>().myCollider) },
         };
@@ -395,6 +406,8 @@ namespace Launcher
             // The element settings panel's fields: as many as the element with the most settings has (CSElementPar.Init).
             { "CSElementPar.dess", 8 },
             { "CSElementPar.values", 8 },
+            // One per skill item type (CSEnemyInit.initSkillBall: a random type is 1-6).
+            { "CSEnemyInit.ObjSkill", 6 },
         };
 
         /// <summary>
@@ -1084,11 +1097,14 @@ namespace Launcher
         {
             // A prefab is an asset of its own: its wiring starts afresh, one level in (the rows of a
             // list inside a copied screen are wired like the screen).
+            // An entry of a list of prefabs may carry, be tagged and dressed as its own ("Component.field" + index).
+            Type[] own;
+            if (Carries.TryGetValue(key + index, out own)) carries = own;
             Engine.RegisterPrefab("Prefabs/" + key + index, root =>
             {
                 Dress(root, carries, scene, gameTypes, Math.Min(depth, 1));
                 KeyValuePair<string, Vector3> tagged;
-                if (Tagged.TryGetValue(key, out tagged))
+                if (Tagged.TryGetValue(key + index, out tagged) || Tagged.TryGetValue(key, out tagged))
                 {
                     root.tag = tagged.Key;
                     BoxCollider box = root.GetComponent<BoxCollider>();
@@ -1096,7 +1112,7 @@ namespace Launcher
                     box.size = tagged.Value;
                 }
                 Action<GameObject> dress;
-                if (Dressed.TryGetValue(key, out dress)) dress(root);
+                if (Dressed.TryGetValue(key + index, out dress) || Dressed.TryGetValue(key, out dress)) dress(root);
             });
             return Resources.Load<GameObject>("Prefabs/" + key + index);
         }

@@ -274,6 +274,20 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void TheAutoCoinBallOnTheNinjasWayDrawsInTheCoinsAboveIt()
+        {
+            // A skill item of type 6 floating on the ground line, and coins hung out of the running ninja's reach.
+            PlayingTheGroup("autoCoin@SK,30,-32,6,2,10,1;JB,40,100,1;JB,20,100,1;JB,20,100,1;?60");
+            PlayFromMenu();
+            CSNinja ninja = CSNinja.singleNinja;
+            int picked = ninja.CoinCount;
+
+            // The ninja runs into the ball: its magnet is on, and the coins above fly to the ninja.
+            Assert.True(mHost.FramesUntil(() => Global.isAutoGetCoin, 300));
+            Assert.True(mHost.FramesUntil(() => ninja.CoinCount > picked, 300));
+        }
+
+        [Fact]
         public void ACoinPaysAQuarterAndThirtyPointsLessDuringTheSceneChangeAndTheRunKeepsItMasked()
         {
             PlayFromMenu();
