@@ -639,6 +639,8 @@ namespace Launcher
             menu.TrMenu_1D.parent = menu.TrMenu;
             // The real-time lobby's controller is a live object of the scene.
             menu.ObjRealTimePVPController.SetActive(true);
+            // The treasure box is saved hidden: opening one shows it.
+            menu.TrTreasureBox.gameObject.SetActive(false);
         }
 
         static void InPanel(Component list, Transform panel)
