@@ -281,6 +281,8 @@ namespace Launcher
             { "CSNinja.PreFireBuff_Blue", new[] { typeof(CSFollowPos), typeof(CSSkillFireBuff) } },
             { "CSSkillFireBuff.StartFirePrefab", new[] { typeof(CSSkillFire) } },
             { "CSSkillFireBuff.FireBallPrefab", new[] { typeof(CSSkillFireBall) } },
+            // The fireball's trailing effects are emitters (stopped on a hit, their particles fade).
+            { "CSSkillFireBall.FxToDelay", new[] { typeof(ParticleEmitter) } },
             { "CSNinja.thuShield", new[] { typeof(CSFollowPos), typeof(CSI_thuShield) } },
             { "CSI_thuShield.thuLine", new[] { typeof(BoxCollider), typeof(LineRenderer) } },
             { "CSI_thuShield.parShieldCollect", new[] { typeof(ParticleEmitter) } },
