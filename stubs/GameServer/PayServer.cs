@@ -3,10 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
-using System.Threading;
 
 namespace GameServer
 {
@@ -26,7 +24,7 @@ namespace GameServer
     /// otherwise; then the order's jade is booked to the player on the game-server stand-in.
     /// The client reaches it through CSGlobalData.mySpecialPayUrl = Start()'s address.
     /// </summary>
-    public class PayServer : IDisposable
+    public class PayServer : LoopbackHttp, IDisposable
     {
         /// <summary>
         /// The goods: name, price (yuan), description, jade given, and the jade pack's tier in
@@ -46,42 +44,12 @@ namespace GameServer
 
         private readonly StandInServer mGameServer;
         private readonly List<PayOrder> mOrders = new List<PayOrder>();
-        private HttpListener mListener;
         private int mNextOrder = 1;
 
         /// <param name="gameServer">Where a paid order's jade goes; may be null.</param>
         public PayServer(StandInServer gameServer)
         {
             mGameServer = gameServer;
-        }
-
-        public string Url { get; private set; }
-
-        /// <summary>Starts on a free loopback port and returns the base address (http://127.0.0.1:N).</summary>
-        public string Start()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = "http://127.0.0.1:" + port;
-            mListener = new HttpListener();
-            mListener.Prefixes.Add(Url + "/");
-            mListener.Start();
-            Thread t = new Thread(Serve);
-            t.IsBackground = true;
-            t.Name = "PayServer";
-            t.Start();
-            return Url;
-        }
-
-        public void Stop()
-        {
-            if (mListener != null)
-            {
-                mListener.Close();
-                mListener = null;
-            }
         }
 
         public void Dispose()
@@ -141,34 +109,18 @@ namespace GameServer
             return true;
         }
 
-        private void Serve()
+        protected override void Handle(HttpListenerContext ctx)
         {
-            while (true)
+            string body;
+            try
             {
-                HttpListenerContext ctx;
-                try
-                {
-                    ctx = mListener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                string body;
-                try
-                {
-                    body = Answer(ctx.Request.Url.AbsolutePath, ctx.Request.QueryString);
-                }
-                catch (Exception e)
-                {
-                    body = JsonSerializer.Serialize(new Dictionary<string, string> { { "result", "500" }, { "code", "500" }, { "descp", e.Message } });
-                }
-                byte[] bytes = Encoding.UTF8.GetBytes(body);
-                ctx.Response.ContentType = "application/json";
-                ctx.Response.ContentLength64 = bytes.Length;
-                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.Close();
+                body = Answer(ctx.Request.Url.AbsolutePath, ctx.Request.QueryString);
             }
+            catch (Exception e)
+            {
+                body = JsonSerializer.Serialize(new Dictionary<string, string> { { "result", "500" }, { "code", "500" }, { "descp", e.Message } });
+            }
+            Reply(ctx, 200, body);
         }
 
         private string Answer(string path, NameValueCollection query)

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
-using System.Threading;
 using System.Web;
 
 namespace GameServer
@@ -21,78 +19,31 @@ namespace GameServer
     /// "ingame" when it has a game player); /api/message/invite (form: account, access_token,
     /// content) sends a contact the invite message. An unknown token is refused (HTTP 401).
     /// </summary>
-    public class SignInWeb
+    public class SignInWeb : LoopbackHttp
     {
         private readonly StandInServer mServer;
-        private HttpListener mListener;
 
         public SignInWeb(StandInServer server)
         {
             mServer = server;
         }
 
-        /// <summary>The base address (http://127.0.0.1:N) once started.</summary>
-        public string Url { get; private set; }
-
-        public string Start()
+        protected override void Handle(HttpListenerContext ctx)
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = "http://127.0.0.1:" + port;
-            mListener = new HttpListener();
-            mListener.Prefixes.Add(Url + "/");
-            mListener.Start();
-            Thread t = new Thread(Serve);
-            t.IsBackground = true;
-            t.Name = "SignInWeb";
-            t.Start();
-            return Url;
-        }
-
-        public void Stop()
-        {
-            if (mListener != null)
+            NameValueCollection fields = new NameValueCollection(ctx.Request.QueryString);
+            if (ctx.Request.HasEntityBody)
             {
-                mListener.Close();
-                mListener = null;
+                using (StreamReader body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+                    fields.Add(HttpUtility.ParseQueryString(body.ReadToEnd()));
             }
-        }
-
-        private void Serve()
-        {
-            while (true)
+            string answer;
+            lock (mServer.Players.SyncRoot)
             {
-                HttpListenerContext ctx;
-                try
-                {
-                    ctx = mListener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                NameValueCollection fields = new NameValueCollection(ctx.Request.QueryString);
-                if (ctx.Request.HasEntityBody)
-                {
-                    using (StreamReader body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
-                        fields.Add(HttpUtility.ParseQueryString(body.ReadToEnd()));
-                }
-                string answer;
-                lock (mServer.Players.SyncRoot)
-                {
-                    answer = Answer(ctx.Request.Url.AbsolutePath, fields);
-                    mServer.SavePlayers();
-                }
-                mServer.Write("sign-in platform: " + ctx.Request.Url.AbsolutePath + " -> " + (answer ?? "401"));
-                byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "{}");
-                ctx.Response.StatusCode = answer == null ? 401 : 200;
-                ctx.Response.ContentType = "application/json";
-                ctx.Response.ContentLength64 = bytes.Length;
-                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.Close();
+                answer = Answer(ctx.Request.Url.AbsolutePath, fields);
+                mServer.SavePlayers();
             }
+            mServer.Write("sign-in platform: " + ctx.Request.Url.AbsolutePath + " -> " + (answer ?? "401"));
+            Reply(ctx, answer == null ? 401 : 200, answer ?? "{}");
         }
 
         // The JSON answer, or null to refuse (no such account or token).
