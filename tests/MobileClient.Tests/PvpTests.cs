@@ -76,15 +76,20 @@ namespace MobileClient.Tests
         /// <summary>
         /// Plays the run as a user watching it until the result shows passed: once the game shows
         /// the touch buttons, a blade or bamboo standing on the ground is jumped (a touch on the right
-        /// half) as it comes within a jump's reach.
+        /// half) as it comes within a jump's reach, and jumped again in the air (the second jump) when
+        /// the ninja comes down towards one (a tall bamboo grown right behind a blade).
         /// </summary>
         private bool PlayUntilPassed(int maxFrames)
         {
             CSNinja ninja = CSNinja.singleNinja;
+            bool jumpedAgain = false;
             return mHost.FramesUntil(() =>
             {
-                if (ninja.ObjPressRight.activeInHierarchy && ninja.transform.position.y == ninja.flUpYvalue && GroundObstacleAhead(ninja) < 45f)
+                bool onTrack = ninja.transform.position.y == ninja.flUpYvalue;
+                if (onTrack) jumpedAgain = false;
+                if (ninja.ObjPressRight.activeInHierarchy && (onTrack || (ninja.isDown && !jumpedAgain)) && GroundObstacleAhead(ninja) < 45f)
                 {
+                    jumpedAgain = !onTrack;
                     mHost.Touch(Screen.width * 0.75f, Screen.height * 0.5f);
                 }
                 return ninja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy;
@@ -92,11 +97,11 @@ namespace MobileClient.Tests
         }
 
         // How far ahead of the ninja's box the nearest blade or bamboo on its track begins (those
-        // hanging under the ground stay below its feet).
+        // hanging under the ground stay below its feet on the track).
         private static float GroundObstacleAhead(CSNinja ninja)
         {
             Bounds me = ninja.GetComponentInChildren<Collider>().bounds;
-            float front = me.center.x + me.size.x / 2f, feet = me.center.y - me.size.y / 2f, ahead = float.MaxValue;
+            float front = me.center.x + me.size.x / 2f, feet = me.center.y - me.size.y / 2f - (ninja.transform.position.y - ninja.flUpYvalue), ahead = float.MaxValue;
             foreach (Collider it in UnityEngine.Object.FindObjectsOfType<Collider>())
             {
                 Bounds b = it.bounds;
