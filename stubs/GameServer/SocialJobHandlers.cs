@@ -352,10 +352,8 @@ namespace GameServer
             for (int i = 2; i + 1 < tier.Length; i += 2)
             {
                 Give(p, tier[i], tier[i + 1]);
-                int item = tier[i];
-                ulong held = item == 1 ? p.Jade : item == 2 ? p.Coins : item == 3 ? p.Fame : item == 4 ? p.Fish : (ulong)p.ItemAmount(item);
-                c.Add(item.ToString());
-                c.Add(held.ToString());
+                c.Add(tier[i].ToString());
+                c.Add(Held(p, tier[i]).ToString());
             }
             return ctx.Ok(c.ToArray());
         }

@@ -332,6 +332,19 @@ namespace GameServer
             }
         }
 
+        /// <summary>How much of a treasure (Give's numbering) the player holds.</summary>
+        internal static ulong Held(PlayerRecord p, int item)
+        {
+            switch (item)
+            {
+                case 1: return p.Jade;
+                case 2: return p.Coins;
+                case 3: return p.Fame;
+                case 4: return p.Fish;
+                default: return (ulong)p.ItemAmount(item);
+            }
+        }
+
         /// <summary>
         /// [id, mode] -> one row of 12 columns per running activity, as
         /// CSGlobalData.OnReadSystemActivity hands them to ActivitySystem.AddNewActivityUnit.
