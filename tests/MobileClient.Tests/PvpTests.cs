@@ -581,6 +581,38 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
+        /// The history lists the matches still waiting for their runs (GetAllPvpWaitingInfo 98):
+        /// one billed already is not listed again, so nothing is billed and the waiting one shows
+        /// with its rival and prize.
+        /// </summary>
+        [Fact]
+        public void TheHistoryListsTheWaitingMatchAndNotTheBilledOne()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            PlayerRecord rival = AddRival(0);
+            DateTime now = DateTime.Now;
+            mHost.Server.Handlers.NinjaWarMatches.Add(new RequestHandlers.NinjaWarMatch
+            {
+                Id = 1, Player = mPlayer.Id, Opponent = rival.Id, CostMode = 1, HandedOut = true, Start = now.AddHours(-1),
+                PlayerEnd = now, PlayerScore = 500, OpponentEnd = now, OpponentScore = 300, Billed = true
+            });
+            mHost.Server.Handlers.NinjaWarMatches.Add(new RequestHandlers.NinjaWarMatch
+            {
+                Id = 2, Player = mPlayer.Id, Opponent = rival.Id, CostMode = 1, HandedOut = true, Start = now
+            });
+            OpenNinjaWars();
+            Tap("CSNinjaWarsInterface.ClickNinjaWarHistoryBtn");
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<WarHistoryDetail>() != null, 300));
+            mHost.Frames(30);
+
+            WarHistoryDetail[] rows = UnityEngine.Object.FindObjectsOfType<WarHistoryDetail>();
+            Assert.Single(rows);
+            Assert.Equal("Kage", rows[0].transform.Find("STMyname").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("+2000", rows[0].transform.Find("CopperText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Null(mHost.Server.WaitForRequest(101, 0));
+        }
+
+        /// <summary>
         /// A domain rank held in a week that has ended (kept in the players' records) is settled at
         /// the next login: the login's pop-ups ask for the week's reward (GetDomainRankRewardInfo
         /// 125) and show it for the rank held then; its take (GetDomainRankReward 126) books that
