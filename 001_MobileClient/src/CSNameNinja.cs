@@ -71,6 +71,11 @@ public class CSNameNinja : MonoBehaviour
         }
         PublicHolder.Instance.GlobalData.myNickName = sNewName;
         PublicHolder.Instance.GlobalData.iSetNickNameCount++;
+        // The reply's third column is the jade left: from the third naming on a rename costs jade.
+        if (tab != null && tab.FieldCount >= 3)
+        {
+            PublicHolder.Instance.GlobalData.Bank.ResetJade(tab.Value[0][2], true);
+        }
         if (csSetting != null)
         {
             csSetting.ResetChangeNinjaCost();

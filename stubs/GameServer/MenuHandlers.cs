@@ -87,7 +87,13 @@ namespace GameServer
             Add(122, GetEnergyInfo);
         }
 
-        /// <summary>[id, nickname] -> ["0", nickname]; an empty name is refused.</summary>
+        /// <summary>Jade a naming costs from the third on (two made already), as CSSetting checks it.</summary>
+        public const int RenameJade = 300;
+
+        /// <summary>
+        /// [id, nickname] -> ["0", nickname, jade]: from the third naming on it costs RenameJade;
+        /// an empty name, or too little jade for a naming that costs, is refused.
+        /// </summary>
         private static Table SetNickname(RequestContext ctx)
         {
             PlayerRecord p = ctx.Player;
@@ -96,9 +102,17 @@ namespace GameServer
             {
                 return ctx.Fail(p == null ? "no such player" : "empty nickname");
             }
+            if (p.NickNameChanges >= 2)
+            {
+                if (p.Jade < RenameJade)
+                {
+                    return ctx.Fail("not enough jade");
+                }
+                p.Jade -= RenameJade;
+            }
             p.NickName = name;
             p.NickNameChanges++;
-            return ctx.Ok("0", p.NickName);
+            return ctx.Ok("0", p.NickName, p.Jade.ToString());
         }
 
         /// <summary>[id, hint (0/1)] -> ["0"].</summary>

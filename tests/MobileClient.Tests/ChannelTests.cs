@@ -294,14 +294,17 @@ namespace MobileClient.Tests
 
         /// <summary>
         /// The settings screen: music, sound and the control mode are kept in PlayerPrefs, a new
-        /// nickname goes to the server (SetNickname 22) and becomes the player's, and a changed
-        /// energy-full hint is sent when the screen closes (8).
+        /// nickname goes to the server (SetNickname 22) and becomes the player's (a third naming
+        /// costs 300 jade on both sides), and a changed energy-full hint is sent when the screen
+        /// closes (8).
         /// </summary>
         [Fact]
         public void SettingsKeepTheChoicesAndSendTheNicknameAndTheEnergyHint()
         {
             SignedInBefore("yx3003");
             PlayerRecord player = PlayedBefore("yx3003");
+            player.NickNameChanges = 2;
+            player.Jade = 1010;
             StartToTheMenu();
             bool music = Gd.isMusicOn;
             bool hintBefore = player.EnergyFullHint;
@@ -328,6 +331,8 @@ namespace MobileClient.Tests
             Tap("CSNameNinja.ClickConfirmName");
             Assert.True(mHost.FramesUntil(() => Gd.myNickName == "Raiden", 300), "nickname: " + Gd.myNickName);
             Assert.Equal("Raiden", player.NickName);
+            Assert.Equal(710UL, player.Jade);
+            Assert.Equal(710UL, Gd.Bank.Jades);
 
             Tap("CSSetting.ClickCloseSetting");
             Assert.NotNull(mHost.Server.WaitForRequest(8, 2000));
