@@ -689,10 +689,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Coins for each ninja level step (entry i: level i+1 to i+2), the first ninja's list in
-        /// the client (CSGlobalData NinjaProperty); this stand-in charges it for every ninja.
+        /// Coins for each ninja level step (entry i: level i+1 to i+2) as the client's NinjaProperty
+        /// lists them (CSGlobalData NextLevelCoinCost): the first ninja's list; the second ninja's
+        /// is its first 59 steps.
         /// </summary>
-        public static readonly int[] NinjaLevelPrices =
+        private static readonly int[] FirstNinjaLevelPrices =
         {
             50, 100, 150, 200, 250, 300, 350, 400, 450, 500, 600, 700, 800, 900, 1000, 1100, 1200, 1300, 1400, 1500, 1650, 1800, 1950,
             2100, 2250, 2400, 2550, 2700, 2850, 3000, 3200, 3400, 3600, 3800, 4000, 4200, 4400, 4600, 4800, 5000, 5250, 5500, 5750,
@@ -700,6 +701,40 @@ namespace GameServer
             12500, 13000, 13500, 14000, 14500, 15000, 15500, 16300, 17100, 17900, 18700, 19500, 20300, 21100, 21900, 22700, 23500,
             24500, 25500, 26500, 27500, 28500, 29500, 30500, 31500, 32500, 33500, 34500, 35500, 36500, 37500, 38500, 39500, 40500,
             41500, 42500, 43500
+        };
+
+        /// <summary>TieJia's level steps (CSGlobalData NextLevelCoinCost).</summary>
+        private static readonly int[] TieJiaLevelPrices =
+        {
+            160, 240, 320, 400, 480, 560, 640, 720, 800, 880, 1040, 1200, 1360, 1520, 1680, 1840, 2000, 2160, 2320, 2480, 2720,
+            2960, 3200, 3440, 3680, 3920, 4160, 4400, 4640, 4880, 5200, 5520, 5840, 6160, 6480, 6800, 7120, 7440, 7760, 8080,
+            8480, 8880, 9280, 9680, 10100, 10500, 10900, 11300, 11700, 12100, 12500, 12900, 13300, 13700, 14100, 14500, 14900,
+            15300, 15700, 16100, 16500, 16900, 17300, 17700, 18100, 18500, 18900, 19300, 19700, 20100, 20500, 20900, 21300, 21700,
+            22100, 22500, 22900, 23300, 23700
+        };
+
+        /// <summary>
+        /// JueYing's level steps (CSGlobalData NextLevelCoinCost); XiaoShimei's and the monkey's
+        /// are its first 119, Sigui's, Baifa's and Yaoji's its first 129.
+        /// </summary>
+        private static readonly int[] JueYingLevelPrices =
+        {
+            240, 360, 480, 600, 720, 840, 960, 1080, 1200, 1320, 1560, 1800, 2040, 2280, 2520, 2760, 3000, 3240, 3480, 3720, 4080,
+            4440, 4800, 5160, 5520, 5880, 6240, 6600, 6960, 7320, 7700, 8100, 8500, 8900, 9300, 9700, 10100, 10500, 10900, 11300,
+            11700, 12100, 12500, 13000, 13500, 14000, 14500, 15000, 15500, 16000, 16500, 17000, 17500, 18000, 18500, 19000, 19500,
+            20000, 20500, 21200, 21700, 22200, 22700, 23200, 23700, 24200, 24700, 25200, 25700, 26200, 26700, 27100, 27500, 27900,
+            28300, 28700, 29100, 29500, 29900, 30300, 30700, 31100, 31500, 31900, 32300, 32700, 33100, 33500, 33900, 35000, 36000,
+            37000, 38000, 39000, 40000, 41000, 42000, 43000, 44000, 45000, 46000, 47000, 48000, 49000, 50000, 51000, 52000, 53000,
+            54000, 55000, 56000, 57000, 58000, 59000, 60000, 61000, 62000, 63000, 64000, 65000, 66000, 67000, 68000, 69000, 70000,
+            71000, 72000, 73000, 74000, 75000, 76000, 77000, 78000, 79000, 80000, 81000, 82000, 83000, 84000
+        };
+
+        /// <summary>Each ninja's level steps by NinjaName; a step beyond its list is past its top level.</summary>
+        public static readonly int[][] NinjaLevelPrices =
+        {
+            FirstNinjaLevelPrices, FirstNinjaLevelPrices.Take(59).ToArray(), TieJiaLevelPrices, JueYingLevelPrices.Take(119).ToArray(),
+            JueYingLevelPrices.Take(119).ToArray(), JueYingLevelPrices.Take(129).ToArray(), JueYingLevelPrices.Take(129).ToArray(),
+            JueYingLevelPrices.Take(129).ToArray(), JueYingLevelPrices
         };
 
         /// <summary>
@@ -783,8 +818,9 @@ namespace GameServer
 
         /// <summary>
         /// [id, levels to add to ninja 0-9] -> [result, jade, coins, -, the ten ninja levels]: 0
-        /// raises the owned ninjas and books the price of every step (NinjaLevelPrices, up to level
-        /// 100); -1 when the coins do not reach it or a locked ninja is named (nothing changes).
+        /// raises the owned ninjas and books the price of every step (each ninja's NinjaLevelPrices,
+        /// up to its top level); -1 when the coins do not reach it or a locked ninja is named
+        /// (nothing changes).
         /// </summary>
         private static Table OperateNinja2(RequestContext ctx)
         {
@@ -802,14 +838,15 @@ namespace GameServer
                 {
                     valid = false;
                 }
+                int[] prices = i < NinjaLevelPrices.Length ? NinjaLevelPrices[i] : new int[0];
                 for (int l = p.Ninjas[i].Level; l < p.Ninjas[i].Level + steps; l++)
                 {
-                    if (l - 1 >= NinjaLevelPrices.Length)
+                    if (l - 1 >= prices.Length)
                     {
                         valid = false;
                         break;
                     }
-                    price += NinjaLevelPrices[l - 1 < 0 ? 0 : l - 1];
+                    price += prices[l - 1 < 0 ? 0 : l - 1];
                 }
             }
             string result = "-1";

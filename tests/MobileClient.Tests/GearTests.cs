@@ -351,12 +351,19 @@ namespace MobileClient.Tests
             Tap("CSCharacterControl.ClickChooseNinja");
             Assert.NotNull(mHost.Server.WaitForRequest(UnlockNinja, 2000));
             Assert.True(FramesUntil(() => !Global.NinjaList[(int)NinjaName.TieJia].IsLocked));
+            // Each step costs what the panel shows for it (TieJia's own price list: 160, then 240).
+            ulong shown = ulong.Parse(panel.STNinjaLvCost.Text);
             Tap("CSCharacterControl.ClickUpgradeNinja");
-            // Closing sends the level-up (68), then the choice (17).
+            shown += ulong.Parse(panel.STNinjaLvCost.Text);
+            Tap("CSCharacterControl.ClickUpgradeNinja");
+            // Closing sends the level-ups (68), then the choice (17).
             Tap("CSCharacterControl.ClickCloseCharacter");
-            Assert.True(FramesUntil(() => mPlayer.NinjaInUse == (int)NinjaName.TieJia && mPlayer.Ninjas[(int)NinjaName.TieJia].Level == 2));
+            Assert.True(FramesUntil(() => mPlayer.NinjaInUse == (int)NinjaName.TieJia && mPlayer.Ninjas[(int)NinjaName.TieJia].Level == 3));
             Assert.NotNull(mHost.Server.WaitForRequest(OperateNinja2, 0));
-            Assert.Equal(2, Global.NinjaList[(int)NinjaName.TieJia].Level);
+            Assert.Equal(3, Global.NinjaList[(int)NinjaName.TieJia].Level);
+            mHost.Frames(10);
+            Assert.Equal(10000UL - shown, mPlayer.Coins);
+            Assert.Equal(10000UL - shown, Global.Bank.Coins);
             // The panel is gone and the menu shows the new ninja.
             Assert.True(FramesUntil(() => panel == null));
             Assert.Equal(NinjaName.TieJia, Global.ninjaInUse.NinjaName);
