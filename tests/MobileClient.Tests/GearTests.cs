@@ -523,6 +523,35 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void AnEvolvedDragonLevelsUpFromElevenOnItsTablesFoodAndShowsItsScore()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mPlayer.Dragons[0].Level = 11;
+                mPlayer.Dragons[0].Evolved = true;
+                mPlayer.AddItem((int)TreasureName.Meat, 100);
+                mPlayer.AddItem((int)TreasureName.Milk, 100);
+            }
+            StartAtMenu();
+            OpenDragons();
+            CSGlobalData.DragonProperty black = Global.DragonList[(int)DragonName.BlackDragon];
+            CSDragonControl panel = (CSDragonControl)Host.FindLive("CSDragonControl");
+            Assert.Equal("22%", panel.STDragonScore.Text);
+
+            // Level 11's row of DragonUsedTable: 60 meat and 60 milk; level 12 scores 24%.
+            Tap("CSDragonControl.ClickBeastLevelUp");
+            Assert.NotNull(mHost.Server.WaitForRequest(OperateDragon, 2000));
+            Assert.True(FramesUntil(() => black.Level == 12));
+            Assert.Equal(12, mPlayer.Dragons[0].Level);
+            Assert.Equal(40, mPlayer.ItemAmount((int)TreasureName.Meat));
+            Assert.Equal(40, Global.Treasure.TreasureAmount(TreasureName.Meat));
+            Assert.Equal(40, Global.Treasure.TreasureAmount(TreasureName.Milk));
+            mHost.Frames(5);
+            Assert.Equal("24%", panel.txFlyBonusValue.Text);
+            Assert.Equal(24, black.DragonScoreAdd(false));
+        }
+
+        [Fact]
         public void ChoosingTheLockedPhoenixShowsTheFeathersItLacks()
         {
             StartAtMenu();
