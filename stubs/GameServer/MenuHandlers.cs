@@ -1620,9 +1620,13 @@ namespace GameServer
             return ctx.Ok(removed ? "0" : "-1");
         }
 
+        /// <summary>Minutes between two gifts of energy to one friend (CSNinja.ClickSendEnergy's wait).</summary>
+        public const int EnergyGiftMinutes = 90;
+
         /// <summary>
         /// [id, friend id] -> [result, next time energy may be given]: 0 given (the friend gets an
-        /// energy message), -1 not a friend, -2 already given today, -3 the friend rejects energy.
+        /// energy message), -1 not a friend, -2 given less than EnergyGiftMinutes ago, -3 the
+        /// friend rejects energy.
         /// </summary>
         private static Table GiveEnergy(RequestContext ctx)
         {
@@ -1640,7 +1644,7 @@ namespace GameServer
             {
                 result = "-1";
             }
-            else if (p.EnergyGivenAt.TryGetValue(fid, out given) && given.AddDays(1) > ctx.Now)
+            else if (p.EnergyGivenAt.TryGetValue(fid, out given) && given.AddMinutes(EnergyGiftMinutes) > ctx.Now)
             {
                 result = "-2";
             }
@@ -1654,7 +1658,7 @@ namespace GameServer
                 AddMessage(f, EnergyMessage, p.Id, p.NickName, ctx.Now);
                 result = "0";
             }
-            DateTime next = p.EnergyGivenAt.TryGetValue(fid, out given) ? given.AddDays(1) : ctx.Now;
+            DateTime next = p.EnergyGivenAt.TryGetValue(fid, out given) ? given.AddMinutes(EnergyGiftMinutes) : ctx.Now;
             return ctx.Ok(result, Reply.Time(next));
         }
 

@@ -206,7 +206,7 @@ namespace GameServer
         {
             DateTime given;
             // Never given: the time is long past, so energy may be given now.
-            DateTime nextGive = me.EnergyGivenAt.TryGetValue(f.Id, out given) ? given.AddDays(1) : DateTime.MinValue;
+            DateTime nextGive = me.EnergyGivenAt.TryGetValue(f.Id, out given) ? given.AddMinutes(EnergyGiftMinutes) : DateTime.MinValue;
             NinjaRecord ninja = f.Ninjas[f.NinjaInUse];
             WeaponRecord weapon = f.FindWeapon(ninja.WeaponInstId);
             DragonRecord dragon = f.Dragons[f.DragonInUse];

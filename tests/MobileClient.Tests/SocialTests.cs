@@ -118,9 +118,23 @@ namespace MobileClient.Tests
             return null;
         }
 
+        /// <summary>A run started and left from its pause for the menu: the friend list is read again after it.</summary>
+        private void RunLeftForTheMenu()
+        {
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(Until(() => Gd.theGameState == GameState.Gaming), "the run did not start" + Dump());
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickPauseBtn");
+            Tap("CSBtnManager.ClickResumeSceneToMenu");
+            Assert.True(Until(() => Gd.theGameState == GameState.GameMenu), "the menu did not come back" + Dump());
+            mHost.Frames(60);
+        }
+
         /// <summary>
         /// The friend tab lists the friend the server holds; the row's send button gives that
-        /// friend energy: the stand-in books an energy message for them and the row cools down.
+        /// friend energy: the stand-in books an energy message for them and the row cools down
+        /// for 90 minutes, read again as the stand-in keeps it: a gift before then is refused, one
+        /// after is taken.
         /// </summary>
         [Fact]
         public void SendingEnergyToAFriendLeavesThemAnEnergyMessage()
@@ -136,6 +150,31 @@ namespace MobileClient.Tests
             Assert.Equal(mMe.Id, mOther.Messages[0].SenderId);
             CSGlobalData.FriendProperty friend = Gd.AllFriends.ListAllFriend.Find(f => f.id == mOther.Id);
             Assert.True(friend.nextGiveEnergy > Gd.ServerTime, "the friend's send button did not cool down");
+
+            // 89 minutes later: the list read again still waits, a minute more; the stand-in refuses.
+            DateTime given = DateTime.Now.AddMinutes(-89);
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.EnergyGivenAt[mOther.Id] = given;
+            }
+            RunLeftForTheMenu();
+            Tap("CSNinja.UpdateFriendList");
+            Assert.True(Until(() => FriendRow(mOther.Id) != null && FriendRow(mOther.Id).FriendProperty.nextGiveEnergy > Gd.ServerTime
+                && FriendRow(mOther.Id).FriendProperty.nextGiveEnergy < Gd.ServerTime.AddMinutes(2)), "the row does not wait the rest of the 90 minutes" + Dump());
+            string[] refused = ServerCall(7, mMe.Id.ToString(), mOther.Id.ToString());
+            Assert.Equal(new[] { "-2", Reply.Time(given.AddMinutes(90)) }, refused);
+
+            // 91 minutes later the row's send button gives again.
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mMe.EnergyGivenAt[mOther.Id] = DateTime.Now.AddMinutes(-91);
+            }
+            RunLeftForTheMenu();
+            Tap("CSNinja.UpdateFriendList");
+            Assert.True(Until(() => FriendRow(mOther.Id) != null && FriendRow(mOther.Id).FriendProperty.nextGiveEnergy <= Gd.ServerTime),
+                "the row still waits after 90 minutes" + Dump());
+            Press(FriendRow(mOther.Id).btnSend);
+            Assert.True(Until(() => mOther.Messages.Count == 2), "the second gift was not taken" + Dump());
         }
 
         /// <summary>
