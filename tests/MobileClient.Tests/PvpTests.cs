@@ -615,8 +615,8 @@ namespace MobileClient.Tests
         /// <summary>
         /// A domain rank held in a week that has ended (kept in the players' records) is settled at
         /// the next login: the login's pop-ups ask for the week's reward (GetDomainRankRewardInfo
-        /// 125) and show it for the rank held then; its take (GetDomainRankReward 126) books that
-        /// rank's reward, and a second take is refused.
+        /// 125) and show it for the rank held then, each item in its own slot; its take
+        /// (GetDomainRankReward 126) books that rank's reward, and a second take is refused.
         /// </summary>
         [Fact]
         public void ADomainRankOfAnEndedWeekBringsItsRewardAtTheNextLogin()
@@ -642,8 +642,12 @@ namespace MobileClient.Tests
             StartGame();
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinwarShowMyReward>() != null, 300));
             mHost.Frames(1);
-            Assert.Equal("2", UnityEngine.Object.FindObjectOfType<NinwarShowMyReward>().rank.text);
+            NinwarShowMyReward shown = UnityEngine.Object.FindObjectOfType<NinwarShowMyReward>();
+            Assert.Equal("2", shown.rank.text);
             Assert.Equal(1, rival.RankRewardRank);
+            // Rank 2's jade, coins and fish each in a slot of their own.
+            Assert.Equal(new[] { "50", "20000", "10" }, new[] { shown.Num[0].text, shown.Num[1].text, shown.Num[2].text });
+            Assert.Equal(3, NinWarDataManager.Instance.realRewardInfo.Count);
 
             Tap("NinwarShowMyReward.AcceptReward");
             Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(126, 0) != null, 120));
