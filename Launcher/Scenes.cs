@@ -917,6 +917,12 @@ namespace Launcher
             screenArea.layer = LayerMask.NameToLayer("screenArea");
             screenArea.transform.localPosition = new Vector3(0f, 0f, 100f);
             screenArea.AddComponent<BoxCollider>().size = new Vector3(4000f, 4000f, 1f);
+            // The project's layer collision matrix: the scroll lists' layer (CCScrollList puts its box
+            // there) meets no layer, so a list's box serves only its touch rays, never the run's triggers
+            // (the menu's rank and friend lists hang under the ninja's body).
+            int listLayer = LayerMask.NameToLayer("CCScrollListContainerLayer");
+            for (int layer = 0; layer < 32; layer++)
+                Physics.IgnoreLayerCollision(listLayer, layer);
 
             // The menus and the scene's helpers.
             GameObject ui = NewInactive("UI", null);

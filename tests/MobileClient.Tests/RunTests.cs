@@ -208,6 +208,38 @@ namespace MobileClient.Tests
             Assert.Equal(2, mPlayer.ItemAmount((int)TreasureName.Scroll));
         }
 
+        /// <summary>A blade hanging under the ground (direction 2), on the other side from the running ninja.</summary>
+        private const string UnderBlade = "blade@DC,40,2,2,1,0;?300";
+
+        [Fact]
+        public void TheNinjaRunningOnTheGroundPassesTheBladesHangingUnderIt()
+        {
+            // Only the ninja's own body meets the run's things, not the menu's lists it carries
+            // (the week's rank list, shown on the menu before the run, has a scroll box spanning both sides).
+            PlayingTheGroup(UnderBlade);
+            StartAtMenu();
+            CSNinja ninja = CSNinja.singleNinja;
+            Tap("CSBtnManager.UpdateRankCompetition");
+            Assert.True(mHost.FramesUntil(() => ninja.SLRankList.gameObject.activeInHierarchy, 60));
+            Tap("CSBtnManager.ClickPlayBtn");
+            Assert.True(mHost.FramesUntil(() => Global.theGameState == GameState.Gaming, 600));
+            int passed = 0;
+            bool over = false;
+
+            Assert.True(mHost.FramesUntil(() =>
+            {
+                bool now = Array.Exists(UnityEngine.Object.FindObjectsOfType<CSEnemy_Blade>(),
+                    b => b.gameObject.activeInHierarchy && Math.Abs(b.transform.position.x - ninja.transform.position.x) < 10f);
+                if (over && !now) passed++;
+                over = now;
+                return ninja.isDying || passed == 3;
+            }, 1500));
+            Assert.False(ninja.isDying);
+            Assert.Equal(3, passed);
+            Assert.Equal(ninja.flUpYvalue, ninja.transform.position.y);
+            Assert.Equal(GameState.Gaming, Global.theGameState);
+        }
+
         /// <summary>Buys a scroll on the menu; the game then holds the amount given.</summary>
         private void BuyScroll(int held)
         {
