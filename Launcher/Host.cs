@@ -254,6 +254,11 @@ namespace Launcher
                 error = path + " is not shown";
                 return false;
             }
+            if (ScaledAway(go.transform))
+            {
+                error = path + " is scaled to 0 (not shown)";
+                return false;
+            }
             UIButton ezButton = go.GetComponent<UIButton>();
             UnityEngine.UI.Button uiButton = go.GetComponent<UnityEngine.UI.Button>();
             EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
@@ -267,6 +272,14 @@ namespace Launcher
             if (uiButton != null && uiButton.interactable) Logged(uiButton.onClick.Invoke);
             if (listener != null) Logged(listener.OnPointerClick);
             return true;
+        }
+
+        /// <summary>The object or one of its parents is scaled to 0: the game hides it so, it is not seen.</summary>
+        public static bool ScaledAway(Transform t)
+        {
+            for (; t != null; t = t.parent)
+                if (t.localScale == Vector3.zero) return true;
+            return false;
         }
 
         /// <summary>Text typed into the text field of the object at that path (an InputField, else a Text).</summary>
@@ -301,7 +314,7 @@ namespace Launcher
         }
 
         /// <summary>
-        /// The active objects, one a line, indented by depth, with the text their labels show; in the
+        /// The active objects not scaled to 0, one a line, indented by depth, with the text their labels show; in the
         /// game scene also where each is in the world, (x, y) rounded, where that differs from its parent's.
         /// </summary>
         public static string Screen()
@@ -309,7 +322,7 @@ namespace Launcher
             StringBuilder sb = new StringBuilder();
             sb.Append("scene ").Append(Engine.LoadedLevel).Append('\n');
             foreach (GameObject root in Engine.Roots)
-                if (root.activeInHierarchy) Describe(root.transform, 0, sb, Engine.LoadedLevel == "Game" ? "" : null);
+                if (root.activeInHierarchy && !ScaledAway(root.transform)) Describe(root.transform, 0, sb, Engine.LoadedLevel == "Game" ? "" : null);
             return sb.ToString();
         }
 
@@ -324,7 +337,7 @@ namespace Launcher
             for (int i = 0; i < t.childCount; i++)
             {
                 Transform c = t.GetChild(i);
-                if (c.gameObject.activeInHierarchy) Describe(c, depth + 1, sb, at);
+                if (c.gameObject.activeInHierarchy && c.localScale != Vector3.zero) Describe(c, depth + 1, sb, at);
             }
         }
 

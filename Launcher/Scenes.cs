@@ -257,7 +257,7 @@ namespace Launcher
             { "BattleWinReward.shareFriend", new[] { typeof(CSShareLogic) } },
             { "NinjaPVPResult.JadeReward", new[] { typeof(BattleWinReward) } },
             { "CSBtnManager.ObjForceQuit", new[] { typeof(CSForceQuit) } },
-            { "CSLimitGift.ObjChangeToYixin", new[] { typeof(CSChangeToYixinDialog) } },
+            { "CSLimitGift.ObjChangeToYixin", new[] { typeof(ChangeToYixin) } },
             { "CSDragonControl.ObjLowLevel", new[] { typeof(DragonEvolveHint) } },
             { "CSCharacterControl.ObjLackMaterial2", new[] { typeof(CSlackMaterial) } },
             { "CSFishGift.ObjExchangeResult", new[] { typeof(CSLotteryResult) } },
@@ -445,6 +445,13 @@ namespace Launcher
             { "CSNinja.ObjWaterBladeClear", go => go.GetComponent<CSClearScreen>().isDestroy = true },
             { "IceRing.ObjClearScreen", go => go.GetComponent<CSClearScreen>().isDestroy = true },
             { "CSEnemyInit.ObjEndObject", go => go.GetComponent<CSEnemy_bat>().enabled = false },
+            // The board's share picture is taken between its two corners: the board spans 300 x 210 around the
+            // screen's middle (800 x 560 pixels at the menu camera's size 120).
+            { "CSNinja.ObjShareForFriend", go =>
+                {
+                    go.GetComponent<CSShareLogic>().TrLowerLeft.localPosition = new Vector3(-150f, -105f, 0f);
+                    go.GetComponent<CSShareLogic>().TrUpperRight.localPosition = new Vector3(150f, 105f, 0f);
+                } },
         };
 
         // The box on the prefab's own object, in place of the blank one wired as a child.
@@ -556,11 +563,30 @@ namespace Launcher
                     wars.TipCoin.SetActive(true);
                 } },
             // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor);
-            // its download prompt is saved hidden (a share without the SDK shows it).
-            { typeof(CSShareLogic), c => { Part(c.gameObject, "p_black(Clone)"); ((CSShareLogic)c).TrDownloadYixin.gameObject.SetActive(false); } },
+            // its download prompt is saved hidden (a share without the SDK shows it); its close button calls ClickCloseShareBtn.
+            { typeof(CSShareLogic), c =>
+                {
+                    Part(c.gameObject, "p_black(Clone)");
+                    ((CSShareLogic)c).TrDownloadYixin.gameObject.SetActive(false);
+                    Button(((CSShareLogic)c).TrCloseBestShareBtn, c, "ClickCloseShareBtn");
+                } },
+            // The guest's prompt to sign in with the SDK: its confirm and cancel buttons.
+            { typeof(ChangeToYixin), c =>
+                {
+                    Button(NewChild("BtnChangeToYixin", c.transform).transform, c, "ClickChangeToYixin");
+                    Button(NewChild("BtnCancel", c.transform).transform, c, "ClickCanleChangeYixin");
+                } },
+            // The lottery result's share button.
+            { typeof(CSLotteryResult), c => Button(((CSLotteryResult)c).TrShareBtn, c, "ClickShareBtn") },
             // The forced quit's four hints are inspector words (not in this source: blank).
             { typeof(CSForceQuit), c => ((CSForceQuit)c).StrForceHint = new[] { "", "", "", "" } },
-            { typeof(NinjaWarResult), c => ((NinjaWarResult)c).ObjNinjaWarResult = c.gameObject },
+            // The war result (its own next result) with its share and accept buttons.
+            { typeof(NinjaWarResult), c =>
+                {
+                    ((NinjaWarResult)c).ObjNinjaWarResult = c.gameObject;
+                    Button(((NinjaWarResult)c).TrShareBtn, c, "ClickShareBtn");
+                    Button(((NinjaWarResult)c).TrAcceptBtn, c, "ClickAcceptBtn");
+                } },
             // An evolved dragon flies in from 250 behind the ninja in a second (30 frames), then follows
             // 50 behind and 30 above it; it leaves as fast.
             { typeof(FollowDragon), c => { FollowDragon d = (FollowDragon)c; d.startPoint = new Vector3(250f, 0f, 0f); d.followDistanceX = 50f; d.followDistanceY = 30f; d.enterStep = 30; d.exitStep = 30; } },
@@ -599,6 +625,21 @@ namespace Launcher
             // The score label is part of the run's UI, shown with it.
             ninja.STScore.transform.parent = ninja.TrGameUI;
             ninja.STScore.gameObject.SetActive(true);
+            // The share button is the results board's (hidden with it during a run), and calls ClickShareBtn.
+            ninja.TrShareBtn.parent = ninja.TrFinalBoard;
+            Button(ninja.TrShareBtn, ninja, "ClickShareBtn");
+            // The pre-run items' count badges are shown with their buttons (the count fills or hides each).
+            foreach (CCTipsHint badge in ninja.CCOpenItems)
+                badge.gameObject.SetActive(true);
+        }
+
+        // An EZGUI button on that object: a tap calls the method on the script, as the editor wires it.
+        static void Button(Transform at, Component script, string method)
+        {
+            UIButton button = at.GetComponent<UIButton>();
+            if (button == null) button = at.gameObject.AddComponent<UIButton>();
+            button.scriptWithMethodToInvoke = (MonoBehaviour)script;
+            button.methodToInvoke = method;
         }
 
         // The tutorial's result panels (failed, passed, first pass or not, the exam's failure note) are
@@ -607,6 +648,10 @@ namespace Launcher
         {
             foreach (Component panel in new Component[] { hint.TrFail, hint.TrSuccess, hint.TrFirstPass, hint.TrNoFirstPass, hint.STExamFail })
                 panel.gameObject.SetActive(false);
+            // The two pass conditions sit in a holder of their own that the code moves, shows and hides (scale 0).
+            Transform conditions = NewChild("PassCondition", hint.transform).transform;
+            hint.TrPassCondition1.parent = conditions;
+            hint.TrPassCondition2.parent = conditions;
             UIButton accept = NewChild("BtnAcceptBonus", hint.TrSuccess).AddComponent<UIButton>();
             accept.scriptWithMethodToInvoke = hint;
             accept.methodToInvoke = "ClickAcceptBonus";
@@ -801,7 +846,12 @@ namespace Launcher
                 root.AddComponent<PvpRankRenderer>();
             });
             // The ninja-war history and its rows (read by path).
-            Engine.RegisterPrefab("RealPvp/NinjaPVPHistory", root => FillPlaceholders(root.AddComponent<NinjaPVPHistory>().gameObject));
+            // Its close button is shown with it.
+            Engine.RegisterPrefab("RealPvp/NinjaPVPHistory", root =>
+            {
+                FillPlaceholders(root.AddComponent<NinjaPVPHistory>().gameObject);
+                root.GetComponent<NinjaPVPHistory>().Bt_close.SetActive(true);
+            });
             Engine.RegisterPrefab("RealPvp/WarHistoryDetail", root =>
             {
                 foreach (string image in new[] { "PS_head", "Title", "Copper", "Fish" })
