@@ -652,9 +652,7 @@ namespace Launcher
             Transform conditions = NewChild("PassCondition", hint.transform).transform;
             hint.TrPassCondition1.parent = conditions;
             hint.TrPassCondition2.parent = conditions;
-            UIButton accept = NewChild("BtnAcceptBonus", hint.TrSuccess).AddComponent<UIButton>();
-            accept.scriptWithMethodToInvoke = hint;
-            accept.methodToInvoke = "ClickAcceptBonus";
+            Button(NewChild("BtnAcceptBonus", hint.TrSuccess).transform, hint, "ClickAcceptBonus");
         }
 
         // The login reward's day icons are shown; its take button calls ClickTakeReward.
@@ -662,9 +660,7 @@ namespace Launcher
         {
             foreach (CSReuseablePicture icon in reward.PSRewards)
                 icon.gameObject.SetActive(true);
-            UIButton take = NewChild("BtnTake", reward.transform).AddComponent<UIButton>();
-            take.scriptWithMethodToInvoke = reward;
-            take.methodToInvoke = "ClickTakeReward";
+            Button(NewChild("BtnTake", reward.transform).transform, reward, "ClickTakeReward");
         }
 
         // The five-draw button is a shown Unity UI button on the lottery's canvas (where the code looks for it).
