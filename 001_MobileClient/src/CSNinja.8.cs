@@ -16,7 +16,7 @@ public partial class CSNinja : MonoBehaviour
 		{
 			return;
 		}
-		if (collider.CompareTag("tutorialHint"))
+		if (collider.CompareTag("tutorialHint") && !this.isDying)
 		{
 			this.CheckTutorialHint(collider.GetComponent<CSEndObject>().StrTutorialHint);
 			collider.enabled = false;

@@ -298,11 +298,27 @@ namespace MobileClient.Tests
             GiveFirstTitleExam();
             CSGlobalData.TutorialProperty exam = StartFirstTitleExam();
 
-            CSNinja.singleNinja.csTutorialHint.ShowResult(true);
-            Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.csTutorialHint.TrFail.gameObject.activeInHierarchy, 120));
+            // The ninja takes the side of the track of the first obstacle (flipped under the ground for
+            // one hanging there), runs into it and dies. The level's end mark keeps coming at the dead
+            // ninja (set here just ahead of it, where the level brings it when its last blade kills the
+            // ninja) and gives it no pass.
+            CSNinja ninja = CSNinja.singleNinja;
+            CSTutorialHint hint = ninja.csTutorialHint;
+            bool flipped = false;
+            Assert.True(mHost.FramesUntil(() =>
+            {
+                Collider next = UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.tag != null && (c.tag.Contains("blade") || c.tag.Contains("grandBam")) && c.bounds.center.x > ninja.transform.position.x).OrderBy(c => c.bounds.center.x).FirstOrDefault();
+                if (!flipped && next != null && next.bounds.center.y < -55f && ninja.transform.position.y == ninja.flUpYvalue) { flipped = true; mHost.Touch(Screen.width * 0.25f, Screen.height * 0.5f); }
+                return ninja.isDying;
+            }, 600));
+            Transform end = Array.Find(UnityEngine.Object.FindObjectsOfType<CSEndObject>(), e => e.CompareTag("tutorialHint")).transform;
+            end.position = new Vector3(ninja.transform.position.x + 30f, end.position.y, end.position.z);
+            bool passShown = false;
+            Assert.True(mHost.FramesUntil(() => (passShown |= hint.TrSuccess.gameObject.activeInHierarchy) || hint.TrFail.gameObject.activeInHierarchy, 300));
             mHost.Frames(30);
 
-            Assert.False(CSNinja.singleNinja.csTutorialHint.TrSuccess.gameObject.activeInHierarchy);
+            Assert.False(passShown);
+            Assert.True(hint.TrFail.gameObject.activeInHierarchy);
             Assert.Equal(TutorialState.NotPassed, exam.State);
             Assert.Null(mHost.Server.WaitForRequest(PassTitleMission, 0));
             Assert.Equal(1, mPlayer.TitleMissions[0] % 2);
