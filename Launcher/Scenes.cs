@@ -924,7 +924,8 @@ namespace Launcher
             GameObject world = NewInactive("World", null);
             GameObject cameraObj = NewChild("Main Camera", world.transform);
             cameraObj.tag = "MainCamera";
-            cameraObj.AddComponent<Camera>();
+            // Saved at the game's resting size, 120 (a run zooms between 90 and 120, and ends at 120).
+            cameraObj.AddComponent<Camera>().orthographicSize = 120f;
             CSMainCamera mainCamera = cameraObj.AddComponent<CSMainCamera>();
 
             GameObject ninjaObj = NewChild("Ninja", world.transform);

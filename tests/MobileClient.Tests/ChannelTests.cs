@@ -389,6 +389,8 @@ namespace MobileClient.Tests
             PublishChannelHandler.Singleton.EventOnEndCaptureScreenEvent += t => ended = t;
             StringWriter log = new StringWriter();
             Engine.Log = log;
+            byte[] png = null;
+            AndroidJavaObject.Native += (method, args) => { if (method == "ShareImageToWx") png = (byte[])args[1]; };
 
             Tap("CSNinja.ClickShareBtn");
             CSShareLogic share = null;
@@ -406,6 +408,8 @@ namespace MobileClient.Tests
             Assert.True(mHost.FramesUntil(() => ended != CaptureScreenRequestType.CSRT_None, 30), "the screen was not captured");
             Assert.Equal(CaptureScreenRequestType.CSRT_ShareToFriendSessionWX, started);
             Assert.Equal(CaptureScreenRequestType.CSRT_ShareToFriendSessionWX, ended);
+            // The board (300 x 210) at the menu camera's size 120: an 800 x 560 picture (PNG's IHDR width and height).
+            Assert.Equal(new byte[] { 0, 0, 3, 32, 0, 0, 2, 48 }, new ArraySegment<byte>(png, 16, 8));
             ReceivedRequest counted = mHost.Server.WaitForRequest(31, 2000);
             Assert.NotNull(counted);
             Assert.Equal(Gd.myId.ToString(), counted.Cells[0]);
