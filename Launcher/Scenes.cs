@@ -539,7 +539,9 @@ namespace Launcher
             { typeof(CSLottery), c => ArrangeLottery((CSLottery)c) },
             // The daily missions' activity list is shown with the screen; its two mission states and the limit gift's six notices are inspector words (not in this source: blank).
             { typeof(CSDailyMission), c => { ShownList(((CSDailyMission)c).SLActivityList); ((CSDailyMission)c).StrMission = new[] { "", "" }; } },
-            { typeof(CSLimitGift), c => ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" } },
+            // The limit gift's buy confirmation is saved hidden (a cash buy shows it), the shop's too (a buy shows it) with its sign-in prompt (a guest's jade-pack buy shows it).
+            { typeof(CSLimitGift), c => { ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" }; ((CSLimitGift)c).TrConfirmToBuy.gameObject.SetActive(false); } },
+            { typeof(CSBuyDialog), c => { ((CSBuyDialog)c).TrConfirmToBuy.gameObject.SetActive(false); ((CSBuyDialog)c).TrChangeToYixin.gameObject.SetActive(false); } },
             // The purchase rewards' progress bar is saved with its bar.
             { typeof(CSPurchasedJadeReward), c => FillPlaceholders(((CSPurchasedJadeReward)c).purchaseProgress.gameObject) },
             // The inbox's list and the add-friend panel's invite list are shown with their screens (each list makes its mover child when it wakes).

@@ -426,6 +426,31 @@ namespace MobileClient.Tests
             Assert.NotNull(Live<CSLimitGift>());
         }
 
+        [Fact]
+        public void LimitGiftAsksToConfirmOnlyOnACashBuy()
+        {
+            StartAtMenu(p => p.DailyDistance = 1200);
+            CSLimitGift gift = OpenLimitGift();
+            Assert.False(gift.TrConfirmToBuy.gameObject.activeSelf);
+            Tap("CSLimitGift.ClickTimerGiftMSMBuy");
+            Assert.True(gift.TrConfirmToBuy.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AGuestsJadePackBuyIsConfirmedThenAsksToSignIn()
+        {
+            StartAtMenu(null);
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickShowJade");
+            mHost.Frames(2);
+            CSBuyDialog shop = Live<CSBuyDialog>();
+            Assert.False(shop.TrConfirmToBuy.gameObject.activeSelf || shop.TrChangeToYixin.gameObject.activeSelf);
+            Tap("CSBuyDialog.ClickBuyView0");
+            Assert.True(shop.TrConfirmToBuy.gameObject.activeSelf);
+            Tap("CSBuyDialog.ClickConfirmBuyJade");
+            Assert.True(mHost.FramesUntil(() => shop.TrChangeToYixin.gameObject.activeSelf, 30), "the sign-in prompt was not shown");
+        }
+
         // ---- job 19: daily missions ----
 
         [Fact]
