@@ -67,6 +67,7 @@ namespace Launcher
                 Console.WriteLine("[host] game server stand-in on 127.0.0.1:" + host.Server.GatePort + ", pay server " + host.Pay.Url + ", sign-in platform " + host.Server.SignInWeb.Url);
             }
             host.Location.Place = location;
+            host.Phone.Log += line => Console.WriteLine("[phone] " + line);
 
             using (host)
             {

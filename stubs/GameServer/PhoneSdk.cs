@@ -1,4 +1,4 @@
-// Stand-in for the channel SDK's native side on the phone (not rebuilt): its sign-in at the sign-in platform over loopback, answered as by a user who signs in, its sign-out and its payment screen (left unpaid), reached through the Android bridge.
+// Stand-in for the channel SDK's native side on the phone (not rebuilt): its sign-in at the sign-in platform over loopback, answered as by a user who signs in, its sign-out, its payment screen (left unpaid) and its WeChat picture share (printed by the Launcher), reached through the Android bridge.
 using System;
 using System.Net.Http;
 using System.Text.Json;
@@ -17,7 +17,9 @@ namespace GameServer
     /// says so, "HandleFailedOauthCode" "-1". "LogOut" signs the phone out. "StartTrading" (or the
     /// other channel's "DoCheckOrder") shows the payment screen, which no money passes through here:
     /// the user leaves it unpaid and the plugin says so, UnitySendMessage("PublishChannelHandler",
-    /// "NativePayCallBack", "1"); the game then asks the pay server, which decides. Other calls do nothing.
+    /// "NativePayCallBack", "1"); the game then asks the pay server, which decides. "ShareImageToWx"
+    /// (WeChat's scene, 0 a friend's chat, 1 the moments; the picture's PNG bytes; the text) is said on Log.
+    /// Other calls do nothing.
     /// </summary>
     public class PhoneSdk
     {
@@ -33,6 +35,9 @@ namespace GameServer
         /// <summary>The account of the sign-in platform the phone is signed in to (null: none).</summary>
         public string AccountId;
 
+        /// <summary>What the phone is handed to share, one line each.</summary>
+        public event Action<string> Log;
+
         public void Call(string method, object[] args)
         {
             if (method == "Login")
@@ -46,6 +51,13 @@ namespace GameServer
             else if (method == "LogOut")
             {
                 AccountId = null;
+            }
+            else if (method == "ShareImageToWx" && Log != null)
+            {
+                // The PNG's IHDR holds its width and height, big-endian, at bytes 16 and 20.
+                byte[] png = args[1] as byte[] ?? new byte[0];
+                string size = png.Length >= 24 ? (png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19]) + "x" + (png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]) : "none";
+                Log("ShareImageToWx to " + ((int)args[0] == 0 ? "a friend" : "the moments") + ", picture " + size + ", text \"" + args[2] + "\"");
             }
         }
 
