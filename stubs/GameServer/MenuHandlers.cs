@@ -266,8 +266,8 @@ namespace GameServer
         /// none (0)]. Result 0 books the run's coins and score, takes the pre-run items it used,
         /// gives what it gathered and kept (the iron hammer, cell 55, and the tool's treasure,
         /// cell 54: meat, milk, a skin item ...), charges a stranger's continue (and leaves the
-        /// player whose ninja the run continued with a continue-bonus message); -100 when the
-        /// token is not the one StartGame2 gave out.
+        /// player whose ninja the run continued with a continue-bonus message) and the jade of its
+        /// own-ninja continues; -100 when the token is not the one StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
@@ -319,6 +319,19 @@ namespace GameServer
                     if (!p.Friends.Contains(helper.Id) && ctx.FuncId == 90 && ctx.Cell(93) == "0")
                     {
                         p.Coins -= Math.Min(p.Coins, ContinueCoins);
+                    }
+                }
+                // The client took the jade of the run's own-ninja continues itself in a plain run
+                // (CSNinja.ContinueCharacter), each at GetContinuePrice: they came at its continue
+                // counts 1 to n - 1, n told by the continue type (cell 62: n, 4 + n after a
+                // stranger's, 9 more when the last one was paid with money, not jade).
+                if (ctx.FuncId == 90 && ctx.Cell(93) == "0")
+                {
+                    int type = ctx.Int(62), paid = type > 9 ? 1 : 0;
+                    int n = type - (type > 14 ? 13 : type > 9 ? 9 : type > 4 ? 4 : 0);
+                    for (int k = 1; k < n - paid; k++)
+                    {
+                        p.Jade -= Math.Min(p.Jade, (ulong)ContinueJade[Math.Min(k - 1, ContinueJade.Length - 1)]);
                     }
                 }
                 result = "0";

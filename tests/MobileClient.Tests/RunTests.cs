@@ -292,6 +292,33 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void AnOwnNinjasContinueAfterAStrangersCostsTheSameJadeOnBothSidesAfterTheRun()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mHost.Server.Players.Create(0, "stranger", "stranger");
+                // The title (ZhongRen) that offers a continue by the second ninja the player holds.
+                mPlayer.Title = (int)TitleName.ZhongRen;
+                mPlayer.Ninjas[1].Level = 1;
+            }
+            ulong jade = mPlayer.Jade;
+            PlayingTheGroup(GroundBlade);
+            PlayFromMenu();
+            for (int i = 1; i <= 2; i++)
+            {
+                Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.theContinueBoard != null && CSNinja.singleNinja.isContinuePause, 900));
+                Tap("CSContinueNinjaLogic.ClickCtuCharacter0");
+                Assert.True(mHost.FramesUntil(() => CSNinja.singleNinja.iContinueNum == i, 60));
+            }
+            // The client took the own ninja's continue itself, at its first price.
+            Assert.Equal(jade - (ulong)RequestHandlers.ContinueJade[0], Global.Bank.Jades);
+            Assert.True(mHost.FramesUntil(() => mHost.Server.WaitForRequest(FinishGame4, 0) != null, 1500));
+            mHost.Frames(30);
+            Assert.Equal(jade - (ulong)RequestHandlers.ContinueJade[0], mPlayer.Jade);
+            Assert.Equal(mPlayer.Jade, Global.Bank.Jades);
+        }
+
+        [Fact]
         public void AContinueBoardLeftAloneCountsDownAndTheResultsAreBooked()
         {
             lock (mHost.Server.Players.SyncRoot)
