@@ -368,7 +368,8 @@ namespace GameServer
 
         /// <summary>
         /// The eleven daily-mission columns DailyUnit.ResetMissionDataFromServer takes: index,
-        /// missions a day (5), type (0 = distance), current, target, status (1 = reached), emergency
+        /// missions a day (5), type (0 = distance), current, target, status (0, no emergency; 3 once
+        /// the reward is taken: the client works out "reached" itself), emergency
         /// time, fame, reward type (2 = coins), reward, accepted.
         /// </summary>
         private static string[] DailyMission(PlayerRecord p, DateTime now)
@@ -377,7 +378,7 @@ namespace GameServer
             return new[]
             {
                 p.DailyMissionIndex.ToString(), "5", "0", p.DailyDistance.ToString(), p.DailyTarget.ToString(),
-                Reply.Flag(p.DailyDistance >= p.DailyTarget), "0", DailyRewardFame.ToString(), "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
+                p.DailyRewardTaken ? "3" : "0", "0", DailyRewardFame.ToString(), "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
             };
         }
 

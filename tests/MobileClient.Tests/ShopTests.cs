@@ -446,10 +446,15 @@ namespace MobileClient.Tests
             UntilButtonsWork();
             Tap("CSBtnManager.ClickMission");
             Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission was not shown");
+            // A reached mission is a normal one, not an emergency: its claim shows the reward popup, then the mission completed.
+            Assert.False(Global.CurrentDailyMission.IsEmergency);
             UntilButtonsWork();
+            Tap("CSDailyMission.ClickMission");
             Tap("CSDailyMission.ClickNormalReward");
             Assert.True(mHost.FramesUntil(() => Global.Bank.Coins == 1500, 100), "the reward was not paid");
             Assert.True(Server(p => p.DailyRewardTaken));
+            Assert.Equal("+500", Live<CSDailyMission>().STRewardInGet.Text);
+            Assert.Equal(DMState.Completed, Global.CurrentDailyMission.State);
             UntilButtonsWork();
             Tap("CSDailyMission.ClickNormalReward");
             Assert.True(mHost.FramesUntil(() => Global.isNeedLoadDailyMissionFromServer, 100), "the second claim was not refused");
