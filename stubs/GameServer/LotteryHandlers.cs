@@ -19,8 +19,9 @@ namespace GameServer
         private static readonly int[,] DrawPool =
         {
             { 101, 1 }, { 102, 1 }, { 103, 1 }, { 104, 1 }, { 105, 1 }, { 106, 1 }, { 201, 1 }, { 2, 200 }, { 1, 5 }, { 501, 1 }, { 502, 1 }, { 505, 1 },
-            // Dragon food and the skin items (CSLotteryResult shows items above 1000).
-            { 1001, 5 }, { 1002, 5 }, { 1101, 5 }, { 1102, 2 }, { 1103, 2 }, { 1104, 2 }, { 1105, 2 }, { 1106, 2 }, { 1107, 2 }, { 1108, 2 }
+            // Dragon food, the skin items and the dragons' evolve materials (CSLotteryResult shows items above 1000).
+            { 1001, 5 }, { 1002, 5 }, { 1101, 5 }, { 1102, 2 }, { 1103, 2 }, { 1104, 2 }, { 1105, 2 }, { 1106, 2 }, { 1107, 2 }, { 1108, 2 },
+            { 1109, 5 }, { 1110, 5 }, { 1111, 5 }, { 1112, 5 }
         };
 
         /// <summary>The six items to exchange for fish: item, fish each, exchanges a day.</summary>
