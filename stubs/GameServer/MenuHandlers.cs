@@ -266,8 +266,8 @@ namespace GameServer
         /// none (0)]. Result 0 books the run's coins and score, takes the pre-run items it used,
         /// gives what it gathered and kept (the iron hammer, cell 55, and the tool's treasure,
         /// cell 54: meat, milk, a skin item ...), charges a stranger's continue (and leaves the
-        /// player whose ninja the run continued with a continue-bonus message); -100 when the
-        /// token is not the one StartGame2 gave out.
+        /// player whose ninja the run continued with a continue-bonus message) and the jade of its
+        /// own-ninja continues; -100 when the token is not the one StartGame2 gave out.
         /// </summary>
         private static Table FinishGame4(RequestContext ctx)
         {
@@ -321,6 +321,19 @@ namespace GameServer
                         p.Coins -= Math.Min(p.Coins, ContinueCoins);
                     }
                 }
+                // The client took the jade of the run's own-ninja continues itself in a plain run
+                // (CSNinja.ContinueCharacter), each at GetContinuePrice: they came at its continue
+                // counts 1 to n - 1, n told by the continue type (cell 62: n, 4 + n after a
+                // stranger's, 9 more when the last one was paid with money, not jade).
+                if (ctx.FuncId == 90 && ctx.Cell(93) == "0")
+                {
+                    int type = ctx.Int(62), paid = type > 9 ? 1 : 0;
+                    int n = type - (type > 14 ? 13 : type > 9 ? 9 : type > 4 ? 4 : 0);
+                    for (int k = 1; k < n - paid; k++)
+                    {
+                        p.Jade -= Math.Min(p.Jade, (ulong)ContinueJade[Math.Min(k - 1, ContinueJade.Length - 1)]);
+                    }
+                }
                 result = "0";
             }
             List<string> c = new List<string>
@@ -355,7 +368,8 @@ namespace GameServer
 
         /// <summary>
         /// The eleven daily-mission columns DailyUnit.ResetMissionDataFromServer takes: index,
-        /// missions a day (5), type (0 = distance), current, target, status (1 = reached), emergency
+        /// missions a day (5), type (0 = distance), current, target, status (0, no emergency; 3 once
+        /// the reward is taken: the client works out "reached" itself), emergency
         /// time, fame, reward type (2 = coins), reward, accepted.
         /// </summary>
         private static string[] DailyMission(PlayerRecord p, DateTime now)
@@ -364,7 +378,7 @@ namespace GameServer
             return new[]
             {
                 p.DailyMissionIndex.ToString(), "5", "0", p.DailyDistance.ToString(), p.DailyTarget.ToString(),
-                Reply.Flag(p.DailyDistance >= p.DailyTarget), "0", DailyRewardFame.ToString(), "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
+                p.DailyRewardTaken ? "3" : "0", "0", DailyRewardFame.ToString(), "2", DailyRewardCoins.ToString(), Reply.Flag(p.DailyRewardTaken)
             };
         }
 
