@@ -344,6 +344,13 @@ namespace MobileClient.Tests
             RequestHandlers.JadeWarSessions[0, 1] = 24;
         }
 
+        /// <summary>The stand-in's jade war is closed all day for this test, so the coin entry costs coins at any hour (put back in Dispose).</summary>
+        private void CloseJadeWarAllDay()
+        {
+            mJadeWarSessions = (int[,])RequestHandlers.JadeWarSessions.Clone();
+            Array.Clear(RequestHandlers.JadeWarSessions, 0, RequestHandlers.JadeWarSessions.Length);
+        }
+
         /// <summary>From the menu: the ninja wars, the jade entry, play; runs until the race is on.</summary>
         private void EnterJadeMatch()
         {
@@ -561,6 +568,7 @@ namespace MobileClient.Tests
             mPlayer.PassedTutorials.Add(0);
             // His recorded run went 25 m.
             AddRival(0).BestRunDistance = 25;
+            CloseJadeWarAllDay();
             EnterCoinMatchOnTheBlade();
             Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<CSNinjaWars>() != null && UnityEngine.Object.FindObjectOfType<CSNinjaWars>().CoNickName.Text == "Kage", 300));
             RequestHandlers.NinjaWarMatch match = mHost.Server.Handlers.NinjaWarMatches[0];
