@@ -916,6 +916,36 @@ public partial class CSGlobalData : MonoBehaviour
             }
         }
 
+        // During loading the chain continues with the skins each ninja owns.
+        if (mIsSystemLoading)
+        {
+            PublicHolder.Instance.NetworkCallback.Callback_GetNinjaSkinInfo_Event -= NinjaSkinAnswer;
+            PublicHolder.Instance.NetworkCallback.Callback_GetNinjaSkinInfo_Event += NinjaSkinAnswer;
+            client.GetNinjaSkinInfo(myId, true);
+        }
+
+    }
+
+    /// <summary>
+    /// Each row is one skin a ninja owns: column 0 the NinjaName value, column 1 the skin index.
+    /// The skins decide each ninja's level cap (MaxLevel).
+    /// </summary>
+    private void NinjaSkinAnswer(bool isSuccess, Table tab)
+    {
+        PublicHolder.Instance.NetworkCallback.Callback_GetNinjaSkinInfo_Event -= NinjaSkinAnswer;
+        if (isSuccess && tab != null)
+        {
+            for (int i = 0; i < tab.Value.Count; i++)
+            {
+                int _ninja = 0;
+                byte _skin = 0;
+                if (int.TryParse(tab.Value[i][0], out _ninja) && IsNinjaIndexCorrect(_ninja) && byte.TryParse(tab.Value[i][1], out _skin))
+                {
+                    NinjaList[_ninja].AddSkinToNinja(_skin);
+                }
+            }
+        }
+
         // During loading the chain continues with the game item list.
         if (mIsSystemLoading)
         {
@@ -923,7 +953,6 @@ public partial class CSGlobalData : MonoBehaviour
             PublicHolder.Instance.NetworkCallback.Callback_GetGameItemList_Event += MaterialAnswer;
             client.GetGameItemList(myId, true);
         }
-
     }
 
     #region 从服务器拿数据--我的材料数据

@@ -752,6 +752,29 @@ namespace GameServer
         };
 
         /// <summary>
+        /// JueYing's jade for each level step from 60 (entry i: level 60+i to 61+i; a step past the
+        /// list costs its last entry), as the client's NinjaProperty lists it (CSGlobalData
+        /// NextLevelJadeCost).
+        /// </summary>
+        private static readonly int[] JueYingLevelJades =
+        {
+            10, 10, 10, 10, 20, 20, 20, 20, 30, 30, 30, 30, 40, 40, 40, 40, 50, 50, 50, 50, 60, 60, 60, 60, 60, 70, 70, 70, 70, 70,
+            80, 80, 80, 80, 80, 90, 90, 90, 90, 90, 100, 100, 100, 100, 100, 100, 100, 100, 100, 100, 110, 110, 110, 110, 110, 110,
+            110, 110, 110, 110, 120, 120, 120, 120, 120, 120, 120, 120, 120, 120, 130, 130, 130, 130, 130, 130, 130, 130, 130, 130
+        };
+
+        /// <summary>Baifa's and Yaoji's jade steps: JueYing's first 50, then 100 each; XiaoShimei's and the monkey's are its first 60.</summary>
+        private static readonly int[] BaifaLevelJades = JueYingLevelJades.Take(50).Concat(Enumerable.Repeat(100, 20)).ToArray();
+
+        /// <summary>Each ninja's jade steps from level 60 by NinjaName (CSGlobalData NextLevelJadeCost).</summary>
+        public static readonly int[][] NinjaLevelJades =
+        {
+            JueYingLevelJades.Take(40).ToArray(), new[] { 10, 15, 20, 25, 30, 35, 40, 45, 50, 55, 60, 70, 80, 90, 100, 110, 120, 130, 140, 150 },
+            JueYingLevelJades.Take(20).ToArray(), BaifaLevelJades.Take(60).ToArray(), BaifaLevelJades.Take(60).ToArray(),
+            JueYingLevelJades.Take(70).ToArray(), BaifaLevelJades, BaifaLevelJades, JueYingLevelJades
+        };
+
+        /// <summary>
         /// The second skin of each ninja (by NinjaName): the two items it costs (TreasureName and
         /// amount; 0 = none) and the ninja level needed to wear it, as the client's NinjaProperty
         /// lists them.
@@ -833,8 +856,8 @@ namespace GameServer
         /// <summary>
         /// [id, levels to add to ninja 0-9] -> [result, jade, coins, -, the ten ninja levels]: 0
         /// raises the owned ninjas and books the price of every step (each ninja's NinjaLevelPrices,
-        /// up to its top level); -1 when the coins do not reach it or a locked ninja is named
-        /// (nothing changes).
+        /// up to its top level, and from level 60 its NinjaLevelJades); -1 when the coins or the
+        /// jade do not reach it or a locked ninja is named (nothing changes).
         /// </summary>
         private static Table OperateNinja2(RequestContext ctx)
         {
@@ -843,7 +866,7 @@ namespace GameServer
             {
                 return ctx.Fail("no such player");
             }
-            long price = 0;
+            long price = 0, jade = 0;
             bool valid = true;
             for (int i = 0; i < PlayerRecord.NinjaSlots; i++)
             {
@@ -861,12 +884,17 @@ namespace GameServer
                         break;
                     }
                     price += prices[l - 1 < 0 ? 0 : l - 1];
+                    if (l >= 60)
+                    {
+                        jade += NinjaLevelJades[i][Math.Min(l - 60, NinjaLevelJades[i].Length - 1)];
+                    }
                 }
             }
             string result = "-1";
-            if (valid && (ulong)price <= p.Coins)
+            if (valid && (ulong)price <= p.Coins && (ulong)jade <= p.Jade)
             {
                 p.Coins -= (ulong)price;
+                p.Jade -= (ulong)jade;
                 for (int i = 0; i < PlayerRecord.NinjaSlots; i++)
                 {
                     p.Ninjas[i].Level += Math.Max(0, ctx.Int(1 + i));

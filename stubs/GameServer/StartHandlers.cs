@@ -28,6 +28,7 @@ namespace GameServer
             Add(25, GetCurrentOnlineNoticeInfo);
             Add(105, GetWeaponList);
             Add(104, GetGameItemList);
+            Add(91, GetNinjaSkinInfo);
             Add(14, PassTutorial);
             Add(34, UpdateLogInfo);
             Add(35, SetLogActivation);
@@ -449,6 +450,20 @@ namespace GameServer
                 }
             }
             return ctx.Rows(2, rows);
+        }
+
+        /// <summary>
+        /// [id] -> one row per skin each ninja owns: [ninja (the game's NinjaName), skin], the
+        /// pair NinjaProperty.AddSkinToNinja takes.
+        /// </summary>
+        private static Table GetNinjaSkinInfo(RequestContext ctx)
+        {
+            PlayerRecord p = ctx.Player;
+            if (p == null)
+            {
+                return ctx.Fail("no such player");
+            }
+            return ctx.Rows(2, p.Ninjas.SelectMany((n, i) => n.OwnedSkins.Select(skin => new[] { i.ToString(), skin.ToString() })));
         }
 
         /// <summary>

@@ -154,9 +154,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// [id, weapon, three material weapons] -> [result, weapon, new weapon id, level (1), old
+        /// [id, weapon, three material weapons] -> [result, weapon, new weapon id, level, old
         /// weapon id, coins, jade, the three eaten weapons]: a weapon at its MaxLevel with a
-        /// TargetWeaponID becomes that weapon, paying AdvancedUse_renbi coins and
+        /// TargetWeaponID becomes that weapon at the same level, paying AdvancedUse_renbi coins and
         /// AdvancedUse_WeaponCount weapons of id AdvancedUse_WeaponID (WeaponTable). -1 it cannot
         /// evolve (yet), -2 not enough coins, -3 the materials are not the ones asked.
         /// </summary>
@@ -198,8 +198,6 @@ namespace GameServer
             }
             int oldId = w.WeaponId;
             w.WeaponId = (int)data.TargetWeaponID;
-            w.Level = 1;
-            w.Exp = 0;
             return EvolveReply(ctx, p, "0", w, oldId, eaten);
         }
 

@@ -415,6 +415,40 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void AnOwnedSkinRaisesTheCapAtTheLoginAndStepsFromSixtyCostJadeOnBothSides()
+        {
+            lock (mHost.Server.Players.SyncRoot)
+            {
+                mPlayer.Ninjas[0].Level = 60;
+                mPlayer.Ninjas[0].OwnedSkins.Add(1);
+                mPlayer.Ninjas[0].Skin = 1;
+                mPlayer.Coins = 30000;
+                mPlayer.Jade = 25;
+            }
+            StartAtMenu();
+            CSGlobalData.NinjaProperty xiaoHei = Global.NinjaList[(int)NinjaName.XiaoHei];
+            Assert.True(xiaoHei.IsSkinUnlock(1));
+            Assert.Equal(100, xiaoHei.MaxLevel);
+
+            // Steps 60 and 61 cost 10 jade each; the third, 10 more, is refused and the two are sent.
+            Tap("CSBtnManager.ClickCharacter");
+            mHost.Frames(10);
+            Tap("CSCharacterControl.ClickUpgradeNinja");
+            Tap("CSCharacterControl.ClickUpgradeNinja");
+            Tap("CSCharacterControl.ClickUpgradeNinja");
+            ReceivedRequest sync = mHost.Server.WaitForRequest(OperateNinja2, 2000);
+            Assert.NotNull(sync);
+            Assert.Equal("2", sync.Cells[1]);
+            Assert.True(FramesUntil(() => mPlayer.Ninjas[0].Level == 62));
+            mHost.Frames(10);
+            Assert.Equal(62, xiaoHei.Level);
+            Assert.Equal(5UL, mPlayer.Jade);
+            Assert.Equal(5UL, Global.Bank.Jades);
+            Assert.Equal(30000UL - 11000 - 11500, mPlayer.Coins);
+            Assert.Equal(mPlayer.Coins, Global.Bank.Coins);
+        }
+
+        [Fact]
         public void ArchimedesIsGivenOnceTheGuestHasSignedInOnTheChannelsPage()
         {
             StartAtMenu();
@@ -667,6 +701,9 @@ namespace MobileClient.Tests
             // 502 evolves into 503 for 4000 coins and one 502.
             Assert.True(FramesUntil(() => weapon.id == 503));
             Assert.Equal(503, held.WeaponId);
+            // It keeps its level on both sides (the next start's list reads the server's).
+            Assert.Equal(18, weapon.curLevel);
+            Assert.Equal(18, held.Level);
             Assert.Null(mPlayer.FindWeapon(twin.InstId));
             Assert.DoesNotContain(Global.list_BanWeaponTemp, w => w.instID == twin.InstId);
             Assert.Equal(1000UL, mPlayer.Coins);
