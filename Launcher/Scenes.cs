@@ -445,13 +445,6 @@ namespace Launcher
             { "CSNinja.ObjWaterBladeClear", go => go.GetComponent<CSClearScreen>().isDestroy = true },
             { "IceRing.ObjClearScreen", go => go.GetComponent<CSClearScreen>().isDestroy = true },
             { "CSEnemyInit.ObjEndObject", go => go.GetComponent<CSEnemy_bat>().enabled = false },
-            // The board's share picture is taken between its two corners: the board spans 300 x 210 around the
-            // screen's middle (800 x 560 pixels at the menu camera's size 120).
-            { "CSNinja.ObjShareForFriend", go =>
-                {
-                    go.GetComponent<CSShareLogic>().TrLowerLeft.localPosition = new Vector3(-150f, -105f, 0f);
-                    go.GetComponent<CSShareLogic>().TrUpperRight.localPosition = new Vector3(150f, 105f, 0f);
-                } },
         };
 
         // The box on the prefab's own object, in place of the blank one wired as a child.
@@ -539,9 +532,17 @@ namespace Launcher
             { typeof(CSLottery), c => ArrangeLottery((CSLottery)c) },
             // The daily missions' activity list is shown with the screen; its two mission states and the limit gift's six notices are inspector words (not in this source: blank).
             { typeof(CSDailyMission), c => { ShownList(((CSDailyMission)c).SLActivityList); ((CSDailyMission)c).StrMission = new[] { "", "" }; } },
-            // The limit gift's buy confirmation is saved hidden (a cash buy shows it), the shop's too (a buy shows it) with its sign-in prompt (a guest's jade-pack buy shows it).
+            // The limit gift's buy confirmation is saved hidden (a cash buy shows it), the shop's too (a buy shows it) with its sign-in prompt (a guest's jade-pack buy shows it),
+            // its exchange's confirmation (an exchange shows it) and its "received" popup (a received buy shows it).
             { typeof(CSLimitGift), c => { ((CSLimitGift)c).StrWordsInLimitGift = new[] { "", "", "", "", "", "" }; ((CSLimitGift)c).TrConfirmToBuy.gameObject.SetActive(false); } },
-            { typeof(CSBuyDialog), c => { ((CSBuyDialog)c).TrConfirmToBuy.gameObject.SetActive(false); ((CSBuyDialog)c).TrChangeToYixin.gameObject.SetActive(false); } },
+            { typeof(CSBuyDialog), c =>
+                {
+                    CSBuyDialog shop = (CSBuyDialog)c;
+                    shop.TrConfirmToBuy.gameObject.SetActive(false);
+                    shop.TrChangeToYixin.gameObject.SetActive(false);
+                    shop.TrConfirmChangeCoin.gameObject.SetActive(false);
+                    shop.TrBuyReceived.gameObject.SetActive(false);
+                } },
             // The purchase rewards' progress bar is saved with its bar.
             { typeof(CSPurchasedJadeReward), c => FillPlaceholders(((CSPurchasedJadeReward)c).purchaseProgress.gameObject) },
             // The inbox's list and the add-friend panel's invite list are shown with their screens (each list makes its mover child when it wakes).
@@ -566,9 +567,13 @@ namespace Launcher
                 } },
             // The share screen holds the black backdrop it finds by name (a p_black prefab dropped into it in the editor);
             // its download prompt is saved hidden (a share without the SDK shows it); its close button calls ClickCloseShareBtn.
+            // Its picture is taken between its two corners: the shared board spans 300 x 210 around the screen's middle
+            // (800 x 560 pixels at the menu camera's size 120).
             { typeof(CSShareLogic), c =>
                 {
                     Part(c.gameObject, "p_black(Clone)");
+                    ((CSShareLogic)c).TrLowerLeft.localPosition = new Vector3(-150f, -105f, 0f);
+                    ((CSShareLogic)c).TrUpperRight.localPosition = new Vector3(150f, 105f, 0f);
                     ((CSShareLogic)c).TrDownloadYixin.gameObject.SetActive(false);
                     Button(((CSShareLogic)c).TrCloseBestShareBtn, c, "ClickCloseShareBtn");
                 } },

@@ -126,6 +126,24 @@ namespace MobileClient.Tests
             Assert.Equal(70UL, Global.Bank.Fishs);
         }
 
+        /// <summary>The draw's result shares a picture of the board's size (800 x 560) with a WeChat friend.</summary>
+        [Fact]
+        public void TheDrawsResultSharesItsPicture()
+        {
+            StartAtMenu(p => p.Fish = 100);
+            OpenLottery();
+            Tap("CSLottery.ClickLotteryBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
+            byte[] png = null;
+            AndroidJavaObject.Native += (method, args) => { if (method == "ShareImageToWx") png = (byte[])args[1]; };
+            Tap("CSLotteryResult.ClickShareBtn");
+            Assert.True(mHost.FramesUntil(() => Live<CSShareLogic>() != null, 60), "the share screen did not open");
+            Tap("CSShareLogic.ClickSentToWXFriend");
+            Assert.True(mHost.FramesUntil(() => png != null, 30), "the screen was not captured");
+            // PNG's IHDR width and height.
+            Assert.Equal(new byte[] { 0, 0, 3, 32, 0, 0, 2, 48 }, new ArraySegment<byte>(png, 16, 8));
+        }
+
         [Fact]
         public void DrawWithTooFewFishSendsNothing()
         {
@@ -289,7 +307,12 @@ namespace MobileClient.Tests
             UntilButtonsWork();
             Tap("CSBtnManager.ClickShowCoins");
             mHost.Frames(2);
+            // Neither the exchange's confirmation nor the "received" popup shows before a buy.
+            CSBuyDialog shop = Live<CSBuyDialog>();
+            Assert.False(shop.TrConfirmChangeCoin.gameObject.activeSelf);
+            Assert.False(shop.TrBuyReceived.gameObject.activeSelf);
             Tap("CSBuyDialog.ClickBuyView0");
+            Assert.True(shop.TrConfirmChangeCoin.gameObject.activeSelf);
             Tap("CSBuyDialog.ClickConfirmChangeCoin");
             Assert.NotNull(mHost.Server.WaitForRequest(15, 2000));
             Assert.True(mHost.FramesUntil(() => Global.Bank.Jades == 70, 100), "the bank did not take the jade");
