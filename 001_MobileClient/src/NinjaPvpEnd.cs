@@ -219,6 +219,7 @@ public class NinjaPvpEnd : MonoBehaviour {
 	//退出按键响应
 	private void OnBackHandler(GameObject go)
 	{
+		PublicHolder.Instance.NetworkCallback.Callback_GetOneRealPvpWaitingInfo_Event -= GetRealPvpWaitingInfo;
 		SetNinja2Scene ();
 		CSBtnManager.singleBtnManager.ResumeSceneMoreRealPvp();
 		CSNinja.singleNinja.DestoryPVPEnd ();

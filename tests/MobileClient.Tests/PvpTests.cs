@@ -728,6 +728,29 @@ namespace MobileClient.Tests
             Assert.Equal(5UL, mPlayer.Jade);
         }
 
+        /// <summary>
+        /// The end screen left at once, before the answer to its first ask has come: the ninja wars
+        /// come back with the ninja in the menu, and their close and a new open go on as usual.
+        /// </summary>
+        [Fact]
+        public void LeavingTheEndScreenAtOnceKeepsTheNinja()
+        {
+            mPlayer.PassedTutorials.Add(0);
+            OpenJadeWarAllDay();
+            EnterJadeMatch();
+            Assert.True(mHost.FramesUntil(() => UnityEngine.Object.FindObjectOfType<NinjaPvpEnd>() != null, 1800));
+            Press(UnityEngine.Object.FindObjectOfType<NinjaPvpEnd>().transform.Find("ExitBtn"));
+            mHost.Frames(30);
+
+            Assert.True(CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy);
+            Assert.True(CSNinja.singleNinja != null);
+            Tap("CSNinjaWarsInterface.ClickCloseNinjaWars");
+            mHost.Frames(30);
+            Tap("CSBtnManager.ClickNinjaWars");
+            Assert.True(mHost.FramesUntil(() => CSBtnManager.singleBtnManager.TheNinjaWarsInterface.activeInHierarchy, 300));
+            Assert.Equal(GameState.GameMenu, Global.theGameState);
+        }
+
         [Fact]
         public void ARivalWhoLastsLongerWinsAndTheEndScreenWaitsForHim()
         {
