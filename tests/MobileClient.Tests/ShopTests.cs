@@ -115,7 +115,7 @@ namespace MobileClient.Tests
         // ---- job 16: fish lottery and exchange ----
 
         [Fact]
-        public void LotteryDrawFromTheMenuPaysFishAndShowsThePrize()
+        public void LotteryDrawFromTheMenuPaysFishAndShowsAndSharesThePrize()
         {
             StartAtMenu(p => p.Fish = 100);
             OpenLottery();
@@ -124,16 +124,8 @@ namespace MobileClient.Tests
             Assert.NotNull(mHost.Server.WaitForRequest(110, 1000));
             Assert.Equal(70UL, Server(p => p.Fish));
             Assert.Equal(70UL, Global.Bank.Fishs);
-        }
 
-        /// <summary>The draw's result shares a picture of the board's size (800 x 560) with a WeChat friend.</summary>
-        [Fact]
-        public void TheDrawsResultSharesItsPicture()
-        {
-            StartAtMenu(p => p.Fish = 100);
-            OpenLottery();
-            Tap("CSLottery.ClickLotteryBtn");
-            Assert.True(mHost.FramesUntil(() => Live<CSLotteryResult>() != null, 200), "no draw result was shown");
+            // The result shares a picture of the board's size (800 x 560) with a WeChat friend.
             byte[] png = null;
             AndroidJavaObject.Native += (method, args) => { if (method == "ShareImageToWx") png = (byte[])args[1]; };
             Tap("CSLotteryResult.ClickShareBtn");
