@@ -16,10 +16,10 @@ public class BanAlert : MonoBehaviour {
         }
 
         isVisible = !isVisible;
-        // Both the sprite and the text tween to fully clear white over the given time, the same
-        // target that DisableVisible uses.
-        PackedColor.Begin(sprite.gameObject, new Color(1f, 1f, 1f, 0f), time);
-        SpriteTextColor.Begin(text.gameObject, new Color(1f, 1f, 1f, 0f), time);
+        // Both the sprite and the text tween to fully opaque white over the given time, the
+        // reverse of the target that DisableVisible uses.
+        PackedColor.Begin(sprite.gameObject, new Color(1f, 1f, 1f, 1f), time);
+        SpriteTextColor.Begin(text.gameObject, new Color(1f, 1f, 1f, 1f), time);
     }
 
     public void DisableVisible(float time = 0.5f) {
