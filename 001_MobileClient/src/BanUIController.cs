@@ -366,6 +366,7 @@ public class BanUIController : MonoBehaviour {
 		Debug.Log ("UPGRADEIS-------------------------------->" + isSuccess);
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		PublicHolder.Instance.NetworkCallback.Callback_StrengthenWeapon_Event -= WeaponUpgradeAnswer;
+		b_Inconnecting = false;
 		if (tab != null) {
 			Debug.LogWarning (tab.ToString());
 		}
@@ -404,7 +405,12 @@ public class BanUIController : MonoBehaviour {
 			} else {
 				// Any non-zero status shows string 17 followed by the status code for two seconds.
 				CSReceiveRewardDialog.Instance.ShowReceivedWord (BanStringController.Instance.GetString (17) + badReply.ToString (), 2f);
+				// A refused or failed strengthening frees the upgrade button again; a done one
+				// frees it when its animation ends.
+				banWeaponUpgrade.go_BtnUpgrade.GetComponent<BoxCollider> ().enabled = true;
 			}
+		} else {
+			banWeaponUpgrade.go_BtnUpgrade.GetComponent<BoxCollider> ().enabled = true;
 		}
 	}
 
