@@ -86,7 +86,7 @@ public class BanWeapon {
 		}
 	}
 
-	private float mLastTime = 0 ^ PublicHolder.Instance.GlobalData.myintSecretor;
+	private float mLastTime = -0 - PublicHolder.Instance.GlobalData.myfloatSecretor;
 	public float lastTime{
 		get{ 
 			return mLastTime + PublicHolder.Instance.GlobalData.myfloatSecretor;
