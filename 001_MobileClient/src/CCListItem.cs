@@ -102,9 +102,9 @@ public class CCListItem : UIButton
         if (!mUiObjs.Contains(sprite))
             return;
         mUiObjs.Remove(sprite);
-        // This registers the sprite with the container again rather than detaching it.
+        // Detaches the sprite from the container.
         if (container != null)
-            container.AddSubject(sprite.gameObject);
+            container.RemoveSubject(sprite.gameObject);
         if (mParentList)
             mParentList.MakeDirty();
     }
@@ -205,7 +205,7 @@ public class CCListItem : UIButton
                 // children are updated.
                 ClippingRect = clippingRect;
             }
-            else if (isClipped)
+            else if (!value && isClipped)
                 Unclip();
 
             isClipped = value;
@@ -216,6 +216,7 @@ public class CCListItem : UIButton
     public void Unclip()
     {
         isClipped = false;
+        mLastClippingRect = null;
 
         // Unlike the setter, no null check is made here, so destroyed children in mUiObjs reach
         // Unclip.

@@ -4,4 +4,5 @@ using UnityEngine;
 public interface IUIContainer
 {
     void AddSubject(GameObject go);
+    void RemoveSubject(GameObject go);
 }
