@@ -845,7 +845,7 @@ public class CCScrollList : MonoBehaviour {
         if (mPopupToIdx != 0) {
             // The lifted row lands one slot above the first visible row after the gap, which is
             // the gap opened by the slide.
-            backTargetPos = mItems[hitActiveItem].transform.localPosition + (CellItemHeight + ItemSpacing) * Vector3.up;
+            backTargetPos = mItems[Mathf.Min(hitActiveItem, mItems.Count - 1)].transform.localPosition + (CellItemHeight + ItemSpacing) * Vector3.up;
         }
         else {
             // A target of zero drops the row into the top slot, at half the view height minus half
@@ -1005,9 +1005,9 @@ public class CCScrollList : MonoBehaviour {
                 CCListItem item = mItems[i];
                 item.transform.localPosition =  new Vector3(0,(-i - mCurrentIdx) * (CellItemHeight + ItemSpacing) - CellItemHeight * 0.5f + CullHeight * 0.5f,ItemDepth);
                 item.UpdateItemShape();
-                // The content index is i + mCurrentIdx. This loop does not check that against the
-                // data size, unlike ScrollTo.
-                item.SetContent(mDataSource[i + mCurrentIdx], i + mCurrentIdx);
+                // The content index is i + mCurrentIdx. Past the data size the row gets no data,
+                // like ScrollTo.
+                item.SetContent(i + mCurrentIdx < mDataSource.Count ? mDataSource[i + mCurrentIdx] : null, i + mCurrentIdx);
                 if (item.DataHold == null) {
                     item.gameObject.SetActive(false);
                     item.UnCulled = false;
@@ -1035,7 +1035,7 @@ public class CCScrollList : MonoBehaviour {
                 CCListItem item = mItems[i];
                 item.transform.localPosition =  new Vector3(0,(-i - mCurrentIdx) * (CellItemHeight + ItemSpacing) - CellItemHeight * 0.5f + CullHeight * 0.5f, ItemDepth);
                 item.UpdateItemShape();
-                item.SetContent(mDataSource[i + mCurrentIdx], i + mCurrentIdx);
+                item.SetContent(i + mCurrentIdx < mDataSource.Count ? mDataSource[i + mCurrentIdx] : null, i + mCurrentIdx);
                 if (item.DataHold == null) {
                     item.gameObject.SetActive(false);
                     item.UnCulled = false;
