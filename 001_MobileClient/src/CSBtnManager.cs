@@ -996,8 +996,8 @@ public class CSBtnManager : MonoBehaviour
     /// </summary>
     private void OnStartGame2(bool isSuccess, Table tab)
     {
-          // This log line calls tab.ToString() before the null check below.
-          PublicHolder.Instance.GlobalData.Logger(" OnStartGame" + isSuccess.ToString() + "tab is " + tab.ToString());
+          // This log line prints "null" when no table arrived.
+          PublicHolder.Instance.GlobalData.Logger(" OnStartGame" + isSuccess.ToString() + "tab is " + (tab != null ? tab.ToString() : "null"));
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_StartGame2_Event -=
             OnStartGame2;
@@ -2680,8 +2680,8 @@ public class CSBtnManager : MonoBehaviour
     /// </summary>
     private void OnOpenMiracleEgg(bool isSuccess, Table tab)
     {
-           // This log line calls tab.ToString() before the null check below.
-           PublicHolder.Instance.GlobalData.Logger(" on open mirale egg" + isSuccess.ToString() + " tab is " + tab.ToString());
+           // This log line prints "null" when no table arrived.
+           PublicHolder.Instance.GlobalData.Logger(" on open mirale egg" + isSuccess.ToString() + " tab is " + (tab != null ? tab.ToString() : "null"));
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_OpenMiracleEgg_Event -=
             OnOpenMiracleEgg;
@@ -4320,14 +4320,14 @@ public class CSBtnManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The fade's oncomplete runs EndSceneMenuShow. The overlay is deactivated at once, in the same
-    /// call, so the fade itself is not seen.
+    /// The fade's oncomplete runs EndSceneMenuShow. The overlay stays active until the fade ends,
+    /// and the menu's own fade later deactivates it.
     /// </summary>
     public void hideTheblack()
     {
+        theBlack.SetActive(true);
         iTween.Stop(theBlack);
         iTween.ColorTo(theBlack, iTween.Hash("a", 0, "time", (.1f), "ignoretimescale", true, "oncomplete", "EndSceneMenuShow", "oncompletetarget", this.gameObject));
-        theBlack.SetActive(false);
     }
     #endregion
     #endregion
