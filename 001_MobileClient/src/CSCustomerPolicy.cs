@@ -66,11 +66,11 @@ public class CSCustomerPolicy : MonoBehaviour {
 				// Inside the limits, drag moves the view 1:1; past a limit, the step is divided by
 				// the overshoot, so the further out the more resistance, e.g. 40 units over makes
 				// a 20 px drag move 0.5.
-				delta/=iUpLimit-TrMovingTarget.localPosition.y;
+				delta/=Mathf.Max(1.0f,iUpLimit-TrMovingTarget.localPosition.y);
 			}
 			else if (TrMovingTarget.localPosition.y>iDownLimit)
 			{
-				delta/=TrMovingTarget.localPosition.y - iDownLimit;
+				delta/=Mathf.Max(1.0f,TrMovingTarget.localPosition.y - iDownLimit);
 			}
 
 			TrMovingTarget.transform.localPosition += new Vector3(0,delta,0);
