@@ -710,12 +710,13 @@ public class CSDailyMission : MonoBehaviour
             PublicHolder.Instance.GlobalData.TheMonthlyCard.ResetMonthCard(tab.Value[0][0], tab.Value[0][1]);
             PublicHolder.Instance.GlobalData.TheWeeklyCard.ResetWeeklyCard(tab.Value[0][2], tab.Value[0][3], tab.Value[0][4], tab.Value[0][5]);
         }
+        ShowActivityScroll();
     }
 
     private void ShowActivityView()
     {
         // When the monthly card is not owned and gift offers are on, card data is synced from the
-        // server first instead of building the list.
+        // server first, and the list is built when the reply arrives.
         if (!PublicHolder.Instance.GlobalData.TheMonthlyCard.isGetMonthlyCard && PublicHolder.Instance.GlobalData.isShowGiftBox)
         {
             //Ninja 当前，特别优惠 月卡未购买 先同步server，再看是否显示月卡
