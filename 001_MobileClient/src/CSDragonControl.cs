@@ -1540,7 +1540,7 @@ public class CSDragonControl : MonoBehaviour
     /// </summary>
     void OnOperateDragon(bool isSuccess, Table tab)
     {
-        PublicHolder.Instance.GlobalData.Logger(" on operate dragon " + isSuccess.ToString() + " tab is " + tab.ToString(), false);
+        PublicHolder.Instance.GlobalData.Logger(" on operate dragon " + isSuccess.ToString() + " tab is " + (null == tab ? "null" : tab.ToString()), false);
         PublicHolder.Instance.NetworkCallback.Callback_OperateDragon_Event -= OnOperateDragon;
 
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
