@@ -266,13 +266,25 @@ public class CSEnemyInit : MonoBehaviour
 		if(listCurGroup.Count == 2)	return iValue;
 
 		//上一次不同的，可以用
-		if(iGroupIndex == iValue)	return -1;
+		if(iGroupIndex == iValue && HasOtherGroup())	return -1;
 		
 		iGroupIndex = iValue;
 		
 		return iValue;
 	}
 	
+	// True when some candidate id differs from the previous pick, so a retry can end.
+	private bool HasOtherGroup()
+	{
+		for(int i=1;i<listCurGroup.Count;i++)
+		{
+			int iOther = 0;
+			if(!int.TryParse(listCurGroup[i], out iOther)) iOther = 0;
+			if(iOther != iGroupIndex) return true;
+		}
+		return false;
+	}
+
 	/// <summary>
 	/// Update this instance.
 	/// </summary>
