@@ -304,9 +304,6 @@ public class CSEnemy_bat : MonoBehaviour {
 			gameObject.SetActive(false);
 			PublicHolder.Instance.GlobalData.HideEnemy(gameObject);
 			CSEnemyInit.qBat.Enqueue(this.gameObject);
-			// Pooled bats are counted here too; a bat killed through DestroySelf and then pooled
-			// adds to the mission count twice.
-			AddAmountToDailyAmount();
 		}
 	}
 	void OnDestroy()
