@@ -40,6 +40,7 @@ public class CSFirstPassTutorial : MonoBehaviour
 	/// </param>
 	void OnUploadTutorialPassState(bool isSuccess)
 	{		
+		PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= OnUploadTutorialPassState;
 		// A failed reconnect sends nothing, so neither the retry nor the return happens.
 		if (isSuccess)
 		{
@@ -47,6 +48,10 @@ public class CSFirstPassTutorial : MonoBehaviour
 			PublicHolder.Instance.NetworkCallback.Callback_PassTutorial_Event += OnPassTutorial;
 			CSCallBackEvent.singleCallBack.isShowWaitCircle = true;
 			PublicHolder.Instance.GlobalData.client.PassTutorial(PublicHolder.Instance.GlobalData.myId, 0, true);
+		}
+		else
+		{
+			CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		}
 	}	
 	
