@@ -41,11 +41,22 @@ public class CSFriend : CCListItem
 	
 	protected CSGlobalData.FriendProperty mLastData;
 	
+	private CSGlobalData.FriendProperty mIconFriend;
+	
 	
 	
 	public override void SetContent(object content, int dataIdx)
 	{
 		base.SetContent(content, dataIdx);
+		
+		if(mIconFriend != null)
+		{
+			if(PublishChannelHandler.Singleton != null && PublishChannelHandler.Singleton.InGameFriends != null && PublishChannelHandler.Singleton.InGameFriends.ContainsKey(mIconFriend.SnID))
+			{
+				PublishChannelHandler.Singleton.InGameFriends[mIconFriend.SnID].OnIconRetrived -= OnYixinIconRetrievedOver;
+			}
+			mIconFriend = null;
+		}
 		
 		CSGlobalData.FriendProperty fProperty = mDataHold as CSGlobalData.FriendProperty;
 		
@@ -86,6 +97,7 @@ public class CSFriend : CCListItem
 						
 						// The item subscribes before starting the download, so a callback that
 						// fires quickly is not missed.
+						mIconFriend = fProperty;
 						PublishChannelHandler.Singleton.InGameFriends[fProperty.SnID].OnIconRetrived += OnYixinIconRetrievedOver;
 						
 						PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon(PublishChannelHandler.Singleton.InGameFriends[fProperty.SnID],64,64);
@@ -109,20 +121,29 @@ public class CSFriend : CCListItem
 	
 	private void OnYixinIconRetrievedOver(Texture2D icon)
 	{
-		if(icon != null)
-		{
-			TrYixinHead.renderer.enabled = true;
-			TrYixinHead.renderer.material.mainTexture = icon;
-		}
-		else
-		{
-			TrYixinHead.renderer.enabled = false;
-		}
-		
-		
-		CSGlobalData.FriendProperty fProperty = mDataHold as CSGlobalData.FriendProperty;
+		CSGlobalData.FriendProperty fProperty = mIconFriend;
 		
 		if(fProperty == null)
+		{
+			return;
+		}
+		
+		mIconFriend = null;
+		
+		if(fProperty == (mDataHold as CSGlobalData.FriendProperty))
+		{
+			if(icon != null)
+			{
+				TrYixinHead.renderer.enabled = true;
+				TrYixinHead.renderer.material.mainTexture = icon;
+			}
+			else
+			{
+				TrYixinHead.renderer.enabled = false;
+			}
+		}
+		
+		if(PublishChannelHandler.Singleton == null || PublishChannelHandler.Singleton.InGameFriends == null || !PublishChannelHandler.Singleton.InGameFriends.ContainsKey(fProperty.SnID))
 		{
 			return;
 		}
