@@ -178,6 +178,10 @@ public class CSFriendWindow : MonoBehaviour
 					// must still refer to the same friend when they run.
 					iFriendIndex = _idx;
 				}
+				else
+				{
+					TrBtnDelFriend.localScale = Vector3.zero;
+				}
                 
 				Debug.Log("myST:" + mySnType + " fp.AddMethod" + fp.AddMethod);
 				STFriNinjaLv.Text = PublicHolder.Instance.GlobalData.GetLevelByFame(fp.fame).ToString();
@@ -329,7 +333,7 @@ public class CSFriendWindow : MonoBehaviour
 
 	void OnAddFriendWithID(bool isSuccess, DataFormat.Table tab)
 	{
-		MonoBehaviour.print(" add friend success" + tab.Value[0][0]);
+		MonoBehaviour.print(" add friend success" + (tab != null ? tab.Value[0][0] : null));
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		PublicHolder.Instance.NetworkCallback.Callback_AddFriendWithID_Event -= OnAddFriendWithID;
 		if (isSuccess)
