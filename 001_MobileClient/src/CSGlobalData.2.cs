@@ -718,7 +718,7 @@ public partial class CSGlobalData : MonoBehaviour
             }
         }
         else
-            Logger("Login Failed:" + tab.Value[0][0], true);
+            Logger("Login Failed:" + ((tab != null && tab.Value != null && tab.Value.Count > 0) ? tab.Value[0][0] : "null"), true);
     }
     #endregion
 
