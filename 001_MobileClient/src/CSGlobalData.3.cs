@@ -383,10 +383,10 @@ public partial class CSGlobalData : MonoBehaviour
                 }
 
                 byte nLeague_Level = 0;
-                if (!byte.TryParse(tab.Value[i][20], out nLeague_Level)) nLeague_Level = 0;
+                if (tab.FieldCount > 20 && !byte.TryParse(tab.Value[i][20], out nLeague_Level)) nLeague_Level = 0;
 
                 byte nSchool_Level = 0;
-                if (!byte.TryParse(tab.Value[i][21], out nSchool_Level)) nSchool_Level = 0;
+                if (tab.FieldCount > 21 && !byte.TryParse(tab.Value[i][21], out nSchool_Level)) nSchool_Level = 0;
 
                 AllFriends.AddFriend(_uid, _nickName, _totalScore, _bestScore, _myNinja, _ninjaLv,
                                      _myWeapon, _bWeaponLevel, _myCoin, (TitleName)bDisplayNameTimes, _deviceGroup, _iFouse,
