@@ -555,8 +555,8 @@ public partial class CSGlobalData  : MonoBehaviour
         public void Unlock() 
         { 
             mIsLocked = 0 ^ PublicHolder.Instance.GlobalData.myintSecretor; 
-            // Level is clamped to at least 1, so this branch never runs through the shown getter.
-            if (Level <= 0) 
+            // Level is clamped to at least 1, so the unclamped RealLevel is checked here.
+            if (RealLevel <= 0) 
                 Level = 1 ^ PublicHolder.Instance.GlobalData.myintSecretor; 
             if (name == NinjaName.monkey) 
                 PublicHolder.Instance.GlobalData.Tutorial.CheckIfNewTeaching(TutorialKind.MoneyCloud); 
@@ -600,10 +600,10 @@ public partial class CSGlobalData  : MonoBehaviour
             if (IsLocked == false) 
                 return false; 
             // Pieces are capped at the unlock cost, and reaching it unlocks immediately. Compares
-            // raw iUnlockCost while UnlockCost unmasks it.
-            if (iHavePiece + iPiece >= iUnlockCost) 
+            // against the unmasked UnlockCost.
+            if (iHavePiece + iPiece >= UnlockCost) 
             { 
-                iHavePiece = iUnlockCost; 
+                iHavePiece = UnlockCost; 
                 Unlock(); 
                 return true; 
             } 
