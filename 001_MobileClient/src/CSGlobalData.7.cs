@@ -91,10 +91,11 @@ public partial class CSGlobalData : MonoBehaviour
             {
                 return false;
             }
-            // Only the jade cost is taken here; the parsed add value is checked for being
-            // non-negative but not applied to Energy in this method.
+            // The jade cost is taken first; the parsed add value is applied to Energy only once
+            // the spend succeeds.
             if (UseJade2(use, "7"))
             {
+                PublicHolder.Instance.GlobalData.Energy.AddEnergy(add);
                 return true;
             }
             return false;
@@ -1019,7 +1020,7 @@ public partial class CSGlobalData : MonoBehaviour
             }
             // Indices are rewritten from the removed position on; a negative _idx leaves the list
             // unchanged and this loop does not run.
-            for (int i = _idx; i < listFriend.Count; ++i)
+            for (int i = _idx; i >= 0 && i < listFriend.Count; ++i)
             {
                 listFriend[i].Idx = i;
             }
