@@ -151,7 +151,7 @@ public partial class CSGlobalData : MonoBehaviour {
         //  检查当前任务是否完成
         public bool CheckIfCompleteCurrentMission() {
             // Normal missions compare the accumulated amount with target. Emergency missions
-            // compare the live run value with mcurrentAmount, not target. Only Score reads the
+            // compare the live run value with target. Only Score reads the
             // score; every other type reads flDistance.
             if (!IsEmergency)
             {
@@ -171,7 +171,7 @@ public partial class CSGlobalData : MonoBehaviour {
                 if (type == DMType.Score)
                 {
                     int totalScore = (int)CSNinja.singleNinja.Score_Total;
-                    if (totalScore >= mcurrentAmount)
+                    if (totalScore >= target)
                     {
                         return true;
                     }
@@ -182,7 +182,7 @@ public partial class CSGlobalData : MonoBehaviour {
                 }
                 else
                 {
-                    if (CSNinja.singleNinja.flDistance >= mcurrentAmount)
+                    if (CSNinja.singleNinja.flDistance >= target)
                     {
                         return true;
                     }
