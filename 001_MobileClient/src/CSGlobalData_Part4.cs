@@ -271,9 +271,9 @@ public partial class CSGlobalData : MonoBehaviour
         {
             get
             {
-                // Recomputed on every read from the threshold of the current level, so the
+                // Recomputed on every read from the threshold of the last level, so the
                 // setter's value does not persist.
-                mIsMaxLevel = (Fame >= PublicHolder.Instance.GlobalData.listOfLevelWithFame[mCurrentLevelIndex - 1]);
+                mIsMaxLevel = (Fame >= PublicHolder.Instance.GlobalData.listOfLevelWithFame[mLevelCount - 1]);
                 return mIsMaxLevel;
             }
             set { this.mIsMaxLevel = value; }
@@ -412,9 +412,9 @@ public partial class CSGlobalData : MonoBehaviour
             // fame within the level grew.
             mPreLevelFameLeft = mLevelFameLeft;
             mPreFameGapBetween2Level = mFameGapBetween2Level;
-            // At or beyond the last level gap and progress are both 1, so the bar reads full and
-            // no division by zero occurs.
-            if (mCurrentLevelIndex >= mLevelCount - 1)
+            // Past the last level (the max-level marker) gap and progress are both 1, so the bar
+            // reads full and no division by zero occurs.
+            if (mCurrentLevelIndex >= mLevelCount)
             {
                 mFameGapBetween2Level = 1;
                 mLevelFameLeft = 1;
@@ -804,9 +804,9 @@ public partial class CSGlobalData : MonoBehaviour
             // Null entries compare as equal and stay where the sort leaves them.
             if (_left == null || _right == null)
                 return 0;
-            // Monthly cards always go first; two monthly cards compare by the left one only.
+            // Monthly cards always go first; two monthly cards compare as equal.
             if (_left.IsMonthlyCard)
-                return -1;
+                return _right.IsMonthlyCard ? 0 : -1;
             if (_right.IsMonthlyCard)
                 return 1;
             if (_left.RewardStatus == _right.RewardStatus)
