@@ -333,6 +333,7 @@ public class CSLottery : MonoBehaviour
         PublicHolder.Instance.GlobalData.Logger(" on 5 lottery entry " + isSuccess + " tab is " + tab.ToString());
         PublicHolder.Instance.NetworkCallback.Callback_GoodLuckMultiplyFiveWithFish_Event -= On5LotteryEntry;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+        TrCover.gameObject.SetActive(false);
         if (isSuccess && tab != null)
         {
             int retCode = -1;
@@ -344,6 +345,7 @@ public class CSLottery : MonoBehaviour
             PublicHolder.Instance.GlobalData.Bank.ResetFish(tab.Value[0][1]);
             if (retCode == 0)
             {
+                TrCover.gameObject.SetActive(true);
 				// is10Lottery is also set for the five-draw. Both flags go to
 				// CSLotteryResult.ShowLottery, and ShowLotteryResult clears is5Lottery after use.
 				is10Lottery = true;				
@@ -628,6 +630,7 @@ public class CSLottery : MonoBehaviour
         PublicHolder.Instance.GlobalData.Logger(" on 10 lottery entry " + isSuccess + " tab is " + tab.ToString());
         PublicHolder.Instance.NetworkCallback.Callback_GoodLuckMultiplyTenWithFish_Event -= On10LotteryEntry;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
+        TrCover.gameObject.SetActive(false);
         if (isSuccess && tab != null)
         {
             int retCode = -1;
@@ -638,6 +641,7 @@ public class CSLottery : MonoBehaviour
             PublicHolder.Instance.GlobalData.Bank.ResetFish(tab.Value[0][1]);
             if (retCode == 0)
             {
+                TrCover.gameObject.SetActive(true);
 				print(tab.Value[0]);
 				print("10 lottery");
                 lotteryItemDataList.Clear();
@@ -1238,6 +1242,11 @@ public class CSLottery : MonoBehaviour
         PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= ExchangeEntry;
         PublicHolder.Instance.NetworkCallback.Callback_ExchangeItemByFish_Event -= OnExchange;
         PublicHolder.Instance.NetworkCallback.Callback_GetLotter5Info_Event -= OnLottery5Info;
+        PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= BeforeLottery5Entry;
+        PublicHolder.Instance.NetworkCallback.Callback_GoodLuckMultiplyFiveWithFish_Event -= On5LotteryEntry;
+        PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= ClickBuyFishGiftbtnEntry;
+        PublicHolder.Instance.NetworkCallback.Callback_BuyFish_Event -= OnClickBuyFishGiftbtn;
+        PublicHolder.Instance.GlobalData.Bank.DelNotify(new CSGlobalData.BankSystem.NotifyMe(UpdateFishNum));
 		// Stops the 5-second offer countdown loop.
 		CancelInvoke("UpdateLottery5Info");
     }
