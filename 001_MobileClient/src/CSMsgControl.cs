@@ -559,12 +559,16 @@ public class CSMsgControl : MonoBehaviour
     void OnExecSysMessage(bool isSuccess, Table tab)
     {
         print("on exec message");
-        print(tab.Value[0][0]);
+        bool hasCell = tab != null && tab.Value != null && tab.Value.Count > 0;
+        if (hasCell)
+        {
+            print(tab.Value[0][0]);
+        }
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_ExecMessage_Event -= OnExecSysMessage;
         // Success requires the first cell to read "0" after trimming. The flag makes ExeMsgSuccess
         // run on the next Update.
-        if (isSuccess && tab != null && tab.Value[0][0].Trim().Equals("0"))
+        if (isSuccess && hasCell && tab.Value[0][0].Trim().Equals("0"))
         {
             isExeMsgSuccess = true;
         }
