@@ -118,9 +118,9 @@ public partial class CSNinja : MonoBehaviour {
 			switch (PublicHolder.Instance.GlobalData.playGameMode) {
 				case PlayGameMode.Speed:
 				case PlayGameMode.Purgatory:
-					// In Speed and Purgatory, AddScoreBase doubles every base gain, so showing
-					// half of mScore_Total here keeps the starting figure on the base scale.
-					STFinalScore.Text								= ((int)(mScore_Total * 0.5f)).ToString();
+					// In Speed and Purgatory, AddScoreBase already doubles every base gain, so
+					// Score_Base is shown as is and matches the starting figure of the tween.
+					STFinalScore.Text								= ((int)Score_Base).ToString();
 					break;
 				default:
 					STFinalScore.Text								= ((int)Score_Base).ToString();
