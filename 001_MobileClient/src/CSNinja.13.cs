@@ -829,7 +829,7 @@ public partial class CSNinja : MonoBehaviour
       Destroy (theFriendNinja);
 
     if (theFriendNinjaHead != null)
-      Destroy(theFriendNinjaHead);
+      Destroy(theFriendNinjaHead.gameObject);
     
     if (isBaifa)
     {
