@@ -51,7 +51,7 @@ public partial class CSNinja : MonoBehaviour
                 _iNinjaName = (int)_fProperty.ninja;
                 // Only the entry for the ninja currently equipped by the friend is patched from
                 // the list row. The other entries keep whatever the server sent.
-                CSGlobalData.FriendDetail _fd = _CharDetails.ListFriendDetail.Find(obj => { return obj.NinjaIndex == (uint)_fProperty.ninja; });
+                CSGlobalData.FriendDetail _fd = _CharDetails == null ? null : _CharDetails.ListFriendDetail.Find(obj => { return obj.NinjaIndex == (uint)_fProperty.ninja; });
                 if (_fd != null)
                 {
                     _fd.NinjaIndex = (uint)_fProperty.ninja;
@@ -105,7 +105,7 @@ public partial class CSNinja : MonoBehaviour
                 _iNinjaName = (int)_cProperty.ninja;
                 // The same patch as for friends: only the rival's current ninja entry is
                 // refreshed.
-                _fprop = _CharDetails.ListFriendDetail.Find(obj => { return obj.NinjaIndex == (uint)_cProperty.ninja; });
+                _fprop = _CharDetails == null ? null : _CharDetails.ListFriendDetail.Find(obj => { return obj.NinjaIndex == (uint)_cProperty.ninja; });
                 if (_fprop != null)
                 {
                     _fprop.NinjaIndex = (uint)_cProperty.ninja;
