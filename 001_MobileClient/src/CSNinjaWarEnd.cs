@@ -356,9 +356,9 @@ public class CSNinjaWarEnd : MonoBehaviour
                     enemyMode = 1;
 
                 int enemyDomainMode = 1;
-                // Column 29 is read even though the length check above only guarantees 29 fields
-                // (indices 0 to 28); the value is parsed here but never used afterwards.
-                if (!int.TryParse(tab.Value[0][29], out enemyDomainMode))
+                // Column 29 is read only when the reply has more than 29 fields; the value is
+                // parsed here but never used afterwards.
+                if (tab.FieldCount <= 29 || !int.TryParse(tab.Value[0][29], out enemyDomainMode))
                     enemyDomainMode = 1;
 
                 string EnemyName = tab.Value[0][15 + co];
@@ -633,10 +633,9 @@ public class CSNinjaWarEnd : MonoBehaviour
 
                         TheNinjaWarResult.GetComponent<NinjaWarResult>().WinResult(MyData, CoData, CoNickName);
 
-                        // Columns 10 and 11 are read with int.Parse even though only 10 fields are
-                        // guaranteed, so a missing or non-numeric value throws before Destroy
-                        // runs.
-                        if (NinWarDataManager.Instance.jadeIn)
+                        // Columns 10 and 11 are read only when the reply carries them; a
+                        // non-numeric value still throws before Destroy runs.
+                        if (NinWarDataManager.Instance.jadeIn && tab.FieldCount >= 12)
                         {
                             NinWarDataManager.Instance.winData.win = true;
                             NinWarDataManager.Instance.winData.rewardItem = tab.Value[0][10];
