@@ -153,6 +153,11 @@ public class CSNinjaWars : MonoBehaviour {
 		}
 		else {
 			Debug.LogWarning("Network Failed, Please Show Dialog To Reconnect!");
+			if(TheNinjaWarError != null) {
+				Destroy(TheNinjaWarError);
+			}
+			TheNinjaWarError = (GameObject)Instantiate(ObjNinjaWarError);
+			TheNinjaWarError.GetComponent<CsNinjaWarError>().ShowErrorMessage(3);
 		}
 	}
 	
@@ -202,7 +207,7 @@ public class CSNinjaWars : MonoBehaviour {
 				if(tmpPvpId > 0 && firstId > 0 && secondId > 0 && targetIndex >= 0) {
 					Pvp_Player_Matching_Data data = new Pvp_Player_Matching_Data();
 					
-					data.roleId = (targetIndex==0?secondId:firstId);
+					data.roleId = (targetIndex==0?firstId:secondId);
 					
 					uint ninendex = 0;
 					if(!uint.TryParse(tab.Value[0][7+targetIndex], out ninendex)) {
