@@ -266,7 +266,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         CSGlobalData.DomainSystem ds = PublicHolder.Instance.GlobalData.DoSystem;
         PublicHolder.Instance.GlobalData.Logger(" on get player domain rank status" + isSuccess.ToString() + "tab is "
-            + tab.ToString());
+            + (tab != null ? tab.ToString() : "null"));
         if (isSuccess && tab != null && tab.Value.Count > 0)
         {
             int resValue = 0;
@@ -1143,7 +1143,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
     void OnSetPlayerDomainInfo(bool isSuccess, Table tab)
     {
         PublicHolder.Instance.GlobalData.Logger(" on set player domain info " + isSuccess.ToString()
-            + " tab is " + tab.ToString());
+            + " tab is " + (tab != null ? tab.ToString() : "null"));
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_SetPlayerDomainInfo_Event -= OnSetPlayerDomainInfo;
         if (isSuccess && tab != null && tab.Value.Count > 0)
@@ -1314,7 +1314,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
 
     void OnGetBestPlayers(bool isSuccess, Table tab)
     {
-        PublicHolder.Instance.GlobalData.Logger(" on get best players " + isSuccess.ToString() + " tab is " + tab.ToString());
+        PublicHolder.Instance.GlobalData.Logger(" on get best players " + isSuccess.ToString() + " tab is " + (tab != null ? tab.ToString() : "null"));
         PublicHolder.Instance.NetworkCallback.Callback_GetBestPlayers_Event -= OnGetBestPlayers;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         if (isSuccess)
@@ -1414,7 +1414,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
 
                         byte tempCurSkin = 0;
                         // The skin column is read only when there are at least 14 fields.
-                        if (tab.FieldCount > 12)
+                        if (tab.FieldCount > 13)
                         {
                             if (!byte.TryParse(tab.Value[i][13], out tempCurSkin))
                             {
@@ -2049,9 +2049,8 @@ public class CSNinjaWarsInterface : MonoBehaviour
             }
 
             int tempExtraInfo = 0;
-            // Column 29 is the last column that a reply with at least 29 fields can hold only when
-            // there are 30 columns; here it is only logged.
-            if (!int.TryParse(tab.Value[i][29], out tempExtraInfo))
+            // Column 29 is read only when there are at least 30 columns; here it is only logged.
+            if (tab.FieldCount <= 29 || !int.TryParse(tab.Value[i][29], out tempExtraInfo))
             {
                 tempExtraInfo = 0;
             }
@@ -2520,7 +2519,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
                     PublicHolder.Instance.GlobalData.Bank.ResetFish(tab.Value[0][6]);
                     PublicHolder.Instance.GlobalData.Bank.ResetCup(tab.Value[0][8]);
                     int treasureId = 0;
-                    if (!int.TryParse(tab.Value[0][10], out treasureId))
+                    if (tab.FieldCount < 12 || !int.TryParse(tab.Value[0][10], out treasureId))
                     {
                         treasureId = 0;
                     }
