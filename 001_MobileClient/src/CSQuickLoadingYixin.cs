@@ -189,7 +189,7 @@ public class CSQuickLoadingYixin : MonoBehaviour {
 		// update internal state if this web view closed by the user
 		if (webView == _webView) {
 			PublishChannelHandler.Singleton .FireLoginProgressCallBack (CCChannelLoginStatus.Status_WebAuthCancel,"Webview授权取消.");
-			_webView = null;
+			CloseWebView(webView);
 			return true; // allow the webview to close
 		}
 		
