@@ -44,9 +44,8 @@ public class CSSkillFire : MonoBehaviour
     }
 
     /// <summary>
-    /// Scans for the nearest active enemy within 300 units that is not already claimed. Note that
-    /// every candidate that beats the running nearest is added to EnemeyInAttack, not only the
-    /// final pick.
+    /// Scans for the nearest active enemy within 300 units that is not already claimed. Only the
+    /// final pick is added to EnemeyInAttack.
     /// </summary>
     public bool FindTarget()
     {
@@ -65,7 +64,6 @@ public class CSSkillFire : MonoBehaviour
                 tragetNearest = go;
                 distNearest = dist;
 
-                mParentSkill.EnemeyInAttack.Add(go);
             }
         }
 
@@ -85,7 +83,6 @@ public class CSSkillFire : MonoBehaviour
                     tragetNearest = go;
                     distNearest = dist;
 
-                    mParentSkill.EnemeyInAttack.Add(go);
                 }
             }
         }
@@ -106,6 +103,7 @@ public class CSSkillFire : MonoBehaviour
             }
             fireballScript.AttackTarget = tragetNearest;
             fireballScript.ParentSkill = mParentSkill;
+            mParentSkill.EnemeyInAttack.Add(tragetNearest);
 
             fireball.transform.position = transform.position;
             // Maps the target to its fireball so the buff can release the claim when the fireball
