@@ -118,7 +118,7 @@ public class CSSkillFireBuff : MonoBehaviour
     {
         float dt = CSNinja.adjustDeltaTime;
 
-        transform.RotateAroundLocal(Vector3.up, RotateSpeed * dt);
+        transform.RotateAroundLocal(Vector3.up, RotateSpeed * Mathf.Deg2Rad * dt);
         if (TimeBegin < SkillTime)
         {
             // For dragon fire, TimeBegin never advances, so the skill never times out here.
