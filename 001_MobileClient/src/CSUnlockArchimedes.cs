@@ -87,9 +87,9 @@ public class CSUnlockArchimedes : MonoBehaviour
 		
 		}
 		
-		// The fixed 10-pixel insets are applied here, not the left/right/top/bottom margins
-		// computed in Start.
-		_webView.insets = new UniWebViewEdgeInsets (10, 10, 10, 10);
+		// The left/right/top/bottom margins
+		// computed in Start are applied here.
+		_webView.insets = new UniWebViewEdgeInsets (top, left, bottom, right);
 		_webView.url = "https://open.yixin.im/oauth/authorize?response_type=code&client_id=YOUR_CLIENT_ID";
 		_webView.Load ();
 	}
