@@ -60,11 +60,12 @@ public class CSWeaponGuide : MonoBehaviour
 		// target, so taps cannot skip ahead.
 		CSBtnManager.singleBtnManager.DisableBtn (1.5f);
 		Debug.Log (_Trans + "---------->step===" + _step);
-		// First the previous target is restored: re-parented and scroll list re-enabled after step
-		// 3, destroyed at step 5, and its saved z put back.
+		// First the previous target is restored: re-parented and scroll list re-enabled after steps
+		// 2 and 3 (at 3 and 4), destroyed at step 5, and its saved z put back.
 		if (TrCurrentGuide != null) {
 			switch (step) {
 			case 3:
+			case 4:
 				if (oldParent != null) {
 					TrCurrentGuide.parent = oldParent;
 					if (oldParent.parent != null) {
@@ -217,7 +218,7 @@ public class CSWeaponGuide : MonoBehaviour
 			case 2:
 			case 3:
 				// For steps 2 and 3 the target is moved under the guide and its scroll list is
-				// turned off so swiping cannot move it; the step-3 branch above undoes this.
+				// turned off so swiping cannot move it; the step-3 and step-4 branches above undo this.
 				oldParent = TrCurrentGuide.parent;
 				if (oldParent.parent != null) {
 					CCScrollList scrollList = oldParent.parent.GetComponent<CCScrollList> ();
