@@ -104,14 +104,16 @@ public class CSWeaponLotteryResult : MonoBehaviour {
 	    {
 	        WeaponLotteryItem=itemtable.GetRecordByKey(weaponList[0].cfgId);
 	        // Config ids above 500 are weapons with a Weapon table row; lower ids are treated as
-	        // treasure items and keep the previous WeaponRank and WeaponLv.
+	        // treasure items with WeaponRank 0.
+	        WeaponRank=0;
 	        if(weaponList[0].cfgId>500)
 	        {
 	            weaponTableItem=weaponTable.GetRecordByKey(weaponList[0].cfgId);
 	            WeaponRank=weaponTableItem.Star;
+	            WeaponLv=0;
 	            // Star 5..9 is folded into rank 4 or 5 plus a sub-level, e.g. Star 8 gives rank 5,
 	            // level 1. Other star values leave WeaponRank equal to Star and WeaponLv
-	            // unchanged.
+	            // at 0.
 	            switch(WeaponRank)
 	            {
 	            case 5:
@@ -301,6 +303,7 @@ public class CSWeaponLotteryResult : MonoBehaviour {
 	        {
 	            weaponTableItem=weaponTable.GetRecordByKey(weaponList[LoopTimes].cfgId);
 	            WeaponRank=weaponTableItem.Star;
+	            WeaponLv=0;
 	            switch(WeaponRank)
 	            {
 	            case 5:
