@@ -84,9 +84,10 @@ public class ChannelOther : IChannel ,IChannelAndroidCallbackPlugin
                 }
                 else
                 {
-                    // The first goods name with no Lenovo product id stops registration. Every
-                    // later item is left unregistered, and the index stops advancing.
-                    break;
+                    // A goods name with no Lenovo product id is skipped. Later items are still
+                    // registered, and the index still advances.
+                    index++;
+                    continue;
                 }
             }
             else
@@ -134,22 +135,22 @@ public class ChannelOther : IChannel ,IChannelAndroidCallbackPlugin
         ChannelOrderInfo srcOrder = mGoodsFromServer[productName];
 
         string postUrl = PublishChannelHandler.Singleton.PayServerUrl + "/tradeRequest?";
-        postUrl = postUrl + "accessToken=" + mAccessToken;
+        postUrl = postUrl + "accessToken=" + WWW.EscapeURL(mAccessToken);
         postUrl = postUrl + "&goodsname=" + productName;
         postUrl = postUrl + "&playerID=" + PublicHolder.Instance.GlobalData.myId.ToString();
         postUrl = postUrl + "&channel=" + ChannelName;
         postUrl = postUrl + "&platform=" + PublishChannelHandler.Singleton.PlatfromName;
         postUrl = postUrl + "&unum=0";
-        // Username, device model and goods description are Base64 encoded. All other values are
-        // appended as they are.
-        postUrl = postUrl + "&username=" + IChannel.EncodeToBase64(UserNameWithAddOn);
+        // Username, device model and goods description are Base64 encoded and URL-escaped, as is
+        // the access token. All other values are appended as they are.
+        postUrl = postUrl + "&username=" + WWW.EscapeURL(IChannel.EncodeToBase64(UserNameWithAddOn));
         postUrl = postUrl + "&aid=" + mAID;
         postUrl = postUrl + "&userip=255.255.255.255";
-        postUrl = postUrl + "&devname=" + IChannel.EncodeToBase64(SystemInfo.deviceModel);
+        postUrl = postUrl + "&devname=" + WWW.EscapeURL(IChannel.EncodeToBase64(SystemInfo.deviceModel));
         // Each trade request is for exactly one item. unum is always 0.
         postUrl = postUrl + "&goodscount=1";
         postUrl = postUrl + "&goodsprice=" + srcOrder.GoodsPrice;
-        postUrl = postUrl + "&goodsdescrp=" + IChannel.EncodeToBase64(srcOrder.GoodsDescrp);
+        postUrl = postUrl + "&goodsdescrp=" + WWW.EscapeURL(IChannel.EncodeToBase64(srcOrder.GoodsDescrp));
         postUrl = postUrl + "&app_channel=" + PublicHolder.Instance.GlobalData.GetAppChannel();
         postUrl = postUrl + "&associatePackageCode=" + packageCode;
         postUrl = postUrl + "&udid=" + PublishChannelHandler.Singleton.dev_udid;

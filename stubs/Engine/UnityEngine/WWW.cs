@@ -33,6 +33,12 @@ namespace UnityEngine
         /// </summary>
         public static string OutsideHttps;
 
+        /// <summary>Escapes a value for a URL's query, as the URI rules ask.</summary>
+        public static string EscapeURL(string s)
+        {
+            return Uri.EscapeDataString(s);
+        }
+
         // GET, or POST when there is data; a file:// address is read from the disk at once; other hosts than this machine are unreachable.
         void Send(string url, byte[] postData)
         {
