@@ -324,6 +324,8 @@ public class ChannelYixin : IChannel {
             {
                 JSONNode jsonNode = JSON.Parse(www.text);
                 mAllYixinFriends.Clear();
+                mInGameFriends.Clear();
+                mNotInGameFriends.Clear();
 					      foreach (var friendNode in jsonNode["list"].Childs)
 					           {
                         CSSocialGuyInfo guyInfo = new CSSocialGuyInfo();
