@@ -130,9 +130,9 @@ namespace ClientProvider
                             // 控制点
                             mRecvToken.Reset();
                             ClearRecvHeadBuffer();
-                            // A recursive call is used here. Each packet completed synchronously
-                            // adds a stack frame through StartRecv, then ProcessRecv, then
-                            // StartRecv again.
+                            // A recursive call is used here. A receive that completes
+                            // synchronously is processed on the thread pool, so the stack does
+                            // not grow with each packet.
                             StartRecv();
 
                             return;
@@ -168,7 +168,7 @@ namespace ClientProvider
             // 如果传输已完成，需要手动处理回调
             if (!willRaiseEvent)
             {
-                ProcessRecv();
+                System.Threading.ThreadPool.QueueUserWorkItem(delegate { ProcessRecv(); });
             }
         }
         private void ProcessRecv()
