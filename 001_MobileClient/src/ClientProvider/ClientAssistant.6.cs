@@ -1080,7 +1080,7 @@ namespace ClientProvider
                     _thirdCtnSwId.ToString(),
                     _thirdCtnSwLv.ToString(),
                     _thirdDistance.ToString(),
-                    "20",
+                    _lvType.ToString(),
                     _scoreBare.ToString(),
                     _moneyBare.ToString(),
                     _killNinja.ToString(),
