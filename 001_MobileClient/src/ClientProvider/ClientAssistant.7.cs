@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DataFormat;
 using MobileClient;
 
@@ -26,7 +27,7 @@ namespace ClientProvider
                 mTable.InitTable(3, false);
                 mTable.FuncId = 1000;
                 mTable.Signal = isReturnRequired?DataSignal.NeedAck: DataSignal.Normal;
-                mTable.AddRecord(new string[] { _id.ToString(), roomId.ToString(), data.ToString() });
+                mTable.AddRecord(new string[] { _id.ToString(), roomId.ToString(), data.ToString(CultureInfo.InvariantCulture) });
                 BeginSend(mTable);
             }
             catch (Exception te)
