@@ -11,6 +11,9 @@ public class EffectManager : MonoBehaviour {
 	private void  Awake ( )  {
 		if(_instance == null) {
 			_instance = this;
+		} else if(_instance != this) {
+			Destroy(gameObject);
+			return;
 		}
 		DontDestroyOnLoad(gameObject);
 	}
