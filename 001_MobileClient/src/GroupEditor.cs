@@ -486,7 +486,7 @@ public class GroupEditor : MonoBehaviour
             int kind = 0;
             if (!float.TryParse(all_items[1], out _x)) { _x = 0f; }
             if (!float.TryParse(all_items[2], out _y)) { _y = 0f; }
-            if (!int.TryParse(all_items[4], out kind)) { kind = 0; }
+            if (!int.TryParse(all_items[3], out kind)) { kind = 0; }
             Transform coin = (Transform)Instantiate(flybamboo_p[kind], new Vector3(_x + newBeginPos, _y, flybamboo_p[kind].position.z), Quaternion.identity);
             coin.parent = elementParent;
             ElementItem items = coin.gameObject.AddComponent<ElementItem>();
@@ -817,7 +817,7 @@ public class GroupEditor : MonoBehaviour
             // odd index otherwise. For example, size field 2 with direction 1 gives index 2 * 1 +
             // 0 = 2.
             int kind = 2 * size + ((dir > 0) ? (0) : (1));
-            Transform gear = (Transform)Instantiate(gear_p[kind], new Vector3(_x + newBeginPos, gear_p[size].position.y, gear_p[size].position.z), Quaternion.identity);
+            Transform gear = (Transform)Instantiate(gear_p[kind], new Vector3(_x + newBeginPos, gear_p[kind].position.y, gear_p[kind].position.z), Quaternion.identity);
 
             Enemy_Gear script = gear.gameObject.GetComponent<Enemy_Gear>();
             script.scale = _scale;
