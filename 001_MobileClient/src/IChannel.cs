@@ -96,7 +96,7 @@ public class IChannel : MonoBehaviour
     public static string RefreshTokenKey = @"RefreshToken_Editor";
     public static string AIDKey = @"AID_Editor";
     public static string SNKey = @"SN_Editor";
-    public static string GasUserNameKey = @"SN_Editor";
+    public static string GasUserNameKey = @"GasUserName_Editor";
 
     //load from server
     #region channels' goods
