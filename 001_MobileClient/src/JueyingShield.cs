@@ -28,8 +28,8 @@ public class JueyingShield : MonoBehaviour
             }
 
             {
-                // Checks the shield object itself, not the collider, against the small-enemy list.
-                if (PublicHolder.Instance.GlobalData.AllSmallEnemys.Contains(this.gameObject))
+                // Checks the touched enemy against the small-enemy list.
+                if (PublicHolder.Instance.GlobalData.AllSmallEnemys.Contains(collider.gameObject))
                 {
                     CSNinja.singleNinja.EnemyTurnToEnergy(collider.transform.position, 3, false, false);
                 }
