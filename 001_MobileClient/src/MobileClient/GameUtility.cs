@@ -73,16 +73,18 @@ namespace MobileClient
         /// <returns></returns>
         public static int memmove_ex(ref byte[] destBuf, int nDestOffset, ref byte[] srcBuf, int nSrcOffset, int nLen)
         {
-            // This copies forward only, so an overlapping range within one array where the source
-            // starts before the destination gets its own output written back into it.
+            // An overlapping range within one array where the source starts before the destination
+            // is copied from the end backward, so no unread source byte is overwritten.
             if (destBuf.Length < nDestOffset + nLen ||
                 srcBuf.Length < nSrcOffset + nLen)
             {
                 return 0;
             }
 
-            for (int i = 0; i < nLen; i++)
+            bool backward = destBuf == srcBuf && nSrcOffset < nDestOffset;
+            for (int k = 0; k < nLen; k++)
             {
+                int i = backward ? nLen - 1 - k : k;
                 destBuf[nDestOffset + i] = srcBuf[i + nSrcOffset];
             }
 
