@@ -113,7 +113,7 @@ namespace MobileClient
         {
             // Only a table loaded from a path can reload; one loaded from bytes returns false
             // here.
-            return (!(this.m_strFileName == string.Empty) && this.Load(this.m_strFileName));
+            return (!(this.m_strFileName == string.Empty) && this.ClearData() && this.Load(this.m_strFileName));
         }
     }
 }
