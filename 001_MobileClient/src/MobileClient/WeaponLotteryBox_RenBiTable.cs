@@ -44,8 +44,13 @@ namespace MobileClient
 
         public WeaponLotteryBox_RenBi GetRecordByKey(uint key1)
         {
-            // An unknown key throws KeyNotFoundException rather than returning null.
-            return this.m_mapKeyValues[key1];
+            // An unknown key returns null.
+            WeaponLotteryBox_RenBi value;
+            if (this.m_mapKeyValues.TryGetValue(key1, out value))
+            {
+                return value;
+            }
+            return null;
         }
 
         public uint GetRecordsCount()
