@@ -18,12 +18,16 @@ public class NinjaPVPHistory : MonoBehaviour
 
     public GameObject Bt_close;
 
+    // Rows counted so far; the grid itself cannot hold a count below one.
+    private int rowCount = 0;
+
     // Use this for initialization
     void Start()
     {
         transform.SetParent(Camera.main.transform, false);
         transform.localPosition = vPosOnCamera;
-        // Set to zero so SetScrollList can add rows to it.
+        // Start from no rows so SetScrollList can add rows to rowCount.
+        rowCount = 0;
         grid.constraintCount = 0;
     }
     #region Unity Event Method
@@ -92,7 +96,8 @@ public class NinjaPVPHistory : MonoBehaviour
             }
         }
         // Adds only the rows built here, so calling this more than once keeps adding to the count.
-        grid.constraintCount = grid.constraintCount + num;
+        rowCount = rowCount + num;
+        grid.constraintCount = rowCount;
     }
 
     public void SetScrollWarList(List<CSGlobalData.NinjaWarHistoryDetail> HistroyDeatil)
@@ -105,7 +110,8 @@ public class NinjaPVPHistory : MonoBehaviour
             child.GetComponent<WarHistoryDetail>().UpdateView(item);
         }
         // Sets the count outright to the list size, unlike SetScrollList which adds to it.
-        grid.constraintCount = HistroyDeatil.Count;
+        rowCount = HistroyDeatil.Count;
+        grid.constraintCount = rowCount;
     }
     #endregion
 }
