@@ -32,6 +32,7 @@ public class NinjaPvpEnd : MonoBehaviour {
 	private int timeOutTime = 0;
 	private int serverTime = 0;
 	private int endFlag = 0;
+	private bool pollStopped = false;
 
     void Awake()
 	{
@@ -68,11 +69,17 @@ public class NinjaPvpEnd : MonoBehaviour {
 	void OnEnable()
 	{
 		onRegister ();
+		if (pollStopped) {
+			pollStopped = false;
+			if (!(endFlag==2||serverTime>timeOutTime))
+				FirstGetAllPlayerInfo ();
+		}
 	}
 
 	void OnDisable()
 	{
 		onRemove ();
+		pollStopped = true;
 	}
 
 	/// <summary>
@@ -195,9 +202,10 @@ public class NinjaPvpEnd : MonoBehaviour {
 	public void onRemove ()
 	{
 		EventTriggerListener.Get (exitBtn).onClick -= OnBackHandler;
-		// Also drops the reconnect hook and any pending 10-second poll, so a hidden screen stops
-		// polling.
+		// Also drops the reconnect hook, the pending reply and any pending 10-second poll, so a
+		// hidden screen stops polling.
 		PublicHolder.Instance.NetworkCallback.NetStatusChangedEvent -= new ClientProvider.ClientAssistant.OnConnectStatusChanged (OnNetStatusChanged);
+		PublicHolder.Instance.NetworkCallback.Callback_GetOneRealPvpWaitingInfo_Event -= GetRealPvpWaitingInfo;
 		CancelInvoke("GetAllPlayerInfo");
 	}
 
@@ -314,6 +322,9 @@ public class NinjaPvpEnd : MonoBehaviour {
 				Invoke ("GetAllPlayerInfo", 10f);
 			}
 			UpdatePlayerInfo ();
+		}
+		else {
+			Invoke ("GetAllPlayerInfo", 10f);
 		}
 
 	}
