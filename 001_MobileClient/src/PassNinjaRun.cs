@@ -66,6 +66,7 @@ public class PassNinjaRun : MonoBehaviour {
                 if (trans.position.y < Camera.mainCamera.transform.position.y - 250f) 
                 {
                     Reset();
+                    return;
                 }
                 // The isBehine and isPass flags make sure the rank check fires only once per
                 // animation, when the rival crosses the player's x.
@@ -93,6 +94,7 @@ public class PassNinjaRun : MonoBehaviour {
                 if (trans.position.x > Camera.mainCamera.transform.position.x + 350f) 
                 {
                     Reset();
+                    return;
                 }
                 if (trans.position.x > CSNinja.singleNinja.transform.position.x && !isPass) 
                 {
