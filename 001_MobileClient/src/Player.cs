@@ -594,9 +594,8 @@ public class Player : MonoBehaviour
             else
             {
                 isNinjaJumpDown1 = false;
-                // Slow-motion starts here and only ends in the shake phase below; resetData does
-                // not clear isNinjaShakeCamera or isNinjaJumpDown2, so a reset in this window
-                // leaves timeScale at 0.1.
+                // Slow-motion starts here and ends in the shake phase below, or in resetData if
+                // the entrance is reset during the shake.
                 Time.timeScale = 0.1f;
                 TrMenu.gameObject.animation.Play("Anim_MenuShake");
                 TrMenu.animation["Anim_MenuShake"].speed = 20;
@@ -663,10 +662,18 @@ public class Player : MonoBehaviour
 
     public void resetData()
     {
-        // Only the top-level flags and the first fall phase are cleared here.
+        // The top-level flags and all fall phases are cleared here; an active shake also restores
+        // the time scale.
         isJoin = false;
         isJumpUp = false;
         isJumpDown = false; ;
         isNinjaJumpDown1 = false;
+        if (isNinjaShakeCamera)
+        {
+            Time.timeScale = 1;
+            CSBtnManager.singleBtnManager.TrMenu.animation["Anim_MenuShake"].speed = 1;
+        }
+        isNinjaShakeCamera = false;
+        isNinjaJumpDown2 = false;
     }
 }
