@@ -97,6 +97,7 @@ public class PublishChannelHandler : MonoBehaviour
             case PublishChannelTypes.Channel_IOS_JailBreak_91:
             case PublishChannelTypes.Channel_IOS_JailBreak_kuaiyong:
             case PublishChannelTypes.Channel_IOS_JailBreak_tongbutui:
+                mChannel = goPH.AddComponent<ChannelOther>();
                 break;
             case PublishChannelTypes.Channel_Wandoujia:
                 mChannel = goPH.AddComponent<ChannelSocial>();
