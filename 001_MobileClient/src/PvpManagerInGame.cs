@@ -94,6 +94,7 @@ public class PvpManagerInGame {
         }
         PassNinjaController.Instance.Init(otherNinjaNum, _obj);
         int orderCount = 0;
+        bool[] orderTaken = new bool[infoData.Length];
         for (int i = 0; i < ninjas.Length; i++) 
         {
             if (ninjas[i].order >= 0) 
@@ -110,12 +111,26 @@ public class PvpManagerInGame {
                 infoData[ninjas[i].order].hp = ninjas[i].hp;
                 infoData[ninjas[i].order].lastRank = ninjas[i].order;
                 infoData[ninjas[i].order].data = ninjas[i].perData();
+                orderTaken[ninjas[i].order] = true;
+                orderCount += ninjas[i].order;
             }
-            orderCount += ninjas[i].order;
         }
         // The orders 0 to 3 add up to 6, so the missing order is 6 minus the rivals' orders.
         // Example: rivals 0, 1 and 3 leave 2.
         playerIndex = 6 - orderCount; 
+        // With an unplaced rival the sum is incomplete, so the first free order is taken.
+        if (playerIndex < 0 || playerIndex >= orderTaken.Length || orderTaken[playerIndex]) 
+        {
+            playerIndex = System.Array.IndexOf(orderTaken, false);
+        }
+        // A slot left free by an unplaced rival is read as a remote runner, not as bot 0.
+        for (int i = 0; i < orderTaken.Length; i++) 
+        {
+            if (!orderTaken[i]) 
+            {
+                infoData[i].AIid = -1;
+            }
+        }
         infoData[playerIndex].isPlayer = true;
         infoData[playerIndex].AIid = -1;
         infoData[playerIndex].hp = ninjaBlood.CurBlood;
