@@ -247,7 +247,7 @@ public class RealTimePVPController : MonoBehaviour
 
     private void OnReceivePVPRoomInfo(bool isSuccess, DataFormat.Table tab)
     {
-        PublicHolder.Instance.GlobalData.Logger("OnReceivePVPRoomInfo" + isSuccess.ToString() + "tab is " + tab.ToString(), false);
+        PublicHolder.Instance.GlobalData.Logger("OnReceivePVPRoomInfo" + isSuccess.ToString() + "tab is " + (tab == null ? "null" : tab.ToString()), false);
 
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         if (isSuccess && tab != null && tab.Value.Count > 0 && tab.Value[0] != null && tab.Value[0].Length > 0)
