@@ -85,6 +85,7 @@ public class DynamicFontDirector : MonoBehaviour
     {
         if (mRequestRebuild)
             ProcessAllRequestChars();
+        mAllSpriteText.RemoveAll(s => s == null);
         foreach (SpriteText o in mAllSpriteText)
         {
             if (o.MaterialData != ShareData.DynamicMaterialData)
@@ -100,6 +101,7 @@ public class DynamicFontDirector : MonoBehaviour
 
     void LateUpdate()
     {
+        mAllScrollList.RemoveAll(s => s == null);
         foreach (UIScrollList o in mAllScrollList)
         {
             // This runs every frame, so items added to a list during the frame get the shared
@@ -148,6 +150,7 @@ public class DynamicFontDirector : MonoBehaviour
     {
         FontRequestTextTag tag = new FontRequestTextTag();
         tag.Text = str;
+        mRequestRebuild = true;
         List<FontRequestTextTag> requestGroup = null;
         if (mRequestFonts.TryGetValue(requestData, out requestGroup) == true)
         {
