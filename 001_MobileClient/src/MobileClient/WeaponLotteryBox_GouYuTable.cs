@@ -44,9 +44,11 @@ namespace MobileClient
 
         public WeaponLotteryBox_GouYu GetRecordByKey(uint key1)
         {
-            // Unlike the guarded lookups, an unknown key throws KeyNotFoundException instead of
-            // returning null.
-            return this.m_mapKeyValues[key1];
+            if (this.m_mapKeyValues.ContainsKey(key1))
+            {
+                return this.m_mapKeyValues[key1];
+            }
+            return null;
         }
 
         public uint GetRecordsCount()

@@ -44,8 +44,11 @@ namespace MobileClient
 
         public WeaponTenthProbability GetRecordByKey(uint key1)
         {
-            // An unknown WeaponID throws KeyNotFoundException rather than returning null.
-            return this.m_mapKeyValues[key1];
+            if (this.m_mapKeyValues.ContainsKey(key1))
+            {
+                return this.m_mapKeyValues[key1];
+            }
+            return null;
         }
 
         public uint GetRecordsCount()
