@@ -82,12 +82,10 @@ namespace MobileClient
 
         public bool ReLoad()
         {
-            // ReLoad appends without clearing first, so call ClearData before it to avoid
-            // duplicates.
             if (m_strFileName == String.Empty)
                 return false;
 
-            return Load(m_strFileName);
+            return ClearData() && Load(m_strFileName);
         }
 
         public bool ClearData()

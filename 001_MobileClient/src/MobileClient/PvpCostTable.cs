@@ -87,7 +87,7 @@ namespace MobileClient
 
         public bool ReLoad()
         {
-            return (!(this.m_strFileName == string.Empty) && this.Load(this.m_strFileName));
+            return (!(this.m_strFileName == string.Empty) && this.ClearData() && this.Load(this.m_strFileName));
         }
     }
 }

@@ -107,7 +107,7 @@ namespace MobileClient
         public bool ReLoad()
         {
             // A table filled from a byte buffer has no file name, so this returns false.
-            return (!(this.m_strFileName == string.Empty) && this.Load(this.m_strFileName));
+            return (!(this.m_strFileName == string.Empty) && this.ClearData() && this.Load(this.m_strFileName));
         }
     }
 }

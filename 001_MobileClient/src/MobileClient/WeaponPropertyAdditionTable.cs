@@ -149,7 +149,7 @@ namespace MobileClient
         public bool ReLoad()
         {
             // Returns false when the table came from a byte buffer.
-            return (!(this.m_strFileName == string.Empty) && this.Load(this.m_strFileName));
+            return (!(this.m_strFileName == string.Empty) && this.ClearData() && this.Load(this.m_strFileName));
         }
     }
 }
