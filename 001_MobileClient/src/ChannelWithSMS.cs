@@ -78,18 +78,18 @@ public class ChannelWithSMS : ChannelOther
 		// trading.
 		ChannelOrderInfo srcOrder = mGoodsFromServer[productName];
 		string postUrl = PublishChannelHandler.Singleton.PayServerUrl + "/tradeRequest?";
-		postUrl += "accessToken=" + mAccessToken;
+		postUrl += "accessToken=" + WWW.EscapeURL (mAccessToken);
 		postUrl += "&goodsname=" + productName;
 		postUrl += "&playerID=" + PublicHolder.Instance.GlobalData.myId.ToString ();
 		postUrl += "&channel=" + ChannelName;
 		postUrl += "&platform=" + PublishChannelHandler.Singleton.PlatfromName;
 		postUrl += "&unum=0";
-		postUrl += "&username=" + IChannel.EncodeToBase64 (UserNameWithAddOn);
+		postUrl += "&username=" + WWW.EscapeURL (IChannel.EncodeToBase64 (UserNameWithAddOn));
 		postUrl += "&aid=" + mAID;
 		postUrl += "&userip=255.255.255.255";
-		postUrl += "&devname=" + IChannel.EncodeToBase64 (SystemInfo.deviceModel);
+		postUrl += "&devname=" + WWW.EscapeURL (IChannel.EncodeToBase64 (SystemInfo.deviceModel));
 		postUrl += "&goodscount=1";
-		postUrl += "&goodsdescrp=" + IChannel.EncodeToBase64 (srcOrder.GoodsDescrp);
+		postUrl += "&goodsdescrp=" + WWW.EscapeURL (IChannel.EncodeToBase64 (srcOrder.GoodsDescrp));
 		postUrl += "&goodsprice=" + srcOrder.GoodsPrice;
 		postUrl += "&app_channel=" + PublicHolder.Instance.GlobalData.GetAppChannel ().ToString ();
 		// The carrier type is sent only for products that have SMS billing codes.
@@ -105,7 +105,7 @@ public class ChannelWithSMS : ChannelOther
             PublicHolder.Instance.GlobalData.Logger("wo_app etc: " + etc, false);
             etc = IChannel.EncodeToBase64(etc);
             PublicHolder.Instance.GlobalData.Logger("wo_app etc base64: " + etc, false);
-            postUrl +="&etc="+etc;
+            postUrl +="&etc="+WWW.EscapeURL(etc);
         }
 
 		WWW www = new WWW (postUrl);

@@ -850,10 +850,10 @@ public class ChannelYixin : IChannel {
         }
 		protected virtual  IEnumerator doTrade (string productName, ulong packageCode)
 		{
-			// The query is built by plain concatenation without URL encoding. Free-text fields are
-			// Base64-encoded.
+			// The query is built by plain concatenation. Free-text fields are Base64-encoded and
+			// URL-escaped, as is the access token.
 			string postUrl = PublishChannelHandler.Singleton.PayServerUrl + "/tradeRequest?";
-			postUrl = postUrl + "accessToken=" + mAccessToken;
+			postUrl = postUrl + "accessToken=" + WWW.EscapeURL (mAccessToken);
 			postUrl = postUrl + "&goodsname=" + productName;
 			postUrl = postUrl + "&playerID=" + PublicHolder.Instance.GlobalData.myId;
 			postUrl = postUrl + "&channel=" + ChannelName;
@@ -865,22 +865,22 @@ public class ChannelYixin : IChannel {
 			postUrl = postUrl + "&associatePackageCode=" + packageCode;
 		
 			if (Application.platform == RuntimePlatform.Android) {
-				postUrl = postUrl + "&username=" + IChannel.EncodeToBase64 (UserNameWithAddOn);
+				postUrl = postUrl + "&username=" + WWW.EscapeURL (IChannel.EncodeToBase64 (UserNameWithAddOn));
 				postUrl = postUrl + "&aid=" + mAID;
 			} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
 				// iOS guest players get an id-derived username and an aid of -1.
 				if (PublicHolder.Instance.GlobalData.IsNeedToChangeYixin ()) {
 					PublicHolder.Instance.GlobalData.Logger (" guest pay");
-					postUrl = postUrl + "&username=" + IChannel.EncodeToBase64 (PublicHolder.Instance.GlobalData.myId + "@ios.yixin.win.163.com");
+					postUrl = postUrl + "&username=" + WWW.EscapeURL (IChannel.EncodeToBase64 (PublicHolder.Instance.GlobalData.myId + "@ios.yixin.win.163.com"));
 					postUrl += "&aid=" + -1;
 				} else {
-					postUrl = postUrl + "&username=" + IChannel.EncodeToBase64 (UserNameWithAddOn);
+					postUrl = postUrl + "&username=" + WWW.EscapeURL (IChannel.EncodeToBase64 (UserNameWithAddOn));
 					postUrl = postUrl + "&aid=" + mAID;
 				}
 			}
 
 			postUrl += "&userip=255.255.255.255";
-			postUrl = postUrl + "&devname=" + IChannel.EncodeToBase64(SystemInfo.deviceModel);
+			postUrl = postUrl + "&devname=" + WWW.EscapeURL (IChannel.EncodeToBase64(SystemInfo.deviceModel));
 			postUrl += "&goodscount=1";
 			postUrl = postUrl + "&goodsdescrp=" + IChannel.EncodeToBase64("YixinProduct");
 			

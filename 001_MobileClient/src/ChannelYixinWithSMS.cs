@@ -88,7 +88,7 @@ public class ChannelYixinWithSMS : ChannelYixin, IChannelAndroidCallbackPlugin
         string postUrl = PublishChannelHandler.Singleton.PayServerUrl
             + "/tradeRequest?";
         
-        postUrl += "accessToken=" + mAccessToken;
+        postUrl += "accessToken=" + WWW.EscapeURL(mAccessToken);
         postUrl += "&goodsname=" + productName;
         postUrl += "&playerID=" + PublicHolder.Instance.GlobalData.myId;
         postUrl += "&channel=" + ChannelName; 		
@@ -96,12 +96,12 @@ public class ChannelYixinWithSMS : ChannelYixin, IChannelAndroidCallbackPlugin
         // The server receives fixed values for unum, userip and goodscount, so every trade is for
         // exactly one unit.
         postUrl += "&unum=" + "0";
-        // Free-text fields (user name, device model, description) are Base64-encoded before they
-        // go into the query string. The other values are appended as they are.
-        postUrl += "&username=" + IChannel.EncodeToBase64(UserNameWithAddOn);
+        // Free-text fields (user name, device model, description) are Base64-encoded and
+        // URL-escaped before they go into the query string. The other values are appended as they are.
+        postUrl += "&username=" + WWW.EscapeURL(IChannel.EncodeToBase64(UserNameWithAddOn));
         postUrl += "&aid=" + mAID;	
         postUrl += "&userip=" + "255.255.255.255";		
-        postUrl += "&devname=" + IChannel.EncodeToBase64(SystemInfo.deviceModel);
+        postUrl += "&devname=" + WWW.EscapeURL(IChannel.EncodeToBase64(SystemInfo.deviceModel));
         postUrl += "&goodscount=" + "1";							
         postUrl += "&goodsdescrp=" + IChannel.EncodeToBase64("YixinProduct");		
         postUrl += "&goodsprice=" + srcOrder.GoodsPrice;	
