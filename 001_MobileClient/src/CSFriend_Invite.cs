@@ -11,10 +11,16 @@ public class CSFriend_Invite : CCListItem
 	public UIButton btnSendInvite;
 	public Transform TrYixinHead;
 	protected CSSocialGuyInfo mLastData = null;
+	private CSSocialGuyInfo mIconData;
 	
 	public override void SetContent (object content, int dataIdx)
 	{
 		base.SetContent(content, dataIdx);
+		if (mIconData != null)
+		{
+			mIconData.OnIconRetrived -= OnYixinIconRetrievedOver;
+			mIconData = null;
+		}
 		CSSocialGuyInfo data = mDataHold as CSSocialGuyInfo;
 		if (data == null)
 		{
@@ -39,8 +45,8 @@ public class CSFriend_Invite : CCListItem
 		{
 			if (!string.IsNullOrEmpty(data.IconUrl))
 			{
-				// The handler is added for every bind without being removed first, so rebinding an
-				// entry before its icon arrives adds the handler more than once.
+				// The handler is removed again when the row is rebound or the icon arrives.
+				mIconData = data;
 				data.OnIconRetrived += OnYixinIconRetrievedOver;
 				PublishChannelHandler.Singleton.StartRetriveGuyProfileIcon(data, 64, 64);
 			}
@@ -53,6 +59,13 @@ public class CSFriend_Invite : CCListItem
 
     private void OnYixinIconRetrievedOver(Texture2D icon)
     {
+        // Setting ProfileTex has marked the asking entry's icon as received.
+        if (mIconData == null)
+        {
+            return;
+        }
+        mIconData.OnIconRetrived -= OnYixinIconRetrievedOver;
+        mIconData = null;
         if (icon != null)
         {
             TrYixinHead.renderer.enabled = true;
@@ -62,14 +75,6 @@ public class CSFriend_Invite : CCListItem
         {
             TrYixinHead.renderer.enabled = false;
         }
-        // The flag is set on whatever data the row holds when the icon arrives, which can differ
-        // from the entry that asked for it if the row was reused.
-        CSSocialGuyInfo data = mDataHold as CSSocialGuyInfo;
-        if (data == null)
-        {
-            return;
-        }
-        data.IsGetIcon = true;
     }
 	
 	public override void RefeshItemContent ()
