@@ -2340,8 +2340,8 @@ public class CSBtnManager : MonoBehaviour
         PublicHolder.Instance.NetworkCallback.Callback_GetDragonFeedInfo_Event -=
             OnGetDragonFeedInfo;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-        // This log line calls tab.ToString() before the null check below.
-        print(" on get dragon feed info " + isSuccess.ToString() + "tab is  " + tab.ToString());
+        // This log line prints "null" when no table arrived.
+        print(" on get dragon feed info " + isSuccess.ToString() + "tab is  " + (tab != null ? tab.ToString() : "null"));
         if (isSuccess && tab != null)
         {
             for (int i = 1; i < PublicHolder.Instance.GlobalData.DragonKind; ++i)
@@ -3830,8 +3830,8 @@ public class CSBtnManager : MonoBehaviour
             OnGetPlayerDomainRankStatus;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         CSGlobalData.DomainSystem domainSystem = PublicHolder.Instance.GlobalData.DoSystem;
-        // This log line calls tab.ToString() before the null check.
-        PublicHolder.Instance.GlobalData.Logger(" on get player domain rank status" + isSuccess.ToString() + "tab is " + tab.ToString());
+        // This log line prints "null" when no table arrived.
+        PublicHolder.Instance.GlobalData.Logger(" on get player domain rank status" + isSuccess.ToString() + "tab is " + (tab != null ? tab.ToString() : "null"));
         if (isSuccess && tab != null && tab.Value.Count > 0)
         {
             for (int i = 0; i < tab.Value.Count; ++i)
@@ -4163,8 +4163,8 @@ public class CSBtnManager : MonoBehaviour
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_GetExchangableItemList_Event -=
             OnCheckRandomExchangeItems;
-        // This log line calls tab.ToString() before the null check.
-        Debug.LogWarning(tab.ToString());
+        // This log line prints "null" when no table arrived.
+        Debug.LogWarning(tab != null ? tab.ToString() : "null");
         if (isSuccess && tab != null)
         {
             GameProto.GetRandomExchangeItemsAck getGoods = new GameProto.GetRandomExchangeItemsAck();

@@ -899,7 +899,7 @@ public class CSCharacterControl : MonoBehaviour
 	
 	void OnPutOnNinjaSkin( bool isSuccess , DataFormat.Table tab )
 	{
-		PublicHolder.Instance.GlobalData.Logger(" on put on ninja skin " + isSuccess.ToString() + tab.ToString(),false);
+		PublicHolder.Instance.GlobalData.Logger(" on put on ninja skin " + isSuccess.ToString() + (tab != null ? tab.ToString() : "null"),false);
 		PublicHolder.Instance.NetworkCallback.Callback_PutOnNinjaSkin_Event -= OnPutOnNinjaSkin;
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		if ( isSuccess )
@@ -2205,7 +2205,7 @@ public class CSCharacterControl : MonoBehaviour
 	
 	void OnSelectNinja( bool isSuccess, DataFormat.Table tab )
 	{
-		PublicHolder.Instance.GlobalData.Logger(" on check if same ninja out " + isSuccess.ToString() + "tab is " + tab.ToString(),false);
+		PublicHolder.Instance.GlobalData.Logger(" on check if same ninja out " + isSuccess.ToString() + "tab is " + (tab != null ? tab.ToString() : "null"),false);
 		CSBtnManager.singleBtnManager.isBtnNotWork = false;
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
 		PublicHolder.Instance.NetworkCallback.Callback_SelectNinja_Event -= OnSelectNinja;

@@ -164,7 +164,7 @@ public class CSLottery : MonoBehaviour
 	{
 		PublicHolder.Instance.NetworkCallback.Callback_GoodLuckWithFish_Event -= OnLottery5Info;
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-		Debug.LogWarning(tab.ToString());
+		Debug.LogWarning(tab != null ? tab.ToString() : "null");
 		if (isSuccess && tab != null)
 		{
 			int retCode = -1;
@@ -330,7 +330,7 @@ public class CSLottery : MonoBehaviour
 
     private void On5LotteryEntry(bool isSuccess, Table tab)
     {
-        PublicHolder.Instance.GlobalData.Logger(" on 5 lottery entry " + isSuccess + " tab is " + tab.ToString());
+        PublicHolder.Instance.GlobalData.Logger(" on 5 lottery entry " + isSuccess + " tab is " + (tab != null ? tab.ToString() : "null"));
         PublicHolder.Instance.NetworkCallback.Callback_GoodLuckMultiplyFiveWithFish_Event -= On5LotteryEntry;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         TrCover.gameObject.SetActive(false);
@@ -557,7 +557,7 @@ public class CSLottery : MonoBehaviour
         // The cover is hidden first so that a failed draw does not leave the screen blocked. It is
         // shown again below only when the draw succeeds.
         TrCover.gameObject.SetActive(false);
-		Debug.LogWarning(tab.ToString());
+		Debug.LogWarning(tab != null ? tab.ToString() : "null");
         if (isSuccess && tab != null)
         {
             int retCode = -1;
@@ -627,7 +627,7 @@ public class CSLottery : MonoBehaviour
 
     private void On10LotteryEntry(bool isSuccess, Table tab)
     {
-        PublicHolder.Instance.GlobalData.Logger(" on 10 lottery entry " + isSuccess + " tab is " + tab.ToString());
+        PublicHolder.Instance.GlobalData.Logger(" on 10 lottery entry " + isSuccess + " tab is " + (tab != null ? tab.ToString() : "null"));
         PublicHolder.Instance.NetworkCallback.Callback_GoodLuckMultiplyTenWithFish_Event -= On10LotteryEntry;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         TrCover.gameObject.SetActive(false);
@@ -822,7 +822,7 @@ public class CSLottery : MonoBehaviour
     {
         PublicHolder.Instance.NetworkCallback.Callback_ExchangeItemByFish_Event -= OnExchange;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-        PublicHolder.Instance.GlobalData.Logger(" on exchange " + isSuccess + " tab is " + tab.ToString());
+        PublicHolder.Instance.GlobalData.Logger(" on exchange " + isSuccess + " tab is " + (tab != null ? tab.ToString() : "null"));
         if (isSuccess && tab != null)
         {
             int retCode = -1;

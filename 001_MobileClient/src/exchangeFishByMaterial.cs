@@ -193,8 +193,8 @@ public class ExchangeFishByMaterial : MonoBehaviour {
     private void onCheckExchangeMaterial(bool isSuccess, DataFormat.Table tab) {
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
         PublicHolder.Instance.NetworkCallback.Callback_GetSurplusMaterial_Event -= onCheckExchangeMaterial;
-        // This line runs before the null check below, so a null table fails here.
-        Debug.LogWarning(tab.ToString());
+        // This log line prints "null" when no table arrived.
+        Debug.LogWarning(tab != null ? tab.ToString() : "null");
         if (isSuccess && tab != null) {
             List<List<string>> list = new List<List<string>>();
             for (int j = 0; j < tab.Value.Count; j++) {
@@ -263,7 +263,7 @@ public class ExchangeFishByMaterial : MonoBehaviour {
     private void OnExchange(bool isSuccess, DataFormat.Table tab) {
         PublicHolder.Instance.NetworkCallback.Callback_ExchangeFishByMaterial_Event -= OnExchange;
         CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-        PublicHolder.Instance.GlobalData.Logger(" on exchange fish by material" + isSuccess + " tab is " + tab.ToString(),false);
+        PublicHolder.Instance.GlobalData.Logger(" on exchange fish by material" + isSuccess + " tab is " + (tab != null ? tab.ToString() : "null"),false);
         if (isSuccess && tab != null) {
             int result = -1;
             // The reply is read as [result, ?, fish total, item id, remaining count]; if the
