@@ -165,10 +165,9 @@ public class CSUnlockArchimedes : MonoBehaviour
 	
 	bool OnWebViewShouldClose (UniWebView webView)
 	{
-		// Only the view this pop-up owns may close; the reference is cleared so later closes skip
-		// it.
+		// Only the view this pop-up owns may close; the whole pop-up closes with it.
 		if (webView == _webView) {
-			_webView = null;
+			CloseWebView (webView);
 			return true;
 		}
 		return false;
