@@ -175,6 +175,10 @@ public partial class CSNinja : MonoBehaviour
     /// </summary>
     private void RefreshMyCharacterDetail(ref CSGlobalData.CharacterDetails _CharDetails)
     {
+        if (_CharDetails == null)
+        {
+            return;
+        }
         _CharDetails.ListFriendDetail.Clear();
         // Only unlocked ninjas are listed. Each entry's NinjaIndex is its position in NinjaList.
         for (int idx = 0; idx < PublicHolder.Instance.GlobalData.NinjaKind; idx++)
