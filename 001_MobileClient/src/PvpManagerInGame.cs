@@ -352,7 +352,7 @@ public class PvpManagerInGame {
                 else 
                 {
                     float blood;
-                    if (!float.TryParse(tab.Value[0][2 * i + 1], out blood)) {
+                    if (!float.TryParse(tab.Value[0][2 * i + 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out blood)) {
                         blood = 5;
                     }
                     infoData[i].hp = blood;
