@@ -134,6 +134,7 @@ namespace MobileClient.Tests
             // TieJia costs 30000 coins: the stand-in took them and the game shows what it holds.
             Assert.Equal(10000UL, mPlayer.Coins);
             Assert.Equal(1, mPlayer.Ninjas[(int)NinjaName.TieJia].Level);
+            Assert.Equal(1, Global.NinjaList[(int)NinjaName.TieJia].RealLevel);
             Assert.Equal(10000UL, Global.Bank.Coins);
             Assert.Equal(NinjaName.TieJia, Global.ninjaInUse.NinjaName);
             // The ninja came with its weapon, now in the game's list and in its hand.
@@ -196,7 +197,14 @@ namespace MobileClient.Tests
             mHost.Frames(5);
             mHost.Touch(FirstIconX, FirstIconY);
             Assert.Single(upgrade.list_Material);
+            // Too few coins on the server: it refuses (-2), and the next strengthening still goes out.
+            lock (mHost.Server.Players.SyncRoot) { mPlayer.Coins = 50; }
             Tap("BanWeaponUpgrade.BtnUpgrade");
+            Assert.NotNull(mHost.Server.WaitForRequest(StrengthenWeapon, 2000));
+            mHost.Frames(10);
+            lock (mHost.Server.Players.SyncRoot) { mPlayer.Coins = 1000; }
+            Tap("BanWeaponUpgrade.BtnUpgrade");
+            Assert.True(FramesUntil(() => mHost.Server.Received.FindAll(r => r.FuncId == StrengthenWeapon).Count == 2));
 
             ReceivedRequest strengthen = mHost.Server.WaitForRequest(StrengthenWeapon, 2000);
             Assert.NotNull(strengthen);
