@@ -227,6 +227,20 @@ namespace MobileClient.Tests
         }
 
         [Fact]
+        public void TenDrawRefusedByTheServerLeavesTheLotteryScreenUncovered()
+        {
+            StartAtMenu(p => p.Fish = 300);
+            CSLottery lottery = OpenLottery();
+            // The fish were spent elsewhere since the login: the server refuses the draw.
+            lock (mHost.Server.Players.SyncRoot) mPlayer.Fish = 100;
+            Tap("CSLottery.Click10LotteryBtn");
+            Assert.NotNull(mHost.Server.WaitForRequest(111, 1000));
+            Assert.True(mHost.FramesUntil(() => Global.Bank.Fishs == 100, 30), "the refusal was not read");
+            mHost.Frames(30);
+            Assert.False(lottery.TrCover.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void TenDrawWithTooFewFishShowsTheBuyFishDialog()
         {
             StartAtMenu(p => p.Fish = 297);
@@ -554,6 +568,22 @@ namespace MobileClient.Tests
             mHost.Frames(10);
             // The card's state came with the login; the list shows the card offer as its one row.
             Assert.Contains(Global.ActSystem.ListOfActivity, a => a.IsMonthlyCard);
+            Assert.Single(Live<CSDailyMission>().SLActivityList.Items);
+        }
+
+        [Fact]
+        public void ActivityTabWithTheCardNotOwnedListsTheOfferAfterTheCardSync()
+        {
+            StartAtMenu(null);
+            // As a day's end (or a paid 320-jade pack) leaves it: the card is read again before the list is built.
+            Global.TheMonthlyCard.isGetMonthlyCard = false;
+            UntilButtonsWork();
+            Tap("CSBtnManager.ClickMission");
+            Assert.True(mHost.FramesUntil(() => Live<CSDailyMission>() != null && Global.CurrentDailyMission.MissionIndex > 0, 200), "the mission was not shown");
+            UntilButtonsWork();
+            Tap("CSDailyMission.ClickActivity");
+            Assert.NotNull(mHost.Server.WaitForRequest(69, 1000));
+            mHost.Frames(10);
             Assert.Single(Live<CSDailyMission>().SLActivityList.Items);
         }
 
