@@ -774,6 +774,13 @@ namespace MobileClient.Tests
             PvpSeat mine = room.Seats.Find(s => s.Id == mPlayer.Id);
             Assert.False(rivalSeat.Finished);
             Assert.Equal("NoEnd", EndScreenResult());
+            // The stand-in loses the room for the next ask ("no such room"): the screen asks again.
+            bool refused = false;
+            mHost.Server.Log += line => refused |= line.StartsWith("-> " + GetRealPvpWaitingInfo + " BadRequest");
+            lock (mHost.Server.Players.SyncRoot) mHost.Server.Handlers.PvpRooms.Remove(room);
+            Assert.True(mHost.FramesUntil(() => refused, 400));
+            lock (mHost.Server.Players.SyncRoot) mHost.Server.Handlers.PvpRooms.Add(room);
+            Assert.False(rivalSeat.Finished);
             Assert.True(mHost.FramesUntil(() => rivalSeat.Finished, 400));
             mHost.Frames(30);
 
