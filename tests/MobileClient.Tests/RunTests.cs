@@ -162,6 +162,8 @@ namespace MobileClient.Tests
         public void DeathWithNoContinueEndsTheRunAndFinishGame4BooksTheScore()
         {
             PlayingTheGroup(GroundBlade);
+            // Level 160 (fame from 301100 to 304700).
+            mPlayer.Fame = 302000;
             StartAtMenu();
             // Two scrolls bought on the menu; the run uses one (it takes the first blade's hit).
             BuyScroll(1);
@@ -197,6 +199,9 @@ namespace MobileClient.Tests
             CSScoreDetail detail = UnityEngine.Object.FindObjectOfType<CSScoreDetail>();
             Assert.NotNull(detail);
             Assert.Equal(score.ToString(), detail.STTotal.Text);
+            // The level bar: 900 of the level's 3600.
+            Assert.Equal("160", detail.STNinjaLve.Text);
+            Assert.Equal("900/3600", detail.TrNinjaLevel.GetComponent<CSProgress>().STProgress.Text);
 
             // Back to the menu, which shows the coins with the run's added.
             Tap("CSBtnManager.ClickEndSceneToMenu");
