@@ -8,7 +8,7 @@ using Xunit;
 namespace MobileClient.Tests
 {
     /// <summary>
-    /// The channel code on the sign-in and billing stand-ins (issues 10, 17; jobs 2, 3, 23 and the
+    /// The channel code on the sign-in and billing stand-ins (jobs 2, 3, 23 and the
     /// real-money part of 18): the Launcher's scenes, the channel the game picks on this desktop
     /// player (Yixin), the SDK logins answered by the game-server stand-in and the pay-server
     /// stand-in. The phone's SDK sign-in and payment screen are played by the stand-in (PhoneSdk)
@@ -250,7 +250,7 @@ namespace MobileClient.Tests
         }
 
         /// <summary>
-        /// The sign-in platform's contacts of a player signed in with the SDK (issue 32): the login's
+        /// The sign-in platform's contacts of a player signed in with the SDK: the login's
         /// sync makes the contact who plays a friend on both sides (AddFriendWithSocialNetwork 4, then
         /// the friend list 3 lists him); the add-friend panel lists the contact who does not play,
         /// whose invite (InviteFriend 32) is rewarded and sent as the platform's invite message, and

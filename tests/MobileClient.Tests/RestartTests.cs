@@ -8,7 +8,7 @@ using Xunit;
 namespace MobileClient.Tests
 {
     /// <summary>
-    /// The start (job 1) again later (issue 14): the stand-in keeps its players in a file, so a
+    /// The start (job 1) again later: the stand-in keeps its players in a file, so a
     /// new start of the stand-in knows the player of this device; and InitSystem gives back the
     /// energy-full hint the settings sent (8) in column 53.
     /// </summary>
