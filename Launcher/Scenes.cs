@@ -400,7 +400,7 @@ namespace Launcher
 
         /// <summary>
         /// The tags the run's prefabs are saved with (the ninja tells what it met by them,
-        /// CSNinja.8.cs) and the trigger box each carries, in the prefab's own units. Keyed
+        /// CSNinja.CollisionsAndDeath.cs) and the trigger box each carries, in the prefab's own units. Keyed
         /// "Component.field" (an entry of a list of prefabs of different kinds: "Component.field" and its index).
         /// </summary>
         public static readonly Dictionary<string, KeyValuePair<string, Vector3>> Tagged = new Dictionary<string, KeyValuePair<string, Vector3>>

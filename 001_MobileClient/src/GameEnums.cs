@@ -4,7 +4,7 @@ public enum GameMode
     Battle,
     RealTimePVP,
     Tutorial,
-    // The plain run under the names CSNinja.3.cs and CSNinja.9.cs use: a Normal run pays and reports like Battle.
+    // The plain run under the names CSNinja.FriendsAndItems.cs and CSNinja.ContinueAndFinish.cs use: a Normal run pays and reports like Battle.
     Amuse = Normal,
     Ordinary = Normal
 }
@@ -125,7 +125,7 @@ public enum ElementS
     Gear
 }
 
-// Title thresholds of the free continues (CSNinja.8.cs), on the title-exam ladder ZhongRen, ShangRen, KuangRen.
+// Title thresholds of the free continues (CSNinja.CollisionsAndDeath.cs), on the title-exam ladder ZhongRen, ShangRen, KuangRen.
 public static class TitleKind
 {
     public const TitleName Grade_3 = TitleName.ZhongRen;
