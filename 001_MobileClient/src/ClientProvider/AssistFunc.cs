@@ -1,7 +1,7 @@
 namespace ClientProvider
 {
 	/// <summary>
-	/// 服务器功能编号（ClientAssistant.2 的请求）
+	/// 服务器功能编号（ClientAssistant.IOAndLogin 的请求）
 	/// </summary>
 	public class AssistFunc
 	{

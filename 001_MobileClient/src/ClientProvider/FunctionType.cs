@@ -1,7 +1,7 @@
 namespace ClientProvider
 {
 	/// <summary>
-	/// 服务器功能编号（ClientAssistant.6 的请求）
+	/// 服务器功能编号（ClientAssistant.GoodLuckAndRealPvp 的请求）
 	/// </summary>
 	/// <remarks>
 	/// Each id is the one written in the request's comment and the FuncId case that
