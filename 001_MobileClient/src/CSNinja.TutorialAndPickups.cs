@@ -11,7 +11,7 @@ public partial class CSNinja : MonoBehaviour
 	/// TrCoinDes. num selects the scoring rule and is also the trail count, so 0 or less spawns no
 	/// trails.
 	/// </summary>
-	public void EnemyTurnToEnergy(Vector3 pos, int num, bool isEnemy, bool isSiguiFire = false)
+	public void EnemyTurnToEnergy(Vector3 pos, int num, bool isObstacle, bool isSiguiFire = false)
 	{
 		if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.RealTimePVP)
 		{
@@ -86,7 +86,7 @@ public partial class CSNinja : MonoBehaviour
 			// enemy or an obstacle.
 			if (num == 3)
 			{
-				if (!isEnemy)
+				if (!isObstacle)
 				{
 					KillEnemy++;
 					KillEnemyScore += num2;
