@@ -21,66 +21,66 @@ public partial class CSNinja : MonoBehaviour
 			}
 		}
 
-		int num2 = 100;
+		int killScore = 100;
 		int addScore = 0;
 
 		switch (num)
 		{
 		case 3:
-			int num3 = Random.Range(0, 100);
+			int roll = Random.Range(0, 100);
 			// Kills made during rush or a background change do not count toward the daily enemy
 			// mission.
 			if (!isOpenRush && !isChangingBG)
 			{
 				PublicHolder.Instance.GlobalData.CurrentDailyMission.AddCurAmount(DMType.Enemy, 1u);
 			}
-			// num3 is between 0 and 99 and the comparison is <=, so a fSpecialKillRate of 0 still
+			// roll is between 0 and 99 and the comparison is <=, so a fSpecialKillRate of 0 still
 			// passes on a roll of 0, a 1 in 100 chance.
-			if ((float)num3 <= fSpecialKillRate * 100f)
+			if ((float)roll <= fSpecialKillRate * 100f)
 			{
 				// Title ranks 7 and above give 500, ranks 3 to 6 give 300, and lower ranks give
 				// 200. Bonuses below may double these, for example to 1000.
 				if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 7)
 				{
-					num2 = 500;
+					killScore = 500;
 				}
 				else if ((int)PublicHolder.Instance.GlobalData.Title.Title >= 3)
 				{
-					num2 = 300;
+					killScore = 300;
 				}
 				else
 				{
-					num2 = 200;
+					killScore = 200;
 				}
 			}
 			else
 			{
-				num2 = 100;
+				killScore = 100;
 			}
 			// Only the first matching bonus in this chain applies. The bonuses never stack, and
 			// the Baifa branch is skipped whenever an earlier condition holds.
 			if (isSiguiFire)
 			{
-				num2 *= 2;
+				killScore *= 2;
 			}
 			else if (singleNinja.inWeaponTime && PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.JueYing && PublicHolder.Instance.GlobalData.ninjaInUse.Weapon.property == PropertyName.Thunder)
 			{
-				num2 *= 2;
+				killScore *= 2;
 			}
 			else if (siguiDying && isOnBoosting && colliderPre != null)
 			{
-				num2 *= 2;
+				killScore *= 2;
 			}
 			else if (CheckIfBaifaInSkill())
 			{
-				// addScore is taken before num2 is scaled, so it is twice the base value, for
-				// example 2 * 300 = 600, while num2 becomes 450.
-				addScore = 2 * num2;
-				num2 = (int)((float)num2 * 1.5f);
+				// addScore is taken before killScore is scaled, so it is twice the base value, for
+				// example 2 * 300 = 600, while killScore becomes 450.
+				addScore = 2 * killScore;
+				killScore = (int)((float)killScore * 1.5f);
 			}
 			else if (CheckDoubleSkill())
 			{
-				num2 *= 2;
+				killScore *= 2;
 			}
 			// This check always holds inside case 3, so every case-3 kill is tallied as either an
 			// enemy or an obstacle.
@@ -89,22 +89,22 @@ public partial class CSNinja : MonoBehaviour
 				if (!isObstacle)
 				{
 					KillEnemy++;
-					KillEnemyScore += num2;
+					KillEnemyScore += killScore;
 				}
 				else
 				{
 					Obstacle++;
-					ObstacleScore += num2;
+					ObstacleScore += killScore;
 				}
 			}
 			break;
 		// Case 5 gets a flat 100 with no bonuses and no kill tally. Any other num scores 0 but
 		// still spawns the popup and coin trails.
 		case 5:
-			num2 = 100;
+			killScore = 100;
 			break;
 		default:
-			num2 = 0;
+			killScore = 0;
 			break;
 		}
 
@@ -113,7 +113,7 @@ public partial class CSNinja : MonoBehaviour
 		// so other kinds add nothing while Baifa's skill is active.
 		if (!CheckIfBaifaInSkill())
 		{
-			AddScoreBase(num2);
+			AddScoreBase(killScore);
 		}
 		else
 		{
@@ -122,37 +122,37 @@ public partial class CSNinja : MonoBehaviour
 
 		GameObject obj = (GameObject)Instantiate(EnemyToScore, pos + new Vector3(-15f, 0f, 0f), Quaternion.identity);
 		obj.transform.parent = Camera.mainCamera.transform;
-		obj.GetComponent<CSEnemyToScore>().iScoreAdd = num2;
+		obj.GetComponent<CSEnemyToScore>().iScoreAdd = killScore;
 		if (isSiguiFire)
 		{
 			obj.GetComponent<CSEnemyToScore>().isSiguiFire = true;
 		}
 
-		GameObject gameObject = null;
+		GameObject coinTrail = null;
 		// Pooled trails are reused before new ones are created. A destroyed entry in the queue is
 		// skipped, so fewer than num trails may appear.
 		for (int i = 0; i < num; i++)
 		{
 			if (CSEnemyInit.qCoinTrail.Count <= 0)
 			{
-				gameObject = (GameObject)Instantiate(p_coinTrail, pos, Quaternion.identity);
+				coinTrail = (GameObject)Instantiate(p_coinTrail, pos, Quaternion.identity);
 			}
 			else
 			{
-				gameObject = CSEnemyInit.qCoinTrail.Dequeue();
-				if (gameObject == null)
+				coinTrail = CSEnemyInit.qCoinTrail.Dequeue();
+				if (coinTrail == null)
 				{
 					continue;
 				}
-				gameObject.transform.position = pos;
-				gameObject.SetActive(true);
+				coinTrail.transform.position = pos;
+				coinTrail.SetActive(true);
 			}
 
-			CSCoin_Trail component = gameObject.GetComponent<CSCoin_Trail>();
+			CSCoin_Trail trail = coinTrail.GetComponent<CSCoin_Trail>();
 			// CoinValue is set to 0, so these trails are visual only and award no coins.
-			component.CoinValue = 0;
-			component.target = TrCoinDes;
-			component.ResetCoinTrail();
+			trail.CoinValue = 0;
+			trail.target = TrCoinDes;
+			trail.ResetCoinTrail();
 		}
 	}
 
@@ -430,8 +430,8 @@ public partial class CSNinja : MonoBehaviour
 	{
 		PlayNinjaHeadAnim(NinjaHeadVariousAnimName.quxiaoshougongji, 0.5f);
 		CSAudioControl.singleAudio.PlayAu_NinjaGetSkillball();
-		GameObject gameObject = (GameObject)Instantiate(ObjUpToolExp, myTrans.position + new Vector3(10f, 8f, 0f), Quaternion.identity);
-		gameObject.transform.parent = Camera.mainCamera.transform;
+		GameObject upToolExp = (GameObject)Instantiate(ObjUpToolExp, myTrans.position + new Vector3(10f, 8f, 0f), Quaternion.identity);
+		upToolExp.transform.parent = Camera.mainCamera.transform;
 	}
 
 	/// <summary>
