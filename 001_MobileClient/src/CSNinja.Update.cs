@@ -75,28 +75,28 @@ public partial class CSNinja : MonoBehaviour
 								this.flPreMoveRate = PublicHolder.Instance.GlobalData.flmoveRate;
 								if (this.ParLine == null)
 								{
-									GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.ObjParLine);
-									this.ParLine = gameObject.GetComponent<ParticleSystem>();
+									GameObject parLine = (GameObject)UnityEngine.Object.Instantiate(this.ObjParLine);
+									this.ParLine = parLine.GetComponent<ParticleSystem>();
 								}
-								int num = 0;
+								int skipExtraDistance = 0;
 								// A skipped start (iskip 1) extends the dragon flight by a
 								// mode-dependent amount added to the handler's FlyDistance.
 								if (this.iskip == 1)
 								{
 									if (PublicHolder.Instance.GlobalData.playGameMode == PlayGameMode.Normal)
 									{
-										num = 2200;
+										skipExtraDistance = 2200;
 									}
 									else if (PublicHolder.Instance.GlobalData.playGameMode == PlayGameMode.Speed)
 									{
-										num = 3700;
+										skipExtraDistance = 3700;
 									}
 									else if (PublicHolder.Instance.GlobalData.playGameMode == PlayGameMode.Purgatory)
 									{
-										num = 5000;
+										skipExtraDistance = 5000;
 									}
 								}
-								this.fDragonFlyDistance = (float)(PublicHolder.Instance.GlobalData.dragonHandler.FlyDistance + num);
+								this.fDragonFlyDistance = (float)(PublicHolder.Instance.GlobalData.dragonHandler.FlyDistance + skipExtraDistance);
 								isOpenRush = true;
 								this.isRushPrepare = false;
 								this.isRushForward = false;
@@ -203,8 +203,7 @@ public partial class CSNinja : MonoBehaviour
 							PublicHolder.Instance.GlobalData.theGameState = GameState.Gaming;
 							if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.RealTimePVP)
 							{
-								PvpLineChase component = this.TrLineChasePoint.GetComponent<PvpLineChase>();
-								component.Init();
+								this.TrLineChasePoint.GetComponent<PvpLineChase>().Init();
 							}
 							// Friend display starts from the last character in the list.
 							this.iFriendIndex = PublicHolder.Instance.GlobalData.ListAllCharacter.Count - 1;
@@ -247,8 +246,7 @@ public partial class CSNinja : MonoBehaviour
 							CSAudioControl.singleAudio.PlayBGMusic();
 							if (PublicHolder.Instance.GlobalData.theGameMode == GameMode.RealTimePVP)
 							{
-								PvpLineChase component2 = this.TrLineChasePoint.GetComponent<PvpLineChase>();
-								component2.Init();
+								this.TrLineChasePoint.GetComponent<PvpLineChase>().Init();
 							}
 							this.DragonFollowing();
 						}
@@ -561,8 +559,8 @@ public partial class CSNinja : MonoBehaviour
 					{
 						base.Invoke("CustomerExp", 0.08f);
 						this.TrFriendNinja.gameObject.SendMessage("DismissOnScreen", SendMessageOptions.DontRequireReceiver);
-						GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(this.ObjFriendCoin, this.TrFriendNinja.transform.position + new Vector3(0f, 0f, -30f), Quaternion.identity);
-						gameObject2.transform.parent = Camera.mainCamera.transform;
+						GameObject friendCoin = (GameObject)UnityEngine.Object.Instantiate(this.ObjFriendCoin, this.TrFriendNinja.transform.position + new Vector3(0f, 0f, -30f), Quaternion.identity);
+						friendCoin.transform.parent = Camera.mainCamera.transform;
 					}
 				}
 				if (this.isRushPrepare)
@@ -700,12 +698,12 @@ public partial class CSNinja : MonoBehaviour
 						// The line closes in at a speed equal to its distance behind the runner,
 						// with a floor of 20 units per second. This lets it still reach the foot
 						// when it is close.
-						float num2 = this.myTrans.position.x - this.TrLineChasePoint.position.x;
-						if (num2 < 20f)
+						float chaseSpeed = this.myTrans.position.x - this.TrLineChasePoint.position.x;
+						if (chaseSpeed < 20f)
 						{
-							num2 = 20f;
+							chaseSpeed = 20f;
 						}
-						this.TrLineChasePoint.position += new Vector3(num2 * adjustDeltaTime, 0f, 0f);
+						this.TrLineChasePoint.position += new Vector3(chaseSpeed * adjustDeltaTime, 0f, 0f);
 					}
 					else
 					{
@@ -743,12 +741,12 @@ public partial class CSNinja : MonoBehaviour
 				{
 					// Same rule on the fall-over path, at double the rate with a floor of 50. At
 					// that floor it gains at least 100 units per second.
-					float num3 = (this.TrLineOverPos.position - this.TrLineChasePoint.position).magnitude;
-					if (num3 < 50f)
+					float fallOverChaseSpeed = (this.TrLineOverPos.position - this.TrLineChasePoint.position).magnitude;
+					if (fallOverChaseSpeed < 50f)
 					{
-						num3 = 50f;
+						fallOverChaseSpeed = 50f;
 					}
-					this.TrLineChasePoint.position += new Vector3(num3 * adjustDeltaTime * 2f, 0f, 0f);
+					this.TrLineChasePoint.position += new Vector3(fallOverChaseSpeed * adjustDeltaTime * 2f, 0f, 0f);
 				}
 				// The fall-over ends once the runner drops below -400. Outside real-time versus
 				// matches this offers a continue; in a match it finishes the match instead.
@@ -824,11 +822,11 @@ public partial class CSNinja : MonoBehaviour
 				// each Add_* taken as a percentage. For example, a gain of 100 with Add_Level = 20
 				// adds 20 to Score_LevelAdd. Score_Before must be updated last, or the same gain
 				// would be counted again.
-				float num4 = this.Score_Total - this.Score_Before;
-				this.Score_LevelAdd += num4 * this.Add_Level * 0.01f;
-				this.Score_Character += num4 * this.Add_Character * 0.01f;
-				this.Score_Weapon += num4 * this.Add_Weapon * 0.01f;
-				this.Score_Other += num4 * this.Add_Other * 0.01f;
+				float scoreGain = this.Score_Total - this.Score_Before;
+				this.Score_LevelAdd += scoreGain * this.Add_Level * 0.01f;
+				this.Score_Character += scoreGain * this.Add_Character * 0.01f;
+				this.Score_Weapon += scoreGain * this.Add_Weapon * 0.01f;
+				this.Score_Other += scoreGain * this.Add_Other * 0.01f;
 				this.Score_Before = this.Score_Total;
 			}
 			// Touch mode: a tap on the right half jumps and a tap on the left half flips. Only the
@@ -847,8 +845,8 @@ public partial class CSNinja : MonoBehaviour
 							this.isFly = false;
 							this.isDown = true;
 						}
-						bool flag = false;
-						bool flag2 = false;
+						bool tappedRight = false;
+						bool tappedLeft = false;
 						Ray ray = Camera.mainCamera.ScreenPointToRay(this.prePos);
 						RaycastHit raycastHit;
 						// The tap counts only if the ray hits an object tagged screenArea, so taps
@@ -869,7 +867,7 @@ public partial class CSNinja : MonoBehaviour
 									this.ContinueTutorial();
 								}
 								this.ActiveRightBtn();
-								flag = true;
+								tappedRight = true;
 							}
 							else
 							{
@@ -881,12 +879,12 @@ public partial class CSNinja : MonoBehaviour
 									}
 									this.ContinueTutorial();
 								}
-								flag2 = true;
+								tappedLeft = true;
 								this.CheckJueYingJump();
 								this.ActiveLeftBtn();
 							}
 						}
-						if (flag)
+						if (tappedRight)
 						{
 							this.jumpCount.Value++;
 							if (PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName == NinjaName.monkey)
@@ -963,7 +961,7 @@ public partial class CSNinja : MonoBehaviour
 								this.is180Degree = false;
 							}
 						}
-						if (flag2)
+						if (tappedLeft)
 						{
 							// At or below the upper track a left tap flips to the lower track. In
 							// the air it drops to the other side, unless a boost, thunder or
