@@ -123,8 +123,8 @@ public partial class CSNinja : MonoBehaviour
 					{
 						this.pvpBlood.HandleBlood(10f);
 					}
-					CSCoin component = collider.gameObject.GetComponent<CSCoin>();
-					component.CoinChangeTrail();
+					CSCoin coin = collider.gameObject.GetComponent<CSCoin>();
+					coin.CoinChangeTrail();
 					this.GenGetTreasureEffect();
 					if (this.isDying)
 					{
@@ -133,8 +133,8 @@ public partial class CSNinja : MonoBehaviour
 				}
 				else if (collider.CompareTag("item_upgradeTool"))
 				{
-					CSItem_useful component2 = collider.GetComponent<CSItem_useful>();
-					switch (component2.iToolTag)
+					CSItem_useful upgradeTool = collider.GetComponent<CSItem_useful>();
+					switch (upgradeTool.iToolTag)
 					{
 					// Tool tag 0 sets only the first slot. Any other value is truncated to a byte
 					// and stored in both of the other slots.
@@ -143,9 +143,9 @@ public partial class CSNinja : MonoBehaviour
 						this.GetTreasureInGame(0);
 						break;
 					default:
-						this.iUpgradeToolTag2 = (byte)component2.iToolTag;
-						this.iUpgradeToolTag3 = (byte)component2.iToolTag;
-						this.GetTreasureInGame((byte)component2.iToolTag);
+						this.iUpgradeToolTag2 = (byte)upgradeTool.iToolTag;
+						this.iUpgradeToolTag3 = (byte)upgradeTool.iToolTag;
+						this.GetTreasureInGame((byte)upgradeTool.iToolTag);
 						break;
 					}
 					this.GenGetTreasureEffect();
@@ -169,11 +169,11 @@ public partial class CSNinja : MonoBehaviour
 						CSAudioControl.singleAudio.PlayAu_NinjaKillFriend();
 						this.NinjaAnim.CrossFade("attack3");
 						collider.gameObject.SendMessage("DismissOnScreen", SendMessageOptions.DontRequireReceiver);
-						GameObject gameObject = UnityEngine.Object.Instantiate(this.ObjFriendCoin, collider.transform.position + new Vector3(0f, 0f, -30f), Quaternion.identity) as GameObject;
-						gameObject.transform.parent = UnityEngine.Camera.mainCamera.transform;
-						GameObject gameObject2 = UnityEngine.Object.Instantiate(this.EnemyToScore, collider.transform.position + new Vector3(-15f, 10f, 0f), Quaternion.identity) as GameObject;
-						gameObject2.transform.parent = UnityEngine.Camera.mainCamera.transform;
-						gameObject2.GetComponent<CSEnemyToScore>().iScoreAdd = 10;
+						GameObject friendCoin = UnityEngine.Object.Instantiate(this.ObjFriendCoin, collider.transform.position + new Vector3(0f, 0f, -30f), Quaternion.identity) as GameObject;
+						friendCoin.transform.parent = UnityEngine.Camera.mainCamera.transform;
+						GameObject scorePopup = UnityEngine.Object.Instantiate(this.EnemyToScore, collider.transform.position + new Vector3(-15f, 10f, 0f), Quaternion.identity) as GameObject;
+						scorePopup.transform.parent = UnityEngine.Camera.mainCamera.transform;
+						scorePopup.GetComponent<CSEnemyToScore>().iScoreAdd = 10;
 						this.CoinNum += 10f;
 						// CoinNum gets the flat 10. CoinTotal gets the bonus percentage: with
 						// Add_Coin = 20 it grows by 10 * 1.2 = 12.
@@ -423,8 +423,8 @@ public partial class CSNinja : MonoBehaviour
 								}
 								else
 								{
-									CSEnemy_Blade component3 = collider.transform.GetComponent<CSEnemy_Blade>();
-									component3.theBlade.GetComponent<PackedSprite>().DoAnim(1);
+									CSEnemy_Blade blade = collider.transform.GetComponent<CSEnemy_Blade>();
+									blade.theBlade.GetComponent<PackedSprite>().DoAnim(1);
 									CSAudioControl.singleAudio.PlayAu_BloodStab();
 									if (this.isDying)
 									{
@@ -463,7 +463,7 @@ public partial class CSNinja : MonoBehaviour
 										this.myTrans.parent = collider.transform;
 										// Blade heights other than 1 to 3 leave the local position
 										// unchanged.
-										switch (component3.Height)
+										switch (blade.Height)
 										{
 										case 1:
 											this.myTrans.localPosition = new Vector3(-4f, 70f, 0f);
@@ -503,7 +503,7 @@ public partial class CSNinja : MonoBehaviour
 								else
 								{
 									CSAudioControl.singleAudio.PlayAu_BloodStab();
-									CSBamboo component4 = collider.transform.GetComponent<CSBamboo>();
+									CSBamboo bamboo = collider.transform.GetComponent<CSBamboo>();
 									if (collider.gameObject.activeSelf)
 									{
 										collider.gameObject.SendMessage("PlayBloodAnim", SendMessageOptions.DontRequireReceiver);
@@ -541,7 +541,7 @@ public partial class CSNinja : MonoBehaviour
 										Time.timeScale = 0.1f;
 										this.myTrans.parent = collider.transform;
 										// Height 3 gives y = 3 * 6 - 48 = -30 on the bamboo.
-										this.myTrans.localPosition = new Vector3(4.74f, (float)(component4.Height * 6 - 48), 0f);
+										this.myTrans.localPosition = new Vector3(4.74f, (float)(bamboo.Height * 6 - 48), 0f);
 										if (!this.isDying)
 										{
 											this.BeforeContinueBtnShow(0.1f);
@@ -576,8 +576,8 @@ public partial class CSNinja : MonoBehaviour
 	}
 	private void BloodShow()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.ObjBlood, this.myTrans.position + new Vector3(-50f, 0f, 0f), Quaternion.identity) as GameObject;
-		gameObject.transform.parent = UnityEngine.Camera.mainCamera.transform;
+		GameObject blood = UnityEngine.Object.Instantiate(this.ObjBlood, this.myTrans.position + new Vector3(-50f, 0f, 0f), Quaternion.identity) as GameObject;
+		blood.transform.parent = UnityEngine.Camera.mainCamera.transform;
 	}
 	private void HidePressHint()
 	{
@@ -787,17 +787,17 @@ public partial class CSNinja : MonoBehaviour
 		// The game is frozen, so the fade must ignore timeScale or it would never run.
 		Time.timeScale = 0f;
 		this.theContinueBoard = (UnityEngine.Object.Instantiate(this.ObjContinueLogic) as GameObject);
-		CSContinueNinjaLogic component = this.theContinueBoard.GetComponent<CSContinueNinjaLogic>();
+		CSContinueNinjaLogic continueLogic = this.theContinueBoard.GetComponent<CSContinueNinjaLogic>();
 		this.theBlack.active = true;
 		if (!isMoneyContinue)
 		{
 			if (this.iContinueNum == 0)
 			{
-				component.ShowContinueFriend();
+				continueLogic.ShowContinueFriend();
 			}
 			else
 			{
-				component.ShowOurCharacter();
+				continueLogic.ShowOurCharacter();
 			}
 		}
 		else
@@ -805,7 +805,7 @@ public partial class CSNinja : MonoBehaviour
 			this.isMoneyContinueNinja = true;
 			// A paid continue switches back to the ninja stored in iPreContinueNinja.
 			PublicHolder.Instance.GlobalData.ninjaInUse.HandleNinja((NinjaName)this.iPreContinueNinja);
-			component.ShowLastContinueCharacter();
+			continueLogic.ShowLastContinueCharacter();
 		}
 		iTween.ColorTo(this.theBlack, iTween.Hash(new object[]
 		{
