@@ -151,7 +151,7 @@ public partial class CSNinja : MonoBehaviour
 			// Dims the screen to half alpha over 0.2 s behind the window. CloseFriendWindow fades
 			// it back.
 			theBlack.active = true;
-			iTween.ColorTo (theBlack, iTween.Hash ("a", (float)0.5f, "time", (float)0.2f));
+			iTween.ColorTo (theBlack, iTween.Hash ("a", 0.5f, "time", 0.2f));
             TheNewFriendWindow = Instantiate(ObjNewFriendWindow) as GameObject;
             TheNewFriendWindow.GetComponent<CSFriendWindow>().ShowFriendWindow(ifriend, isRankList);
             TheNewFriendWindow.GetComponent<CSFriendWindow>().SetScrollList(_CharDetails.ListFriendDetail);
@@ -241,7 +241,7 @@ public partial class CSNinja : MonoBehaviour
             AddSkirtToCustomer(_Domain.Ninja, _Domain.SkinIndex);
             ChangeFriendNinjaOutLook("ninja" + ((int)_Domain.Ninja).ToString(), _Domain.SkinIndex);
             theBlack.active = true;
-            iTween.ColorTo(theBlack, iTween.Hash("a", (float)0.5f, "time", (float)0.2f));
+            iTween.ColorTo(theBlack, iTween.Hash("a", 0.5f, "time", 0.2f));
             TheNewFriendWindow = Instantiate(ObjNewFriendWindow) as GameObject;
             TheNewFriendWindow.GetComponent<CSFriendWindow>().ShowDomainInfo(_Domain);
             TheNewFriendWindow.GetComponent<CSFriendWindow>().SetScrollList(_CharDetails.ListFriendDetail);
@@ -287,7 +287,7 @@ public partial class CSNinja : MonoBehaviour
         }
 		// Fades the dim layer to zero over 0.3 s. BlackATo0 on this object runs when the fade
 		// completes.
-		iTween.ColorTo (theBlack, iTween.Hash ("a", 0, "time", (float)0.3f,"oncomplete","BlackATo0","oncompletetarget",this.gameObject));
+		iTween.ColorTo (theBlack, iTween.Hash ("a", 0, "time", 0.3f,"oncomplete","BlackATo0","oncompletetarget",this.gameObject));
         TrFriendNinja.gameObject.SetActive(false);
 	}
     /// <summary>
