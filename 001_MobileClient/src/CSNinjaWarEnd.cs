@@ -265,13 +265,13 @@ public class CSNinjaWarEnd : MonoBehaviour
                     return;
                 }
 
-                int myPID = 0;
-                if (!int.TryParse(tab.Value[0][4 + my], out myPID))
-                    myPID = 0;
+                int myCostMode = 0;
+                if (!int.TryParse(tab.Value[0][4 + my], out myCostMode))
+                    myCostMode = 0;
 
-                int mySID = 0;
-                if (!int.TryParse(tab.Value[0][5 + my], out mySID))
-                    mySID = 0;
+                int myEndTime = 0;
+                if (!int.TryParse(tab.Value[0][5 + my], out myEndTime))
+                    myEndTime = 0;
 
                 uint myPP = 0;
                 if (!uint.TryParse(tab.Value[0][6 + my], out myPP))
@@ -289,35 +289,35 @@ public class CSNinjaWarEnd : MonoBehaviour
                 if (!int.TryParse(tab.Value[0][9 + my], out myGD))
                     myGD = 0;
 
-                int MyLVL = 0;
-                if (!int.TryParse(tab.Value[0][10 + my], out MyLVL))
-                    MyLVL = 0;
+                int myWeaponId = 0;
+                if (!int.TryParse(tab.Value[0][10 + my], out myWeaponId))
+                    myWeaponId = 0;
 
-                int MyEquip = 0;
-                if (!int.TryParse(tab.Value[0][11 + my], out MyEquip))
-                    MyEquip = 0;
+                int myWeaponLevel = 0;
+                if (!int.TryParse(tab.Value[0][11 + my], out myWeaponLevel))
+                    myWeaponLevel = 0;
 
-                int MyVipLv = 0;
-                if (!int.TryParse(tab.Value[0][12 + my], out MyVipLv))
-                    MyVipLv = 0;
+                int myTitleId = 0;
+                if (!int.TryParse(tab.Value[0][12 + my], out myTitleId))
+                    myTitleId = 0;
 
-                int MyTitle = 0;
-                if (!int.TryParse(tab.Value[0][13 + my], out MyTitle))
-                    MyTitle = 0;
+                int myCups = 0;
+                if (!int.TryParse(tab.Value[0][13 + my], out myCups))
+                    myCups = 0;
 
                 int MyMode = 1;
                 if (!int.TryParse(tab.Value[0][14 + my], out MyMode))
                     MyMode = 1;
 
-                string MyName = tab.Value[0][15 + my];
+                string myNickName = tab.Value[0][15 + my];
 
                 int enemyCostMode = 0;
                 if (!int.TryParse(tab.Value[0][4 + co], out enemyCostMode))
                     enemyCostMode = 0;
 
-                int enemyNinID = 0;
-                if (!int.TryParse(tab.Value[0][5 + co], out enemyNinID))
-                    enemyNinID = 0;
+                int enemyEndTime = 0;
+                if (!int.TryParse(tab.Value[0][5 + co], out enemyEndTime))
+                    enemyEndTime = 0;
 
                 uint enemyPP = 0;
                 if (!uint.TryParse(tab.Value[0][6 + co], out enemyPP))
@@ -335,21 +335,21 @@ public class CSNinjaWarEnd : MonoBehaviour
                 if (!int.TryParse(tab.Value[0][9 + co], out enemyGD))
                     enemyGD = 0;
 
-                int enemyLVL = 0;
-                if (!int.TryParse(tab.Value[0][10 + co], out enemyLVL))
-                    enemyLVL = 0;
+                int enemyWeaponId = 0;
+                if (!int.TryParse(tab.Value[0][10 + co], out enemyWeaponId))
+                    enemyWeaponId = 0;
 
-                int enemyEquip = 0;
-                if (!int.TryParse(tab.Value[0][11 + co], out enemyEquip))
-                    enemyEquip = 0;
+                int enemyWeaponLevel = 0;
+                if (!int.TryParse(tab.Value[0][11 + co], out enemyWeaponLevel))
+                    enemyWeaponLevel = 0;
 
-                int enemyVipLv = 0;
-                if (!int.TryParse(tab.Value[0][12 + co], out enemyVipLv))
-                    enemyVipLv = 0;
+                int enemyTitleId = 0;
+                if (!int.TryParse(tab.Value[0][12 + co], out enemyTitleId))
+                    enemyTitleId = 0;
 
-                int enemyTitle = 0;
-                if (!int.TryParse(tab.Value[0][13 + co], out enemyTitle))
-                    enemyTitle = 0;
+                int enemyCups = 0;
+                if (!int.TryParse(tab.Value[0][13 + co], out enemyCups))
+                    enemyCups = 0;
 
                 int enemyMode = 1;
                 if (!int.TryParse(tab.Value[0][14 + co], out enemyMode))
@@ -363,10 +363,10 @@ public class CSNinjaWarEnd : MonoBehaviour
 
                 string EnemyName = tab.Value[0][15 + co];
 
-                // Keep polling only while the opponent's ninja column is not positive and the
+                // Keep polling only while the opponent's end-time column is not positive and the
                 // match window is still open. Once serverTime reaches expireTime the result is
                 // settled with whatever has been reported so far.
-                if (enemyNinID <= 0 && serverTime < expireTime)
+                if (enemyEndTime <= 0 && serverTime < expireTime)
                 {
                     Debug.LogWarning("your enemy not finish");
                     LaterInvokeNinjaWarEndAgain();
@@ -382,14 +382,14 @@ public class CSNinjaWarEnd : MonoBehaviour
                 {
                     isExpire = false;
                 }
-                // A non-positive mySID means this player reported nothing, so their score and
+                // A non-positive myEndTime means this player reported nothing, so their score and
                 // distance count as zero and any reported enemy score wins.
-                if (mySID <= 0)
+                if (myEndTime <= 0)
                 {
                     myPP = 0;
                     myPD = 0;
                 }
-                else if (mySID > expireTime)
+                else if (myEndTime > expireTime)
                 {
                     if (myPP > enemyPP)
                     {
@@ -397,12 +397,12 @@ public class CSNinjaWarEnd : MonoBehaviour
                     }
                     else if (myPP == enemyPP && myPP > 0)
                     {
-                        enemyPP = enemyPP + (uint)(mySID - expireTime);
+                        enemyPP = enemyPP + (uint)(myEndTime - expireTime);
                     }
                 }
                 else if (myPP == enemyPP)
                 {
-                    enemyPP = enemyPP + (uint)(expireTime - enemyNinID);
+                    enemyPP = enemyPP + (uint)(expireTime - enemyEndTime);
                 }
 
                 // Only a strictly higher score counts as a win; ties that the adjustments above
@@ -412,13 +412,13 @@ public class CSNinjaWarEnd : MonoBehaviour
                 CoData.Result = 1u - MyData.Result;
                 MyData.roleId = my != 0 ? rid2 : rid1;
                 MyData.pvpMode = (uint)PublicHolder.Instance.GlobalData.playGameMode;
-                MyData.costMode = myPID != 2 ? 1u : 2u;
+                MyData.costMode = myCostMode != 2 ? 1u : 2u;
                 MyData.score = (int)myPP;
                 MyData.pvpDistance = myPD;
                 MyData.ninjaIndex = (uint)myNI;
                 MyData.godDresses = (uint)myGD;
                 MyData.pvpMode = (uint)MyMode;
-                MyData.title = (uint)MyVipLv;
+                MyData.title = (uint)myTitleId;
 
                 CoData.roleId = co != 0 ? rid2 : rid1;
                 CoData.pvpMode = (uint)PublicHolder.Instance.GlobalData.playGameMode;
@@ -428,7 +428,7 @@ public class CSNinjaWarEnd : MonoBehaviour
                 CoData.ninjaIndex = (uint)enemyNI;
                 CoData.godDresses = (uint)enemyGD;
                 CoData.pvpMode = (uint)MyMode;
-                CoData.title = (uint)enemyVipLv;
+                CoData.title = (uint)enemyTitleId;
 
                 CoNickName = Encoding.UTF8.GetBytes(EnemyName);
 
