@@ -546,7 +546,7 @@ public class CSNinjaWarEnd : MonoBehaviour
                         {
                             MyData.Result = 0;
                             CoData.Result = 1;
-                            CoData.score = (int)MyData.score + Random.Range(1000, 10000);
+                            CoData.score = MyData.score + Random.Range(1000, 10000);
                         }
 
                         uint points = 0;
