@@ -1938,10 +1938,10 @@ public class CSNinjaWarsInterface : MonoBehaviour
                 tempMyScore = 0;
             }
 
-            uint tempCost = 0;
-            if (!uint.TryParse(tab.Value[i][7 + index], out tempCost))
+            uint tempDistance = 0;
+            if (!uint.TryParse(tab.Value[i][7 + index], out tempDistance))
             {
-                tempCost = 0;
+                tempDistance = 0;
             }
 
             int tempNinjaName = 0;
@@ -2003,10 +2003,10 @@ public class CSNinjaWarsInterface : MonoBehaviour
             {
                 tempRivalScore = 0;
             }
-            uint tempRivalMap = 0;
-            if (!uint.TryParse(tab.Value[i][7 + rivalindex], out tempRivalMap))
+            uint tempRivalDistance = 0;
+            if (!uint.TryParse(tab.Value[i][7 + rivalindex], out tempRivalDistance))
             {
-                tempRivalMap = 0;
+                tempRivalDistance = 0;
             }
             int tempRivalNinjaId = 0;
             if (!int.TryParse(tab.Value[i][8 + rivalindex], out tempRivalNinjaId))
@@ -2024,10 +2024,10 @@ public class CSNinjaWarsInterface : MonoBehaviour
                 tempRivalWeaponID = 0;
             }
 
-            int tempRivalRank = 0;
-            if (!int.TryParse(tab.Value[i][11 + rivalindex], out tempRivalRank))
+            int tempRivalWeaponRank = 0;
+            if (!int.TryParse(tab.Value[i][11 + rivalindex], out tempRivalWeaponRank))
             {
-                tempRivalRank = 0;
+                tempRivalWeaponRank = 0;
             }
 
             int tempRivalTitle = 0;
@@ -2067,12 +2067,12 @@ public class CSNinjaWarsInterface : MonoBehaviour
             // server's bill reply decides the outcome afterwards.
             if (isResultOut)
             {
-                // A player with no end flag has no score and no cost, so a finished record where
+                // A player with no end flag has no score and no distance, so a finished record where
                 // only the rival ended always shows as a loss.
                 if (tempEndF <= 0)
                 {
                     tempMyScore = 0;
-                    tempCost = 0;
+                    tempDistance = 0;
                 }
                 else if (tempEndF > tempExpireTime)
                 {
@@ -2104,7 +2104,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
             // as the coin entry.
             selfData.costMode = tempCostMode == 2 ? 2u : 1u;
             selfData.score = (int)tempMyScore;
-            selfData.pvpDistance = tempCost;
+            selfData.pvpDistance = tempDistance;
             selfData.ninjaIndex = (uint)tempNinjaName;
             selfData.godDresses = (uint)tempDressName;
             selfData.title = (uint)tempNinjaTitle;
@@ -2118,7 +2118,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
             compititorData.pvpMode = (uint)PublicHolder.Instance.GlobalData.playGameMode;
             compititorData.costMode = tempCostMode == 2 ? 2u : 1u;
             compititorData.score = (int)tempRivalScore;
-            compititorData.pvpDistance = tempRivalMap;
+            compititorData.pvpDistance = tempRivalDistance;
             compititorData.ninjaIndex = (uint)tempRivalNinjaId;
             compititorData.godDresses = (uint)tempRivalDress;
             compititorData.title = (uint)tempRivalTitle;
