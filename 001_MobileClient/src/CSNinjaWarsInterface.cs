@@ -2172,7 +2172,7 @@ public class CSNinjaWarsInterface : MonoBehaviour
                     myWinCoinJade = pvpJadeCost.reward_num;
                     myWinFish = pvpJadeCost.reward_fish;
                 }
-                myWinCup = CSBtnManager.singleBtnManager.CalcWinCup((int)MyData.cupCount, (int)CoData.cupCount);
+                myWinCup = CSBtnManager.singleBtnManager.CalcWinCup(MyData.cupCount, CoData.cupCount);
                 if (MyData.costMode == 2)
                 {
                     myWinCup *= 2;
