@@ -439,14 +439,14 @@ public class CSEnemyInit : MonoBehaviour
 	{
 		if(PublicHolder.Instance.GlobalData.theGameState != default(GameState) && ListEnemy.Count > 6)
 		{
-			GameObject objMagma = Instantiate(ObjShackle, new Vector3(GetStuffPos(),ObjMagma.transform.position.y, 
+			GameObject objShackle = Instantiate(ObjShackle, new Vector3(GetStuffPos(),ObjMagma.transform.position.y, 
 															ObjMagma.transform.position.z), Quaternion.identity) as GameObject;
 			
-			objMagma.transform.parent = TrNinja.GetComponent<CSNinja>().TrLinesContainer;
-			Enemy_Shackle magma = objMagma.GetComponent<Enemy_Shackle>();
-			magma.InitData(ListEnemy);
-			magma.TrFallPoint = TrLineEndPoint;
-			TrFocusTarget = TrLastTarget = magma.transform;
+			objShackle.transform.parent = TrNinja.GetComponent<CSNinja>().TrLinesContainer;
+			Enemy_Shackle shackle = objShackle.GetComponent<Enemy_Shackle>();
+			shackle.InitData(ListEnemy);
+			shackle.TrFallPoint = TrLineEndPoint;
+			TrFocusTarget = TrLastTarget = shackle.transform;
 		}
 	}
 	
@@ -454,15 +454,15 @@ public class CSEnemyInit : MonoBehaviour
 	{
 		if(PublicHolder.Instance.GlobalData.theGameState != default(GameState) && ListEnemy.Count > 2)
 		{
-			GameObject objMagma = Instantiate(ObjHammer, new Vector3(GetStuffPos(),ObjHammer.transform.position.y, 
+			GameObject objHammer = Instantiate(ObjHammer, new Vector3(GetStuffPos(),ObjHammer.transform.position.y, 
 															ObjHammer.transform.position.z), Quaternion.identity) as GameObject;
 			
-			objMagma.transform.parent = TrNinja.GetComponent<CSNinja>().TrLinesContainer;
-			Enemy_Hammer magma = objMagma.GetComponent<Enemy_Hammer>();
-			magma.InitData(ListEnemy);
-			magma.targetNinja = TrNinja;
-			magma.TrFallPoint = TrLineEndPoint;
-			TrFocusTarget = TrLastTarget = magma.transform;
+			objHammer.transform.parent = TrNinja.GetComponent<CSNinja>().TrLinesContainer;
+			Enemy_Hammer hammer = objHammer.GetComponent<Enemy_Hammer>();
+			hammer.InitData(ListEnemy);
+			hammer.targetNinja = TrNinja;
+			hammer.TrFallPoint = TrLineEndPoint;
+			TrFocusTarget = TrLastTarget = hammer.transform;
 		}
 	}
 	
@@ -470,14 +470,14 @@ public class CSEnemyInit : MonoBehaviour
 	{
 		if(PublicHolder.Instance.GlobalData.theGameState != default(GameState) && ListEnemy.Count > 3)
 		{
-			GameObject objMagma = Instantiate(ObjDog, new Vector3(GetStuffPos(),ObjMagma.transform.position.y, 
+			GameObject objDog = Instantiate(ObjDog, new Vector3(GetStuffPos(),ObjMagma.transform.position.y, 
 															ObjMagma.transform.position.z), Quaternion.identity) as GameObject;
 			
-			objMagma.transform.parent = TrNinja.GetComponent<CSNinja>().TrLinesContainer;
-			Enemy_Dog magma = objMagma.GetComponent<Enemy_Dog>();
-			magma.InitData(ListEnemy);
-			magma.targetNinja = TrNinja;
-			magma.TrFallPoint = TrLineEndPoint;
+			objDog.transform.parent = TrNinja.GetComponent<CSNinja>().TrLinesContainer;
+			Enemy_Dog dog = objDog.GetComponent<Enemy_Dog>();
+			dog.InitData(ListEnemy);
+			dog.targetNinja = TrNinja;
+			dog.TrFallPoint = TrLineEndPoint;
 		}
 		
 		// The dog does not become the last anchor. A separate end marker is placed after it, and
