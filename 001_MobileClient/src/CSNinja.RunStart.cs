@@ -598,7 +598,7 @@ public partial class CSNinja : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets all per-round state. strSplit holds the scene index here, not a split position.
+    /// Resets all per-round state.
     /// </summary>
     private void InitialGameData()
     {
@@ -622,7 +622,7 @@ public partial class CSNinja : MonoBehaviour
         
         Shader.SetGlobalFloat("_NotColor_GreyFactor",0f);
 
-        int strSplit=0;
+        int sceneIndex=0;
 
         iTween.Stop(TrCoinBonus.gameObject);
         TrCoinBonus.localPosition=new Vector3(150f,TrCoinBonus.localPosition.y,TrCoinBonus.localPosition.z);
@@ -641,7 +641,7 @@ public partial class CSNinja : MonoBehaviour
             {
                 if(PublicHolder.Instance.GlobalData.isTitleExam==false&&SelectedTP.Name.Contains(PublicHolder.Instance.WordsInNinja.StrWordsInNinja[18])==false)
                 {
-                    strSplit=SelectedTP.UseScene;
+                    sceneIndex=SelectedTP.UseScene;
                     PublicHolder.Instance.GlobalData.ninjaInUse.HandleNinja(new CSGlobalData.NinjaProperty(SelectedTP.UseNinja,0,(int)SelectedTP.UseSword,0,0),
                                                                                                               new CSGlobalData.DragonProperty((DragonName)(iDragonIndex+1),0));
                     ChangeNinjaOutLook((int)PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName,true,PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex,false);
@@ -655,17 +655,17 @@ public partial class CSNinja : MonoBehaviour
             // In Tutorial mode this scene choice replaces the stage scene set above.
             if(isFirstPlayGame)
             {
-                strSplit=0;
+                sceneIndex=0;
             }
             else
             {
-                strSplit=iSceneNum+1;
+                sceneIndex=iSceneNum+1;
             }
         }
         else
         {
             intSceneChoice=1;
-            strSplit=0;
+            sceneIndex=0;
         }
 
         // Normal, purgatory Battle and live versus take their scene from iSceneIdx[0]. A missing
@@ -674,35 +674,35 @@ public partial class CSNinja : MonoBehaviour
         {
             if(iSceneIdx.Length>0)
             {
-                strSplit=iSceneIdx[0];
+                sceneIndex=iSceneIdx[0];
             }
             else
             {
-                strSplit=0;
+                sceneIndex=0;
             }
-            if(strSplit<0||strSplit>=OuterScene.Length)
+            if(sceneIndex<0||sceneIndex>=OuterScene.Length)
             {
-                strSplit=0;
+                sceneIndex=0;
             }
         }
         else if((PublicHolder.Instance.GlobalData.theGameMode==GameMode.Battle && PublicHolder.Instance.GlobalData.playGameMode==PlayGameMode.Purgatory)||PublicHolder.Instance.GlobalData.theGameMode==GameMode.RealTimePVP)
         {
             if(iSceneIdx.Length>0)
             {
-                strSplit=iSceneIdx[0];
+                sceneIndex=iSceneIdx[0];
             }
             else
             {
-                strSplit=0;
+                sceneIndex=0;
             }
-            if(strSplit<0||strSplit>=OuterScene.Length)
+            if(sceneIndex<0||sceneIndex>=OuterScene.Length)
             {
-                strSplit=0;
+                sceneIndex=0;
             }
         }
-        InitScene(strSplit);
+        InitScene(sceneIndex);
         // Fireflies are shown only in scene 0.
-        if(strSplit == 0)
+        if(sceneIndex == 0)
         {
             PublicHolder.Instance.GlobalData.isFireFly = true;
         }
