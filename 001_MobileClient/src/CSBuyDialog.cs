@@ -497,12 +497,12 @@ public class CSBuyDialog : MonoBehaviour {
 				string theStrDes = string.Empty;
 				if( (PublicHolder.Instance.GlobalData.isFirstChangeCoin1 && iBuyView == 0) 
 				|| (PublicHolder.Instance.GlobalData.isFirstChangeCoin2 && iBuyView == 1)){
-					int num = 0;
-					if(!int.TryParse(CEY.GetTo(iBuyView), out num)){
-						num = 0;
+					int doubledAmount = 0;
+					if(!int.TryParse(CEY.GetTo(iBuyView), out doubledAmount)){
+						doubledAmount = 0;
 					}
-					num = num * 2;
-					theStrDes = num.ToString();
+					doubledAmount = doubledAmount * 2;
+					theStrDes = doubledAmount.ToString();
 				}else {
 					theStrDes = CEY.GetTo(iBuyView);
 				}
@@ -570,19 +570,19 @@ public class CSBuyDialog : MonoBehaviour {
 		}
 		}
 	        
-		uint num1;
-	        int num2;
+		uint fromAmount;
+	        int toAmount;
 	        if (iShowIndex < 2)
 	        {
-	            if (!uint.TryParse(CEY.GetFrom(btnIndex), out num1))
-	                num1 = 100U;
-	            if (!int.TryParse(CEY.GetTo(btnIndex), out num2))
-	                num2 = 100;
+	            if (!uint.TryParse(CEY.GetFrom(btnIndex), out fromAmount))
+	                fromAmount = 100U;
+	            if (!int.TryParse(CEY.GetTo(btnIndex), out toAmount))
+	                toAmount = 100;
 	        }
 	        else
 	        {
-	            num1 = 100U;
-	            num2 = 100;
+	            fromAmount = 100U;
+	            toAmount = 100;
 	        }
 		
 		Debug.Log("xxxxxxxxxxxxxxxxxxxxxxxxxxxxxxx2xxxxxxxxxxxxxxxxxxxxxxxxxxxxxx:" + iShowIndex);
@@ -599,18 +599,18 @@ public class CSBuyDialog : MonoBehaviour {
 				
 				//计金豆次数
 				PublicHolder.Instance.GlobalData.SyncBankInfoFromServer();
-				PublicHolder.Instance.GlobalData.MsgSystem.AddAmount(3,(uint)num2);
+				PublicHolder.Instance.GlobalData.MsgSystem.AddAmount(3,(uint)toAmount);
 	        	
 	            //购买充值礼包
 				if(PublicHolder.Instance.GlobalData.FirstBuyJadeTag[iBuyView] == "0")
 				{
-					int num = 0;
-					if(!int.TryParse(CEY.GetTo(iBuyView), out num))
+					int doubledAmount = 0;
+					if(!int.TryParse(CEY.GetTo(iBuyView), out doubledAmount))
 					{
-						num = 0;
+						doubledAmount = 0;
 					}
-					num = num * 2;
-					ShowBuySuccess(1, num.ToString());	
+					doubledAmount = doubledAmount * 2;
+					ShowBuySuccess(1, doubledAmount.ToString());	
 					PublicHolder.Instance.GlobalData.FirstBuyJadeTag[iBuyView] = "1";
 				}
 				else
@@ -618,10 +618,10 @@ public class CSBuyDialog : MonoBehaviour {
 					ShowBuySuccess(1,CEY.GetTo(btnIndex));				
 				}
 	            
-	            PublicHolder.Instance.GlobalData.CheckIfNeedReadSystemActivity(ActivityType.PurchaseEvent, num2);
+	            PublicHolder.Instance.GlobalData.CheckIfNeedReadSystemActivity(ActivityType.PurchaseEvent, toAmount);
 	            break;
 	        case 1:
-	            if ((long) PublicHolder.Instance.GlobalData.Bank.Jades >= (long) num1)
+	            if ((long) PublicHolder.Instance.GlobalData.Bank.Jades >= (long) fromAmount)
 	            {
 	                ShowBuySuccess(0, CEY.GetTo(btnIndex));
 	                break;
@@ -636,7 +636,7 @@ public class CSBuyDialog : MonoBehaviour {
 	            ShowBuySuccessYueKa();
 	            break;
 	        case 3:
-	        	if( PublicHolder.Instance.GlobalData.Bank.Jades >= num1)
+	        	if( PublicHolder.Instance.GlobalData.Bank.Jades >= fromAmount)
 	            {
 	                ShowBuySuccess(2, CEY.GetTo(btnIndex));
 	                break;
