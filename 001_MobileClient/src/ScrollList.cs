@@ -402,8 +402,8 @@ public class ScrollList : RedUILisener
 	
 	float GetOffset()
 	{
-		Vector3 v3 = go_ScrollParent.transform.position;
-		return v3.y - transform.position.y;
+		Vector3 parentPos = go_ScrollParent.transform.position;
+		return parentPos.y - transform.position.y;
 	}
 	
 	/// <summary>
@@ -419,13 +419,13 @@ public class ScrollList : RedUILisener
     /// </summary>
     public void UpdateHeight(bool b_CalculateMaxOffsetDirectly)
     {
-        Vector3 v3 = this.uiCamera.WorldToScreenPoint(this.transform.position);
-        Vector3 v31 = new Vector3(this.transform.position.x, this.transform.position.y - this.f_HeightInWorld,
+        Vector3 topOnScreen = this.uiCamera.WorldToScreenPoint(this.transform.position);
+        Vector3 bottomInWorld = new Vector3(this.transform.position.x, this.transform.position.y - this.f_HeightInWorld,
             this.transform.position.z);
-        Vector3 v32 = this.uiCamera.WorldToScreenPoint(v31);
+        Vector3 bottomOnScreen = this.uiCamera.WorldToScreenPoint(bottomInWorld);
 
         //实际高度(可能为负值，绝对值)
-        this.f_HeightInScreen = Mathf.Abs(v3.y - v32.y);
+        this.f_HeightInScreen = Mathf.Abs(topOnScreen.y - bottomOnScreen.y);
 
         //固定单位转换率
         this.f_WorldInScreenRate = f_HeightInWorld/(f_HeightInScreen*this.uiCamera.rect.height);
