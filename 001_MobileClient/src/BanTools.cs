@@ -59,13 +59,13 @@ public class BanTools {
     #endregion
 
     #region Instantiate
-    public static GameObject CreateObject(UnityEngine.Object aObject, Vector3 v3, Quaternion q4) {
-        GameObject clone = UnityEngine.Object.Instantiate(aObject, v3, q4) as GameObject;
+    public static GameObject CreateObject(UnityEngine.Object aObject, Vector3 position, Quaternion rotation) {
+        GameObject clone = UnityEngine.Object.Instantiate(aObject, position, rotation) as GameObject;
         return clone;
     }
 
-    public static GameObject CreateObject(UnityEngine.Object aObject, Vector3 v3) {
-        GameObject clone = UnityEngine.Object.Instantiate(aObject, v3, Quaternion.identity) as GameObject;
+    public static GameObject CreateObject(UnityEngine.Object aObject, Vector3 position) {
+        GameObject clone = UnityEngine.Object.Instantiate(aObject, position, Quaternion.identity) as GameObject;
         return clone;
     }
 
@@ -79,20 +79,20 @@ public class BanTools {
     /// </summary>
     public static GameObject CreateNGUIOject(UnityEngine.Object aObject, Transform parent) {
         GameObject aGameObject = aObject as GameObject;
-        Vector3 vector3 = aGameObject.transform.localScale;
-        Vector3 vector3_2 = aGameObject.transform.localPosition;
+        Vector3 prefabScale = aGameObject.transform.localScale;
+        Vector3 prefabPosition = aGameObject.transform.localPosition;
         GameObject clone = UnityEngine.Object.Instantiate(aObject) as GameObject;
-        clone.transform.transform.parent = parent;
-        clone.transform.localScale = vector3;
-        clone.transform.localPosition = vector3_2;
+        clone.transform.parent = parent;
+        clone.transform.localScale = prefabScale;
+        clone.transform.localPosition = prefabPosition;
         return clone;
     }
 
-    public static GameObject CreateNGUIOject(UnityEngine.Object aObject, Vector3 v3, Quaternion q4, Transform parent) {
-        Vector3 vector3 = (aObject as GameObject).transform.localScale;
-        GameObject clone = UnityEngine.Object.Instantiate(aObject, v3, q4) as GameObject;
-        clone.transform.transform.parent = parent;
-        clone.transform.localScale = vector3;
+    public static GameObject CreateNGUIOject(UnityEngine.Object aObject, Vector3 position, Quaternion rotation, Transform parent) {
+        Vector3 prefabScale = (aObject as GameObject).transform.localScale;
+        GameObject clone = UnityEngine.Object.Instantiate(aObject, position, rotation) as GameObject;
+        clone.transform.parent = parent;
+        clone.transform.localScale = prefabScale;
         return clone;
     }
     #endregion
