@@ -11,11 +11,11 @@ public class PVPExit : MonoBehaviour
 		// Keeps the exit panel fixed relative to the main camera.
 		base.transform.parent = Camera.mainCamera.transform;
 		base.transform.localPosition = vPosOnCamera;
-		CSMainCamera component = Camera.mainCamera.gameObject.GetComponent<CSMainCamera>();
-		Camera component2 = component.TrUICamera.gameObject.GetComponent<Camera>();
+		CSMainCamera mainCamera = Camera.mainCamera.gameObject.GetComponent<CSMainCamera>();
+		Camera uiCamera = mainCamera.TrUICamera.gameObject.GetComponent<Camera>();
 		// The canvas renders through the UI camera held by CSMainCamera; this fails if that
 		// component is absent.
-		canvas.worldCamera = component2;
+		canvas.worldCamera = uiCamera;
 	}
 
 	public void Exit()
