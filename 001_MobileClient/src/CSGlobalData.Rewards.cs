@@ -303,17 +303,17 @@ public partial class CSGlobalData : MonoBehaviour
             mTheDailyRewarUnits[3].InitDailyUnit(_type3, _amount3);}
             if (_stage < 5)
             {
-                mTheDailyRewarUnits[4].InitDailyUnit((int)588, (uint)1);
+                mTheDailyRewarUnits[4].InitDailyUnit(588, (uint)1);
             }else{
             mTheDailyRewarUnits[4].InitDailyUnit(_type4, _amount4);}
             if (_stage < 6)
             {
-                mTheDailyRewarUnits[5].InitDailyUnit((int)1106, (uint)3);
+                mTheDailyRewarUnits[5].InitDailyUnit(1106, (uint)3);
             }else{
             mTheDailyRewarUnits[5].InitDailyUnit(_type5, _amount5);}
             if (_stage < 7)
             {
-                mTheDailyRewarUnits[6].InitDailyUnit((int)109, (uint)1);
+                mTheDailyRewarUnits[6].InitDailyUnit(109, (uint)1);
             }else{
             mTheDailyRewarUnits[6].InitDailyUnit(_type6, _amount6);}
             #endregion
