@@ -13,7 +13,7 @@ public partial class CSGlobalData  : MonoBehaviour
             WeaponLevel=_weaponLv; 
             // Lock and level fields are stored XORed with the shared int mask, so every read must
             // XOR again; writing a plain value into them gives a wrong level.
-            mIsLocked=(int)0^PublicHolder.Instance.GlobalData.myintSecretor; 
+            mIsLocked=0^PublicHolder.Instance.GlobalData.myintSecretor; 
             // This constructor always leaves the character unlocked, even for level 0, unlike the
             // string constructor below.
             mLevel= (_level) ^ PublicHolder.Instance.GlobalData.myintSecretor; 
