@@ -1682,7 +1682,7 @@ public class CSDragonControl : MonoBehaviour
     /// </summary>
     public void CheckDragonLockState()
     {
-        for (int i = 0; i < ((int)(PublicHolder.Instance.GlobalData.DragonKind - 1)); ++i)
+        for (int i = 0; i < PublicHolder.Instance.GlobalData.DragonKind - 1; ++i)
         {
             if (PublicHolder.Instance.GlobalData.DragonList[i + 1].IsLocked)
             {
@@ -1873,7 +1873,7 @@ public class CSDragonControl : MonoBehaviour
                 PublicHolder.Instance.GlobalData.DragonInuse = (DragonName)(nCurDragon + 1);
                 // DragonList slot 0 is skipped, and the mount in slot i is read from column i + 2.
                 // For example, slot 1 comes from column 3 and slot 5 from column 7.
-                for (int i = 1; i < (int)PublicHolder.Instance.GlobalData.DragonKind; ++i)
+                for (int i = 1; i < PublicHolder.Instance.GlobalData.DragonKind; ++i)
                 {
                     PublicHolder.Instance.GlobalData.DragonList[i].Reset(tab.Value[0][2 + i]);
                 }
@@ -2062,7 +2062,7 @@ public class CSDragonControl : MonoBehaviour
                     // nType is a byte, so ">= 0" always holds. The upper bound keeps
                     // DragonList[nType + 1] inside the list of DragonKind entries, e.g. DragonKind
                     // 6 allows nType 0 to 5.
-                    if (nType >= 0 && nType < (int)PublicHolder.Instance.GlobalData.DragonKind)
+                    if (nType >= 0 && nType < PublicHolder.Instance.GlobalData.DragonKind)
                     {
                         PublicHolder.Instance.GlobalData.DragonList[nType + 1].ResetFeedState(tab.Value[0][2], tab.Value[0][3], tab.Value[0][10]);
                         byte nRewardType = 0;
@@ -2141,7 +2141,7 @@ public class CSDragonControl : MonoBehaviour
                     // The feed state is refreshed only when the reply carries all eleven columns,
                     // because column 10 is read. The nickname lookup below still uses nType, which
                     // falls back to 0 when column 1 fails to parse.
-                    if (tab.FieldCount >= 11 && nType >= 0 && nType < (int)PublicHolder.Instance.GlobalData.DragonKind)
+                    if (tab.FieldCount >= 11 && nType >= 0 && nType < PublicHolder.Instance.GlobalData.DragonKind)
                     {
                         PublicHolder.Instance.GlobalData.DragonList[nType + 1].ResetFeedState(tab.Value[0][2], tab.Value[0][3], tab.Value[0][10]);
                     }
@@ -2300,7 +2300,7 @@ public class CSDragonControl : MonoBehaviour
                     {
                         nType = 0;
                     }
-                    if (nType >= 0 && nType < (int)PublicHolder.Instance.GlobalData.DragonKind)
+                    if (nType >= 0 && nType < PublicHolder.Instance.GlobalData.DragonKind)
                     {
                         PublicHolder.Instance.GlobalData.DragonList[nType + 1].ResetFeedState(tab.Value[0][2], tab.Value[0][3], tab.Value[0][6]);
                         PublicHolder.Instance.GlobalData.Energy.Reset(tab.Value[0][4], tab.Value[0][5]);
