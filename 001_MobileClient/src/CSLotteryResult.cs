@@ -111,7 +111,7 @@ public class CSLotteryResult : MonoBehaviour
                     // Column uses (i + 1) % 5, so item 0 sits at x = -92, item 3 at x = -2, and
                     // item 4 wraps to x = -122; the fifth item of each row is drawn at the left
                     // edge.
-                    obj.transform.localPosition = new Vector3(-122 + 30 * ((i + 1) % 5), 30 - ((int)(i / 5)) * 45, -3);
+                    obj.transform.localPosition = new Vector3(-122 + 30 * ((i + 1) % 5), 30 - (i / 5) * 45, -3);
                     obj.GetComponent<CS10LotterRewardItem>().ShowLotterItem(_lotteryitemdata[i].itemId, _lotteryitemdata[i].itemCount);
                 }
 
@@ -124,7 +124,7 @@ public class CSLotteryResult : MonoBehaviour
                     obj.transform.parent = transform.GetChild(0);
                     // Same grid as the five-draw case but starting 22 units higher: row 0 at y =
                     // 52, row 1 at y = 7, row 2 at y = -38.
-                    obj.transform.localPosition = new Vector3(-122 + 30 * ((i + 1) % 5), 52 - ((int)(i / 5)) * 45, -3);
+                    obj.transform.localPosition = new Vector3(-122 + 30 * ((i + 1) % 5), 52 - (i / 5) * 45, -3);
                     obj.GetComponent<CS10LotterRewardItem>().ShowLotterItem(_lotteryitemdata[i].itemId, _lotteryitemdata[i].itemCount);
                 }
             }
