@@ -103,7 +103,7 @@ public class ChannelOther : IChannel ,IChannelAndroidCallbackPlugin
         {
             // The enum member name, such as "Channel_Oppo". For a value that is not a defined
             // member, GetName returns null and the suffix becomes empty.
-            return (string)Enum.GetName(typeof(PublishChannelTypes), mChannelType);
+            return Enum.GetName(typeof(PublishChannelTypes), mChannelType);
         }
     }
     /// <summary>
