@@ -372,8 +372,7 @@ public class FollowDragon : MonoBehaviour {
 		CSNinja.singleNinja.NinjaUnattck(0.5f,false);
 		CSAudioControl.singleAudio.PlayAu_ClearScreen();
 		//ObjClearScreen_Fire,ObjClearFire
-		GameObject theClearFire;
-		theClearFire = theClearFire = (GameObject)Instantiate(CSNinja.singleNinja.ObjClearScreen_Fire,transform.position,Quaternion.identity);
+		GameObject theClearFire = (GameObject)Instantiate(CSNinja.singleNinja.ObjClearScreen_Fire,transform.position,Quaternion.identity);
 		theClearFire.transform.localEulerAngles = Vector3.zero;
 		Instantiate(CSNinja.singleNinja.ObjClearFire,transform.position,Quaternion.identity);
 		
