@@ -368,9 +368,9 @@ public partial class CSNinja : MonoBehaviour
 
     public void EnlargeTrailRender()
     {
-        TrailRenderer component = this.theSelectedTrailRender.GetComponent<TrailRenderer>();
-        component.startWidth = 18f;
-        component.endWidth = 100f;
+        TrailRenderer trail = this.theSelectedTrailRender.GetComponent<TrailRenderer>();
+        trail.startWidth = 18f;
+        trail.endWidth = 100f;
     }
 
     /// <summary>
@@ -506,8 +506,8 @@ public partial class CSNinja : MonoBehaviour
                 {
                     flag = true;
                     GameObject original = Resources.Load("RealPvp/WeeklyGotConfirm", typeof(GameObject)) as GameObject;
-                    GameObject gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object)original) as GameObject;
-                    gameObject.transform.SetParent(((Component)Camera.main).transform, false);
+                    GameObject confirm = UnityEngine.Object.Instantiate((UnityEngine.Object)original) as GameObject;
+                    confirm.transform.SetParent(((Component)Camera.main).transform, false);
                     break;
                 }
                 break;
@@ -641,36 +641,36 @@ public partial class CSNinja : MonoBehaviour
         PublicHolder.Instance.NetworkCallback.Callback_TakeWeekCardJade_Event += new CSNetWorkCallBack.CallbackDelegate(this.GetTheWeeklyCardCallback);
     }
 
-    public void GetTheWeeklyCardCallback(bool isScusses, Table tab)
+    public void GetTheWeeklyCardCallback(bool isSuccess, Table tab)
     {
         // Detaches first, so a failed reply does not leave the handler attached.
         PublicHolder.Instance.NetworkCallback.Callback_TakeWeekCardJade_Event -= new CSNetWorkCallBack.CallbackDelegate(this.GetTheWeeklyCardCallback);
-        if (!isScusses)
+        if (!isSuccess)
             return;
-        int result1;
+        int rewardType;
         // Column 0 holds the reward type and column 1 the amount. If the type cannot be parsed, it
         // defaults to coins (2); if the amount cannot be parsed, it defaults to 0.
-        if (!int.TryParse(tab.Value[0][0], out result1))
-            result1 = 2;
-        int result2;
-        if (!int.TryParse(tab.Value[0][1], out result2))
-            result2 = 0;
-        switch (result1)
+        if (!int.TryParse(tab.Value[0][0], out rewardType))
+            rewardType = 2;
+        int amount;
+        if (!int.TryParse(tab.Value[0][1], out amount))
+            amount = 0;
+        switch (rewardType)
         {
             case 1:
-                PublicHolder.Instance.GlobalData.Bank.AddJade((ulong)result2, "9");
+                PublicHolder.Instance.GlobalData.Bank.AddJade((ulong)amount, "9");
                 break;
             case 2:
-                PublicHolder.Instance.GlobalData.Bank.AddCoin((ulong)result2, "0");
+                PublicHolder.Instance.GlobalData.Bank.AddCoin((ulong)amount, "0");
                 break;
             case 4:
                 PublicHolder.Instance.GlobalData.Bank.ResetFish(tab.Value[0][6]);
                 break;
         }
         GameObject original = Resources.Load("RealPvp/WeeklyGotConfirm", typeof(GameObject)) as GameObject;
-        GameObject gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object)original) as GameObject;
-        gameObject.transform.SetParent(((Component)Camera.main).transform, false);
-        gameObject.GetComponent<WeeklyGotConfirm>().ChangeContent(2, (int)result2);
+        GameObject confirm = UnityEngine.Object.Instantiate((UnityEngine.Object)original) as GameObject;
+        confirm.transform.SetParent(((Component)Camera.main).transform, false);
+        confirm.GetComponent<WeeklyGotConfirm>().ChangeContent(2, (int)amount);
     }
 
     public void UpdateMenu1View()
@@ -697,20 +697,20 @@ public partial class CSNinja : MonoBehaviour
 
     public void UpdateMenu2View()
     {
-        int num1 = 0;
-        int num2 = 0;
+        int fanScoreBonus = 0;
+        int fanCritBonus = 0;
         // Fan tuan levels 1 and 2 add 5 and 10 to the score percent. Level 3 adds 20 to the crit
         // percent instead.
         if (PublicHolder.Instance.GlobalData.iFanTuanIndex == 1)
-            num1 = 5;
+            fanScoreBonus = 5;
         else if (PublicHolder.Instance.GlobalData.iFanTuanIndex == 2)
-            num1 = 10;
+            fanScoreBonus = 10;
         else if (PublicHolder.Instance.GlobalData.iFanTuanIndex == 3)
-            num2 += 20;
+            fanCritBonus += 20;
         PublicHolder.Instance.GlobalData.ninjaHandler.HandleNinja(PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName);
-        this.STNinjaScoreAdd.Text = "+" + (PublicHolder.Instance.GlobalData.ninjaHandler.GetLevelScoreAdd() + PublicHolder.Instance.GlobalData.Title.GetLevelAdd() + PublicHolder.Instance.GlobalData.ninjaInUse.Weapon.scoreAdd + num1).ToString() + "%";
+        this.STNinjaScoreAdd.Text = "+" + (PublicHolder.Instance.GlobalData.ninjaHandler.GetLevelScoreAdd() + PublicHolder.Instance.GlobalData.Title.GetLevelAdd() + PublicHolder.Instance.GlobalData.ninjaInUse.Weapon.scoreAdd + fanScoreBonus).ToString() + "%";
         this.STNinjaGoldAdd.Text = "+" + (PublicHolder.Instance.GlobalData.ninjaHandler.GetLevelCoinAdd() + PublicHolder.Instance.GlobalData.Title.GetLevelAdd()).ToString() + "%";
-        this.STWepKillRate.Text = "+" + ((int)PublicHolder.Instance.GlobalData.ninjaHandler.Weapon.critOdds + num2).ToString() + "%";
+        this.STWepKillRate.Text = "+" + ((int)PublicHolder.Instance.GlobalData.ninjaHandler.Weapon.critOdds + fanCritBonus).ToString() + "%";
     }
 
     /// <summary>
