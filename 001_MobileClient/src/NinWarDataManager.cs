@@ -184,14 +184,14 @@ public class NinWarDataManager : MonoBehaviour
     /// Row layout: status, hadReward, rank, then 7 (item, count) pairs, so 17 columns. A non-zero
     /// status or a failed parse ends early.
     /// </summary>
-    public void GetMyRankReward(bool isScusses, DataFormat.Table tab)
+    public void GetMyRankReward(bool isSuccess, DataFormat.Table tab)
     {
         PublicHolder.Instance.NetworkCallback.CallBack_MyReward_Event -= GetMyRankReward;
         #region 返回界面排名信息
-        Debug.Log("isScesses:"+isScusses);
+        Debug.Log("isScesses:"+isSuccess);
         if (!recordRewardData|| myInfo.hadReward == 0 )
         {
-            if (isScusses == true)
+            if (isSuccess == true)
             {
 
                 myInfo = new RankMyRewardInfo();
@@ -320,9 +320,9 @@ public class NinWarDataManager : MonoBehaviour
     /// Row layout: status, rank, then 4 (item, count) pairs. recordCurrentReward is set and the
     /// table screen shown even when the request failed, so canReward can be left at its defaults.
     /// </summary>
-    public void GetCurrentRewardInfo(bool isScusses, DataFormat.Table tab) {
+    public void GetCurrentRewardInfo(bool isSuccess, DataFormat.Table tab) {
         PublicHolder.Instance.NetworkCallback.CallBack_CurrentRrewardinfo_Event -= GetCurrentRewardInfo;
-        if (isScusses)
+        if (isSuccess)
         {
             canReward = new RankCurrentRewardInfo();                       
 
@@ -371,9 +371,9 @@ public class NinWarDataManager : MonoBehaviour
     /// The result row is a status followed by (item, count) pairs; for example 7 fields give 3
     /// pairs. Only pairs with a positive count are added to the treasure.
     /// </summary>
-    public void GetAcceptRewardResult(bool isScusses, DataFormat.Table tab) {
+    public void GetAcceptRewardResult(bool isSuccess, DataFormat.Table tab) {
         PublicHolder.Instance.NetworkCallback.CallBack_AcceptReward_Event -= GetAcceptRewardResult;
-        if (isScusses)
+        if (isSuccess)
         {
             int result = 0;
            if (!int.TryParse(tab.Value[0][0] ,out result)) {
@@ -398,11 +398,11 @@ public class NinWarDataManager : MonoBehaviour
     /// Fields 0 to 8 are read in order; if one fails to parse, the return leaves lit partly
     /// updated. The red point turns on when either session is open.
     /// </summary>
-    public void GetJadeWarLitmit(bool isScusses, DataFormat.Table tab) {
+    public void GetJadeWarLitmit(bool isSuccess, DataFormat.Table tab) {
 
         reRefreshInterface = true;
         PublicHolder.Instance.NetworkCallback.CallBack_PvpLimit_Event -= GetJadeWarLitmit;
-        if (isScusses) {
+        if (isSuccess) {
 
             if (!int.TryParse(tab.Value[0][0], out lit.serverTime)) {
                 return; 
