@@ -261,15 +261,12 @@ public class NinWarDataManager : MonoBehaviour
                     {
                         for (int j = 0; j < realRewardInfo.Count ; j++)
                         {
-                            RankRewardInfoItem tempp = realRewardInfo[j];
-                            if (myInfo.itemlist[i].name == tempp.name)
+                            RankRewardInfoItem kept = realRewardInfo[j];
+                            if (myInfo.itemlist[i].name == kept.name)
                             {
-                                int num2 = int.Parse( myInfo.itemlist[i].num);
-                                int num1 = int.Parse( tempp.num) ;
-                                int num = num2 + num1;
-                                tempp.num = num.ToString();
+                                kept.num = (int.Parse(myInfo.itemlist[i].num) + int.Parse(kept.num)).ToString();
                                 realRewardInfo.RemoveAt(j);
-                                realRewardInfo.Add(tempp);
+                                realRewardInfo.Add(kept);
                                 break;
                                 
                             }
