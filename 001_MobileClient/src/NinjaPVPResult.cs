@@ -268,12 +268,12 @@ public class NinjaPVPResult : MonoBehaviour
 	}
 
 
-	public void GetRealPvpResultInfo (bool isScusses, Table tab)
+	public void GetRealPvpResultInfo (bool isSuccess, Table tab)
 	{
 		// Unsubscribes first so only one reply is handled.
 		PublicHolder.Instance.NetworkCallback.Callback_GetRealPvpRewardInfo_Event -= GetRealPvpResultInfo;
 		CSCallBackEvent.singleCallBack.isHideWaitCircle = true;
-		if (isScusses) {
+		if (isSuccess) {
 			Debug.Log (tab.Value [0] [1] + " " + tab.Value [0] [2] + " " + tab.Value [0] [3] + " " + tab.Value [0] [4] + " " + tab.Value [0] [5] + " " + tab.Value [0] [6] + " " + tab.Value [0] [7]);
 			playInfo = new PlayerScoreModel ();
 			// Row 0, columns 1 to 7, map in order to the model fields. Unparsable text leaves the
