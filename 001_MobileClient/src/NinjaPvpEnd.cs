@@ -287,10 +287,10 @@ public class NinjaPvpEnd : MonoBehaviour {
 		PublicHolder.Instance.NetworkCallback.Callback_GetOneRealPvpWaitingInfo_Event += GetRealPvpWaitingInfo;
 	}
 
-	public void GetRealPvpWaitingInfo(bool isScusses, DataFormat.Table tab)
+	public void GetRealPvpWaitingInfo(bool isSuccess, DataFormat.Table tab)
 	{
 		PublicHolder.Instance.NetworkCallback.Callback_GetOneRealPvpWaitingInfo_Event -= GetRealPvpWaitingInfo;
-		if (isScusses) {
+		if (isSuccess) {
 			
 			playInfos.Clear ();
 
