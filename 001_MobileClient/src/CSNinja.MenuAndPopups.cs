@@ -670,7 +670,7 @@ public partial class CSNinja : MonoBehaviour
         GameObject original = Resources.Load("RealPvp/WeeklyGotConfirm", typeof(GameObject)) as GameObject;
         GameObject confirm = UnityEngine.Object.Instantiate((UnityEngine.Object)original) as GameObject;
         confirm.transform.SetParent(((Component)Camera.main).transform, false);
-        confirm.GetComponent<WeeklyGotConfirm>().ChangeContent(2, (int)amount);
+        confirm.GetComponent<WeeklyGotConfirm>().ChangeContent(2, amount);
     }
 
     public void UpdateMenu1View()
