@@ -18,7 +18,7 @@ public partial class CSNinja : MonoBehaviour
             iTween.Stop(this.ObjPressLeft, "ScaleTo");
             // The tween ignores time scale, so the button still springs back while the game is
             // paused or slowed.
-            iTween.ScaleTo(this.ObjPressLeft, iTween.Hash((object)"scale", (object)Vector3.one, (object)"time", (object)0.1f, (object)"ignoretimescale", (object)true, (object)"easetype", (object)iTween.EaseType.spring));
+            iTween.ScaleTo(this.ObjPressLeft, iTween.Hash("scale", Vector3.one, "time", 0.1f, "ignoretimescale", true, "easetype", iTween.EaseType.spring));
         }
     }
 
@@ -29,7 +29,7 @@ public partial class CSNinja : MonoBehaviour
             iTween.Stop(this.ObjPressRight, "ScaleTo");
             // A pressed button shrinks to 0.7 of its normal size. The left button is reset at the
             // same time, so only one side looks pressed.
-            iTween.ScaleTo(this.ObjPressRight, iTween.Hash((object)"scale", (object)(Vector3.one * 0.7f), (object)"time", (object)0.1f, (object)"ignoretimescale", (object)true, (object)"easetype", (object)iTween.EaseType.spring));
+            iTween.ScaleTo(this.ObjPressRight, iTween.Hash("scale", Vector3.one * 0.7f, "time", 0.1f, "ignoretimescale", true, "easetype", iTween.EaseType.spring));
             this.DeactiveLeftBtn();
         }
     }
@@ -39,7 +39,7 @@ public partial class CSNinja : MonoBehaviour
         if (PublicHolder.Instance.GlobalData.iOperationMode == 0)
         {
             iTween.Stop(this.ObjPressRight, "ScaleTo");
-            iTween.ScaleTo(this.ObjPressRight, iTween.Hash((object)"scale", (object)Vector3.one, (object)"time", (object)0.1f, (object)"ignoretimescale", (object)true, (object)"easetype", (object)iTween.EaseType.spring));
+            iTween.ScaleTo(this.ObjPressRight, iTween.Hash("scale", Vector3.one, "time", 0.1f, "ignoretimescale", true, "easetype", iTween.EaseType.spring));
         }
     }
 
@@ -207,57 +207,57 @@ public partial class CSNinja : MonoBehaviour
         this.isToBoostPlace = false;
         this.isBoosting = false;
         this.isBoostWillEnd = false;
-        if ((UnityEngine.Object)this.ParLine != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this.ParLine).gameObject);
+        if (this.ParLine != null)
+            UnityEngine.Object.Destroy(this.ParLine.gameObject);
         this.ObjCameraShadow.SetActive(false);
         for (int index = 0; index < this.theShadow.Length; ++index)
         {
-            if ((UnityEngine.Object)this.theShadow[index] != (UnityEngine.Object)null)
-                ((Component)this.theShadow[index]).GetComponent<CSNinjaShadowBehaviour>().ShadowNotFollow();
+            if (this.theShadow[index] != null)
+                this.theShadow[index].GetComponent<CSNinjaShadowBehaviour>().ShadowNotFollow();
         }
-        if ((UnityEngine.Object)this.FireBuff != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.FireBuff);
+        if (this.FireBuff != null)
+            UnityEngine.Object.Destroy(this.FireBuff);
         // Puts back the normal collider size after a skill may have enlarged it.
         this.NinjaColider.radius = 5f;
-        if ((UnityEngine.Object)this.theProShield != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theProShield);
-        if ((UnityEngine.Object)this.theZhenYuan != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theZhenYuan);
+        if (this.theProShield != null)
+            UnityEngine.Object.Destroy(this.theProShield);
+        if (this.theZhenYuan != null)
+            UnityEngine.Object.Destroy(this.theZhenYuan);
         this.isCoinFollowWarning = false;
         // Coin auto-collect is a global flag, so it must be cleared here or it would carry over
         // into the next run.
         PublicHolder.Instance.GlobalData.isAutoGetCoin = false;
-        if ((UnityEngine.Object)this.theCoinFollow != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theCoinFollow);
-        if ((UnityEngine.Object)this.theFireRain != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theFireRain);
+        if (this.theCoinFollow != null)
+            UnityEngine.Object.Destroy(this.theCoinFollow);
+        if (this.theFireRain != null)
+            UnityEngine.Object.Destroy(this.theFireRain);
         this.isHaveRoll = false;
         this.isHaveFireRoll = false;
-        ((Component)this.PSToiletPaper).transform.localScale = Vector3.zero;
+        this.PSToiletPaper.transform.localScale = Vector3.zero;
         this.siguiSkillValid = false;
         this.siguiDying = false;
-        if ((UnityEngine.Object)this.theDragon != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theDragon);
-        if ((UnityEngine.Object)this.theDragon2 != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theDragon2);
-        if ((UnityEngine.Object)this.theTianLun != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theTianLun);
-        if ((UnityEngine.Object)this.theThuShield != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theThuShield);
-        if ((UnityEngine.Object)this.TheBaiFaAttack != (UnityEngine.Object)null)
+        if (this.theDragon != null)
+            UnityEngine.Object.Destroy(this.theDragon);
+        if (this.theDragon2 != null)
+            UnityEngine.Object.Destroy(this.theDragon2);
+        if (this.theTianLun != null)
+            UnityEngine.Object.Destroy(this.theTianLun);
+        if (this.theThuShield != null)
+            UnityEngine.Object.Destroy(this.theThuShield);
+        if (this.TheBaiFaAttack != null)
             this.TheBaiFaAttack.GetComponent<CSBaiFaAttack>().DestroyAll();
-        if ((UnityEngine.Object)this.theIceSword != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theIceSword);
-        if ((UnityEngine.Object)this.theWindBlade != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.theWindBlade);
-        if ((UnityEngine.Object)this.TheWaterBlade != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)this.TheWaterBlade);
+        if (this.theIceSword != null)
+            UnityEngine.Object.Destroy(this.theIceSword);
+        if (this.theWindBlade != null)
+            UnityEngine.Object.Destroy(this.theWindBlade);
+        if (this.TheWaterBlade != null)
+            UnityEngine.Object.Destroy(this.TheWaterBlade);
         this.ResetBaifaGodSkill();
         // csFollowDragon is set to null after disabling, so a second call skips this step.
-        if (!((UnityEngine.Object)this.csFollowDragon != (UnityEngine.Object)null))
+        if (!(this.csFollowDragon != null))
             return;
         this.csFollowDragon.disableFollow();
-        this.csFollowDragon = (FollowDragon)null;
+        this.csFollowDragon = null;
     }
 
     /// <summary>
@@ -337,13 +337,13 @@ public partial class CSNinja : MonoBehaviour
         {
             // While the background is changing, coins are worth 0.08 of their value instead of
             // 0.25.
-            this.CoinNum += (float)coinValue * 0.08f;
-            this.CoinTotal += (float)coinValue * 0.08f * (1f + (float)this.Add_Coin * 0.01f);
+            this.CoinNum += coinValue * 0.08f;
+            this.CoinTotal += coinValue * 0.08f * (1f + this.Add_Coin * 0.01f);
         }
         else
         {
-            this.CoinNum += (float)coinValue * 0.25f;
-            this.CoinTotal += (float)coinValue * 0.25f * (1f + (float)this.Add_Coin * 0.01f);
+            this.CoinNum += coinValue * 0.25f;
+            this.CoinTotal += coinValue * 0.25f * (1f + this.Add_Coin * 0.01f);
         }
         this.AddScoreBase(coinValue * 30);
         this.CoinScore += coinValue * 30;
@@ -403,8 +403,8 @@ public partial class CSNinja : MonoBehaviour
         // iDragonIndex is zero-based. UpdateMenu1View adds 1 back to it when it indexes
         // DragonList.
         this.iDragonIndex = (int)PublicHolder.Instance.GlobalData.ninjaInUse.DragonName - 1;
-        if ((UnityEngine.Object)this.csTutorialHint != (UnityEngine.Object)null)
-            UnityEngine.Object.Destroy((UnityEngine.Object)((Component)this.csTutorialHint).gameObject);
+        if (this.csTutorialHint != null)
+            UnityEngine.Object.Destroy(this.csTutorialHint.gameObject);
         this.ChangeNinjaOutLook((int)PublicHolder.Instance.GlobalData.ninjaInUse.NinjaName, true, PublicHolder.Instance.GlobalData.ninjaInUse.SkinIndex, false);
         this.ChangeNinjaMaterialToNormal();
         this.PlayNinjaHeadAnim(0, 0.5f);
@@ -422,9 +422,9 @@ public partial class CSNinja : MonoBehaviour
             PublicHolder.Instance.GlobalData.Tutorial.CheckIfNewTeaching(TutorialKind.BaseSkill);
             PublicHolder.Instance.GlobalData.Tutorial.CheckIfNewTeaching(TutorialKind.BatTeaching);
         }
-        if ((UnityEngine.Object)this.theBroadCast != (UnityEngine.Object)null)
+        if (this.theBroadCast != null)
             this.theBroadCast.SetActive(true);
-        ((Component)this.TrMenuBat).gameObject.SetActive(true);
+        this.TrMenuBat.gameObject.SetActive(true);
         this.CheckIfNewDayPopUp();
     }
 
@@ -507,7 +507,7 @@ public partial class CSNinja : MonoBehaviour
                     flag = true;
                     GameObject original = Resources.Load("RealPvp/WeeklyGotConfirm", typeof(GameObject)) as GameObject;
                     GameObject confirm = UnityEngine.Object.Instantiate((UnityEngine.Object)original) as GameObject;
-                    confirm.transform.SetParent(((Component)Camera.main).transform, false);
+                    confirm.transform.SetParent(Camera.main.transform, false);
                     break;
                 }
                 break;
@@ -669,7 +669,7 @@ public partial class CSNinja : MonoBehaviour
         }
         GameObject original = Resources.Load("RealPvp/WeeklyGotConfirm", typeof(GameObject)) as GameObject;
         GameObject confirm = UnityEngine.Object.Instantiate((UnityEngine.Object)original) as GameObject;
-        confirm.transform.SetParent(((Component)Camera.main).transform, false);
+        confirm.transform.SetParent(Camera.main.transform, false);
         confirm.GetComponent<WeeklyGotConfirm>().ChangeContent(2, amount);
     }
 
@@ -690,7 +690,7 @@ public partial class CSNinja : MonoBehaviour
         this.UpdateCoinNum();
         this.UpdateJadeNum();
         // Menu 2 is refreshed only while it is shown.
-        if (!((Component)this.csBtnManager.TrAllMenu2Up).gameObject.activeInHierarchy)
+        if (!this.csBtnManager.TrAllMenu2Up.gameObject.activeInHierarchy)
             return;
         this.UpdateMenu2View();
     }
