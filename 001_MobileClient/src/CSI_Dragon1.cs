@@ -322,13 +322,11 @@ public class CSI_Dragon1 : MonoBehaviour {
 							}
 						}
 				}}}
-					// Whenever small enemies exist, the search ends here. Coins are searched only
-					// when that list is empty.
-					return false;
 					
 				}
-				 // Coins already flying to a collector are skipped.
-				 if(isGoldDragon && (PublicHolder.Instance.GlobalData.AllCoins.Count>0 ) ){
+				 // Coins are searched only when there are no small enemies. Coins already flying
+				 // to a collector are skipped.
+				 else if(isGoldDragon && (PublicHolder.Instance.GlobalData.AllCoins.Count>0 ) ){
 				for ( int  j = 0;  j < PublicHolder.Instance.GlobalData.AllCoins.Count;  j ++ ){
 					if(PublicHolder.Instance.GlobalData.AllCoins[j]!=null && !PublicHolder.Instance.GlobalData.AllCoins[j].GetComponent<CSCoin>().isToNinja){
 							if(PublicHolder.Instance.GlobalData.AllCoins[j].activeSelf ){
