@@ -786,10 +786,10 @@ public partial class CSNinja : MonoBehaviour
 			}
 			else
 			{
-				// Buttons stay locked until ShowNewRank runs one second later and unlocks them.
-				csBtnManager.isBtnNotWork = true;
 				if (isWeekNewRank)
 				{
+					// Buttons stay locked until ShowNewRank runs one second later and unlocks them.
+					csBtnManager.isBtnNotWork = true;
 					Invoke("ShowNewRank", 1f);
 					isWeekNewRank = false;
 				}
