@@ -784,7 +784,7 @@ public class ChannelOther : IChannel ,IChannelAndroidCallbackPlugin
 
     public virtual void setDebugMode(bool v)
     {
-        PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call("SetDebugMode");
+        PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call("SetDebugMode", v);
     }
 
     public virtual void ntLogout()
@@ -882,7 +882,7 @@ public class ChannelOther : IChannel ,IChannelAndroidCallbackPlugin
     }
     public virtual bool hasLogin()
     {
-        return PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<bool>("ResetCommonProp");
+        return PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<bool>("HasLogin");
     }
     public virtual string getChannel()
     {

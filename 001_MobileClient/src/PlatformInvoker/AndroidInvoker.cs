@@ -106,8 +106,7 @@ namespace PlatformInvoker {
         public static void setDebugMode(bool v)
         {
             PublicHolder.Instance.GlobalData.Logger(string.Format("setDebugMode: {0}", v));
-            // The flag v is only logged; the plugin call takes no argument.
-            PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call("SetDebugMode");
+            PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call("SetDebugMode", v);
         }
 
         /// <summary>
@@ -229,9 +228,7 @@ namespace PlatformInvoker {
         public static bool hasLogin()
         {
             PublicHolder.Instance.GlobalData.Logger(string.Format("hasLogin"));
-            // Calls ResetCommonProp with a bool result, the same Java method resetCommonProp
-            // invokes, so this returns whatever that call yields.
-            return PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<bool>("ResetCommonProp");
+            return PublishChannelHandler.Singleton.AnrdoidPlguinInstance.Call<bool>("HasLogin");
         }
 
         /// <summary>
