@@ -54,7 +54,7 @@ public class ConstProp
 	public const string SESSION = "SESSION";
 
 	public const string LOGIN_CALLER_THREAD = "LOGIN_CALLER_THREAD";
-	public const string LEAVE_SDK_CALLER_THREAD = "LOGIN_CALLER_THREAD";
+	public const string LEAVE_SDK_CALLER_THREAD = "LEAVE_SDK_CALLER_THREAD";
 	public const string LOGOUT_CALLER_THREAD = "LOGOUT_CALLER_THREAD";
 	public const string ORDER_CALLER_THREAD = "ORDER_CALLER_THREAD";
 	public const int LISTENER_CB_CALLER = 0;
